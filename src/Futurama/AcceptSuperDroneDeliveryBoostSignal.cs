@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{
+	/// <summary>
+	/// Parameterless boost signal.
+	/// </summary>
+	public class AcceptSuperDroneDeliveryBoostSignal : Signal { }
+}

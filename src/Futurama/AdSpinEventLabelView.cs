@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Has no members; only its presence on an object can matter.
+    /// </summary>
+    public class AdSpinEventLabelView : MonoBehaviour
+    {
+    }
+}

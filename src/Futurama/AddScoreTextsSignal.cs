@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Carries no payload.
+    /// </summary>
+    public class AddScoreTextsSignal : Signal { }
+}

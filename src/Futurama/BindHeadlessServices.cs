@@ -1,0 +1,37 @@
+using Alsanor.Futurama.Model;
+using Alsanor.Futurama.Service;
+using strange.extensions.command.impl;
+using Alsanor.Futurama.Service.Headless;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Binds the placeholder services as cross-context singletons, so every context resolves the
+    /// same instances.
+    /// </summary>
+    public class BindHeadlessServices : Command
+    {
+        public BindHeadlessServices() {}
+
+        public override void Execute()
+        {
+            Bind<IConfigService, HeadlessConfigService>();
+            Bind<ITickService, HeadlessTickService>();
+            Bind<ITrackingService, HeadlessTrackingService>();
+            Bind<IUserDataService, HeadlessUserDataService>();
+            Bind<ILocalizationService, HeadlessLocalizationService>();
+            Bind<IFacebookService, HeadlessFacebookService>();
+            injectionBinder.Bind<IAudioService>().To<HeadlessAudioService>().ToSingleton().CrossContext();
+
+            // Must follow the bindings, since GetInstance resolves ITickService through them and
+            // creates the singleton here.
+            var tickService = injectionBinder.GetInstance<ITickService>();
+            tickService.frameUpdateSignal = injectionBinder.GetInstance<FrameUpdateSignal>();
+        }
+
+        private void Bind<TInterface, TService>()
+        {
+            injectionBinder.Bind<TInterface>().To<TService>().ToSingleton().CrossContext();
+        }
+    }
+}

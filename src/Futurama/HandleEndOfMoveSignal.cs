@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Parameterless phase signal.
+    /// </summary>
+    public class HandleEndOfMoveSignal : Signal { }
+}

@@ -1,0 +1,15 @@
+namespace Alsanor.Futurama
+{
+    using strange.extensions.context.impl;
+    using Alsanor.Strange.Mediators;
+    using Entitas;
+
+    /// <summary>
+    /// OnAppStarted is the only member declared here; the rest comes from the inherited view
+    /// interfaces.
+    /// </summary>
+    public interface IAppView : IContextView, IMediatableView
+    {
+        void OnAppStarted();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Alsanor.Futurama
+{
+    public interface ILayerMap
+    {
+        string Get(LayerId layerId);
+    }
+}

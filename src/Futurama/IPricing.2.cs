@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Pricing config refreshed through IUpdateable; packages are looked up by position index or by
+    /// product id.
+    /// </summary>
+    public interface IPricing : IUpdateable
+    {
+        int climberContinuePrice { get; }
+        int initialAmountCurrency { get; }
+        int livesRefillPrice { get; }
+        IList<Product> products { get; }
+        /// <summary>
+        /// Same list shape that IPaymentService.RequestProductInfo takes.
+        /// </summary>
+        List<PaymentService.ProductInfo> productInfos { get; }
+        List<Product> GetProductsOfType(Product.Type type);
+        PostGamePackage GetPostGamePackage(int index);
+        Product GetCurrencyPackage(string productId);
+        PostGamePackage GetExtraHealthPackage(int index);
+
+        StarterPackConfig starterPack { get; }
+        DailyBucksPackConfig dailyBucksPack { get;}
+    }
+}

@@ -1,0 +1,77 @@
+namespace Alsanor.Futurama
+{
+	/// <summary>
+	/// Most values are implicit, so inserting or reordering members renumbers every member after
+	/// them.
+	/// </summary>
+	public enum ItemEventId {
+		Idle = 0,
+		Hint,
+		Triggered,
+		Dissolve,
+		Activated,
+		HitpointsChanged,
+		Score,
+		Bounce,
+		LastHurrah,
+		Initial,
+		Swapping,
+		Spawning,
+		Deactivated,
+		Merge,
+		/// <summary>
+		/// Remove is pinned to 15, so 14 is left unused and later members count on from 15 (Appear
+		/// is 16).
+		/// </summary>
+		Remove = 15,
+		Appear,
+		Flying,
+		Selected,
+		Hit,
+		Burst,
+		Throw,
+		Climb,
+		UpdateColor,
+		SetColorCount,
+		ActivateColor,
+		SpiralIn,
+		Update,
+		RowBurst,
+		SwapActive,
+		SwapPassive,
+		Rotate,
+		ElectricBolt,
+		CreateSpider,
+		MoveSpider,
+		HandOverSubview,
+		UpdateSprite,
+		SetSortingLayer,
+		OnObjective,
+		Swipe,
+		Hide,
+		InitialShow,
+		SpawnHailstormEffect,
+		SpawnTileClearEffect,
+		SpawnSuperDroneDeliveryEffect,
+		AnimatedHide,
+		FlyOffScreen,
+		ColorBucketEffect,
+		BulletStarCompanionSpawn,
+		TintSplash,
+		TintBoardItem,
+		WarpIn,
+		WarpOut,
+		LeaveBlackhole,
+		ActivatedSupergem,
+		MoveNibblonian,
+		WarpActivated,
+		LastHurrahPlacing,
+		ActivateConverter,
+		SuckIntoRustySphereboom,
+		SpitOutRustySphereboom,
+		ConveyorExit,
+		ConveyorCover,
+		ConveyorWarpOut,
+		ConveyorWarpIn
+	}
+}

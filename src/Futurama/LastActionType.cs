@@ -1,0 +1,16 @@
+using Alsanor.Coroutines;
+using Alsanor.Futurama.Board.ButtonEvents;
+using Alsanor.Futurama.Utils;
+
+namespace Alsanor.Futurama
+{
+	/// <summary>
+	/// None is 0, so a default value means no action.
+	/// </summary>
+	public enum LastActionType {
+		None = 0,
+		Swap,
+		UseCompanion,
+		UseBoost
+	}
+}

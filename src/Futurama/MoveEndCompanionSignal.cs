@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{
+	/// <summary>
+	/// Dispatches without data.
+	/// </summary>
+	public class MoveEndCompanionSignal : Signal { }
+}

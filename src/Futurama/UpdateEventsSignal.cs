@@ -1,0 +1,9 @@
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Carries no payload; listeners decide for themselves what to update.
+    /// </summary>
+    public class UpdateEventsSignal : strange.extensions.signal.impl.Signal
+    { 
+    }
+}

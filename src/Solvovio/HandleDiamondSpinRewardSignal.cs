@@ -1,0 +1,11 @@
+namespace Alsanor.Solvovio
+{
+	using strange.extensions.signal.impl;
+	
+	/// <summary>
+	/// Signal for handling a diamond spin reward
+	/// </summary>
+	public class HandleDiamondSpinRewardSignal : Signal<HandleDiamondSpinReward.Reward>
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace Alsanor.Solvovio
+{
+	using strange.extensions.signal.impl;
+
+	/// <summary>
+	/// Carries the ObjectiveScored data for a scored objective item.
+	/// </summary>
+	public class ObjectiveItemScoredSignal : Signal<ObjectiveScored>
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace Alsanor.Solvovio
+{
+	using strange.extensions.signal.impl;
+
+	/// <summary>
+	/// Signal with no arguments; no level is passed in.
+	/// </summary>
+	public class StartCurrentLevelSignal : Signal
+	{
+	}
+}

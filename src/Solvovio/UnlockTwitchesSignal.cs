@@ -1,0 +1,11 @@
+namespace Alsanor.Solvovio
+{
+	using strange.extensions.signal.impl;
+
+	/// <summary>
+	/// signal to unlock twitches if ready
+	/// </summary>
+	public class UnlockTwitchesSignal : Signal
+	{
+	}
+}
