@@ -1,7 +1,7 @@
 using TMPro;
 using System;
 using System.Collections;
-using Settings.AdSpin;
+using static Alsanor.Solvovio.Settings.AdSpin;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using Substance.Game;

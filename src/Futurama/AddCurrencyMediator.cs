@@ -186,7 +186,7 @@ namespace Alsanor.Futurama
 
             switch (statusUpdate)
             {
-                case PaymentService.ProductStatusUpdate.Success:
+                case PaymentService.ProductStatusUpdate.NewDataAvailable:
                     view.CleanUp();
                     view.ShowRetryButton(false);
                     DisplayProducts();

@@ -141,7 +141,7 @@ namespace Alsanor.Futurama
 			{
 				int introductionLevel = boostsConfig.GetConfig(type).introductionLevel;
 				string tooltipText = localizationService.GetText("boost_locked_tooltip", introductionLevel);
-				toolTipService.ShowTipWithLocalizationKey(tooltipText, new Vector2<float>(position.x + TOOLTIP_OFFSET.x, position.y + TOOLTIP_OFFSET.y), settings.toolTipAutoHideDelay);
+				toolTipService.ShowTipWithLocalizationKey(tooltipText, new Vector2<float> { x = position.x + TOOLTIP_OFFSET.x, y = position.y + TOOLTIP_OFFSET.y }, settings.toolTipAutoHideDelay);
 			}
 			else if(phases.currentType == PhaseType.ReceivingInput || phases.currentType == PhaseType.BuyBoost)
 			{
@@ -237,7 +237,7 @@ namespace Alsanor.Futurama
 			// build an ordered collection of boosters configured for ingame boosters
 			var activeBoosters = new System.Collections.Generic.List<BoostConfig>();
 			foreach(BoostConfig config in boostsConfig.boosts.Values){
-				if(config.context == BoostContext.Ingame){
+				if(config.context == BoostContext.InGame){
 					activeBoosters.Add(config);
 				}
 			}

@@ -8,7 +8,7 @@ namespace Alsanor.Futurama
   using TMPro;
   using UnityEngine;
   using UnityEngine.UI;
-  using Collection;
+  using static Collection;
   using Alsanor.Utils;
 
   /// <summary>

@@ -5,7 +5,7 @@ namespace Alsanor.Futurama
   using TMPro;
   using UnityEngine;
   using UnityEngine.UI;
-  using Collection;
+  using static Collection;
 
   /// <summary>
   /// Reward icon. It enables the container matching the reward and greys out images when the reward

@@ -285,7 +285,7 @@ namespace Alsanor.Futurama
                 source = uiState.comic.source,
             });
 
-            if (comic.displayTime == Comic.DisplayTime.PreLevel)
+            if (comic.displayTime == Comic.DisplayTime.LevelStart)
             {
                 TrackFunnel("Pre", "start", (level) => level * 100 - 10); // Level 1: 90, Level 10: 990, Level 20: 1990
             }
@@ -318,7 +318,7 @@ namespace Alsanor.Futurama
                 stepCount = _stepCount,
             });
 
-            if (comic.displayTime == Comic.DisplayTime.PreLevel)
+            if (comic.displayTime == Comic.DisplayTime.LevelStart)
             {
                 TrackFunnel("Pre", "end", (level) => level * 100 - 5); // Level 1: 95, Level 10: 995 Level 20: 1995
             }
@@ -334,7 +334,7 @@ namespace Alsanor.Futurama
             // gives 300 - 9 + 2 - 2 = 291.
             if (stepIndex < 6) // Don't track further comic steps
             {
-                if (comic.displayTime == Comic.DisplayTime.PreLevel)
+                if (comic.displayTime == Comic.DisplayTime.LevelStart)
                 {
                     TrackFunnel("Pre", "step_" + stepIndex, (level) => level * 100 - 9 + stepIndex - 2); // Level 1: 90, 91, 92, 93 | Level 10: 990, 991, 992, 993
                 }

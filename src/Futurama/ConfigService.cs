@@ -5,7 +5,6 @@ using Alsanor.Wiring;
 using System.Collections.Generic;
 using Alsanor.CoreServices.Unity3D;
 using Alsanor.Services.Authentication;
-using Alsanor.Services.SBS.Networking;
 using System;
 using Promises;
 using System.Collections;

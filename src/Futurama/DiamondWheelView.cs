@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Settings.AdSpin;
+using static Alsanor.Solvovio.Settings.AdSpin;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

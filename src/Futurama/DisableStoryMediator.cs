@@ -1,4 +1,3 @@
-using Settings.Portals;
 using UnityEngine;
 using Alsanor.Futurama.Purchase;
 using Alsanor.Foundation;

@@ -1,11 +1,10 @@
 using System;
 using UnityEngine;
-using Alsanor.Futurama.Settings;
-using Alsanor.Futurama.Settings.Maps;
+using static Alsanor.Solvovio.Settings;
 
 namespace Alsanor.Futurama
 {
-    using Alsanor.Futurama.Settings.ReleaseDates;
+    using static Alsanor.Solvovio.Settings.ReleaseDates;
 
     /// <summary>
     /// Screen shown when no further levels are available. It counts down to the next release when

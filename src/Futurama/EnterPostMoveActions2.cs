@@ -50,7 +50,7 @@ namespace Alsanor.Futurama
 			foreach(var i in board.allIndices)
 			{
 				var field = board.GetItemAt(LayerId.Fields, i);
-				if(field.HasComponent(CId.Conveying) && round.currentPlayerType == PlayerType.player)
+				if(field.HasComponent(CId.Conveying) && round.currentPlayerType == PlayerTypeId.User)
 				{
 					applied = true;
 

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using Alsanor.Futurama.Events.GoingDown.Boosts;
 
 namespace Alsanor.Futurama
 {

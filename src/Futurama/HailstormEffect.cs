@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.Futurama.Events.GoingDown.Boosts;
 
 namespace Alsanor.Futurama
 {

@@ -5,7 +5,6 @@ using Alsanor.Coroutines;
 using Helpshift;
 using Helpshift.Campaigns;
 using VoxelBusters.NativePlugins;
-using Alsanor.Services.SBS;
 using Alsanor.Services.RemoteConfig;
 
 namespace Alsanor.Futurama {

@@ -6,11 +6,8 @@ namespace Alsanor.Futurama
     /// Pricing config refreshed through IUpdateable; packages are looked up by position index or by
     /// product id.
     /// </summary>
-    public interface IPricing : IUpdateable
+    public partial interface IPricing : IUpdateable
     {
-        int climberContinuePrice { get; }
-        int initialAmountCurrency { get; }
-        int livesRefillPrice { get; }
         IList<Product> products { get; }
         /// <summary>
         /// Same list shape that IPaymentService.RequestProductInfo takes.

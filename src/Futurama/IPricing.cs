@@ -3,7 +3,7 @@ namespace Alsanor.Futurama
 	/// <summary>
 	/// Read-only view of the three scalar prices; the setters stay on the implementing class.
 	/// </summary>
-	public interface IPricing
+	public partial interface IPricing
 	{
 		int climberContinuePrice { get; }
 		int initialAmountCurrency { get; }

@@ -6,7 +6,7 @@ namespace Alsanor.Futurama
     /// Shared by round-end screens. IWonView extends it, so any member added here must be
     /// implemented by every derived view.
     /// </summary>
-    public interface IRoundEndBaseView : IWireableView
+    public partial interface IRoundEndBaseView : IWireableView
     {
         void SetCharacter( string name, string nameTranslation, string skin, string expression );
 

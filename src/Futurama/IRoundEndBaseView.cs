@@ -7,7 +7,7 @@ namespace Alsanor.Futurama
     /// <summary>
     /// Shared base of the round-end screens such as ILostView.
     /// </summary>
-    public interface IRoundEndBaseView : IWireableView, Alsanor.Strange.Mediators.IMediatableView
+    public partial interface IRoundEndBaseView : IWireableView, Alsanor.Strange.Mediators.IMediatableView
     {
         void AnimateProgressBarFillUp();
         void SetParticleEmitter(bool active);

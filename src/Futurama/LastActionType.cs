@@ -1,6 +1,5 @@
 using Alsanor.Coroutines;
 using Alsanor.Futurama.Board.ButtonEvents;
-using Alsanor.Futurama.Utils;
 
 namespace Alsanor.Futurama
 {

@@ -175,7 +175,7 @@ namespace Alsanor.Futurama {
                 // Order: the loading screen covers first, then the optional interstitial, then the
                 // quit event.
                 loadingScreenService.StartLoading(delegate {
-                    ShowInterstitialIfWanted(() => viewEvent.Dispatch(_screenId + "!Quit"));
+                    ShowInterstitialIfWanted(() => viewEvent.Dispatch(_screenId + "!Quit"), false);
                 });
             });
         }
@@ -183,7 +183,7 @@ namespace Alsanor.Futurama {
         void Restart() {
             IfAcceptingInput(delegate {
                 loadingScreenService.StartLoading(delegate {
-                    ShowInterstitialIfWanted(() => restartLevel.Dispatch(_screenId));
+                    ShowInterstitialIfWanted(() => restartLevel.Dispatch(_screenId), false);
                 });
             });
         }
@@ -195,7 +195,7 @@ namespace Alsanor.Futurama {
 
             IfAcceptingInput(delegate {
                 loadingScreenService.StartLoading(delegate {
-                    ShowInterstitialIfWanted(showDelegate.Dispatch);
+                    ShowInterstitialIfWanted(showDelegate.Dispatch, false);
                 });
             });
         }

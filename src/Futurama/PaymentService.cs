@@ -9,11 +9,12 @@ using Alsanor.InAppPurchase;
 using Alsanor.Services.InAppPurchase;
 using Alsanor.Services.InAppPurchase.Configuration;
 using Alsanor.Services.Payment;
-using Alsanor.Services.SBS;
 using Log = Futurama_Alsanor.Log;
 
 namespace Alsanor.Futurama
 {
+    using Product = Alsanor.InAppPurchase.Product;
+
     public class PaymentService : MonoBehaviour, IStoreListener, IPaymentService
     {
         public TextAsset supportedCharacterAsset;

@@ -44,7 +44,7 @@ namespace Alsanor.Futurama
             // Any result other than bought or Failed counts as a cancel, e.g. it dispatches
             // "<screenId>!Cancel".
             var suffix = "Cancel";
-            if (result == PaymentService.PurchaseResult.bought)
+            if (result == PaymentService.PurchaseResult.Success)
             {
                 achievementsService.Unlock("YOUR_PURCHASE_ACHIEVEMENT_ID");
                 suffix = "Success";

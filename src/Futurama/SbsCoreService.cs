@@ -6,7 +6,6 @@ using Alsanor.CoreServices.Unity3D;
 using Alsanor.Services.Authentication;
 using Promises;
 using Alsanor.Services.ErrorAnalytics;
-using Alsanor.Services.SBS.Networking;
 
 namespace Alsanor.Futurama
 {

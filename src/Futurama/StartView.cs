@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine.UI;
 using TMPro;
-using AudioId = AudioDataList.AudioId;
 
 namespace Alsanor.Futurama
 {

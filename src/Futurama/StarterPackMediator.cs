@@ -146,7 +146,7 @@ namespace Alsanor.Futurama
 
         private void OnPaymentServiceStatusChange(PaymentService.ProductStatusUpdate statusUpdate)
         {
-            if (statusUpdate == PaymentService.ProductStatusUpdate.Retrieved)
+            if (statusUpdate == PaymentService.ProductStatusUpdate.NewDataAvailable)
             {
                 view.InitContent(pricing.starterPack.content);
                 view.ShowErrorMessage(false);

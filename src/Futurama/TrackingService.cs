@@ -6,7 +6,6 @@ using Alsanor.Foundation.Json;
 using Alsanor.Events;
 using Alsanor.Futurama.Config;
 using Alsanor.Futurama.TinyMix;
-using Alsanor.Services.SBS;
 using Alsanor.Services.Facebook;
 using Alsanor.Services.Time;
 using Alsanor.Services.Server;

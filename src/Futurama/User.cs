@@ -7,7 +7,7 @@ using Alsanor.Foundation.Json.Mutable;
 using Alsanor.Utils;
 using System.Collections;
 using System.Collections.Generic;
-using Collection;
+using static Alsanor.Futurama.Collection;
 using Alsanor.ThreadSafe;
 using Time = Alsanor.ThreadSafe.Time;
 
@@ -374,7 +374,7 @@ namespace Alsanor.Futurama
 
             private string ModalMarker(int worldIndex, Modal modal)
             {
-                return string.Format("mw{0}l{1}", worldIndex, modal.levelIndex, modal.displayTime == Modal.DisplayTime.Start ? "s" : "e");
+                return string.Format("mw{0}l{1}", worldIndex, modal.levelIndex, modal.displayTime == Modal.DisplayTime.LevelStart ? "s" : "e");
             }
 
             public void Add(int worldIndex, Comic comic)
@@ -389,7 +389,7 @@ namespace Alsanor.Futurama
 
             private string ComicMarker(int worldIndex, Comic comic)
             {
-                return string.Format("cw{0}l{1}.{2}", worldIndex, comic.levelIndex, comic.displayTime == Comic.DisplayTime.Start ? "s" : "e");
+                return string.Format("cw{0}l{1}.{2}", worldIndex, comic.levelIndex, comic.displayTime == Comic.DisplayTime.LevelStart ? "s" : "e");
             }
         }
 

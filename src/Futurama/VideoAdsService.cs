@@ -37,7 +37,7 @@ namespace Alsanor.Futurama
         /// </summary>
         private const int FYBER_NATIVE_EXCEPTION_AMOUNT_FLUSH = 5;
 
-        private Settings _settings;
+        private FyberPlugin.Settings _settings;
         private Ad _videoAd;
         private State _state;
         private List<string> _deviceBlacklist;
@@ -119,7 +119,7 @@ namespace Alsanor.Futurama
             SetState(State.Idle);
             _deviceBlacklist = deviceBlacklist;
 
-            _settings = Fyber
+            _settings = FyberPlugin.Fyber
                 .With(APP_ID)
                 .WithUserId(Services.SBS.Authentication.GetUserContext().user_id)
                 .WithSecurityToken(SECURITY_TOKEN)

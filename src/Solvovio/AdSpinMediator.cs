@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Settings.AdSpin;
+using static Alsanor.Solvovio.Settings.AdSpin;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using Alsanor.Solvovio;

@@ -195,7 +195,7 @@ namespace Alsanor.Solvovio
                 ? ClaimCardsView.ClaimState.Duplicate
                 : cardState == Collection.Card.State.UncollectedAndUnknown 
                     ? ClaimCardsView.ClaimState.New 
-                    : ClaimCardsView.ClaimState.Default;
+                    : ClaimCardsView.ClaimState.Old;
 
             //calculate reward active state
             var allTradedPermanently = true;
@@ -247,7 +247,7 @@ namespace Alsanor.Solvovio
                 // return to the shop.
                 uiState.collections.cardClaimStatus = 
                     (GetNextCardId() == null) 
-                    ? UIState.Collections.CardClaimStatus.Default
+                    ? UIState.Collections.CardClaimStatus.None
                     : UIState.Collections.CardClaimStatus.Claiming;
 
                 //update scroll position for claimed collection
@@ -368,7 +368,7 @@ namespace Alsanor.Solvovio
                 // Returns to the shop only when the screen was opened from the card shop and no
                 // claim is still pending.
                 if (uiState.collections.referralClaimCard == UIState.Collections.Referral.CardShop &&
-                    uiState.collections.cardClaimStatus == UIState.Collections.CardClaimStatus.Default)
+                    uiState.collections.cardClaimStatus == UIState.Collections.CardClaimStatus.None)
                 {
                     managedViewEvent.Dispatch("!ReturnToShop");
                 }

@@ -47,7 +47,7 @@ namespace Alsanor.Solvovio
             // 3_modal2_step1 for the first step.
             var i            = 1;
 			var currentLevel = levelDataProvider.currentLevel;
-		    var characterId  = ((Alsanor.Solvovio.CharacterId) currentLevel.characterId).ToString().ToLowerInvariant();
+		    var characterId  = ((CharacterId) currentLevel.characterId).ToString().ToLowerInvariant();
             foreach (var step in steps)
 			{
                 var viewStep = new ModalView.ModalDialogViewData
@@ -92,12 +92,12 @@ namespace Alsanor.Solvovio
 
         private void OnNext()
         {
-            audioService.Play(global::AudioId.ModalNextBubble);
+            audioService.Play(AudioId.ModalNextBubble);
         }
 
 	    private void OnRemoveModal()
 	    {
-            audioService.Play(global::AudioId.ModalFinished);
+            audioService.Play(AudioId.ModalFinished);
         }
 
         private void OnFinished()

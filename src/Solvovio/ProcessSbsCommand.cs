@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Alsanor.SBS.Core.Net.Model;
 
 namespace Alsanor.Solvovio
 {

@@ -83,7 +83,7 @@ namespace Alsanor.Solvovio
 			} > this.user.highestWorldLevel;
 			bool flag2 = !comic.ComicAssetsAvailable(this.assetService);
 			bool flag3 = this._downloadFailedWorldId == worldId && this._downloadFailedComicId == comicId;
-			return (!flag) ? ((!flag3) ? ((!flag2) ? StoryBookComicEntry.StoryBookComicEntryState.Unlocked : StoryBookComicEntry.StoryBookComicEntryState.ContentMissing) : StoryBookComicEntry.StoryBookComicEntryState.DownloadFailed) : StoryBookComicEntry.StoryBookComicEntryState.Locked;
+			return (!flag) ? ((!flag3) ? ((!flag2) ? StoryBookComicEntry.StoryBookComicEntryState.Play : StoryBookComicEntry.StoryBookComicEntryState.ContentMissing) : StoryBookComicEntry.StoryBookComicEntryState.Failed) : StoryBookComicEntry.StoryBookComicEntryState.Locked;
 		}
 
 		private void UpdateComicState(int worldId, int comicId) {

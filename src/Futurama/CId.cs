@@ -1,0 +1,136 @@
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Ids of the entity components. An entity keys its components by these ints, not by type:
+    /// many ids are plain flags with no component class, and one class can sit under several ids
+    /// (Reloadable under ReloadingAfterSwap and ReloadingBeforeHandleItem, PlaySound under each
+    /// PlaySoundAt* trigger, Delay under ItemEventsBaseDelay). Every value is distinct.
+    /// </summary>
+    public static class CId
+    {
+        public const int Activatable = 0;
+        public const int ActivateOnDeath = 1;
+        public const int ActivateOnceOnHit = 2;
+        public const int Activated = 3;
+        public const int AddItemView = 4;
+        public const int AlternativeHailstormTarget = 5;
+        public const int AlwaysSwappable = 6;
+        public const int AttackValue = 7;
+        public const int AutoMerging = 8;
+        public const int AvoidedBySpawningClimber = 9;
+        public const int BlockShootingAndExplosions = 10;
+        public const int Blocking = 11;
+        public const int BoardItemLayer = 12;
+        public const int BoardPosition = 13;
+        public const int BombShooting = 14;
+        public const int Borders = 15;
+        public const int BulletShooting = 16;
+        public const int CannonShooting = 17;
+        public const int Charging = 18;
+        public const int Climbable = 19;
+        public const int ClimberLoseCondition = 20;
+        public const int ClimberSpawning = 21;
+        public const int Climbing = 22;
+        public const int ColorExploding = 23;
+        public const int ColorObjective = 24;
+        public const int ColorShooting = 25;
+        public const int ColorSolving = 26;
+        public const int ColorSolvingTarget = 27;
+        public const int ColorSweeping = 28;
+        public const int Connection = 29;
+        public const int Converter = 30;
+        public const int ConverterMaterial = 31;
+        public const int Conveying = 32;
+        public const int Creator = 33;
+        public const int DestroyStopping = 34;
+        public const int Dissolvable = 35;
+        public const int DissolveAfterActivation = 36;
+        public const int Droppable = 37;
+        public const int DroppableSpawning = 38;
+        public const int EatableByNibblonian = 39;
+        public const int EatableBySnake = 40;
+        public const int Empty = 41;
+        public const int Enter = 42;
+        public const int Exit = 43;
+        public const int Exploding = 44;
+        public const int Factory = 45;
+        public const int FlyOffScreenOnLevelFinished = 46;
+        public const int Glue = 47;
+        public const int HitStopping = 48;
+        public const int Hitpoints = 49;
+        public const int HittableByNeighbor = 50;
+        public const int Infectable = 51;
+        public const int InputBlocking = 52;
+        public const int Invisible = 53;
+        public const int ItemColor = 54;
+        public const int ItemEvents = 55;
+        public const int ItemEventsBaseDelay = 56;
+        public const int ItemType = 57;
+        public const int LayerScoring = 58;
+        public const int Magnet = 59;
+        public const int Magnetic = 60;
+        public const int MatchBlocking = 61;
+        public const int Movable = 62;
+        public const int Moving = 63;
+        public const int MovingQueue = 64;
+        public const int NeighborHitting = 65;
+        public const int None = 66;
+        public const int Opacity = 67;
+        public const int PlaySoundAtDroppableExit = 68;
+        public const int PlaySoundAtLayerHit = 69;
+        public const int PortalEntrance = 70;
+        public const int PortalExit = 71;
+        public const int PreventAutoMerging = 72;
+        public const int PreventBounce = 73;
+        public const int PreventClimbing = 74;
+        public const int PreventColorChanging = 75;
+        public const int PreventColorSolving = 76;
+        public const int PreventCompanionTargeting = 77;
+        public const int PreventFlyUpOnce = 78;
+        public const int PreventItemSpawning = 79;
+        public const int PreventMagnetActivation = 80;
+        public const int PreventNeighborHit = 81;
+        public const int PreventNibblonianMove = 82;
+        public const int PreventRainSpawning = 83;
+        public const int PreventRotation = 84;
+        public const int PreventSpawningClimber = 85;
+        public const int PreventSuperGemCreation = 86;
+        public const int PreventViralSpread = 87;
+        public const int ReloadingAfterSwap = 88;
+        public const int ReloadingBeforeHandleItem = 89;
+        public const int Reshuffleable = 90;
+        public const int Rotating = 91;
+        public const int ScoreColor = 92;
+        public const int ScoringValue = 93;
+        public const int ScreenPosition = 94;
+        public const int Serialization = 95;
+        public const int ShotgunCompanionTarget = 96;
+        public const int Slippery = 97;
+        public const int Slipping = 98;
+        public const int SpawnItem = 99;
+        public const int Spawning = 100;
+        public const int Spider = 101;
+        public const int StarShooting = 102;
+        public const int SwapBlocking = 103;
+        public const int Swappable = 104;
+        public const int TargetableByCompanion = 105;
+        public const int TargetableBySpider = 106;
+        public const int ToActivateOnceOnHit = 107;
+        public const int ToMoveNibblonian = 108;
+        public const int ToMoveSpider = 109;
+        public const int ToRotate = 110;
+        public const int Unhittable = 111;
+        public const int Unlockable = 112;
+        public const int Unlocking = 113;
+        public const int UpdateLayer = 114;
+        public const int UpdateOpacity = 115;
+        public const int UpdateScreenPosition = 116;
+        public const int UpdateViewColor = 117;
+        public const int UselessForHailstorm = 118;
+        public const int ViewComponent = 119;
+        public const int Viral = 120;
+        public const int Warp = 121;
+        public const int Wheel = 122;
+        public const int Window = 123;
+    }
+}

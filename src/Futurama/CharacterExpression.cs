@@ -1,0 +1,9 @@
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// A character's facial expression on the round end screens.
+    /// </summary>
+    public enum CharacterExpression
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Alsanor.Futurama
+{
+    public class Hitpoints
+    {
+        public int amount;
+    }
+}

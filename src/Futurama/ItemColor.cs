@@ -1,0 +1,7 @@
+namespace Alsanor.Futurama
+{
+    public class ItemColor
+    {
+        public ColorId id;
+    }
+}

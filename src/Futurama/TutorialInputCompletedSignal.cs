@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Takes no arguments.
+    /// </summary>
+    public class TutorialInputCompletedSignal : Signal { }
+}

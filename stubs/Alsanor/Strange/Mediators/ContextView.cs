@@ -1,0 +1,44 @@
+// Stand-in for hollywoood.ContextView (the maker's library, imported by AppView as `hollywoood`): the scene root view that owns a StrangeIoC context.
+using Alsanor.Strange.Mediators;
+using strange.extensions.context.api;
+using UnityEngine;
+
+namespace hollywoood
+{
+    /// <summary>
+    /// Awake builds the context once through GetContext; Start then calls Init and
+    /// ContextStarted.
+    /// </summary>
+    public abstract class ContextView : MediatableView
+    {
+        protected IContext context;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            context = GetContext();
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            Init();
+            ContextStarted();
+        }
+
+        public abstract IContext GetContext();
+
+        public virtual void Init()
+        {
+        }
+
+        public virtual void ContextStarted()
+        {
+        }
+
+        public void SetTargetFrameRate(int targetFrameRate)
+        {
+            Application.targetFrameRate = targetFrameRate;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): a list of listeners that Invoke calls in order.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> _listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            _listeners.Add(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            _listeners.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction listener in _listeners.ToArray())
+            {
+                listener();
+            }
+        }
+    }
+}
