@@ -7,6 +7,13 @@ namespace Alsanor.Futurama
     {
         None,
         ColorChanger,
-        ColorCollect
+        ColorCollect,
+        ColorBucket,
+        ColumnBurster,
+        Default,
+        InkNeighbors,
+        InkSplash,
+        InstaBomb,
+        Magneto
     }
 }

@@ -5,11 +5,12 @@ namespace Alsanor.Futurama
     using Entitas;
 
     /// <summary>
-    /// OnAppStarted is the only member declared here; the rest comes from the inherited view
+    /// OnAppStarted and AddGame are declared here; the rest comes from the inherited view
     /// interfaces.
     /// </summary>
     public interface IAppView : IContextView, IMediatableView
     {
         void OnAppStarted();
+        void AddGame(string resourceName);
     }
 }

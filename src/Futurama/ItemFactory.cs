@@ -1074,7 +1074,7 @@ namespace Alsanor.Futurama
 				InitTutorialBlocker(item, index);
 				break;
 			case "-":
-				InitNoneItem(item, index, LayerId.Covers);
+				InitNoneItem(item, index, LayerId.Tutorial);
 				break;
 			}
 		}
@@ -1850,6 +1850,7 @@ namespace Alsanor.Futurama
 			item.AddComponent(CId.Activatable);
 			item.AddComponent(CId.ActivateOnceOnHit);
 			item.AddComponent(CId.ToActivateOnceOnHit);
+			item.AddComponent(CId.DissolveAfterActivation);
 			item.AddComponent(CId.Climbable);
 			item.AddComponent(CId.EatableBySnake);
 			item.AddComponent(CId.ConverterMaterial);

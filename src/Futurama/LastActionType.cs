@@ -1,5 +1,4 @@
 using Alsanor.Coroutines;
-using Alsanor.Futurama.Board.ButtonEvents;
 
 namespace Alsanor.Futurama
 {

@@ -21,5 +21,28 @@ namespace Alsanor.Futurama
                 }
             }
         }
+
+        public int width
+        {
+            get { return _cells.GetLength(0); }
+        }
+
+        public int height
+        {
+            get { return _cells.GetLength(1); }
+        }
+
+        /// <summary>
+        /// x is the column and y the row; a cell outside the matrix throws.
+        /// </summary>
+        public char Get(int x, int y)
+        {
+            return _cells[x, y];
+        }
+
+        public void Set(int x, int y, char value)
+        {
+            _cells[x, y] = value;
+        }
     }
 }

@@ -1,5 +1,4 @@
 // The game's own namespaces that files import but that hold none of the game's classes yet.
-namespace Alsanor.Futurama.Board.ButtonEvents { }
 namespace Alsanor.Futurama.Config { }
 namespace Alsanor.Futurama.Extensions { }
 namespace Alsanor.Futurama.I18n { }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Alsanor.Futurama
 {
-    public class ObjectiveProgress
+    public class ObjectiveProgress : IObjectiveProgress
     {
         public IList<string> objectives { get; set; }
 
@@ -15,6 +15,13 @@ namespace Alsanor.Futurama
         /// A target of 0 or below counts as complete straight away.
         /// </summary>
         public bool isComplete { get { return collected >= target; } }
+
+        public int amountCollected { get { return collected; } set { collected = value; } }
+        public int amountRequired { get { return target; } set { target = value; } }
+        /// <summary>
+        /// The share collected, from 0 up; a target of 0 or below counts as 1.
+        /// </summary>
+        public float progress { get { return target > 0 ? (float)collected / target : 1f; } }
 
         public ObjectiveProgress(int collected, int target)
         {

@@ -13,13 +13,13 @@ using Log = Futurama_Alsanor.Log;
 
 namespace Alsanor.Futurama
 {
-    using Product = Alsanor.InAppPurchase.Product;
+    using StoreProduct = Alsanor.InAppPurchase.Product;
 
     public class PaymentService : MonoBehaviour, IStoreListener, IPaymentService
     {
         public TextAsset supportedCharacterAsset;
 
-        private List<Product> _products = new List<Product>();
+        private List<StoreProduct> _products = new List<StoreProduct>();
         private IDictionary<string, ProductInfo> _productInfoMap = new SortedDictionary<string, ProductInfo>();
         private Dictionary<string, string> _idFormattedPriceMap = new Dictionary<string, string>();
 
@@ -93,7 +93,7 @@ namespace Alsanor.Futurama
         {
             string price = string.Empty;
 
-            Product product = GetProductWithId(id);
+            StoreProduct product = GetProductWithId(id);
             string currencyStringKey = string.Empty;
             if (product != null)
             {
@@ -145,7 +145,7 @@ namespace Alsanor.Futurama
         {
             _storeController = controller;
             Log.Info("PAYMENT : RECEIVED PRODUCTLIST COUNT = " + (_storeController.Products == null ? "null" : _storeController.Products.Count.ToString()) + " / " + _productInfoMap.Count);
-            _products = new List<Product>(_storeController.Products.ToArray());
+            _products = new List<StoreProduct>(_storeController.Products.ToArray());
 
             _idFormattedPriceMap.Clear();
             for (int i = 0; i < _products.Count; i++)
@@ -156,7 +156,7 @@ namespace Alsanor.Futurama
 
             if (BuildEnvironmentService.type == BuildEnvironmentTypeId.Production && _products.Count < _productIdsArray.Length)
             {
-                List<Product> unavailableProducts = new List<Product>(_products);
+                List<StoreProduct> unavailableProducts = new List<StoreProduct>(_products);
 
                 List<string> idsInProduction = new List<string>(_productInfoMap.Keys);
 
@@ -193,7 +193,7 @@ namespace Alsanor.Futurama
             HandleBroadcastStatusUpdate(ProductStatusUpdate.FailedToRetrieve);
         }
 
-        private string CreateFormattedPrice(Product product)
+        private string CreateFormattedPrice(StoreProduct product)
         {
             string formattedPrice = string.Empty;
 
@@ -476,7 +476,7 @@ namespace Alsanor.Futurama
             }
         }
 
-        private Product GetProductWithId(string productId)
+        private StoreProduct GetProductWithId(string productId)
         {
             if (_storeController == null || _storeController.Products == null)
             {

@@ -82,7 +82,7 @@ namespace Alsanor.Futurama
                 
                 IList<ColorId> possibleColors = new List<ColorId>(Wheel.colorSets[maxColors]);
                 IList<ColorId> intersectionColors = new List<ColorId>();
-                IList<Entity> itemsWithColorId = board.FindItemsWithComponent(LayerId.Items, CId.ItemColor);
+                IEnumerable<Entity> itemsWithColorId = board.FindItemsWithComponent(LayerId.Items, CId.ItemColor);
                 foreach (var item in itemsWithColorId)
                 {
                     ColorId itemColorId = item.GetComponent<ItemColor>(CId.ItemColor).id;
@@ -102,7 +102,7 @@ namespace Alsanor.Futurama
             else
             {
                 IList<ColorId> colorsOnBoard = new List<ColorId>();
-                IList<Entity> itemsWithColorId = board.FindItemsWithComponent(LayerId.Items, CId.ItemColor);
+                IEnumerable<Entity> itemsWithColorId = board.FindItemsWithComponent(LayerId.Items, CId.ItemColor);
                 foreach (var item in itemsWithColorId)
                 {
                     ColorId itemColorId = item.GetComponent<ItemColor>(CId.ItemColor).id;

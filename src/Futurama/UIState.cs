@@ -374,7 +374,7 @@ namespace Alsanor.Futurama{
 				cleanup = true;
 			}
 			
-			public Alsanor.Futurama.Comic comicData {
+			public Alsanor.Solvovio.Comic comicData {
 				get;
 				set;
 			}
@@ -492,7 +492,7 @@ namespace Alsanor.Futurama{
 		public class Modal {
 			public Modal() {}
 			
-			public Alsanor.Futurama.Modal modalData {
+			public Alsanor.Solvovio.Modal modalData {
 				get;
 				set;
 			}

@@ -121,7 +121,7 @@ namespace Alsanor.Futurama
 
             _settings = FyberPlugin.Fyber
                 .With(APP_ID)
-                .WithUserId(Services.SBS.Authentication.GetUserContext().user_id)
+                .WithUserId(Alsanor.Services.SBS.Authentication.GetUserContext().user_id)
                 .WithSecurityToken(SECURITY_TOKEN)
                 .Start();
 

@@ -22,14 +22,14 @@ namespace Alsanor.Solvovio
             {
                 _direction = value;
 
-                // Only one side panel is ever active. Any direction other than LEFT uses the right
+                // Only one side panel is ever active. Any direction other than left uses the right
                 // panel.
                 leftDirectionPanel.gameObject.SetActive(false);
                 rightDirectionPanel.gameObject.SetActive(false);
 
                 // direction must be set before Show, SetCharacter or SetSpeechbubbleText, which
                 // all use activeDirection.
-                activeDirection = _direction == ModalView.ModalDirection.LEFT ? leftDirectionPanel : rightDirectionPanel;
+                activeDirection = _direction == ModalView.ModalDirection.left ? leftDirectionPanel : rightDirectionPanel;
 
                 activeDirection.gameObject.SetActive(true);
             }
@@ -52,7 +52,7 @@ namespace Alsanor.Solvovio
         IEnumerator AnimateIN()
         {
             activeDirection.Activate();
-            // Clip names come from the enum name, for example "modal_in_LEFT". After 0.5 s the
+            // Clip names come from the enum name, for example "modal_in_left". After 0.5 s the
             // item switches to the looping active clip.
             GetComponent<Animation>().Play("modal_in_"+_direction);
             yield return new WaitForSeconds(0.5f);

@@ -11,6 +11,9 @@ namespace Alsanor.Solvovio
         void SetItems(List<TwitchViewData> data);
         string homeText { set; }
         string contactsText { set; }
+        event Action<string> onCharacterClicked;
+        event Action onClose;
+        event Action onHome;
     }
 
     /// <summary>

@@ -12,6 +12,10 @@ namespace Alsanor.Solvovio
         string homeText     { set; }
         string contactsText { set; }
         string shareButtonText { set; }
+        event Action<string> onCharacterClicked;
+        event Action onClose;
+        event Action<Rect> onShare;
+        event Action onContacts;
     }
 
     /// <summary>

@@ -14,6 +14,11 @@ namespace strange.extensions.command.api
         /// The command binding of the signal type T; binding the same signal again returns the same binding.
         /// </summary>
         ICommandBinding Bind<T>();
+
+        /// <summary>
+        /// Drops the commands bound to a signal; the key is the signal type or the signal itself.
+        /// </summary>
+        void Unbind(object key);
     }
 
     public interface ICommandBinding
@@ -72,6 +77,8 @@ namespace strange.extensions.command.impl
     {
         internal readonly List<Type> commands = new List<Type>();
         internal bool inSequence;
+        internal BaseSignal signal;
+        internal Action<object[]> listener;
 
         public ICommandBinding To<T>()
         {
@@ -121,8 +128,21 @@ namespace strange.extensions.command.impl
             BaseSignal signal = (BaseSignal)binder.GetInstance(typeof(T));
             binding = new SignalCommandBinding();
             _bindings[typeof(T)] = binding;
-            signal.AddCommandListener(values => ReactTo(binding, signal, values));
+            binding.listener = values => ReactTo(binding, signal, values);
+            binding.signal = signal;
+            signal.AddCommandListener(binding.listener);
             return binding;
+        }
+
+        public void Unbind(object key)
+        {
+            Type type = key as Type ?? key.GetType();
+            SignalCommandBinding binding;
+            if (_bindings.TryGetValue(type, out binding))
+            {
+                binding.signal.RemoveCommandListener(binding.listener);
+                _bindings.Remove(type);
+            }
         }
 
         private void ReactTo(SignalCommandBinding binding, BaseSignal signal, object[] values)

@@ -25,6 +25,11 @@ namespace strange.extensions.signal.impl
             _commandListeners.Add(listener);
         }
 
+        internal void RemoveCommandListener(Action<object[]> listener)
+        {
+            _commandListeners.Remove(listener);
+        }
+
         internal void DispatchToCommands(object[] values)
         {
             foreach (Action<object[]> listener in _commandListeners.ToArray())

@@ -61,6 +61,13 @@ namespace UnityEngine
             return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
+        // Fills results (cleared first) with the active components found, as Unity's list overload does.
+        public void GetComponentsInChildren<T>(System.Collections.Generic.List<T> results)
+        {
+            results.Clear();
+            results.AddRange(gameObject.GetComponentsInChildren<T>());
+        }
+
         public T GetComponentInParent<T>()
         {
             return gameObject.GetComponentInParent<T>();

@@ -243,6 +243,10 @@ namespace UnityEngine
 
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+
         // The anchors are taken to sit at the parent's centre, so the anchored position is the local x and y.
         public Vector2 anchoredPosition
         {

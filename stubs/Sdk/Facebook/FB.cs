@@ -28,9 +28,26 @@ namespace Facebook.Unity
     {
     }
 
+    public interface ILoginResult : IResult
+    {
+        bool Cancelled { get; }
+    }
+
     public static class FB
     {
         private const string NOT_LOGGED_IN = "Not logged in to Facebook";
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            if (callback != null)
+            {
+                callback(new ErrorResult(NOT_LOGGED_IN));
+            }
+        }
+
+        public static void LogOut()
+        {
+        }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
@@ -50,7 +67,7 @@ namespace Facebook.Unity
             }
         }
 
-        private class ErrorResult : IGraphResult, IAppRequestResult
+        private class ErrorResult : IGraphResult, IAppRequestResult, ILoginResult
         {
             public ErrorResult(string error)
             {
@@ -64,6 +81,11 @@ namespace Facebook.Unity
             public string RawResult { get; private set; }
 
             public IDictionary<string, object> ResultDictionary { get; private set; }
+
+            public bool Cancelled
+            {
+                get { return false; }
+            }
         }
     }
 }

@@ -8,8 +8,7 @@ namespace Alsanor.Futurama.Service.Headless
 {
     /// <summary>
     /// Reads configs from JSON files at construction instead of fetching them. FetchConfigs does
-    /// nothing and GetConfig always returns null, so the entries are only reachable through
-    /// configs.
+    /// nothing; GetConfig reads a config not loaded yet, such as a world's levels, on first use.
     /// </summary>
     public class HeadlessConfigService : IConfigService
     {
@@ -50,13 +49,36 @@ namespace Alsanor.Futurama.Service.Headless
             LoadConfig("game_boosts");
             LoadConfig("twitcher");
             LoadConfig("cdn");
+            LoadConfig("settings_adaptive_difficulty");
+            LoadConfig("settings_release_dates");
+            LoadConfig("settings_progressive");
+            LoadConfig("settings_ab_tests");
+            LoadConfig("settings_twitcher");
+            LoadConfig("settings_adspin");
+            LoadConfig("settings_diamond_wheel");
+            LoadConfig("settings_deeplinks");
+            LoadConfig("events");
+            LoadConfig("offers");
+            LoadConfig("offers_packages");
+            LoadConfig("collections");
+            LoadConfig("ships");
         }
 
         public void FetchConfigs() {}
 
         public JSONNode GetConfig(string name)
         {
-            return null;
+            // A name with no file gives null. Reading on first use is no config update, so
+            // updatePending keeps its value.
+            if (!configs.ContainsKey(name) && File.Exists("../../configs/" + name + ".json"))
+            {
+                bool pending = updatePending;
+                LoadConfig(name);
+                updatePending = pending;
+            }
+            JSONNode config;
+            configs.TryGetValue(name, out config);
+            return config;
         }
 
         public void LoadConfig(string name, string key = null)

@@ -1,0 +1,23 @@
+using strange.extensions.command.impl;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// Leaves normal input for the boost's own: taps on the board now go to the boost, and the
+    /// player picks the two items to swap. The hint stops showing meanwhile.
+    /// </summary>
+    public class ActivateItemSwapBoost : Command
+    {
+        [Inject]
+        public IGamePhases phases { get; set; }
+
+        [Inject]
+        public ResetHintSignal resetHint { get; set; }
+
+        public override void Execute()
+        {
+            resetHint.Dispatch();
+            phases.Enter(PhaseType.ActivatingBoost);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// The kind of build the app runs in; ConfigService picks its config signing key by it.
+    /// </summary>
+    public enum BuildEnvironmentTypeId
+    {
+        Unknown,
+        CI,
+        Staging,
+        Production
+    }
+}
