@@ -1,18 +1,19 @@
 using System;
-using UnityEngine;
 
 namespace Headless
 {
     /// <summary>
-    /// The start: plays Unity's part for the game's headless views. It runs frames of the engine
-    /// stand-in's loop, one line of input at a time.
+    /// The start: plays Unity's part for the game's headless views. It starts the app, then reads
+    /// the player's actions from standard input, one per line, and prints what the screen would
+    /// show after each.
     /// </summary>
     public static class Program
     {
-        private const float FrameTime = 1f / 30f;
-
         public static int Main(string[] args)
         {
+            var host = new Host(Console.Out);
+            host.Start();
+            Console.WriteLine(host.Describe());
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -21,16 +22,21 @@ namespace Headless
                 {
                     break;
                 }
-                int frames;
-                if (!int.TryParse(line, out frames))
+                if (line.Length == 0 || line.StartsWith("#"))
                 {
-                    frames = 1;
+                    continue;
                 }
-                for (int i = 0; i < frames; i++)
+                Console.WriteLine("> " + line);
+                try
                 {
-                    FrameLoop.Step(FrameTime);
+                    host.Run(line);
                 }
-                Console.WriteLine("frame " + FrameLoop.frameCount + ", time " + Time.time.ToString("0.00"));
+                catch (ArgumentException e)
+                {
+                    Console.WriteLine(e.Message);
+                    continue;
+                }
+                Console.WriteLine(host.Describe());
             }
             return 0;
         }

@@ -18,9 +18,13 @@ namespace Alsanor.Futurama
 		[Inject]
 		public EnterRenderDissolvingSignal enterRenderDissolving { get; set; }
 
+		[Inject]
+		public UpdateMovesUISignal updateMovesUI { get; set; }
+
 		public override void Execute()
 		{
 			round.maxMoves += moves;
+			updateMovesUI.Dispatch(0f);
 			enterRenderDissolving.Dispatch();
 		}
 	}

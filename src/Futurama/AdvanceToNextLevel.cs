@@ -180,7 +180,7 @@ namespace Alsanor.Futurama
                 // Keeps the command alive until the loading callback calls Release.
                 Retain();
 				loadingScreenService.StartLoading(() => {
-				WorldMapView.FlightAnimation flightAnimation = isFirstLevelOfNewWorld ? WorldMapView.FlightAnimation.WorldTransition : WorldMapView.FlightAnimation.LandingExpand;
+				WorldMapView.FlightAnimation flightAnimation = isFirstLevelOfNewWorld ? WorldMapView.FlightAnimation.Intro : WorldMapView.FlightAnimation.Single;
 						uiState.worldMap.Reset();
 						uiState.worldMap.autostartNextLevel = true;
 						uiState.worldMap.flightAnimation = flightAnimation;

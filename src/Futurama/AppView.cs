@@ -20,6 +20,8 @@ namespace Alsanor.Futurama
         {
             // Init all needed elements.
             base.Init ();
+            // The sync init binds the services that the views mediated here are injected with.
+            ((AppContext)context).StartSync();
             // Inject some base gameobject types for later usage.
             Mediate(twitcherNotificationView);
         }
@@ -44,6 +46,17 @@ namespace Alsanor.Futurama
 
         public override void ContextStarted()
         {
+            ((AppContext)context).injectionBinder.GetInstance<AppContext.FinishInitContextSignal>().Dispatch();
+        }
+
+        public void AddGame(string resourceName)
+        {
+            Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>(resourceName)).transform.SetParent(transform, false);
+        }
+
+        public IUIRootView[] GetUIRootViews()
+        {
+            return GetComponentsInChildren<UGUIRootView>();
         }
 
 

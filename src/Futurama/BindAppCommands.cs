@@ -18,6 +18,7 @@ namespace Alsanor.Futurama
 			//App
 			commandBinder.Bind<SlowUpdateSignal>().To<OnSlowUpdate>().Pooled();
 			commandBinder.Bind<AwakeFromBackgroundSignal>().To<AwakeFromBackground>().Pooled();
+			commandBinder.Bind<GoToBackgroundSignal>().To<GoToBackground>().Pooled();
 			commandBinder.Bind<LoadingScreenActivatedSignal>().To<LoadingScreenActivated>().Pooled();
 			commandBinder.Bind<CheckToAddLivesSignal>().To<CheckToAddLives>().Pooled();
 			commandBinder.Bind<HandleVideoAdsRewardSignal>().To<HandleVideoAdsReward>().Pooled();

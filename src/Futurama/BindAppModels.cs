@@ -23,6 +23,7 @@ namespace Alsanor.Futurama
 			BindCrossContext<ITutorialList, TutorialList>();
 			BindCrossContext<IBoostsConfig, BoostsConfig>();
 			BindCrossContext<ILastRoundStatistics, LastRoundStatistics>();
+			BindCrossContext<IGame, Game>();
 			// Chosen on the app's start screen, applied by the game.
 			BindCrossContext<IPregameBoost, PregameBoost>();
 

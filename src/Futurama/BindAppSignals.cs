@@ -26,8 +26,7 @@ namespace Alsanor.Futurama
 			Bind<HelpshiftNotificationCountUpdatedSignal>();
 			Bind<PaymentServiceStatusChangedSignal>();
 			Bind<VideoAdsStatusUpdatedSignal>();
-			//TMP Bind<SocialIDLoginStatusChangedSignal>();
-			//TMP Bind<BossBattleProgressUpdatedSignal>();
+			Bind<SocialIDLoginStatusChangedSignal>();
 			Bind<GoToBackgroundSignal>();
 		}
 

@@ -27,11 +27,13 @@ namespace Alsanor.Futurama
 			Bind<HideBoardSignal>();
 			Bind<ShowBoardSignal>();
 			Bind<StartLastHurrahSignal>();
-			//TMP Bind<InitBossBattleUISignal>();
+			Bind<InitBossBattleUISignal>();
+			Bind<InitGameUISignal>();
 
 			// Dispatched by the game, bound to commands by the app (BindAppCommands).
 			Bind<ManagedViewEventSignal>();
 			Bind<HandleMatchEndSignal>();
+			Bind<DecideWhatToDoAfterLastHurrahSignal>();
 			Bind<DelayedExecutionSignal>();
 			Bind<SlowUpdateSignal>();
 			Bind<SaveUserSignal>();
@@ -45,6 +47,7 @@ namespace Alsanor.Futurama
 			Bind<SetBoostPurchaseTypeSignal>();
 			Bind<UpdateBoostsUISignal>();
 			Bind<BossBattleTriggerComboEffectSignal>();
+			Bind<BossBattleProgressUpdatedSignal>();
 		}
 
 		private void Bind<TSignal>()

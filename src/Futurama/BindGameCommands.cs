@@ -66,6 +66,7 @@ namespace Alsanor.Futurama
 
 			//Move
 			commandBinder.Bind<InitMoveSignal>().To<InitMove>();
+			commandBinder.Bind<UpdateMovesUISignal>().To<UpdateMovesUI>();
 			commandBinder.Bind<HandleEndOfMoveSignal>().To<HandleEndOfMove>();
 			commandBinder.Bind<GetObjectiveProgressSignal>().To<GetObjectiveProgress>();
 			commandBinder.Bind<CheckWinningConditionsSignal>().To<CheckWinningConditions>();
@@ -111,6 +112,29 @@ namespace Alsanor.Futurama
 
 			//Last hurrah
 			commandBinder.Bind<LastHurrahHandleItemPlacingSignal>().To<LastHurrahHandleItemPlacing>();
+			commandBinder.Bind<LastHurrahScoreCompanionSignal>().To<LastHurrahScoreCompanion>();
+			commandBinder.Bind<LastHurrahEnterHandleItemsSignal>().To<LastHurrahEnterHandleItems>();
+			commandBinder.Bind<LastHurrahEnterScoringSignal>().To<LastHurrahEnterScoring>();
+			commandBinder.Bind<LastHurrahEnterRenderFireworksSignal>().To<LastHurrahEnterRenderFireworks>();
+			commandBinder.Bind<LastHurrahEnterCleanupSignal>().To<LastHurrahEnterCleanup>();
+			commandBinder.Bind<HandleLastHurrahFinishedSignal>().To<HandleLastHurrahFinished>();
+
+			//Level mechanics
+			commandBinder.Bind<MoveItemToSignal>().To<MoveItemTo>();
+			commandBinder.Bind<HandleClimbingSignal>().To<HandleClimbing>();
+			commandBinder.Bind<HandleSpawnClimberSignal>().To<HandleSpawnClimber>();
+			commandBinder.Bind<CheckClimberColorsSignal>().To<CheckClimberColors>();
+			commandBinder.Bind<ExecuteBossMoveSignal>().To<ExecuteBossMove>();
+			commandBinder.Bind<UpdateBossBattleUISignal>().To<UpdateBossBattleUI>();
+			commandBinder.Bind<HandleWarpFieldSignal>().To<HandleWarpField>();
+			commandBinder.Bind<HandleViralSpreadingSignal>().To<HandleViralSpreading>();
+			commandBinder.Bind<UnlockChestSignal>().To<UnlockChest>();
+			commandBinder.Bind<EatItemSignal>().To<EatItem>();
+			commandBinder.Bind<RotateCannonsSignal>().To<RotateCannons>();
+			commandBinder.Bind<FindShootingTargetsSignal>().To<FindShootingTargets>();
+			commandBinder.Bind<FindExplosionTargetsSignal>().To<FindExplosionTargets>();
+			commandBinder.Bind<FindGemClustersSignal>().To<FindGemClusters>();
+			commandBinder.Bind<HitWheelSignal>().To<HitWheel>();
 
 			//Mediation
 			injectionBinder.Bind<IMediatorMapping>().Bind<IMediatorCache>().To<MediatorMapping>().ToSingleton();

@@ -11,6 +11,9 @@ namespace Alsanor.Futurama
 		[Inject]
 		public ILevelDataProvider levelDataProvider { get; set; }
 
+		[Inject]
+		public ITutorialList tutorialList { get; set; }
+
 		public override void Execute()
 		{
 			injectionBinder.Bind<ILevel>().ToValue(levelDataProvider.currentLevel);
@@ -34,12 +37,18 @@ namespace Alsanor.Futurama
 			Bind<IItemFactory, ItemFactory>();
 			Bind<IFindCombosHelper, FindCombosHelper>();
 			Bind<IFindPossibleMovesHelper, FindPossibleMovesHelper>();
+			Bind<IDistributeColorContraints, DistributeColorConstraints>();
 
 			Bind<ICompanion, Companion>();
-			Bind<IPregameBoost, PregameBoost>();
-			Bind<ITutorial, Tutorial>();
+			injectionBinder.Bind<ITutorial>().ToValue(tutorialList.GetTutorial(levelDataProvider.currentLevel.name));
 			Bind<IBossBattle, BossBattle>();
 			Bind<IBoost, Boost>();
+			Bind<IClimber, Climber>();
+			Bind<IWarpField, WarpField>();
+			Bind<IViralSpread, ViralSpread>();
+			Bind<IChests, Chests>();
+			Bind<INibblonian, Nibblonian>();
+			Bind<IAnimationHelper, AnimationHelper>();
 		}
 
 		private void Bind<TInterface, TModel>()

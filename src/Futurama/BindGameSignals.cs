@@ -18,12 +18,11 @@ namespace Alsanor.Futurama
 			BindCrossContext<MovesUpdatedSignal>();
 			BindCrossContext<ObjectiveProgressUpdatedSignal>();
 			BindCrossContext<ObjectiveItemScoredSignal>();
+			BindCrossContext<ShowGameMessageSignal>();
+			BindCrossContext<ShouldDelayLastHurrahSignal>();
 
 			// Within the game.
 			Bind<GameStartedSignal>();
-			Bind<ShowGameMessageSignal>();
-			Bind<UpdateMovesUISignal>();
-			Bind<UpdateBossBattleUISignal>();
 			Bind<ShowPreGameBoostBannerSignal>();
 			Bind<AdvanceTutorialSignal>();
 			Bind<ShowTutorialStepSignal>();

@@ -21,6 +21,11 @@ namespace Alsanor.Futurama
             Bind<IUserDataService, HeadlessUserDataService>();
             Bind<ILocalizationService, HeadlessLocalizationService>();
             Bind<IFacebookService, HeadlessFacebookService>();
+            Bind<ITimeService, HeadlessTimeService>();
+            Bind<ILoadingScreenService, HeadlessLoadingScreenService>();
+            Bind<IAchievementsService, HeadlessAchievementsService>();
+            Bind<IAssetService, HeadlessAssetService>();
+            Bind<ICDNContentService, HeadlessCDNContentService>();
             injectionBinder.Bind<IAudioService>().To<HeadlessAudioService>().ToSingleton().CrossContext();
 
             // Must follow the bindings, since GetInstance resolves ITickService through them and

@@ -8,7 +8,7 @@ namespace Alsanor.Futurama
     /// Takes the pregame boosts applied this round from the user. It runs on the first move and
     /// again when the round is won or lost; the applied boosts are cleared here, so only the first
     /// run deducts. A boost is not deducted on its introduction level, where it is free, nor
-    /// while it is unlimited.
+    /// while it is unlimited, nor when the boost config does not sell it (an event's boost).
     /// </summary>
     public class DeductPregameBoosts : Command
     {
@@ -50,7 +50,8 @@ namespace Alsanor.Futurama
 
         private bool IsFree(BoostType type)
         {
-            return boostsConfig.GetConfig(type).introductionLevel == levelDataProvider.currentGlobalLevelIndex;
+            BoostConfig config = boostsConfig.GetConfig(type);
+            return config == null || config.introductionLevel == levelDataProvider.currentGlobalLevelIndex;
         }
 
         private bool IsUnlimited(BoostType type)

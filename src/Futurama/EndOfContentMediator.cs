@@ -202,8 +202,8 @@ namespace Alsanor.Futurama
             uiState.worldMap.Reset();
             uiState.worldMap.autostartNextLevel = true;
             uiState.worldMap.flightAnimation = isFirstLevelOfWorld
-                                                   ? WorldMapView.FlightAnimation.NextWorld
-                                                   : WorldMapView.FlightAnimation.NextLevel;
+                                                   ? WorldMapView.FlightAnimation.Intro
+                                                   : WorldMapView.FlightAnimation.Full;
             uiState.worldMap.animateLevelWonIndex = -1;
 
             var managedViewEvent_ = managedViewEvent;

@@ -8,7 +8,8 @@ namespace Alsanor.Futurama
     /// <summary>
     /// Applies the pregame boost HandlePregameBoosts took last, then prepares the next move,
     /// which applies the next boost or opens input. The precharge fills the companion; the
-    /// super drone turns three random normal gems into a bullet, a bomb and a rainbow.
+    /// super drone turns three random normal gems into a bullet, a bomb and a rainbow, and the
+    /// Rainbow Days event one into a rainbow.
     /// </summary>
     public class ExecutePregameBoost : Command
     {
@@ -40,22 +41,21 @@ namespace Alsanor.Futurama
                     companion.ChargeToFull();
                     break;
                 case BoostType.SuperDroneBulletBombRainbow:
-                    DeliverSpecials();
+                    DeliverSpecials(itemFactory.InitBullet, itemFactory.InitBomb, itemFactory.InitRainbow);
+                    break;
+                case BoostType.RainbowDaysEvent:
+                    DeliverSpecials(itemFactory.InitRainbow);
                     break;
             }
 
             prepareNextMove.Dispatch();
         }
 
-        private void DeliverSpecials()
+        private void DeliverSpecials(params System.Action<Entity, int>[] specials)
         {
             IList<int> candidates = itemHelper.GetIndices(ItemTypeId.Normal);
             candidates.Shuffle();
 
-            var specials = new System.Action<Entity, int>[]
-            {
-                itemFactory.InitBullet, itemFactory.InitBomb, itemFactory.InitRainbow
-            };
             for (int i = 0; i < specials.Length && candidates.Count > 0; i++)
             {
                 int index = candidates.Pop();

@@ -45,8 +45,8 @@ namespace Alsanor.Futurama {
 
 		private void AddFacebookFriendsData(List<List<FriendProgressData>> friendsData)
 		{
-			// Any state except NotConnected reads the user list.
-			if( facebookService.state != FacebookConnectionState.NotConnected )
+			// Any state except LoggedOut reads the user list.
+			if( facebookService.state != FacebookState.LoggedOut )
 			{
 				var fbUsers = facebookService.usersPlayingGame;
 				if (fbUsers != null && fbUsers.Count > 0) {

@@ -10,7 +10,8 @@ namespace Alsanor.Futurama
 	/// blocks the shot, a bullet bomb shoots three cells wide, a bullet star shoots twice, a rainbow
 	/// clears the colour it was swapped with (or the most common one), a double rainbow every
 	/// colour, a rain bomb or rain bullet turns the items of a colour into bombs or bullets that go
-	/// off in turn. An item that dissolves after its activation is removed afterwards.
+	/// off in turn, a cannon or cannon gem shoots the way it points. An item that dissolves after
+	/// its activation is removed afterwards.
 	/// Two specials that were swapped with each other merge first into the combined special on the
 	/// cell the player's item moved to, when the level allows it.
 	/// </summary>
@@ -57,6 +58,12 @@ namespace Alsanor.Futurama
 
 		[Inject]
 		public EnterScoringSignal enterScoring { get; set;}
+
+		[Inject]
+		public FindExplosionTargetsSignal findExplosionTargets { get; set;}
+
+		[Inject]
+		public FindShootingTargetsSignal findShootingTargets { get; set;}
 
 		protected override void OnRendered()
 		{
@@ -108,6 +115,10 @@ namespace Alsanor.Futurama
 				Shoot(index, false);
 				Shoot(index, false);
 			}
+			if(item.HasComponent(CId.CannonShooting))
+			{
+				ShootCannon(item.GetComponent<Rotating>(CId.Rotating).direction, index);
+			}
 			if(item.HasComponent(CId.ColorSolving))
 			{
 				ClearColor(activated.color);
@@ -142,26 +153,35 @@ namespace Alsanor.Futurama
 		private void Explode(Exploding exploding, int index)
 		{
 			int amount = exploding.amount > 1 ? exploding.amount : 1;
-			foreach(var ring in board.GetNeighborIndicesInRadius(index, exploding.radius))
+			var targets = new List<int>();
+			findExplosionTargets.Dispatch(targets, new FindExplosionTargets.Arguments() { originIndex = index, radius = exploding.radius });
+			foreach(var target in targets)
 			{
-				foreach(var target in ring)
+				for(int i = 0; i < amount; i++)
 				{
-					if(itemHelper.IsBlockingShootingAndExplosion(target))
+					if(exploding.destroyAllLayers)
 					{
-						continue;
+						hitAllLayers.Dispatch(target, false);
 					}
-					for(int i = 0; i < amount; i++)
+					else
 					{
-						if(exploding.destroyAllLayers)
-						{
-							hitAllLayers.Dispatch(target, false);
-						}
-						else
-						{
-							hitCollateral.Dispatch(target, false);
-						}
+						hitCollateral.Dispatch(target, false);
 					}
 				}
+			}
+		}
+
+		/// <summary>
+		/// A cannon shoots one way, the way it points; the cell that blocks the shot takes it too,
+		/// so a shot at another cannon sets that one off.
+		/// </summary>
+		private void ShootCannon(int direction, int index)
+		{
+			var targets = new List<int>();
+			findShootingTargets.Dispatch(targets, new FindShootingTargets.Arguments() { originIndex = index, direction = direction });
+			foreach(var target in targets)
+			{
+				hitCollateral.Dispatch(target, false);
 			}
 		}
 

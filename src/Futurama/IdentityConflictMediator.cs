@@ -38,7 +38,7 @@ namespace Alsanor.Futurama
 		[Inject]
 		public IUIState uiState { get; set; }
 
-		private Services.Identity.IdentityConflict _identityConflict;
+		private Alsanor.Services.Identity.IdentityConflict _identityConflict;
 
 		private bool _inputBlocked = false;
 

@@ -5,7 +5,8 @@ namespace Alsanor.Futurama
 {
 	/// <summary>
 	/// Reads the "connections" matrices of the items and covers layers. Cells that carry the same
-	/// symbol are connected, each to the next one in board order; "-" marks no connection.
+	/// symbol are connected, each to the next one in board order; "-" marks no connection. The
+	/// conveyor fields are connected into belts too (InitConveyorPaths).
 	/// </summary>
 	public class InitConnections : Command
 	{
@@ -55,6 +56,53 @@ namespace Alsanor.Futurama
 					}
 				}
 			}
+
+			InitConveyorPaths();
+		}
+
+		/// <summary>
+		/// Each conveyor field passes its items on to the cell its direction points at. A belt
+		/// starts at a conveyor that no other conveyor passes to and follows the directions until
+		/// the next cell is no conveyor; a belt whose conveyors all pass on to each other is a loop,
+		/// started at its first conveyor in board order. The conveyors of a belt share its path,
+		/// each at its own place on it.
+		/// </summary>
+		private void InitConveyorPaths()
+		{
+			List<int> conveyors = board.FindItemIndicesWithComponent(LayerId.Fields, CId.Conveying);
+			HashSet<int> passedTo = new HashSet<int>();
+			foreach (int index in conveyors)
+			{
+				passedTo.Add(GetNextConveyor(index));
+			}
+
+			List<int> starts = conveyors.FindAll(index => !passedTo.Contains(index));
+			starts.AddRange(conveyors);
+			HashSet<int> onPath = new HashSet<int>();
+			foreach (int start in starts)
+			{
+				Conveying.Path path = new Conveying.Path();
+				int index = start;
+				while (index >= 0 && onPath.Add(index))
+				{
+					Conveying conveying = board.GetItemAt(LayerId.Fields, index).GetComponent<Conveying>(CId.Conveying);
+					conveying.path = path;
+					conveying.index = path.length;
+					path.indices.Add(index);
+					index = GetNextConveyor(index);
+				}
+				path.isLoop = path.length > 0 && index == start;
+			}
+		}
+
+		/// <summary>
+		/// The conveyor the field passes to, or -1.
+		/// </summary>
+		private int GetNextConveyor(int index)
+		{
+			int direction = board.GetItemAt(LayerId.Fields, index).GetComponent<Conveying>(CId.Conveying).direction;
+			int next = board.GetNeighborIndex(index, direction);
+			return next >= 0 && board.GetItemAt(LayerId.Fields, next).HasComponent(CId.Conveying) ? next : -1;
 		}
 	}
 }

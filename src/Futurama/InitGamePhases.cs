@@ -4,8 +4,8 @@ namespace Alsanor.Futurama
 {
 	/// <summary>
 	/// Gives each phase of a move the system that drives it. The phases that only wait (Pausing,
-	/// BuyBoost, Losing, WaitToStartLastHurrah, ActivatingCompanion, ActivatingBoost) run no
-	/// system.
+	/// BuyBoost, ActivatingCompanion, ActivatingBoost) run no system; while the round waits for
+	/// the last hurrah or after a loss, the items only finish rendering.
 	/// </summary>
 	public class InitGamePhases : Command
 	{
@@ -28,6 +28,8 @@ namespace Alsanor.Futurama
 			Add<PostMoveActions2System>(PhaseType.PostMoveActions2);
 			Add<PostMoveActions3System>(PhaseType.PostMoveActions3);
 			Add<PostMoveActions4System>(PhaseType.PostMoveActions4);
+			Add<WaitToStartLastHurrahSystem>(PhaseType.WaitToStartLastHurrah);
+			Add<LosingSystem>(PhaseType.Losing);
 		}
 
 		/// <summary>

@@ -10,7 +10,7 @@ namespace Alsanor.Futurama
 	/// and scores from then on with the placing multiplier. Each step turns a random normal gem
 	/// into a bullet that goes off at once, and counts it as one of the moves left; the move's
 	/// phases then run as usual and come back here (PostMoveActions4System). With no move or no
-	/// gem left, the last hurrah is finished.
+	/// gem left, the fireworks follow (LastHurrahEnterHandleItems).
 	/// </summary>
 	public class LastHurrahHandleItemPlacing : Command
 	{
@@ -36,7 +36,10 @@ namespace Alsanor.Futurama
 		public EnterHandleItemsSignal enterHandleItems { get; set; }
 
 		[Inject]
-		public HandleLastHurrahFinishedSignal handleLastHurrahFinished { get; set; }
+		public LastHurrahEnterHandleItemsSignal lastHurrahEnterHandleItems { get; set; }
+
+		[Inject]
+		public UpdateMovesUISignal updateMovesUI { get; set; }
 
 		public override void Execute()
 		{
@@ -49,7 +52,7 @@ namespace Alsanor.Futurama
 			List<int> gems = itemHelper.GetIndices(ItemTypeId.Normal);
 			if (round.moves >= round.maxMoves || gems.Count == 0)
 			{
-				handleLastHurrahFinished.Dispatch();
+				lastHurrahEnterHandleItems.Dispatch();
 				return;
 			}
 
@@ -61,6 +64,7 @@ namespace Alsanor.Futurama
 
 			++round.moves;
 			++round.lastHurrahMovesPlaced;
+			updateMovesUI.Dispatch(0f);
 
 			enterHandleItems.Dispatch();
 		}

@@ -98,6 +98,26 @@ namespace Alsanor.Futurama {
         #region Interface IRoundEndBaseView
 
         /// <summary>
+        /// The lost screen holds no progress bar and no particle emitter, so these two do nothing.
+        /// </summary>
+        public void AnimateProgressBarFillUp() {
+        }
+
+        public void SetParticleEmitter(bool active) {
+        }
+
+        public void SetAnimationBool(string property, bool value) {
+            animator.SetBool(property, value);
+        }
+
+        /// <summary>
+        /// The objectives row shows the progress; it has nothing to animate.
+        /// </summary>
+        public void InitProgress(IList<ObjectiveProgress> progress, bool animate, bool blackholeActive = false) {
+            InitIcons(progress);
+        }
+
+        /// <summary>
         /// Explicit interface members forward to the base-class implementations.
         /// </summary>
         void IRoundEndBaseView.SetCharacter(string name, string nameTranslation, string skin, string expression) {

@@ -105,6 +105,7 @@ namespace Alsanor.Futurama
 			else if(possibleMoves.Count == 0 && CanActivateCompanion() == false)
 			{
 				handleLoss.Dispatch(LossReasonId.NoMovePossible);
+				return;
 			}
 
 			initInput.Dispatch();

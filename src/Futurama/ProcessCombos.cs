@@ -8,8 +8,8 @@ namespace Alsanor.Futurama
 	/// cells are hit as a match hits them, and its neighbours take their neighbouring hits. A combo
 	/// as long as a special's length (the round's special lengths, from the settings' combo
 	/// lengths) leaves the longest such special on its center cell: after a swap the cell the
-	/// player's item moved to, else the cell the combo was found from. Then the HandleItems phase
-	/// runs whatever was set off.
+	/// player's item moved to, else the cell the combo was found from. A wheel next to a combo is
+	/// hit with the combo's colour. Then the HandleItems phase runs whatever was set off.
 	/// </summary>
 	public class ProcessCombos : Command
 	{
@@ -48,11 +48,15 @@ namespace Alsanor.Futurama
 		[Inject]
 		public EnterHandleItemsSignal enterHandleItems { get; set;}
 
+		[Inject]
+		public HitWheelSignal hitWheel { get; set;}
+
 		public override void Execute()
 		{
 			foreach(var combo in combos)
 			{
 				scoreCombo.Dispatch(combo);
+				HitWheels(combo);
 
 				int center = GetCenter(combo);
 				var special = GetSpecialType(combo.items.Count);
@@ -74,6 +78,28 @@ namespace Alsanor.Futurama
 			}
 
 			enterHandleItems.Dispatch();
+		}
+
+		/// <summary>
+		/// Read before the combo's items are hit, while they still have their colour.
+		/// </summary>
+		private void HitWheels(Combo combo)
+		{
+			var color = board.GetItemAt(LayerId.Items, combo.items[0]).GetComponent<ItemColor>(CId.ItemColor).id;
+
+			var wheels = new List<Entitas.Entity>();
+			foreach(var index in combo.items)
+			{
+				foreach(var neighbor in board.GetNeighborIndices(index))
+				{
+					var wheel = board.GetItemAt(LayerId.Items, neighbor);
+					if(wheel.HasComponent(CId.Wheel) && !wheels.Contains(wheel))
+					{
+						wheels.Add(wheel);
+						hitWheel.Dispatch(new HitWheelData() { item = wheel, color = color });
+					}
+				}
+			}
 		}
 
 		private int GetCenter(Combo combo)

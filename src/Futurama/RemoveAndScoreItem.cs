@@ -7,7 +7,9 @@ namespace Alsanor.Futurama
 	/// <summary>
 	/// Takes an item off the board and scores it: its score value counts at its cell, it counts as
 	/// collected (by type, and by colour for coloured objective items), and an objective item is
-	/// announced for its fly-up. A key unlocks its chest. The cell keeps a placeholder: an empty
+	/// announced for its fly-up. In a boss battle it counts for the player whose turn it is: its
+	/// attack value hurts the opponent, and its colour is ticked off the player's colour combo. A
+	/// key unlocks its chest. The cell keeps a placeholder: an empty
 	/// item on the items layer, a plain field on the fields layer, a None item elsewhere. An item
 	/// that activates on its death is set off. The item's counter in IItemCounter is the caller's
 	/// to update. The removed entity stays in the cache until the Cleanup phase destroys it.
@@ -67,6 +69,15 @@ namespace Alsanor.Futurama
 		[Inject]
 		public UnlockChestSignal unlockChest { get; set;}
 
+		[Inject]
+		public IBossBattle bossBattle { get; set;}
+
+		[Inject]
+		public IRound round { get; set;}
+
+		[Inject]
+		public UpdateBossBattleUISignal updateBossBattleUI { get; set;}
+
 		public override void Execute()
 		{
 			var position = item.GetComponent<BoardPosition>(CId.BoardPosition);
@@ -79,6 +90,11 @@ namespace Alsanor.Futurama
 			}
 
 			Collect();
+
+			if(bossBattle.players != null)
+			{
+				Attack();
+			}
 
 			if(item.HasComponent(CId.Unlocking) && item.HasComponent(CId.ItemColor))
 			{
@@ -145,6 +161,53 @@ namespace Alsanor.Futurama
 
 			// Kept from flying up once only.
 			item.PreventComponent(CId.PreventFlyUpOnce);
+		}
+
+		/// <summary>
+		/// An attack drone flies over to the opponent, the next colour of the combo to the player's
+		/// combo; the combo's colours are collected in their order. The combo is ready once all
+		/// are collected; HandleEndOfMove then lets it hit the opponent, and the next colour
+		/// collected starts a new one.
+		/// </summary>
+		private void Attack()
+		{
+			var playerType = round.currentPlayerType;
+			var player = bossBattle.players[playerType];
+			var opponent = bossBattle.players[playerType == PlayerTypeId.Boss ? PlayerTypeId.User : PlayerTypeId.Boss];
+
+			if(item.HasComponent(CId.AttackValue))
+			{
+				opponent.damage += item.GetComponent<AttackValue>(CId.AttackValue).amount;
+				if(item.GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.AttackDrone)
+				{
+					AnnounceToBossBattle(ObjectiveScored.Type.Damage);
+				}
+			}
+
+			if(item.HasComponent(CId.ItemColor))
+			{
+				if(player.colorCombo.Count == 0 && !player.colorComboActivate)
+				{
+					player.colorCombo.AddRange(bossBattle.colorCombo);
+				}
+				var color = item.GetComponent<ItemColor>(CId.ItemColor).id;
+				if(player.colorCombo.Count > 0 && player.colorCombo[0] == color)
+				{
+					player.colorCombo.RemoveAt(0);
+					player.colorComboActivate = player.colorCombo.Count == 0;
+					AnnounceToBossBattle(ObjectiveScored.Type.Color);
+				}
+			}
+		}
+
+		private void AnnounceToBossBattle(ObjectiveScored.Type type)
+		{
+			var objectiveScored = new ReturnValue<ObjectiveScored>();
+			createObjectiveScored.Dispatch(type, item, objectiveScored);
+			if(objectiveScored.value != null)
+			{
+				updateBossBattleUI.Dispatch(objectiveScored.value);
+			}
 		}
 
 		private void AnnounceObjective(ObjectiveScored.Type type)

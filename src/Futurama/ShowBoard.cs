@@ -10,9 +10,14 @@ namespace Alsanor.Futurama
 		[Inject]
 		public IContextView contextView { get; set; }
 
+		[Inject]
+		public AddTouchesSignal addTouches { get; set; }
+
 		public override void Execute()
 		{
 			((IGameContainerView)contextView).Show();
+			// The shown board takes touches on every visible cell.
+			addTouches.Dispatch();
 		}
 	}
 }

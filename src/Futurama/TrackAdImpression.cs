@@ -10,9 +10,9 @@ namespace Alsanor.Futurama
 
 		public override void Execute()
 		{
-			// Only Fyber rewarded ads get their provider overwritten. This mutates the injected
+			// Only rewarded videos (Fyber) get their provider overwritten. This mutates the injected
 			// object.
-			if (adTrackingData.adType == AdType.FyberRewarded)
+			if (adTrackingData.adType == TrackingCall.AdData.AdTypeId.Video)
 			{
 				adTrackingData.provider = "fyber";
 			}

@@ -816,8 +816,8 @@ namespace Alsanor.Futurama
 			dict["ed2"] = comicData.watchDuration.ToString("F4");
 			dict["ei1"] = comicData.stepCount;
             
-			// For sources other than Base, the step list in "st3" is replaced by the source name.
-			if(comicData.source != ComicsService.SourceId.Base)
+			// For sources other than Game (a comic shown on the way through the levels), the step list in "st3" is replaced by the source name.
+			if(comicData.source != UIState.Comic.Source.Game)
 			{
 				dict["st3"] = comicData.source.ToString();
 			}

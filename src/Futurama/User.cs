@@ -515,7 +515,7 @@ namespace Alsanor.Futurama
 
         }
 
-        public const string CARD_OFFERS_KEY = "events";
+        public const string CARD_OFFERS_KEY = "cardOffers";
         public CardOffers cardOffers { get; set; }
 
         public class Events : IUpdateable

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+
 namespace Alsanor.Futurama
 {
     /// <summary>
-    /// A colour wheel item. Its lights are the colour set for its colour count.
+    /// A colour wheel item. Its lights are the colour set for its colour count; the colours lit
+    /// so far are kept in activatedColors.
     /// </summary>
     public class Wheel
     {
@@ -21,6 +24,7 @@ namespace Alsanor.Futurama
         };
 
         public int colorCount;
+        public List<ColorId> activatedColors = new List<ColorId>();
 
         public void Init(int colorCount)
         {

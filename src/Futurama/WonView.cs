@@ -182,6 +182,47 @@ namespace Alsanor.Futurama
         }
 
         /// <summary>
+        /// The won screen holds no progress bar and no particle emitter, so these two do nothing.
+        /// </summary>
+        public void AnimateProgressBarFillUp()
+        {
+        }
+
+        public void SetParticleEmitter(bool active)
+        {
+        }
+
+        public void SetAnimationBool(string property, bool value)
+        {
+            animator.SetBool(property, value);
+        }
+
+        public void InitProgress(IList<ObjectiveProgress> progress, bool animate, bool blackholeActive = false)
+        {
+            this.progress = progress;
+        }
+
+        /// <summary>
+        /// As on the lost screen: nothing unless collection progress was activated; without
+        /// animation the progress shows at once and the buttons are enabled.
+        /// </summary>
+        public void ShowCollectibles(bool animate, float delay)
+        {
+            if (_collectionProgressActive)
+            {
+                if (animate)
+                {
+                    StartCoroutine(AnimateShowCollectibles(delay));
+                }
+                else
+                {
+                    ShowCollectibles();
+                    SetButtonsActive(true);
+                }
+            }
+        }
+
+        /// <summary>
         /// The explicit interface members forward to the class's own members.
         /// </summary>
         void IRoundEndBaseView.SetCharacter(string name, string nameTranslation, string skin, string expression)

@@ -967,7 +967,7 @@ namespace Alsanor.Solvovio
 
                 if (view != null)
                 {
-                    view.ToggleActiveWheel();
+                    view.ToggleActiveWheel(true);
 
                     TearDown();
                     WireUp();

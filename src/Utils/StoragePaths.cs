@@ -23,6 +23,8 @@ namespace Alsanor.Utils
 			LargeStoragePath = javaObject.Call<string>("getAbsolutePath");
 			Debug.Log ("SecureStoragePath: " + SecureStoragePath + " LargeStoragePath:" + LargeStoragePath);
 			InitAlternativeSecureStoragePath();
+            #else
+            SecureStoragePath = LargeStoragePath = Application.persistentDataPath;
             #endif
         }
 

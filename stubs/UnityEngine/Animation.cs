@@ -168,6 +168,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, float> _floats = new Dictionary<int, float>();
         private readonly Dictionary<int, int> _integers = new Dictionary<int, int>();
+        private readonly Dictionary<int, bool> _bools = new Dictionary<int, bool>();
         private readonly HashSet<int> _triggers = new HashSet<int>();
 
         public float speed { get; set; } = 1f;
@@ -212,6 +213,11 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             _integers[StringToHash(name)] = value;
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            _bools[StringToHash(name)] = value;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -1,5 +1,6 @@
 // Stand-in for Unity's platform statics (Unity engine): Application, Screen, SystemInfo, Input, Social, Debug and Resources, with their enums, for a headless player.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -252,9 +253,17 @@ namespace UnityEngine
             return LoadText(path);
         }
 
-        // TextAsset reads a file; any other asset type is a new blank placeholder named after the path.
+        // Assets the host program supplies by path, as the project's asset folders would.
+        public static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+
+        // TextAsset reads a file; any other asset type is a supplied asset or a new blank placeholder named after the path.
         public static T Load<T>(string path) where T : Object
         {
+            Object supplied;
+            if (prefabs.TryGetValue(path, out supplied) && supplied is T)
+            {
+                return (T)supplied;
+            }
             if (typeof(T).IsAssignableFrom(typeof(TextAsset)))
             {
                 return (T)(Object)LoadText(path);

@@ -20,7 +20,7 @@ namespace Alsanor.Futurama.Service.Headless
         /// </summary>
         public string eTag { get { return null; } }
 
-        public object dataLock { get { return null; } }
+        public object dataLock { get { return this; } }
 
         public JSONNode LoadFromDisk() { return null; }
 

@@ -1,13 +1,15 @@
 // Stand-in for hollywoood.ContextView (the maker's library, imported by AppView as `hollywoood`): the scene root view that owns a StrangeIoC context.
 using Alsanor.Strange.Mediators;
 using strange.extensions.context.api;
+using strange.extensions.context.impl;
 using UnityEngine;
 
 namespace hollywoood
 {
     /// <summary>
     /// Awake builds the context once through GetContext; Start then calls Init and
-    /// ContextStarted.
+    /// ContextStarted. Views passed to Mediate are mediated through the context's
+    /// MediateViewSignal.
     /// </summary>
     public abstract class ContextView : MediatableView
     {
@@ -17,6 +19,8 @@ namespace hollywoood
         {
             base.Awake();
             context = GetContext();
+            // The views this view is asked to mediate go to its context's MediateViewSignal.
+            mediate += view => ((CrossContext)context).injectionBinder.GetInstance<MediateViewSignal>().Dispatch(view);
         }
 
         protected override void Start()

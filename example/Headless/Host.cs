@@ -1,0 +1,390 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Alsanor.Futurama;
+using Alsanor.Solvovio;
+using Alsanor.Strange.Mediators;
+using Entitas;
+using strange.extensions.context.impl;
+using strange.extensions.injector.api;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Headless
+{
+    /// <summary>
+    /// Unity's part for the headless views: it creates the app view and, when the app loads the
+    /// game, the game view with its board view, as loading the game scene would. It runs frames
+    /// the way the player loop drives TickService, and passes input where Unity's input would
+    /// reach the code.
+    /// </summary>
+    public class Host
+    {
+        public const float FrameTime = 1f / 30f;
+        private const float SlowUpdateInterval = 0.2f;
+        private const int SettleFrames = 90;
+
+        private readonly TextWriter _out;
+        private HeadlessAppView _appView;
+        private IInjectionBinder _app;
+        private HeadlessGameView _gameView;
+        private IInjectionBinder _game;
+        private BoardView _boardView;
+        private float _slowUpdateDelay;
+        private bool _gameRemoved;
+        private string _bannerShown;
+        private float _bannerTime;
+
+        public Host(TextWriter output)
+        {
+            _out = output;
+        }
+
+        public IInjectionBinder app { get { return _app; } }
+
+        public IInjectionBinder game { get { return _game; } }
+
+        /// <summary>
+        /// Creates the app view and calls Awake; the context starts itself. Then it lets the
+        /// app settle.
+        /// </summary>
+        public void Start()
+        {
+            CreateSceneServices();
+            Alsanor.Utils.Timer.Start();
+            _appView = new HeadlessAppView();
+            _appView.Awake();
+            _app = ((CrossContext)_appView.context).injectionBinder;
+            _app.GetInstance<RemoveGameSignal>().AddListener(() => _gameRemoved = true);
+            Frames(SettleFrames);
+        }
+
+        /// <summary>
+        /// One action: "N" (frames), "event NAME" (a screen's button), "signal NAME [ARGS]" (the
+        /// signal a screen's button sends), "start level N" (the level
+        /// node on the map, counted from 1), "swap A B" (a drag on the board) or "tap A".
+        /// </summary>
+        public void Run(string line)
+        {
+            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            int frames;
+            if (int.TryParse(words[0], out frames))
+            {
+                Frames(frames);
+                return;
+            }
+            switch (words[0])
+            {
+                case "event":
+                    Need(words, 2, "event NAME");
+                    _app.GetInstance<ManagedViewEventSignal>().Dispatch(words[1]);
+                    break;
+                case "start":
+                    Need(words, 3, "start level N");
+                    _app.GetInstance<StartLevelSignal>().Dispatch(Number(words[2]) - 1);
+                    break;
+                case "swap":
+                    Need(words, 3, "swap A B");
+                    Drag(Number(words[1]), Number(words[2]));
+                    break;
+                case "tap":
+                    Need(words, 2, "tap A");
+                    Tap(Number(words[1]));
+                    break;
+                case "signal":
+                    Need(words, 2, "signal NAME [ARGS]");
+                    DispatchSignal(words);
+                    break;
+                default:
+                    throw new ArgumentException("unknown action: " + line + " (N, event NAME, signal NAME [ARGS], start level N, swap A B, tap A, quit)");
+            }
+            Frames(SettleFrames);
+        }
+
+        /// <summary>
+        /// Runs frames: the engine loop, then what TickService does in LateUpdate.
+        /// </summary>
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                FrameLoop.Step(FrameTime);
+                Tick(_app, FrameTime);
+                LoadOrDropGame();
+                PlayBanners(FrameTime);
+            }
+        }
+
+        /// <summary>
+        /// The round's two banners are timed screens that go on by themselves once shown long
+        /// enough. Headless views create no screens, so the host does what their mediators do:
+        /// the objectives banner shows the board when it appears, then hides and starts the game
+        /// once the game has loaded; the won banner marks itself finished and continues.
+        /// </summary>
+        private void PlayBanners(float deltaTime)
+        {
+            string top = TopLayer();
+            string banner = Array.Find(top.Split('+'), s => s == "ObjectivesBanner" || s == "WonBanner");
+            if (banner == null || _game == null)
+            {
+                _bannerShown = null;
+                return;
+            }
+            var view = _app.GetInstance<ISettings>().view;
+            var game = _app.GetInstance<IGame>();
+            if (banner != _bannerShown)
+            {
+                _bannerShown = banner;
+                _bannerTime = 0f;
+                if (banner == "ObjectivesBanner")
+                {
+                    game.starting = true;
+                    _app.GetInstance<ShowBoardSignal>().Dispatch();
+                }
+            }
+            _bannerTime += deltaTime;
+            if (banner == "ObjectivesBanner" && _bannerTime > view.objectivesBannerVisibleDuration && game.loaded)
+            {
+                _bannerShown = null;
+                _app.GetInstance<ManagedViewEventSignal>().Dispatch("!Continue");
+                _game.GetInstance<StartGameSignal>().Dispatch();
+            }
+            else if (banner == "WonBanner" && _bannerTime > view.wonBannerVisibleDuration && _app.GetInstance<IUIFlow>().autoTransitionsEnabled)
+            {
+                _bannerShown = null;
+                game.wonBannerFinished = true;
+                _app.GetInstance<ManagedViewEventSignal>().Dispatch("WonBanner!Continue");
+            }
+        }
+
+        private string TopLayer()
+        {
+            string stack = _app.GetInstance<IUIFlow>().screenStack ?? "";
+            return stack.Substring(stack.LastIndexOf('/') + 1);
+        }
+
+        /// <summary>
+        /// Dispatches the signal a screen's button sends, by its name without "Signal", with its
+        /// values written as words: the game's signal while a round runs, else the app's.
+        /// </summary>
+        private void DispatchSignal(string[] words)
+        {
+            string typeName = words[1].EndsWith("Signal") ? words[1] : words[1] + "Signal";
+            Type type = typeof(IUser).Assembly.GetType("Alsanor.Futurama." + typeName) ?? typeof(IUser).Assembly.GetType("Alsanor.Solvovio." + typeName);
+            if (type == null)
+            {
+                throw new ArgumentException("no signal " + typeName);
+            }
+            object signal = (_game ?? _app).GetInstance(type);
+            var dispatch = Array.Find(type.GetMethods(), m => m.Name == "Dispatch" && m.GetParameters().Length == words.Length - 2);
+            if (dispatch == null)
+            {
+                throw new ArgumentException(typeName + " does not take " + (words.Length - 2) + " values");
+            }
+            var parameters = dispatch.GetParameters();
+            var values = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                Type valueType = parameters[i].ParameterType;
+                values[i] = valueType.IsEnum ? Enum.Parse(valueType, words[i + 2]) : Convert.ChangeType(words[i + 2], valueType, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            dispatch.Invoke(signal, values);
+        }
+
+        private void Tick(IInjectionBinder binder, float deltaTime)
+        {
+            var timeTicker = binder.GetInstance<ITimeTicker>();
+            timeTicker.Update(deltaTime);
+            binder.GetInstance<FrameUpdateSignal>().Dispatch();
+            _slowUpdateDelay += deltaTime;
+            if (_slowUpdateDelay > SlowUpdateInterval)
+            {
+                timeTicker.SlowUpdate(_slowUpdateDelay);
+                binder.GetInstance<SlowUpdateSignal>().Dispatch(_slowUpdateDelay);
+                _slowUpdateDelay = 0f;
+            }
+        }
+
+        /// <summary>
+        /// The game scene is there while the flow shows the game screen, and goes when the app
+        /// removes the game.
+        /// </summary>
+        private void LoadOrDropGame()
+        {
+            if (_gameRemoved)
+            {
+                _gameRemoved = false;
+                DropGame();
+            }
+            var uiFlow = _app.GetInstance<IUIFlow>();
+            bool gameShown = Array.IndexOf(uiFlow.screenStack.Split('/', '+'), HandleScreenFlow.GAME_SCREEN_ID) >= 0;
+            if (gameShown && _gameView == null)
+            {
+                LoadGame();
+            }
+        }
+
+        private void LoadGame()
+        {
+            _gameView = new HeadlessGameView();
+            _gameView.Awake();
+            _game = ((CrossContext)_gameView.context).injectionBinder;
+            var boardObject = new GameObject("Board");
+            _boardView = boardObject.AddComponent<BoardView>();
+            _game.GetInstance<MediateViewSignal>().Dispatch(_boardView);
+        }
+
+        private void DropGame()
+        {
+            if (_boardView != null)
+            {
+                UnityEngine.Object.Destroy(_boardView.gameObject);
+            }
+            _boardView = null;
+            _gameView = null;
+            _game = null;
+        }
+
+        /// <summary>
+        /// The objects the main scene holds that the game's views look up: the "Services" object
+        /// with its PrefabService, and the touch collider prefab the board view instantiates.
+        /// </summary>
+        private static void CreateSceneServices()
+        {
+            var services = new GameObject("Services");
+            services.tag = "Services";
+            services.AddComponent<PrefabService>();
+            var touchCollider = new GameObject("TouchCollider");
+            touchCollider.AddComponent<TouchIndex>();
+            Resources.prefabs["Prefabs/Game/TouchCollider"] = touchCollider;
+        }
+
+        private void Drag(int origin, int target)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            data.pointerPressRaycast = new RaycastResult { gameObject = TouchCollider(origin) };
+            data.pointerCurrentRaycast = data.pointerPressRaycast;
+            ExecuteEvents.Execute<IBeginDragHandler>(BoardObject(), data, (h, d) => h.OnBeginDrag((PointerEventData)d));
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = TouchCollider(target) };
+            ExecuteEvents.Execute<IDragHandler>(BoardObject(), data, (h, d) => h.OnDrag((PointerEventData)d));
+        }
+
+        private void Tap(int index)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            data.pointerPress = TouchCollider(index);
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = data.pointerPress };
+            ExecuteEvents.Execute<IPointerClickHandler>(BoardObject(), data, (h, d) => h.OnPointerClick((PointerEventData)d));
+        }
+
+        private GameObject BoardObject()
+        {
+            if (_boardView == null)
+            {
+                throw new ArgumentException("no round is running");
+            }
+            return _boardView.gameObject;
+        }
+
+        private GameObject TouchCollider(int index)
+        {
+            foreach (var touch in _boardView.GetComponentsInChildren<TouchIndex>())
+            {
+                if (touch.index == index)
+                {
+                    return touch.gameObject;
+                }
+            }
+            throw new ArgumentException("no board cell " + index);
+        }
+
+        /// <summary>
+        /// What the screen would show: the screen, lives and currency, and in a round the board
+        /// by layer, score, moves left and objectives.
+        /// </summary>
+        public string Describe()
+        {
+            var text = new StringBuilder();
+            var user = _app.GetInstance<IUser>();
+            text.AppendFormat("screen: {0} | lives: {1} | currency: {2}", _app.GetInstance<IUIFlow>().screenStack, user.lives, user.currency);
+            text.AppendLine();
+            if (_game != null)
+            {
+                DescribeRound(text);
+            }
+            return text.ToString().TrimEnd();
+        }
+
+        private void DescribeRound(StringBuilder text)
+        {
+            var level = _game.GetInstance<ILevel>();
+            var round = _game.GetInstance<IRound>();
+            var score = _game.GetInstance<IScore>();
+            text.AppendFormat("level: {0} | score: {1} | moves left: {2} of {3}", level.name, score.amount, round.maxMoves - round.moves, round.maxMoves);
+            text.AppendLine();
+            var objectives = _game.GetInstance<IObjectives>().GetProgress();
+            text.AppendFormat("objectives: {0}/{1}", objectives.amountCollected, objectives.amountRequired);
+            text.AppendLine();
+            var board = _game.GetInstance<IBoard>();
+            foreach (var layer in new[] { LayerId.Items, LayerId.Covers, LayerId.Fields })
+            {
+                var rows = new List<string>();
+                bool empty = true;
+                for (int y = 0; y < board.height; y++)
+                {
+                    var row = new StringBuilder("  ");
+                    for (int x = 0; x < board.width; x++)
+                    {
+                        string cell = Cell(board, board.GetItemAt(layer, y * board.width + x));
+                        empty &= cell == " . ";
+                        row.Append(cell).Append(' ');
+                    }
+                    rows.Add(row.ToString().TrimEnd());
+                }
+                if (!empty)
+                {
+                    text.AppendLine(layer + ":");
+                    rows.ForEach(r => text.AppendLine(r));
+                }
+            }
+        }
+
+        /// <summary>
+        /// A cell as three letters: the item type's first two letters and its colour number, or
+        /// " . " for an empty slot.
+        /// </summary>
+        private static string Cell(IBoard board, Entity entity)
+        {
+            if (entity == null || board.IsNullEntity(entity) || !entity.HasComponent(CId.ItemType))
+            {
+                return " . ";
+            }
+            var type = entity.GetComponent<ItemType>(CId.ItemType).id;
+            if (type == ItemTypeId.None)
+            {
+                return " . ";
+            }
+            string color = entity.HasComponent(CId.ItemColor) ? entity.GetComponent<ItemColor>(CId.ItemColor).id.ToString().Replace("Color", "") : " ";
+            return type.ToString().Substring(0, 2) + (color.Length == 1 ? color : " ");
+        }
+
+        private static void Need(string[] words, int count, string form)
+        {
+            if (words.Length < count)
+            {
+                throw new ArgumentException("usage: " + form);
+            }
+        }
+
+        private static int Number(string word)
+        {
+            int value;
+            if (!int.TryParse(word, out value))
+            {
+                throw new ArgumentException("not a number: " + word);
+            }
+            return value;
+        }
+    }
+}

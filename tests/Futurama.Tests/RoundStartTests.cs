@@ -1,0 +1,52 @@
+using System;
+using Alsanor.Futurama;
+using Alsanor.Solvovio;
+using Entitas;
+using Xunit;
+
+namespace Futurama.Tests
+{
+    public class RoundStartTests
+    {
+        [Fact]
+        public void LevelOneStartsWithTheLevelsSizeAndItsFixedItems()
+        {
+            var host = Game.Start();
+
+            host.Run("start level 1");
+
+            Assert.NotNull(host.game);
+            var board = host.game.GetInstance<IBoard>();
+            Assert.Equal(7, board.width);
+            Assert.Equal(9, board.height);
+            Assert.Equal(ItemTypeId.Bomb, TypeAt(board, 3, 4));
+            Assert.Equal(ItemTypeId.Bullet, TypeAt(board, 3, 6));
+            Assert.Equal(ColorId.Color2, ColorAt(board, 1, 2));
+            Assert.Equal(ColorId.Color2, ColorAt(board, 5, 2));
+            Assert.Equal(20, host.game.GetInstance<IRound>().maxMoves);
+        }
+
+        [Fact]
+        public void ALevelTheIndexDoesNotHoldIsReportedAsMissing()
+        {
+            var host = Game.Start();
+            var levels = host.app.GetInstance<ILevelDataProvider>();
+
+            Assert.NotNull(levels.GetLevelFromConfig(levels.currentWorldId, 0));
+            Assert.Null(levels.GetLevelFromConfig(levels.currentWorldId, 99));
+            Assert.Null(levels.GetLevelFromConfig(levels.currentWorldId, "no_such_level"));
+        }
+
+        private static ItemTypeId TypeAt(IBoard board, int x, int y)
+        {
+            Entity item = board.GetItemAt(LayerId.Items, y * board.width + x);
+            return item.GetComponent<ItemType>(CId.ItemType).id;
+        }
+
+        private static ColorId ColorAt(IBoard board, int x, int y)
+        {
+            Entity item = board.GetItemAt(LayerId.Items, y * board.width + x);
+            return item.GetComponent<ItemColor>(CId.ItemColor).id;
+        }
+    }
+}
