@@ -33,6 +33,7 @@ namespace Headless
         private BoardView _boardView;
         private float _slowUpdateDelay;
         private bool _gameRemoved;
+        private bool _full;
         private string _bannerShown;
         private float _bannerTime;
 
@@ -58,6 +59,19 @@ namespace Headless
             _app = ((CrossContext)_appView.context).injectionBinder;
             _app.GetInstance<RemoveGameSignal>().AddListener(() => _gameRemoved = true);
             Frames(SettleFrames);
+        }
+
+        /// <summary>
+        /// The app's own start instead of the headless one: LoadingHandler, then the "Main"
+        /// scene's AppView and its AppContext, with the scene's services ticking through
+        /// TickService. Rounds need the game scene, which only the headless start has.
+        /// </summary>
+        public void StartFull(string configsFolder)
+        {
+            _full = true;
+            MainScene.Load(configsFolder, FrameTime);
+            _app = ((CrossContext)Context.firstContext).injectionBinder;
+            Frames(SettleFrames * 3);
         }
 
         /// <summary>
@@ -110,6 +124,10 @@ namespace Headless
             for (int i = 0; i < count; i++)
             {
                 FrameLoop.Step(FrameTime);
+                if (_full)
+                {
+                    continue;
+                }
                 Tick(_app, FrameTime);
                 LoadOrDropGame();
                 PlayBanners(FrameTime);

@@ -1,6 +1,7 @@
 using Alsanor.Futurama.Model;
 using Alsanor.Futurama.Service;
 using strange.extensions.command.impl;
+using UnityEngine;
 using Alsanor.Futurama.Service.Headless;
 
 namespace Alsanor.Futurama
@@ -27,6 +28,13 @@ namespace Alsanor.Futurama
             Bind<IAssetService, HeadlessAssetService>();
             Bind<ICDNContentService, HeadlessCDNContentService>();
             injectionBinder.Bind<IAudioService>().To<HeadlessAudioService>().ToSingleton().CrossContext();
+
+            // The store, as on the scene's "Services" object, through the in-app purchase stand-in.
+            PaymentService payment = GameObject.FindGameObjectWithTag("Services").AddComponent<PaymentService>();
+            payment.supportedCharacterAsset = new TextAsset(string.Empty);
+            payment.paymentServiceStatusChangedSignal = injectionBinder.GetInstance<PaymentServiceStatusChangedSignal>();
+            payment.purchaseFinishedSignal = injectionBinder.GetInstance<PurchaseFinishedSignal>();
+            injectionBinder.Bind<IPaymentService>().ToValue(payment).CrossContext();
 
             // Must follow the bindings, since GetInstance resolves ITickService through them and
             // creates the singleton here.

@@ -8,6 +8,10 @@ namespace UnityEngine
     {
         private readonly byte[] _bytes;
 
+        public TextAsset(string text) : this(string.Empty, Encoding.UTF8.GetBytes(text))
+        {
+        }
+
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;

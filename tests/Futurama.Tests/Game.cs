@@ -17,13 +17,33 @@ namespace Futurama.Tests
     {
         public static Host Start()
         {
+            var host = NewHost(NewDataFolder());
+            host.Start();
+            return host;
+        }
+
+        /// <summary>
+        /// The app's own start (LoadingHandler and the main scene), saving into the given folder.
+        /// </summary>
+        public static Host StartFull(string dataFolder)
+        {
+            var host = NewHost(dataFolder);
+            host.StartFull("../../configs");
+            return host;
+        }
+
+        public static string NewDataFolder()
+        {
+            return Path.Combine(Path.GetTempPath(), "futurama-tests-" + Guid.NewGuid().ToString("N"));
+        }
+
+        private static Host NewHost(string dataFolder)
+        {
             Directory.SetCurrentDirectory(Path.Combine(RepositoryRoot(), "example", "Headless"));
             FrameLoop.Reset();
             Context.firstContext = null;
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "futurama-tests-" + Guid.NewGuid().ToString("N"));
-            var host = new Host(TextWriter.Null);
-            host.Start();
-            return host;
+            Application.persistentDataPath = dataFolder;
+            return new Host(TextWriter.Null);
         }
 
         private static string RepositoryRoot()

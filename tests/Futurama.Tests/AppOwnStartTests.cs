@@ -1,0 +1,62 @@
+using System.IO;
+using System.Reflection;
+using Alsanor.Foundation.Json;
+using Alsanor.Futurama;
+using Alsanor.Solvovio;
+using UnityEngine;
+using Xunit;
+
+namespace Futurama.Tests
+{
+    public class AppOwnStartTests
+    {
+        [Fact]
+        public void TheFullStartCreatesTheUserWithTheSettingsLivesAndCurrencyAndSavesIt()
+        {
+            string data = Game.NewDataFolder();
+            var host = Game.StartFull(data);
+
+            var user = host.app.GetInstance<IUser>();
+            Assert.Equal(host.app.GetInstance<ISettings>().maxLives, user.lives);
+            Assert.Equal(host.app.GetInstance<IPricing>().initialAmountCurrency, user.currency);
+            JSONNode saved = JSON.Deserialize(File.ReadAllText(Path.Combine(data, "userData.json"))).GetNode("data");
+            Assert.Equal(user.currency, saved.GetInt("currency", -1));
+            Assert.Contains("WorldMap", host.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
+        public void ASecondStartLoadsTheUserWithTheChangeMadeInBetween()
+        {
+            string data = Game.NewDataFolder();
+            var first = Game.StartFull(data);
+            var user = first.app.GetInstance<IUser>();
+            int currency = user.currency;
+            user.currency = currency - 7;
+            first.app.GetInstance<SaveUserSignal>().Dispatch(true);
+            first.Frames(10);
+
+            var second = Game.StartFull(data);
+
+            Assert.Equal(currency - 7, second.app.GetInstance<IUser>().currency);
+        }
+
+        [Fact]
+        public void ResumingFromBackgroundSyncsTheUserAndTheConfig()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            bool userSynced = false, configSynced = false;
+            host.app.GetInstance<SyncUserSignal>().AddListener((timeout, done) => userSynced = true);
+            host.app.GetInstance<SyncConfigSignal>().AddListener((timeout, done) => configSynced = true);
+            var lifeCycle = GameObject.FindGameObjectWithTag("Services").GetComponent<LifeCycleService>();
+            MethodInfo pause = typeof(LifeCycleService).GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+            pause.Invoke(lifeCycle, new object[] { true });
+            host.Frames(30);
+            pause.Invoke(lifeCycle, new object[] { false });
+            host.Frames(30);
+
+            Assert.True(userSynced);
+            Assert.True(configSynced);
+        }
+    }
+}
