@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
@@ -184,7 +185,8 @@ namespace Headless
 
         /// <summary>
         /// Dispatches the signal a screen's button sends, by its name without "Signal", with its
-        /// values written as words: the game's signal while a round runs, else the app's.
+        /// values written as words (callbacks stay empty): the app's signal, or the round's where only
+        /// the round binds it.
         /// </summary>
         private void DispatchSignal(string[] words)
         {
@@ -194,18 +196,27 @@ namespace Headless
             {
                 throw new ArgumentException("no signal " + typeName);
             }
-            object signal = (_game ?? _app).GetInstance(type);
-            var dispatch = Array.Find(type.GetMethods(), m => m.Name == "Dispatch" && m.GetParameters().Length == words.Length - 2);
+            var binder = _app.GetBinding(type) == null && _game != null && _game.GetBinding(type) != null ? _game : _app;
+            object signal = binder.GetInstance(type);
+            // Callbacks are what a screen passes along; typed actions leave them empty.
+            Func<System.Reflection.ParameterInfo, bool> isCallback = p => typeof(Delegate).IsAssignableFrom(p.ParameterType);
+            var dispatch = Array.Find(type.GetMethods(), m => m.Name == "Dispatch" && m.GetParameters().Count(p => !isCallback(p)) == words.Length - 2);
             if (dispatch == null)
             {
                 throw new ArgumentException(typeName + " does not take " + (words.Length - 2) + " values");
             }
             var parameters = dispatch.GetParameters();
             var values = new object[parameters.Length];
+            int word = 2;
             for (int i = 0; i < parameters.Length; i++)
             {
                 Type valueType = parameters[i].ParameterType;
-                values[i] = valueType.IsEnum ? Enum.Parse(valueType, words[i + 2]) : Convert.ChangeType(words[i + 2], valueType, System.Globalization.CultureInfo.InvariantCulture);
+                if (isCallback(parameters[i]))
+                {
+                    continue;
+                }
+                string text = words[word++];
+                values[i] = valueType.IsEnum ? Enum.Parse(valueType, text) : Convert.ChangeType(text, valueType, System.Globalization.CultureInfo.InvariantCulture);
             }
             dispatch.Invoke(signal, values);
         }

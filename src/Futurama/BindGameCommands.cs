@@ -75,6 +75,7 @@ namespace Alsanor.Futurama
 			commandBinder.Bind<HandleLossSignal>().To<HandleLoss>();
 			commandBinder.Bind<PrepareNextMoveSignal>().To<PrepareNextMove>();
 			commandBinder.Bind<InitInputSignal>().To<InitInput>();
+			commandBinder.Bind<AdvanceTutorialSignal>().To<AdvanceTutorial>();
 			commandBinder.Bind<ReshuffleGemsSignal>().To<ReshuffleGems>();
 			commandBinder.Bind<AnimateReshuffleSignal>().To<AnimateReshuffle>();
 			commandBinder.Bind<CheckForViralSpreadingSignal>().To<CheckForViralSpreading>();

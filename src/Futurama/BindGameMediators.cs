@@ -19,6 +19,7 @@ namespace Alsanor.Futurama
 			mediatorMap.Register<IBoostsView, BoostsMediator>();
 			mediatorMap.Register<IBoostBubbleView, BoostBubbleMediator>();
 			mediatorMap.Register<ITutorialUIView, TutorialUIMediator>();
+			mediatorMap.Register<ITutorialView, TutorialMediator>();
 			mediatorMap.Register<ICompanionView, CompanionMediator>();
 			mediatorMap.Register<IDebugConnectorView, DebugConnectorMediator>();
 		}

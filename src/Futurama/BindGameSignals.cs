@@ -24,7 +24,6 @@ namespace Alsanor.Futurama
 			// Within the game.
 			Bind<GameStartedSignal>();
 			Bind<ShowPreGameBoostBannerSignal>();
-			Bind<AdvanceTutorialSignal>();
 			Bind<ShowTutorialStepSignal>();
 			Bind<TutorialFinishedSignal>();
 			Bind<TutorialInputCompletedSignal>();

@@ -27,7 +27,10 @@ namespace Alsanor.Futurama
             Bind<IAchievementsService, HeadlessAchievementsService>();
             Bind<IAssetService, HeadlessAssetService>();
             Bind<ICDNContentService, HeadlessCDNContentService>();
+            Bind<INotificationService, HeadlessNotificationService>();
+            Bind<INativeShareService, HeadlessNativeShareService>();
             injectionBinder.Bind<IAudioService>().To<HeadlessAudioService>().ToSingleton().CrossContext();
+            injectionBinder.GetInstance<ILoadingScreenService>().onLoadingScreenActivated = injectionBinder.GetInstance<LoadingScreenActivatedSignal>();
 
             // The store, as on the scene's "Services" object, through the in-app purchase stand-in.
             PaymentService payment = GameObject.FindGameObjectWithTag("Services").AddComponent<PaymentService>();
@@ -35,6 +38,21 @@ namespace Alsanor.Futurama
             payment.paymentServiceStatusChangedSignal = injectionBinder.GetInstance<PaymentServiceStatusChangedSignal>();
             payment.purchaseFinishedSignal = injectionBinder.GetInstance<PurchaseFinishedSignal>();
             injectionBinder.Bind<IPaymentService>().ToValue(payment).CrossContext();
+
+            // Rewarded video, as on the scene's "Services" object, through the Fyber stand-in.
+            VideoAdsService videoAds = GameObject.FindGameObjectWithTag("Services").AddComponent<VideoAdsService>();
+            videoAds.videoAdsStatusUpdatedSignal = injectionBinder.GetInstance<VideoAdsStatusUpdatedSignal>();
+            injectionBinder.Bind<IVideoAdsService>().ToValue(videoAds).CrossContext();
+
+            // The Twitcher feed's store, as on the scene's "Services" object: the feed on disk and
+            // in the key-value store stand-in.
+            TwitcherFeedDataService twitcherFeed = GameObject.FindGameObjectWithTag("Services").AddComponent<TwitcherFeedDataService>();
+            twitcherFeed.feed = injectionBinder.GetInstance<ITwitcherUserFeed>();
+            injectionBinder.Bind<ITwitcherFeedDataService>().ToValue(twitcherFeed).CrossContext();
+
+            Bind<IInterstitialsService, HeadlessInterstitialsService>();
+            Bind<ICrosslinkingInterstitialsService, HeadlessCrosslinkingInterstitialsService>();
+            injectionBinder.GetInstance<ICrosslinkingInterstitialsService>().user = injectionBinder.GetInstance<IUser>();
 
             // Must follow the bindings, since GetInstance resolves ITickService through them and
             // creates the singleton here.

@@ -4,8 +4,8 @@ using Alsanor.Strange.Mediators;
 namespace Alsanor.Futurama
 {
 	/// <summary>
-	/// Runs when the app context has finished its init. Sets the user's language and starts the
-	/// CDN downloads, hands the UI roots to the flow, mediates the app view, shows the first
+	/// Runs when the app context has finished its init. Sets the user's language, starts Helpshift
+	/// and the CDN downloads, hands the UI roots to the flow, mediates the app view, shows the first
 	/// screens and the user's world map, and then tells the view that the app has started.
 	/// </summary>
 	public class InitApp : Command
@@ -18,6 +18,9 @@ namespace Alsanor.Futurama
 
 		[Inject]
 		public ILocalizationService localizationService { get; set; }
+
+		[Inject]
+		public IHelpshiftService helpshift { get; set; }
 
 		[Inject]
 		public ICDNContentService cdnContentService { get; set; }
@@ -37,6 +40,12 @@ namespace Alsanor.Futurama
 		[Inject]
 		public SetWorldAndLoadAsyncSignal setWorldAndLoadAsync { get; set; }
 
+		[Inject]
+		public IVideoAdsService videoAdsService { get; set; }
+
+		[Inject]
+		public ISettings settings { get; set; }
+
 		public override void Execute()
 		{
 			Log.Info("INIT : STARTING APP ...");
@@ -46,9 +55,13 @@ namespace Alsanor.Futurama
 			{
 				localizationService.SetLanguage(user.language);
 			}
+			// Help and feedback start in the user's language.
+			helpshift.Init(user);
 
 			cdnContentService.CleanupDownloadedAssets(cdnConfig.minBundleVersions);
 			cdnContentService.Init(true, cdnConfig.startDelaySeconds, cdnConfig.directoriesToSync);
+			videoAdsService.Init(settings.videoAdsDeviceBlacklist);
+			videoAdsService.Refresh();
 
 			initManagedViews.Dispatch();
 			mediateView.Dispatch(view);

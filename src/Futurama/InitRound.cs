@@ -6,7 +6,8 @@ namespace Alsanor.Futurama
 	/// <summary>
 	/// Sets up the round from the level and the settings. The round starts in Tutorial mode, in
 	/// which nothing counts as a move, until input is first opened (InitInput). The level's colours
-	/// spawn in its order, each with the same share to start with.
+	/// spawn in its order, each with the same share to start with. The last round's statistics
+	/// start over.
 	/// </summary>
 	public class InitRound : Command
 	{
@@ -19,8 +20,12 @@ namespace Alsanor.Futurama
 		[Inject]
 		public ISettings settings { get; set; }
 
+		[Inject]
+		public ILastRoundStatistics lastRoundStatistics { get; set; }
+
 		public override void Execute()
 		{
+			lastRoundStatistics.Reset();
 			round.maxMoves = level.maxMoves;
 			round.moves = 0;
 			round.gameMode = GameMode.Tutorial;

@@ -25,6 +25,12 @@ namespace Alsanor.Futurama
         [Inject]
         public ManagedViewEventSignal managedViewEvent { get; set; }
 
+        [Inject]
+        public IVideoAdsService videoAdsService { get; set; }
+
+        [Inject]
+        public ISettings settings { get; set; }
+
         public StartHeadlessApp() {}
 
         public override void Execute()
@@ -35,6 +41,9 @@ namespace Alsanor.Futurama
             timeTicker.startTime = ThreadSafe.Time.EpochTime();
 
             refreshFromConfig.Dispatch();
+            // The ad service starts on the settings just read, and asks for a first offer.
+            videoAdsService.Init(settings.videoAdsDeviceBlacklist);
+            videoAdsService.Refresh();
             mediateView.Dispatch(view);
             managedViewEvent.Dispatch("!Init");
 

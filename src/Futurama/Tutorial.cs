@@ -17,6 +17,9 @@ namespace Alsanor.Futurama
 		private const string KEY_BOOST_ENABLED = "boostEnabled";
 		private const string KEY_SHOW_ARROW = "showArrow";
 		private const string KEY_REPEAT_ENDLESS = "repeatEndless";
+		private const string KEY_SPEAKER = "speaker";
+		private const string KEY_TEXT = "text";
+		private const string KEY_HELPING_HAND = "helpingHand";
 
 		private List<TutorialStep> _steps;
 
@@ -102,6 +105,9 @@ namespace Alsanor.Futurama
 			showHints = data.GetBoolean(KEY_SHOW_HINTS);
 			_steps = data.GetNode(KEY_STEPS).ToList(node => new TutorialStep
 			{
+				speaker = EnumUtils.ParseEnum<TutorialStep.Speaker>(node.GetString(KEY_SPEAKER, TutorialStep.Speaker.Instructor.ToString())),
+				text = node.GetString(KEY_TEXT),
+				helpingHand = node.GetNode(KEY_HELPING_HAND, new JSONArray()).ToList(cell => cell.AsInt()),
 				freeBoost = EnumUtils.ParseEnum<BoostType>(node.GetString(KEY_FREE_BOOST, BoostType.None.ToString())),
 				boostEnabled = node.GetBoolean(KEY_BOOST_ENABLED),
 				showArrow = node.GetBoolean(KEY_SHOW_ARROW),

@@ -27,6 +27,19 @@ namespace Alsanor.Futurama
             Speaker.BossBattleInstructor
         };
 
+        public Speaker speaker { get; set; }
+
+        /// <summary>
+        /// The localization key of the step's text.
+        /// </summary>
+        public string text { get; set; }
+
+        /// <summary>
+        /// The board cells the helping hand moves over, in order (a swap is from and to); empty
+        /// for no hand.
+        /// </summary>
+        public List<int> helpingHand { get; set; }
+
         /// <summary>
         /// The boost the player gets for free in this step.
         /// </summary>

@@ -4,7 +4,8 @@ namespace Alsanor.Futurama
 {
 	/// <summary>
 	/// Writes the move's outcome into the round's statistics at the end of each move: score and
-	/// stars, objective progress, and the move's cascades. isWon tells whether this move won.
+	/// stars, objective progress, the move's cascades and the companion's charging. isWon tells
+	/// whether this move won.
 	/// </summary>
 	public class UpdateRoundStats : Command
 	{
@@ -29,6 +30,9 @@ namespace Alsanor.Futurama
 		[Inject]
 		public GetObjectiveProgressSignal getObjectiveProgress { get; set;}
 
+		[Inject]
+		public ICompanion companion { get; set;}
+
 		public override void Execute()
 		{
 			lastRoundStatistics.score = score.amount;
@@ -45,6 +49,27 @@ namespace Alsanor.Futurama
 
 			lastRoundStatistics.amountCascades += round.cascades;
 			lastRoundStatistics.cascadesHistory.Add(round.cascades);
+
+			UpdateCompanionStats();
+		}
+
+		/// <summary>
+		/// Counts the moves the companion has been charging; on the move it turns Ready, that count
+		/// goes into the history and starts over.
+		/// </summary>
+		private void UpdateCompanionStats()
+		{
+			lastRoundStatistics.companionTotalCharge = companion.totalCharge;
+			if (companion.state == CompanionState.Charging)
+			{
+				lastRoundStatistics.movesCompanionCharged++;
+			}
+			else if (companion.state == CompanionState.Ready && companion.previousState != CompanionState.Ready)
+			{
+				lastRoundStatistics.movesCompanionCharged++;
+				lastRoundStatistics.movesCompanionChargedHistory.Add(lastRoundStatistics.movesCompanionCharged);
+				lastRoundStatistics.movesCompanionCharged = 0;
+			}
 		}
 	}
 }

@@ -35,6 +35,12 @@ namespace strange.extensions.injector.api
         IInjector injector { get; }
 
         IInjectionBinding Bind<T>();
+
+        /// <summary>
+        /// The binding the key resolves through here (this context's own or a cross-context one),
+        /// or null.
+        /// </summary>
+        IInjectionBinding GetBinding(object key);
     }
 }
 
@@ -152,6 +158,11 @@ namespace strange.extensions.injector.impl
         public T GetInstance<T>()
         {
             return (T)GetInstance(typeof(T));
+        }
+
+        public IInjectionBinding GetBinding(object key)
+        {
+            return FindBinding((Type)key);
         }
 
         public object GetInstance(Type key)

@@ -58,5 +58,26 @@ namespace Futurama.Tests
             Assert.True(userSynced);
             Assert.True(configSynced);
         }
+    
+        [Fact]
+        public void AServerCommandIsAppliedOnceAndMarkedProcessed()
+        {
+            string data = Game.NewDataFolder();
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "Command.json"),
+                "{\"version\": 1, \"data\": [{\"id\": \"gift\", \"name\": \"AddCurrency\", \"args\": [25], \"created_at\": 1, \"completed_at\": 0}]}");
+            var host = Game.StartFull(data);
+            var user = host.app.GetInstance<IUser>();
+            var commands = host.app.GetInstance<ICommandBucketService>();
+            int currency = user.currency;
+            Assert.Single(commands.GetIncompleteCommands());
+
+            host.app.GetInstance<ProcessSbsCommandSignal>().Dispatch("gift");
+            host.Frames(10);
+
+            Assert.Equal(currency + 25, user.currency);
+            Assert.Empty(commands.GetIncompleteCommands());
+            Assert.True(commands.GetCommandById("gift").success);
+        }
     }
 }

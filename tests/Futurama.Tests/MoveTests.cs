@@ -1,40 +1,162 @@
 using System;
-using System.Linq;
 using System.Collections.Generic;
+using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using Entitas;
+using Headless;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Futurama.Tests
 {
     public class MoveTests
     {
-        private readonly ITestOutputHelper o;
-        public MoveTests(ITestOutputHelper o) { this.o = o; }
-
         [Fact]
-        public void ExploreWin()
+        public void ASwapThatMakesAThreeMatchRemovesItRefillsTheBoardScoresAndTakesOneMove()
         {
             var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            o.WriteLine("unlocked " + user.GetWorldLevelIsUnlocked(new WorldLevelPair { world = 0, level = 1 }) + " stars " + user.GetStars(0,0) + " lives " + user.lives);
             host.Run("start level 1");
-            var hint = host.game.GetInstance<IHint>();
+            Play.KeepRoundOpen(host);
             var board = host.game.GetInstance<IBoard>();
-            var mv = hint.suggestedMoves.First(m => m.resultingCombos.Count > 0);
-            var color = board.GetItemAt(LayerId.Items, mv.resultingCombos[0].items.First(i => i != mv.move.origin && i != mv.move.target)).GetComponent<ItemColor>(CId.ItemColor).id;
-            var obj = host.game.GetInstance<IObjectives>();
-            obj.colorWinningConditions[0] = new ColorWinningCondition { colors = new List<ColorId> { color }, amount = 1 };
-            host.Run("swap " + mv.move.origin + " " + mv.move.target);
-            var phases = host.game.GetInstance<IGamePhases>();
-            string last=""; for (int i = 0; i < 200; i++) { var cur = uiFlow.screenStack + " phase " + (host.game==null? "-" : host.game.GetInstance<IGamePhases>().currentType.ToString()) + " mode " + (host.game==null? "-" : host.game.GetInstance<IRound>().gameMode.ToString()); if (cur!=last) o.WriteLine(i + " " + cur); last=cur; host.Run("30"); } if (false) {
-              o.WriteLine(uiFlow.screenStack + " phase " + (host.game==null? "-" : host.game.GetInstance<IGamePhases>().currentType.ToString()) + " mode " + (host.game==null? "-" : host.game.GetInstance<IRound>().gameMode.ToString()));
-              host.Run("30");
+            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count == 1 && m.resultingCombos[0].items.Count == 3);
+            var matched = match.resultingCombos[0].items.Select(i => Play.ItemBeforeSwap(board, match.move, i)).ToList();
+
+            host.Run("swap " + match.move.origin + " " + match.move.target);
+            Play.Settle(host);
+
+            Assert.DoesNotContain(Play.Items(board), item => matched.Contains(item));
+            Assert.All(Play.Items(board), item => Assert.False(item.HasComponent(CId.Empty)));
+            Assert.True(host.game.GetInstance<IScore>().amount > 0);
+            Assert.Equal(1, host.game.GetInstance<IRound>().moves);
+        }
+
+        [Fact]
+        public void ASwapThatMakesNoMatchIsSwappedBackAndTakesNoMove()
+        {
+            var host = Game.Start();
+            host.Run("start level 1");
+            var board = host.game.GetInstance<IBoard>();
+            Play.ColorWithoutMoves(board);
+            var before = Play.Items(board);
+
+            host.Run("swap 22 29");
+
+            Assert.Equal(before, Play.Items(board));
+            Assert.Equal(0, host.game.GetInstance<IRound>().moves);
+            Assert.Equal(0, host.game.GetInstance<IScore>().amount);
+            Assert.Equal(PhaseType.ReceivingInput, host.game.GetInstance<IGamePhases>().currentType);
+        }
+
+        [Fact]
+        public void AFiveMatchLeavesABombAndSwappingTheBombClearsTheCellsAroundIt()
+        {
+            var host = Game.Start();
+            host.Run("start level 1");
+            Play.KeepRoundOpen(host);
+            var board = host.game.GetInstance<IBoard>();
+            Play.ColorWithoutMoves(board);
+            // Moving 22 down to 29 joins 29 with the pairs 35-42 and 37-38: five of Color2.
+            foreach (int index in new[] { 22, 35, 37, 38, 42 })
+            {
+                board.GetItemAt(LayerId.Items, index).GetComponent<ItemColor>(CId.ItemColor).id = ColorId.Color2;
             }
-            o.WriteLine("unlocked " + user.GetWorldLevelIsUnlocked(new WorldLevelPair { world = 0, level = 1 }) + " stars " + user.GetStars(0,0) + " score " + user.GetScore(0,0)+ " lives " + user.lives);
+
+            host.Run("swap 22 29");
+            Play.Settle(host);
+
+            var bomb = board.GetItemAt(LayerId.Items, 29);
+            Assert.Equal(ItemTypeId.Bomb, bomb.GetComponent<ItemType>(CId.ItemType).id);
+            var aroundTarget = board.GetNeighborIndices(36).Append(36).Select(i => board.GetItemAt(LayerId.Items, i)).Where(item => item != bomb).ToList();
+
+            host.Run("swap 29 36");
+            Play.Settle(host);
+
+            var items = Play.Items(board);
+            Assert.DoesNotContain(bomb, items);
+            Assert.DoesNotContain(items, item => aroundTarget.Contains(item));
+            Assert.Equal(2, host.game.GetInstance<IRound>().moves);
+        }
+
+        [Fact]
+        public void ABoardWithoutAPossibleMoveIsReshuffledIntoOneWithAMoveBeforeInputOpens()
+        {
+            var host = Game.Start();
+            host.Run("start level 3");
+            var board = host.game.GetInstance<IBoard>();
+            Play.ColorWithoutMoves(board);
+            var colors = Play.Colors(board);
+
+            host.Run("signal PrepareNextMove");
+            Play.Settle(host);
+
+            Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().amountReshuffles);
+            Assert.NotEqual(colors, Play.Colors(board));
+            Assert.NotEmpty(host.game.GetInstance<IHint>().suggestedMoves);
+            Assert.Equal(0, host.game.GetInstance<IRound>().moves);
+        }
+    }
+
+    /// <summary>
+    /// What the round tests share: waiting for a move to settle, reading the board, and the
+    /// arrange steps that take randomness out of a round.
+    /// </summary>
+    internal static class Play
+    {
+        /// <summary>
+        /// Runs frames until the board takes input again.
+        /// </summary>
+        public static void Settle(Host host)
+        {
+            var phases = host.game.GetInstance<IGamePhases>();
+            for (int i = 0; i < 60 && phases.currentType != PhaseType.ReceivingInput; i++)
+            {
+                host.Run("10");
+            }
+            Assert.Equal(PhaseType.ReceivingInput, phases.currentType);
+        }
+
+        /// <summary>
+        /// Puts the level's colour objective out of reach, so that no cascade wins the round.
+        /// </summary>
+        public static void KeepRoundOpen(Host host)
+        {
+            var conditions = host.game.GetInstance<IObjectives>().colorWinningConditions;
+            conditions[0] = new ColorWinningCondition { colors = conditions[0].colors, amount = 10000 };
+        }
+
+        /// <summary>
+        /// Colours every gem (x + 2y) mod 5: no cluster of three, and no swap makes one.
+        /// </summary>
+        public static void ColorWithoutMoves(IBoard board)
+        {
+            for (int index = 0; index < board.count; index++)
+            {
+                var item = board.GetItemAt(LayerId.Items, index);
+                if (item.HasComponent(CId.ItemColor))
+                {
+                    int color = (board.GetGridX(index) + 2 * board.GetGridY(index)) % 5;
+                    item.GetComponent<ItemColor>(CId.ItemColor).id = ColorId.Color0 + color;
+                }
+            }
+        }
+
+        public static List<Entity> Items(IBoard board)
+        {
+            return Enumerable.Range(0, board.count).Select(i => board.GetItemAt(LayerId.Items, i)).ToList();
+        }
+
+        public static List<ColorId> Colors(IBoard board)
+        {
+            return Items(board).Select(item => item.HasComponent(CId.ItemColor) ? item.GetComponent<ItemColor>(CId.ItemColor).id : ColorId.None).ToList();
+        }
+
+        /// <summary>
+        /// The item that a cell named after the swap holds before it.
+        /// </summary>
+        public static Entity ItemBeforeSwap(IBoard board, Move move, int index)
+        {
+            int before = index == move.origin ? move.target : index == move.target ? move.origin : index;
+            return board.GetItemAt(LayerId.Items, before);
         }
     }
 }

@@ -1,34 +1,135 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
+using Headless;
+using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Futurama.Tests
 {
+    /// <summary>
+    /// The Twitcher feed: twitches unlocked by won levels (configs/twitcher.json and
+    /// settings_twitcher.json: the Twitcher opens at level 1, twitch 1 unlocks there), the daily
+    /// twitch on resume, and the feed's own store.
+    /// </summary>
     public class TwitcherTests
     {
-        private readonly ITestOutputHelper o;
-        public TwitcherTests(ITestOutputHelper o) { this.o = o; }
-
         [Fact]
-        public void Explore()
+        public void WinningTheLevelThatUnlocksTheTwitcherAddsItsTwitchAndShowsTheNotification()
         {
             var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            o.WriteLine(host.Describe() + " highest " + user.highestWorldLevel.world + "/" + user.highestWorldLevel.level);
+            TwitchBase shown = null;
+            host.app.GetInstance<ShowTwitcherNotificationSignal>().AddListener(twitch => shown = twitch);
+
+            WinLevelOne(host);
+
+            Assert.True(host.app.GetInstance<ITwitcherUserFeed>().Contains(1));
+            Assert.Equal(1, shown.id);
+        }
+
+        [Fact]
+        public void BelowTheUnlockLevelNoTwitchIsAddedOrShown()
+        {
+            var host = Game.Start();
+            TwitchBase shown = null;
+            host.app.GetInstance<ShowTwitcherNotificationSignal>().AddListener(twitch => shown = twitch);
+
+            host.app.GetInstance<UnlockTwitchesSignal>().Dispatch();
+
+            Assert.Empty(host.app.GetInstance<ITwitcherUserFeed>().items);
+            Assert.Null(shown);
+        }
+
+        [Fact]
+        public void TheFeedSurvivesASaveAndALoad()
+        {
+            var host = Game.Start();
+            host.app.GetInstance<IUser>().SetScore(0, 0, 1000);
+            host.app.GetInstance<UnlockTwitchesSignal>().Dispatch();
+
+            var next = Game.StartFull(Application.persistentDataPath);
+
+            Assert.True(next.app.GetInstance<ITwitcherUserFeed>().Contains(1));
+        }
+
+        [Fact]
+        public void ResumingADayAfterTheLastDailyTwitchSchedulesTheNextInThisSession()
+        {
+            var host = StartFullPastLevelOne();
+            var feed = host.app.GetInstance<ITwitcherUserFeed>();
+            var twitcher = host.app.GetInstance<ISettings>().twitcher;
+            feed.lastDailyTwitchTime = DateTime.Now.AddHours(-twitcher.newDailyTwitchAfterHours - 1);
+
+            DateTime resumed = DateTime.Now;
+            AwakeFromBackground(host);
+
+            Assert.InRange(feed.nextDailyTwitchTime, resumed.AddSeconds(twitcher.delayInSessionMinSeconds), DateTime.Now.AddSeconds(twitcher.delayInSessionMaxSeconds));
+        }
+
+        [Fact]
+        public void ResumingAfterTheDailyNotificationAddsItsTwitchAndReplyAndSchedulesNoOtherThatDay()
+        {
+            var host = StartFullPastLevelOne();
+            var feed = host.app.GetInstance<ITwitcherUserFeed>();
+            feed.lastDailyTwitchTime = DateTime.Now.AddDays(-2);
+
+            // The daily twitch's notification came while the app was away.
+            feed.dailyTwitchOSNotificationTimes.Add(DateTime.Now.AddMinutes(-5));
+            AwakeFromBackground(host);
+
+            Assert.True(feed.Contains(101));
+            Assert.True(feed.Contains(102));
+            Assert.Equal(102, feed.lastDailyTwitchId);
+            Assert.Empty(feed.dailyTwitchOSNotificationTimes);
+            Assert.Equal(DateTime.MaxValue, feed.nextDailyTwitchTime);
+        }
+
+        /// <summary>
+        /// Plays the move the hint suggests with the most combos until the won screen shows, then
+        /// does what the won screen does when it shows.
+        /// </summary>
+        private static void WinLevelOne(Host host)
+        {
+            var uiFlow = host.app.GetInstance<IUIFlow>();
             host.Run("start level 1");
-            for (int i = 0; i < 25 && host.game != null; i++)
+            Func<bool> wonShown = () => uiFlow.screenStack.Split('/', '+').Contains("Won");
+            for (int i = 0; i < 60 && !wonShown(); i++)
             {
-                var hint = host.game.GetInstance<IHint>();
-                if (hint.suggestedMoves.Count == 0) { host.Run("30"); o.WriteLine("nohint " + host.Describe().Split('\n')[0]); continue; }
-                var best = hint.suggestedMoves.OrderByDescending(m => m.resultingCombos.Count).First().move;
-                host.Run("swap " + best.origin + " " + best.target);
-                o.WriteLine(string.Join(" | ", host.Describe().Split('\n').Take(3)));
+                var moves = host.game.GetInstance<IHint>().suggestedMoves;
+                if (moves.Count == 0 || host.game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput)
+                {
+                    host.Run("30");
+                    continue;
+                }
+                var move = moves.OrderByDescending(m => m.resultingCombos.Count).First().move;
+                host.Run("swap " + move.origin + " " + move.target);
             }
-            for (int k = 0; k < 10; k++) { host.Run("300"); o.WriteLine(host.Describe().Split('\n')[0] + " phase " + (host.game == null ? "-" : host.game.GetInstance<IGamePhases>().currentType.ToString())); }
-            o.WriteLine(host.Describe() + " highest " + user.highestWorldLevel.world + "/" + user.highestWorldLevel.level);
+            Assert.True(wonShown(), host.Describe());
+            // WonMediator.OnShow: the headless start has no won screen.
+            host.app.GetInstance<UnlockTwitchesSignal>().Dispatch();
+        }
+
+        /// <summary>
+        /// The app's own start, for a player who has won level 1 (where the Twitcher opens).
+        /// </summary>
+        private static Host StartFullPastLevelOne()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            host.app.GetInstance<IUser>().SetScore(0, 0, 1000);
+            return host;
+        }
+
+        /// <summary>
+        /// The engine's call when the app comes back from the background.
+        /// </summary>
+        private static void AwakeFromBackground(Host host)
+        {
+            var lifeCycle = GameObject.FindGameObjectWithTag("Services").GetComponent<LifeCycleService>();
+            MethodInfo pause = typeof(LifeCycleService).GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            pause.Invoke(lifeCycle, new object[] { false });
+            host.Frames(30);
         }
     }
 }

@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Alsanor.Futurama;
+using Alsanor.Futurama.Service.Headless;
+using Alsanor.Solvovio;
+using Alsanor.Strange.Mediators;
+using Xunit;
+using Time = Alsanor.ThreadSafe.Time;
+
+namespace Futurama.Tests
+{
+    public class SettingsAndEventsTests
+    {
+        private const int EventRefillSeconds = 300;
+
+        [Fact]
+        public void PickingALanguageOnTheSettingsScreenReloadsTheTextsAndSavesTheChoice()
+        {
+            WithLocalization(() =>
+            {
+                string data = Game.NewDataFolder();
+                var host = Game.StartFull(data);
+                var screen = new SettingsScreen();
+                host.app.GetInstance<MediateViewSignal>().Dispatch(screen);
+                Assert.NotEqual("Einstellungen", screen.title);
+
+                screen.Pick("de");
+
+                Assert.Equal("Einstellungen", screen.title);
+                Assert.Equal("de", host.app.GetInstance<ILocalizationService>().currentLanguage);
+                var second = Game.StartFull(data);
+                Assert.Equal("Einstellungen", second.app.GetInstance<ILocalizationService>().GetText("ui_settings_title"));
+            });
+        }
+
+        [Fact]
+        public void ALanguageWithoutTextsFallsBackToTheDefaultTexts()
+        {
+            WithLocalization(() =>
+            {
+                var host = Game.StartFull(Game.NewDataFolder());
+                var screen = new SettingsScreen();
+                host.app.GetInstance<MediateViewSignal>().Dispatch(screen);
+
+                screen.Pick("fr");
+
+                Assert.Equal("Settings", screen.title);
+            });
+        }
+
+        [Fact]
+        public void TheRunningShorterRefillEventShortensTheRefillAfterALostRound()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+            user.SetScore(0, 0, 100);
+            user.SetScore(0, 1, 100);
+
+            LoseARound(host, 3);
+
+            Assert.Equal(EventTypeId.ShorterLivesRefillDuration, host.app.GetInstance<IEvents>().currentEventType);
+            Assert.InRange(user.nextLifeAt - Time.EpochTime(), EventRefillSeconds - 5, EventRefillSeconds);
+        }
+
+        [Fact]
+        public void APlayerBelowTheEventsMinimumLevelKeepsTheSettingsRefill()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+
+            LoseARound(host, 1);
+
+            Assert.Equal(EventTypeId.None, host.app.GetInstance<IEvents>().currentEventType);
+            int refill = host.app.GetInstance<ISettings>().livesRefillTimeSeconds;
+            Assert.InRange(user.nextLifeAt - Time.EpochTime(), refill - 5, refill);
+        }
+
+        [Fact]
+        public void GoingToTheBackgroundAfterLosingALifeSchedulesTheFullLivesNotification()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+            LoseARound(host, 1);
+            DateTime fullAt = DateTime.Now.AddSeconds(user.nextLifeAt - Time.EpochTime());
+
+            host.app.GetInstance<GoToBackgroundSignal>().Dispatch();
+
+            Assert.Contains(LivesNotifications(host), time => Math.Abs((time - fullAt).TotalSeconds) < 5);
+        }
+
+        [Fact]
+        public void WithFullLivesNoLivesNotificationIsScheduled()
+        {
+            var host = Game.Start();
+
+            host.app.GetInstance<GoToBackgroundSignal>().Dispatch();
+
+            Assert.Empty(LivesNotifications(host));
+            Assert.NotEmpty(Notifications(host));
+        }
+
+        /// <summary>
+        /// Starts the level, makes one move (which charges the life) and gives up.
+        /// </summary>
+        private static void LoseARound(Headless.Host host, int level)
+        {
+            host.Run("start level " + level);
+            var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
+            host.Run("swap " + move.origin + " " + move.target);
+            host.app.GetInstance<HandleGiveUpSignal>().Dispatch();
+            host.Run("30");
+        }
+
+        private static List<DateTime> Notifications(Headless.Host host)
+        {
+            var service = (HeadlessNotificationService)host.app.GetInstance<INotificationService>();
+            return service.scheduled.Select(n => n.Item3).ToList();
+        }
+
+        /// <summary>
+        /// Lives refill within hours; the reminders come a day or more later.
+        /// </summary>
+        private static List<DateTime> LivesNotifications(Headless.Host host)
+        {
+            return Notifications(host).Where(time => time < DateTime.Now.AddHours(12)).ToList();
+        }
+
+        /// <summary>
+        /// Runs the action with English and German texts as the Localization resources.
+        /// </summary>
+        private static void WithLocalization(Action action)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "futurama-loc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "Localization"));
+            File.WriteAllText(Path.Combine(folder, "Localization", "en.json"), "{\"ui_settings_title\": \"Settings\"}");
+            File.WriteAllText(Path.Combine(folder, "Localization", "de.json"), "{\"ui_settings_title\": \"Einstellungen\"}");
+            string root = UnityEngine.Resources.root;
+            UnityEngine.Resources.root = folder;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                UnityEngine.Resources.root = root;
+            }
+        }
+
+        /// <summary>
+        /// The settings screen's part that the player sees: the title and the language picker.
+        /// </summary>
+        private class SettingsScreen : ISettingsView
+        {
+            public event Action<IMediatableView> mediate = v => { };
+            public event Action cleanUp = () => { };
+            public event Action onHelp = () => { };
+            public event Action<string> onLanguageSelected = l => { };
+            public event Action onShowAchievements = () => { };
+
+            public string title;
+
+            public void Pick(string language)
+            {
+                onLanguageSelected(language);
+            }
+
+            public string viewId { get; set; }
+            public string titleText { set { title = value; } }
+            public string subTitleText { set { } }
+            public string selectLanguageText { set { } }
+            public List<string> supportedLanguages { set { } }
+            public string currentLanguage { set { } }
+            public string helpLabelText { set { } }
+            public string achievementsText { set { } }
+
+            public void Mediate(IMediatableView view) { mediate(view); }
+            public void Remove() { cleanUp(); }
+            public Type GetViewType() { return GetType(); }
+            public void RefreshSoundOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshMusicOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshDownloadOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshLowPowerOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshFullLivesOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshRemindersOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshNewLevelsOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshTwitcherOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshEnableStoryOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
+            public void RefreshUserID(string user_id) { }
+            public void RefreshAppVersion(string version) { }
+        }
+    }
+}
