@@ -25,6 +25,7 @@ namespace Headless
         public const float FrameTime = 1f / 30f;
         private const float SlowUpdateInterval = 0.2f;
         private const int SettleFrames = 90;
+        private const int MaxSettleFrames = 900;
 
         private readonly TextWriter _out;
         private HeadlessAppView _appView;
@@ -114,7 +115,20 @@ namespace Headless
                 default:
                     throw new ArgumentException("unknown action: " + line + " (N, event NAME, signal NAME [ARGS], start level N, swap A B, tap A, quit)");
             }
+            Settle();
+        }
+
+        /// <summary>
+        /// Lets an action play out: some frames, then, during a round, until the board waits for
+        /// input again (or a round that ends never does).
+        /// </summary>
+        private void Settle()
+        {
             Frames(SettleFrames);
+            for (int i = 0; i < MaxSettleFrames && _game != null && _game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput; i++)
+            {
+                Frames(1);
+            }
         }
 
         /// <summary>
@@ -336,7 +350,7 @@ namespace Headless
         {
             var text = new StringBuilder();
             var user = _app.GetInstance<IUser>();
-            text.AppendFormat("screen: {0} | lives: {1} | currency: {2}", _app.GetInstance<IUIFlow>().screenStack, user.lives, user.currency);
+            text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3}", _app.GetInstance<IUIFlow>().screenStack, user.lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)));
             text.AppendLine();
             if (_game != null)
             {
@@ -354,6 +368,13 @@ namespace Headless
             text.AppendLine();
             var objectives = _game.GetInstance<IObjectives>().GetProgress();
             text.AppendFormat("objectives: {0}/{1}", objectives.amountCollected, objectives.amountRequired);
+            var hint = _game.GetInstance<IHint>();
+            if (hint.suggestedMoves != null && hint.suggestedMoves.Count > 0)
+            {
+                // The move the game would hint at.
+                var move = hint.suggestedMoves[Math.Max(0, Math.Min(hint.currentHintedMoveIndex, hint.suggestedMoves.Count - 1))].move;
+                text.AppendFormat(" | hint: swap {0} {1}", move.origin, move.target);
+            }
             text.AppendLine();
             var board = _game.GetInstance<IBoard>();
             foreach (var layer in new[] { LayerId.Items, LayerId.Covers, LayerId.Fields })
