@@ -376,6 +376,13 @@ namespace Headless
                 text.AppendFormat(" | hint: swap {0} {1}", move.origin, move.target);
             }
             text.AppendLine();
+            var tutorial = _game.GetInstance<ITutorial>();
+            if (tutorial.isActive && tutorial.hasSteps && tutorial.GetCurrentStep() != null)
+            {
+                var step = tutorial.GetCurrentStep();
+                text.AppendFormat("tutorial step {0}: {1}: {2}", tutorial.stepIndex + 1, step.speaker, step.text);
+                text.AppendLine();
+            }
             var board = _game.GetInstance<IBoard>();
             foreach (var layer in new[] { LayerId.Items, LayerId.Covers, LayerId.Fields })
             {
