@@ -266,6 +266,12 @@ namespace Headless
             {
                 LoadGame();
             }
+            else if (!gameShown && _gameView != null)
+            {
+                // The game screen went without the app removing the game (e.g. quitting the lost
+                // screen): its container goes, and with it the game.
+                _app.GetInstance<RemoveGameSignal>().Dispatch();
+            }
         }
 
         private void LoadGame()
