@@ -356,7 +356,7 @@ namespace Headless
         {
             var text = new StringBuilder();
             var user = _app.GetInstance<IUser>();
-            text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3}", _app.GetInstance<IUIFlow>().screenStack, user.lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)));
+            text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, user.lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
             text.AppendLine();
             if (_game != null)
             {
