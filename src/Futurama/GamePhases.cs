@@ -35,6 +35,7 @@ namespace Alsanor.Futurama
 
             currentType = type;
             currentPhase = phase;
+            PhaseSystem.PhaseEntered();
             phase.Enter();
         }
 

@@ -22,7 +22,9 @@ namespace Alsanor.Futurama
 		public AddViewComponentSignal addViewComponent { get; set;}
 
 		private static int _executions;
+		private static int _entries;
 		private int _lastExecution = -2;
+		private int _lastEntry = -1;
 		private bool _transitioned;
 		private float _renderTime;
 		private readonly Dictionary<Moving, float> _elapsed = new Dictionary<Moving, float>();
@@ -35,13 +37,15 @@ namespace Alsanor.Futurama
 		public void Execute()
 		{
 			++_executions;
-			if(_executions != _lastExecution + 1)
+			// A phase entered again (a reshuffle re-enters the refilling phase) is a new visit too.
+			if(_executions != _lastExecution + 1 || _entries != _lastEntry)
 			{
 				_transitioned = false;
 				_renderTime = 0f;
 				OnEnter();
 			}
 			_lastExecution = _executions;
+			_lastEntry = _entries;
 
 			_renderTime -= Time.deltaTime;
 			Render();
@@ -55,6 +59,14 @@ namespace Alsanor.Futurama
 		/// <summary>
 		/// Called on the first frame of a stay in the phase, before rendering.
 		/// </summary>
+		/// <summary>
+		/// Called whenever a phase is entered, so every system starts a new visit.
+		/// </summary>
+		public static void PhaseEntered()
+		{
+			++_entries;
+		}
+
 		protected virtual void OnEnter()
 		{
 		}
