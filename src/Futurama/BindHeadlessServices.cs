@@ -24,7 +24,16 @@ namespace Alsanor.Futurama
             Bind<IFacebookService, HeadlessFacebookService>();
             Bind<ITimeService, HeadlessTimeService>();
             Bind<ILoadingScreenService, HeadlessLoadingScreenService>();
-            Bind<IAchievementsService, HeadlessAchievementsService>();
+            // The achievements and the social sign-in, as on the scene's "Services" object: the
+            // achievements stay pending while the player is signed out. They are stored where the
+            // app's own start puts them.
+            Alsanor.Utils.StoragePaths.Init();
+            SocialIdentityService socialIdentity = GameObject.FindGameObjectWithTag("Services").AddComponent<SocialIdentityService>();
+            socialIdentity.resolveIdentityConflict = injectionBinder.GetInstance<ResolveIdentityConflictSignal>();
+            socialIdentity.socialIDLoginStatusChanged = injectionBinder.GetInstance<SocialIDLoginStatusChangedSignal>();
+            injectionBinder.Bind<ISocialIdentityService>().ToValue(socialIdentity).CrossContext();
+            AchievementsService achievements = GameObject.FindGameObjectWithTag("Services").AddComponent<AchievementsService>();
+            injectionBinder.Bind<IAchievementsService>().ToValue(achievements).CrossContext();
             Bind<IAssetService, HeadlessAssetService>();
             Bind<ICDNContentService, HeadlessCDNContentService>();
             Bind<INotificationService, HeadlessNotificationService>();

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity): nobody is logged in, so every call answers its callback at once with an error result.
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): login answers at once, locally, with a logged-in local user; every other call answers its callback at once with an error result.
 using System.Collections.Generic;
 
 namespace Facebook.Unity
@@ -41,7 +41,7 @@ namespace Facebook.Unity
         {
             if (callback != null)
             {
-                callback(new ErrorResult(NOT_LOGGED_IN));
+                callback(new ErrorResult(null));
             }
         }
 
