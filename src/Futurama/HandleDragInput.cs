@@ -85,25 +85,7 @@ namespace Alsanor.Futurama
 
 		private void AddMove(Entitas.Entity item, int from, int to, ItemEventId eventId)
 		{
-			var start = board.GetScreenPos(from);
-			var end = board.GetScreenPos(to);
-			var moving = new Moving()
-			{
-				startX = start.x,
-				startY = start.y,
-				targetX = end.x,
-				targetY = end.y,
-				duration = settings.view.snapInDuration
-			};
-
-			if(item.HasComponent(CId.Moving))
-			{
-				item.EnsureComponent<MovingQueue>(CId.MovingQueue).queue.Enqueue(moving);
-			}
-			else
-			{
-				item.AddComponent(CId.Moving, moving);
-			}
+			Moving.Between(board, from, to, settings.view.snapInDuration).StartOn(item);
 
 			item.EnsureComponent<ItemEvents>(CId.ItemEvents).events.Add(new ItemEvents.Event() { id = eventId });
 		}

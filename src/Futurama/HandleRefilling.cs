@@ -173,25 +173,7 @@ namespace Alsanor.Futurama
 
 		private void AddMove(Entity item, int from, int to)
 		{
-			var start = board.GetScreenPos(from);
-			var end = board.GetScreenPos(to);
-			var moving = new Moving()
-			{
-				startX = start.x,
-				startY = start.y,
-				targetX = end.x,
-				targetY = end.y,
-				duration = FALL_DURATION
-			};
-
-			if(item.HasComponent(CId.Moving))
-			{
-				item.EnsureComponent<MovingQueue>(CId.MovingQueue).queue.Enqueue(moving);
-			}
-			else
-			{
-				item.AddComponent(CId.Moving, moving);
-			}
+			Moving.Between(board, from, to, FALL_DURATION).StartOn(item);
 		}
 
 		/// <summary>

@@ -23,25 +23,7 @@ namespace Alsanor.Futurama
 			var position = item.GetComponent<BoardPosition>(CId.BoardPosition);
 			int origin = data.originIndex >= 0 ? data.originIndex : position.index;
 
-			var start = board.GetScreenPos(origin);
-			var end = board.GetScreenPos(data.targetIndex);
-			var moving = new Moving()
-			{
-				startX = start.x,
-				startY = start.y,
-				targetX = end.x,
-				targetY = end.y,
-				duration = data.duration > 0f ? data.duration : 0f
-			};
-
-			if(item.HasComponent(CId.Moving))
-			{
-				item.EnsureComponent<MovingQueue>(CId.MovingQueue).queue.Enqueue(moving);
-			}
-			else
-			{
-				item.AddComponent(CId.Moving, moving);
-			}
+			Moving.Between(board, origin, data.targetIndex, data.duration > 0f ? data.duration : 0f).StartOn(item);
 
 			if(data.updateBoardPosition)
 			{
