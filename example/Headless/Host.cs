@@ -20,7 +20,7 @@ namespace Headless
     /// the way the player loop drives TickService, and passes input where Unity's input would
     /// reach the code.
     /// </summary>
-    public class Host
+    public partial class Host
     {
         public const float FrameTime = 1f / 30f;
         private const float SlowUpdateInterval = 0.2f;
@@ -113,6 +113,10 @@ namespace Headless
                     DispatchSignal(words);
                     break;
                 default:
+                    if (RunRoundAction(words))
+                    {
+                        break;
+                    }
                     throw new ArgumentException("unknown action: " + line + " (N, event NAME, signal NAME [ARGS], start level N, swap A B, tap A, quit)");
             }
             Settle();
@@ -274,27 +278,6 @@ namespace Headless
             }
         }
 
-        private void LoadGame()
-        {
-            _gameView = new HeadlessGameView();
-            _gameView.Awake();
-            _game = ((CrossContext)_gameView.context).injectionBinder;
-            var boardObject = new GameObject("Board");
-            _boardView = boardObject.AddComponent<BoardView>();
-            _game.GetInstance<MediateViewSignal>().Dispatch(_boardView);
-        }
-
-        private void DropGame()
-        {
-            if (_boardView != null)
-            {
-                UnityEngine.Object.Destroy(_boardView.gameObject);
-            }
-            _boardView = null;
-            _gameView = null;
-            _game = null;
-        }
-
         /// <summary>
         /// The objects the main scene holds that the game's views look up: the "Services" object
         /// with its PrefabService, and the touch collider prefab the board view instantiates.
@@ -307,45 +290,6 @@ namespace Headless
             var touchCollider = new GameObject("TouchCollider");
             touchCollider.AddComponent<TouchIndex>();
             Resources.prefabs["Prefabs/Game/TouchCollider"] = touchCollider;
-        }
-
-        private void Drag(int origin, int target)
-        {
-            var data = new PointerEventData(EventSystem.current);
-            data.pointerPressRaycast = new RaycastResult { gameObject = TouchCollider(origin) };
-            data.pointerCurrentRaycast = data.pointerPressRaycast;
-            ExecuteEvents.Execute<IBeginDragHandler>(BoardObject(), data, (h, d) => h.OnBeginDrag((PointerEventData)d));
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = TouchCollider(target) };
-            ExecuteEvents.Execute<IDragHandler>(BoardObject(), data, (h, d) => h.OnDrag((PointerEventData)d));
-        }
-
-        private void Tap(int index)
-        {
-            var data = new PointerEventData(EventSystem.current);
-            data.pointerPress = TouchCollider(index);
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = data.pointerPress };
-            ExecuteEvents.Execute<IPointerClickHandler>(BoardObject(), data, (h, d) => h.OnPointerClick((PointerEventData)d));
-        }
-
-        private GameObject BoardObject()
-        {
-            if (_boardView == null)
-            {
-                throw new ArgumentException("no round is running");
-            }
-            return _boardView.gameObject;
-        }
-
-        private GameObject TouchCollider(int index)
-        {
-            foreach (var touch in _boardView.GetComponentsInChildren<TouchIndex>())
-            {
-                if (touch.index == index)
-                {
-                    return touch.gameObject;
-                }
-            }
-            throw new ArgumentException("no board cell " + index);
         }
 
         /// <summary>

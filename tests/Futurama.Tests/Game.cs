@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Headless;
 using strange.extensions.context.impl;
 using UnityEngine;
@@ -46,14 +47,12 @@ namespace Futurama.Tests
             return new Host(TextWriter.Null);
         }
 
-        private static string RepositoryRoot()
+        /// <summary>
+        /// The repository holding this file, wherever the test binaries are built.
+        /// </summary>
+        private static string RepositoryRoot([CallerFilePath] string thisFile = "")
         {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Futurama.slnx")))
-            {
-                dir = dir.Parent;
-            }
-            return dir.FullName;
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", ".."));
         }
     }
 }
