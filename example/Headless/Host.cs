@@ -79,7 +79,8 @@ namespace Headless
         /// <summary>
         /// One action: "N" (frames), "event NAME" (a screen's button), "signal NAME [ARGS]" (the
         /// signal a screen's button sends), "start level N" (the level
-        /// node on the map, counted from 1), "swap A B" (a drag on the board) or "tap A".
+        /// node on the map, counted from 1), "swap A B" (a drag on the board), "tap A", or a press of
+        /// the round's companion, boost, accept or cancel button.
         /// </summary>
         public void Run(string line)
         {
@@ -117,7 +118,7 @@ namespace Headless
                     {
                         break;
                     }
-                    throw new ArgumentException("unknown action: " + line + " (N, event NAME, signal NAME [ARGS], start level N, swap A B, tap A, quit)");
+                    throw new ArgumentException("unknown action: " + line + " (N, event NAME, signal NAME [ARGS], start level N, swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
             }
             Settle();
         }
@@ -325,6 +326,11 @@ namespace Headless
                 var move = hint.suggestedMoves[Math.Max(0, Math.Min(hint.currentHintedMoveIndex, hint.suggestedMoves.Count - 1))].move;
                 text.AppendFormat(" | hint: swap {0} {1}", move.origin, move.target);
             }
+            text.AppendLine();
+            var companion = _game.GetInstance<ICompanion>();
+            var user = _app.GetInstance<IUser>();
+            var boosts = new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap };
+            text.AppendFormat("companion: {0} {1}% | boosts: {2}", companion.state, (int)Math.Round(companion.chargeLevel * 100), string.Join(" ", boosts.Select(t => t + " " + user.GetBoostData(t).amount)));
             text.AppendLine();
             var tutorial = _game.GetInstance<ITutorial>();
             if (tutorial.isActive && tutorial.hasSteps && tutorial.GetCurrentStep() != null)

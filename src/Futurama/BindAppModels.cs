@@ -42,6 +42,10 @@ namespace Alsanor.Futurama
 			Bind<ITimeTicker, TimeTicker>();
 			Bind<IDataSync, DataSync>();
 			Bind<ITwitcherUserFeed, TwitcherUserFeed>();
+			Bind<IBarks, Barks>();
+			Bind<IMFS, MFS>();
+			// LevelToObjectives reads the colours for the start screen's objectives.
+			Bind<IColors, Colors>();
 
 			// The app's mediator registry: BindAppMediators fills it, MediateView reads it.
 			injectionBinder.Bind<IMediatorMapping>().Bind<IMediatorCache>().To<MediatorMapping>().ToSingleton();

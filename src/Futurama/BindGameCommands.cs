@@ -130,6 +130,7 @@ namespace Alsanor.Futurama
 			commandBinder.Bind<HandleWarpFieldSignal>().To<HandleWarpField>();
 			commandBinder.Bind<HandleViralSpreadingSignal>().To<HandleViralSpreading>();
 			commandBinder.Bind<UnlockChestSignal>().To<UnlockChest>();
+			commandBinder.Bind<HandleNibblonianSignal>().To<HandleNibblonian>();
 			commandBinder.Bind<EatItemSignal>().To<EatItem>();
 			commandBinder.Bind<RotateCannonsSignal>().To<RotateCannons>();
 			commandBinder.Bind<FindShootingTargetsSignal>().To<FindShootingTargets>();

@@ -24,6 +24,7 @@ namespace Alsanor.Futurama
             Bind<IFacebookService, HeadlessFacebookService>();
             Bind<ITimeService, HeadlessTimeService>();
             Bind<ILoadingScreenService, HeadlessLoadingScreenService>();
+            Bind<IToolTipService, HeadlessToolTipService>();
             // The achievements and the social sign-in, as on the scene's "Services" object: the
             // achievements stay pending while the player is signed out. They are stored where the
             // app's own start puts them.
@@ -31,6 +32,10 @@ namespace Alsanor.Futurama
             SocialIdentityService socialIdentity = GameObject.FindGameObjectWithTag("Services").AddComponent<SocialIdentityService>();
             socialIdentity.resolveIdentityConflict = injectionBinder.GetInstance<ResolveIdentityConflictSignal>();
             socialIdentity.socialIDLoginStatusChanged = injectionBinder.GetInstance<SocialIDLoginStatusChangedSignal>();
+            // The platform's sign-in answers locally, with the device's player.
+            DummyIdentityProvider identityProvider = new DummyIdentityProvider();
+            identityProvider.SetPassport("local-player", "Player");
+            socialIdentity.identityProvider = identityProvider;
             injectionBinder.Bind<ISocialIdentityService>().ToValue(socialIdentity).CrossContext();
             AchievementsService achievements = GameObject.FindGameObjectWithTag("Services").AddComponent<AchievementsService>();
             injectionBinder.Bind<IAchievementsService>().ToValue(achievements).CrossContext();
@@ -58,6 +63,15 @@ namespace Alsanor.Futurama
             TwitcherFeedDataService twitcherFeed = GameObject.FindGameObjectWithTag("Services").AddComponent<TwitcherFeedDataService>();
             twitcherFeed.feed = injectionBinder.GetInstance<ITwitcherUserFeed>();
             injectionBinder.Bind<ITwitcherFeedDataService>().ToValue(twitcherFeed).CrossContext();
+
+            // The screen's orientation, as on the scene's "Services" object: it reads the engine
+            // stand-in's Screen.orientation.
+            ScreenOrientationService orientation = GameObject.FindGameObjectWithTag("Services").AddComponent<ScreenOrientationService>();
+            injectionBinder.Bind<IScreenOrientationService>().ToValue(orientation).CrossContext();
+
+            // Cached images (friends' pictures), as on the scene's "Services" object.
+            ImageCachingService images = GameObject.FindGameObjectWithTag("Services").AddComponent<ImageCachingService>();
+            injectionBinder.Bind<IImageCachingService>().ToValue(images).CrossContext();
 
             Bind<IInterstitialsService, HeadlessInterstitialsService>();
             Bind<ICrosslinkingInterstitialsService, HeadlessCrosslinkingInterstitialsService>();

@@ -14,6 +14,7 @@ namespace Alsanor.Futurama
         InkNeighbors,
         InkSplash,
         InstaBomb,
-        Magneto
+        Magneto,
+        Nibblonian
     }
 }

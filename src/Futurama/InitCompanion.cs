@@ -87,6 +87,9 @@ namespace Alsanor.Futurama
                 case CompanionTypeId.Magneto:
                     commandBinder.Bind<ActivateCompanionSignal>().To<ActivateMagnetoCompanion>();
                     break;
+                case CompanionTypeId.Nibblonian:
+                    commandBinder.Bind<ActivateCompanionSignal>().To<ActivateNibblonianCompanion>();
+                    break;
                 // None and Default: the activation has no board effect.
                 default:
                     commandBinder.Bind<ActivateCompanionSignal>().To<ActivateDefaultCompanion>();

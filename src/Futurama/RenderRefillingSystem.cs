@@ -9,8 +9,9 @@ namespace Alsanor.Futurama
 	/// cascade. When the board has settled the move goes on:
 	/// - during the last hurrah, HandleEndOfMove;
 	/// - when no action is pending (the round's start, a reshuffle, a companion), PrepareNextMove;
-	/// - after a swap, first the post-move actions: climbers climb (PostMoveActions1), conveyors
-	///   move (PostMoveActions2), warp fields act (PostMoveActions3), and the board settles again;
+	/// - after a swap, first the post-move actions: climbers climb and Nibblonians eat
+	///   (PostMoveActions1), conveyors move (PostMoveActions2), warp fields act (PostMoveActions3),
+	///   and the board settles again;
 	/// - then HandleEndOfMove ends the move, and no action is pending any more.
 	/// </summary>
 	public class RenderRefillingSystem : PhaseSystem
@@ -41,6 +42,9 @@ namespace Alsanor.Futurama
 
 		[Inject]
 		public HandleClimbingSignal handleClimbing { get; set;}
+
+		[Inject]
+		public HandleNibblonianSignal handleNibblonian { get; set;}
 
 		[Inject]
 		public HandleEndOfMoveSignal handleEndOfMove { get; set;}
@@ -84,6 +88,7 @@ namespace Alsanor.Futurama
 			{
 				round.executedPostMoveActions = true;
 				handleClimbing.Dispatch(new ReturnValue<bool>());
+				handleNibblonian.Dispatch();
 				phases.Enter(PhaseType.PostMoveActions1);
 			}
 			else

@@ -1,13 +1,15 @@
 using System;
 using UnityEngine;
+using Alsanor.Services;
 using Alsanor.Services.Identity;
 
 namespace Alsanor.Futurama
 {
 	/// <summary>
-	/// Ties the player's SBS state to a platform identity. This build has no platform sign-in, so a
-	/// validation finds no primary identity, the player stays logged out and no identity conflict
-	/// can arise.
+	/// Ties the player's SBS state to the identity its provider signs in with. A validation that
+	/// verifies the identity logs the player in; one that finds another identity than the state's
+	/// raises the conflict, which the player's choice resolves. Without a provider the player stays
+	/// logged out.
 	/// </summary>
 	public class SocialIdentityService : MonoBehaviour, ISocialIdentityService
 	{
@@ -34,6 +36,13 @@ namespace Alsanor.Futurama
 
 		public Action<IdentityResult> conflictResolutionComplete { private get; set; }
 
+		/// <summary>
+		/// The platform sign-in that answers with the player's passport.
+		/// </summary>
+		public IIdentityProvider identityProvider { private get; set; }
+
+		private readonly IdentityRecords _identities = new IdentityRecords();
+
 		private void Awake()
 		{
 			loginState = LoginState.LoggedOut;
@@ -50,8 +59,38 @@ namespace Alsanor.Futurama
 
 		public void ForceValidateIdentities()
 		{
-			Log.InfoFormat("SOCIAL ID : VALIDATING IDENTITIES -> {0}", IdentityResult.NoPrimaryIdentity);
-			SetLoginState(LoginState.LoggedOut);
+			if (identityProvider == null)
+			{
+				OnValidated(IdentityResult.NoPrimaryIdentity);
+				return;
+			}
+			_identities.Validate(SBS.Authentication.GetUserContext().user_id, identityProvider, OnValidated, OnConflict);
+		}
+
+		private void OnValidated(IdentityResult result)
+		{
+			Log.InfoFormat("SOCIAL ID : VALIDATING IDENTITIES -> {0}", result);
+			SetLoginState(result == IdentityResult.NoPrimaryIdentity || result == IdentityResult.IdentityUnverified
+				? LoginState.LoggedOut : LoginState.LoggedIn);
+		}
+
+		/// <summary>
+		/// The conflict goes to ResolveIdentityConflict; the chosen passport is linked to the state.
+		/// </summary>
+		private void OnConflict(IdentityConflictWithContinuation conflict)
+		{
+			Log.InfoFormat("SOCIAL ID : IDENTITY CONFLICT {0}", conflict.ConflictType);
+			resolveIdentityConflict.Dispatch(new IdentityConflict(conflict, result => {
+				if (result != IdentityResult.IdentityVerified)
+				{
+					_identities.Link(SBS.Authentication.GetUserContext().user_id, conflict.NewPassport);
+				}
+				OnValidated(result);
+				if (conflictResolutionComplete != null)
+				{
+					conflictResolutionComplete(result);
+				}
+			}));
 		}
 
 		public void SignOut()

@@ -200,14 +200,14 @@ namespace UnityEngine
         }
     }
 
-    // No social platform: reports fail and the achievements UI does not open.
+    // No social platform: reports are taken locally and the achievements UI does not open.
     public static class Social
     {
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             if (callback != null)
             {
-                callback(false);
+                callback(true);
             }
         }
 

@@ -310,9 +310,81 @@ namespace UnityEngine
             }
             if (parent == null)
             {
+                CopySerializedFields(clone);
                 clone.SetActive(_activeSelf);
             }
             return clone;
+        }
+
+        // As Unity's Instantiate: the copy's components get the original's serialized fields (public, or marked
+        // SerializeField) before Awake, with references into the original's tree pointed at the copy's counterparts.
+        private void CopySerializedFields(GameObject clone)
+        {
+            List<GameObject> originals = new List<GameObject>();
+            List<GameObject> copies = new List<GameObject>();
+            CollectSubtree(originals);
+            clone.CollectSubtree(copies);
+            Dictionary<Object, Object> counterparts = new Dictionary<Object, Object>();
+            for (int i = 0; i < originals.Count; i++)
+            {
+                counterparts[originals[i]] = copies[i];
+                foreach (Component component in originals[i]._components)
+                {
+                    Component copy = copies[i].MatchingComponent(component);
+                    if (copy != null)
+                    {
+                        counterparts[component] = copy;
+                    }
+                }
+            }
+            foreach (KeyValuePair<Object, Object> pair in counterparts)
+            {
+                if (pair.Key is MonoBehaviour)
+                {
+                    CopyFields(pair.Key, pair.Value, typeof(MonoBehaviour), counterparts);
+                }
+            }
+        }
+
+        private static void CopyFields(object from, object to, Type stopAt, Dictionary<Object, Object> counterparts)
+        {
+            for (Type type = from.GetType(); type != null && type != stopAt; type = type.BaseType)
+            {
+                foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsInitOnly && (field.Attributes & System.Reflection.FieldAttributes.NotSerialized) == 0 && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+                    {
+                        field.SetValue(to, CopyValue(field.GetValue(from), counterparts));
+                    }
+                }
+            }
+        }
+
+        private static object CopyValue(object value, Dictionary<Object, Object> counterparts)
+        {
+            Object unityObject = value as Object;
+            if (unityObject != null)
+            {
+                Object counterpart;
+                return counterparts.TryGetValue(unityObject, out counterpart) ? counterpart : value;
+            }
+            Array array = value as Array;
+            if (array != null)
+            {
+                Array copy = (Array)array.Clone();
+                for (int i = 0; i < copy.Length; i++)
+                {
+                    copy.SetValue(CopyValue(array.GetValue(i), counterparts), i);
+                }
+                return copy;
+            }
+            if (value != null && !(value is Delegate) && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && value.GetType().Assembly != typeof(object).Assembly)
+            {
+                object copy = Activator.CreateInstance(value.GetType(), true);
+                CopyFields(value, copy, typeof(object), counterparts);
+                return copy;
+            }
+            return value;
         }
 
         internal Component MatchingComponent(Component original)

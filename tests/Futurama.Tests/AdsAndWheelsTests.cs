@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using FyberPlugin;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Futurama.Tests
@@ -112,6 +115,33 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void TheDiamondWheelsSpinButtonWithTooLittleCurrencySendsTheShopForTheShortfallAndSpendsNothing()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+            var settings = host.app.GetInstance<ISettings>();
+            var unlock = LevelDataProvider.CalculateWorldLevelPair(settings.diamondWheel.unlockedAtGlobalLevel);
+            user.SetScore(unlock.world, unlock.level, 100);
+            user.currency = settings.diamondWheel.spinPrice - 1;
+            int lives = user.lives;
+            var events = new List<string>();
+            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
+            SpinWindowScreen window = null;
+            TestUIRoot.Install(host, "Prefabs/UI/AdSpin", () => window = SpinWindowScreen.New(settings.diamondWheel.prizes.Count));
+            host.Run("event !AdSpin");
+            Assert.Equal("AdSpin", host.app.GetInstance<IUIFlow>().screenStack);
+
+            window.diamondView.OnSpinButtonPressed();
+            host.Run("60");
+
+            Assert.Contains("!OutOfCurrency", events);
+            Assert.Equal(1, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
+            Assert.Equal(settings.diamondWheel.spinPrice - 1, user.currency);
+            Assert.Equal(lives, user.lives);
+            Assert.Equal(0, user.numberOfDiamondSpins);
+        }
+
+        [Fact]
         public void ANonPayerPastTheStartingLevelGetsInterstitialsLoadedThenShownFromHisSecondRoundThenNoneUntilTheDelay()
         {
             var host = Game.Start();
@@ -213,6 +243,70 @@ namespace Futurama.Tests
             bool ITrackingService.playerIsPayer
             {
                 get { return true; }
+            }
+        }
+
+        /// <summary>
+        /// The prize-wheel window with its diamond wheel shown: the real DiamondWheelView, with the
+        /// parts its prefab would hold as blank objects.
+        /// </summary>
+        private class SpinWindowScreen : WireableView, ISpinWindowView
+        {
+            public AdSpinView adView { get { return null; } }
+            public DiamondWheelView diamondView { get; private set; }
+            public ISpinView currentWheel { get { return diamondView; } }
+
+            public void ToggleActiveWheel(bool animate) { }
+
+            public void ShowDiamondWheel()
+            {
+                diamondView.Show(true);
+            }
+
+            public static SpinWindowScreen New(int prizes)
+            {
+                var wheel = Part<AdSpinWheel>();
+                wheel.wheelRota = new GameObject("wheelRota");
+                wheel.spinButton = new GameObject("spinButton");
+                wheel.prizeIcons = new GameObject[prizes];
+                wheel.prizeLabels = Array.ConvertAll(new int[prizes], i => Part<TextMeshProUGUI>());
+                var item = Part<JackpotProgressItem>();
+                item.fillContainer = Part<Image>().gameObject;
+                item.backgroundContainer = new GameObject("background");
+                var jackpot = Part<JackpotProgressView>();
+                jackpot.jackpotProgressItemPrefab = item.gameObject;
+                jackpot.jackpotProgressContainer = new GameObject("container");
+
+                var view = Part<DiamondWheelView>();
+                view.wheel = wheel;
+                view.jackpotProgressView = jackpot;
+                view.jackpotPrizes = new List<GameObject>();
+                view.timerWheel = new GameObject("timerWheel");
+                view.headLineLightsAnim = Part<Animation>();
+                view.spinButton = Part<Image>().gameObject.AddComponent<Button>();
+                view.speechbubble = (RectTransform)new GameObject("speechbubble").transform;
+                view.speechbubbleArrow = (RectTransform)new GameObject("speechbubbleArrow").transform;
+                view.unlimitedLivesMinutesLabels = new TextMeshProUGUI[0];
+                view.timerWheelLabel = view.spinButtonLabel = view.devilLabel = view.titleLabel = view.titleAdditionLabel =
+                    view.buttonLabel = view.spinPriceLabel = view.jackpotRewardQuantityLabel = Part<TextMeshProUGUI>();
+                foreach (var part in new Component[] { wheel, jackpot, view })
+                {
+                    part.gameObject.SetActive(true);
+                }
+
+                var window = TestUIRoot.NewLayout<SpinWindowScreen>();
+                window.diamondView = view;
+                return window;
+            }
+
+            /// <summary>
+            /// A component on an object of its own, not yet awake.
+            /// </summary>
+            private static T Part<T>() where T : Component
+            {
+                var holder = new GameObject(typeof(T).Name);
+                holder.SetActive(false);
+                return holder.AddComponent<T>();
             }
         }
     }

@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
+using Alsanor.Strange.Mediators;
 using Xunit;
 
 namespace Futurama.Tests
@@ -80,6 +83,172 @@ namespace Futurama.Tests
             Assert.Equal(amount + package.amount, user.GetBoostData(BoostType.TileClear).amount);
             Assert.Equal(0, user.currency);
             Assert.Equal(1, bought);
+        }
+
+        [Fact]
+        public void AHailstormSpendsOneBoostAndHitsItsCountOfCells()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+            user.GetBoostData(BoostType.Hailstorm).amount = 2;
+            host.Run("start level 1");
+            Play.KeepRoundOpen(host);
+            var board = host.game.GetInstance<IBoard>();
+            var items = Play.Items(board);
+            var boost = host.game.GetInstance<IBoost>();
+
+            boost.Activate(BoostType.Hailstorm);
+            boost.AcceptAction();
+
+            // The hits land at once: a gem goes, a special is set off; the effect plays after.
+            var after = Play.Items(board);
+            int hit = items.Count(item => !after.Contains(item) || item.HasComponent(CId.Activated));
+            Assert.Equal(host.app.GetInstance<ISettings>().hailstormHitCount, hit);
+            Play.Settle(host);
+            Assert.Equal(1, user.GetBoostData(BoostType.Hailstorm).amount);
+            Assert.Equal(0, host.game.GetInstance<IRound>().moves);
+        }
+
+        [Fact]
+        public void ASuperDroneDeliverySpendsOneBoostAndDropsItsCountOfBombsThatGoOff()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+            user.GetBoostData(BoostType.SuperDroneDelivery).amount = 2;
+            host.Run("start level 1");
+            Play.KeepRoundOpen(host);
+            var board = host.game.GetInstance<IBoard>();
+            var boost = host.game.GetInstance<IBoost>();
+
+            boost.Activate(BoostType.SuperDroneDelivery);
+            boost.AcceptAction();
+
+            Assert.Equal(host.app.GetInstance<ISettings>().superDroneDeliveryBoostAmount, ActivatedBombs(board));
+            Play.Settle(host);
+            Assert.Equal(0, ActivatedBombs(board));
+            Assert.Equal(1, user.GetBoostData(BoostType.SuperDroneDelivery).amount);
+            Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().boostsUsed[BoostType.SuperDroneDelivery]);
+        }
+
+        [Fact]
+        public void AnItemSwapSwapsTheTwoPickedItemsWithoutTakingAMove()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+            user.GetBoostData(BoostType.ItemSwap).amount = 2;
+            host.Run("start level 1");
+            var board = host.game.GetInstance<IBoard>();
+            var boost = host.game.GetInstance<IBoost>();
+            // Two far apart gems of one colour: the swap makes no combo, so both stay.
+            var colors = Play.Colors(board);
+            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i));
+            int b = Enumerable.Range(0, board.count).Last(i => i != a && IsNormal(board, i) && colors[i] == colors[a]);
+            var itemA = board.GetItemAt(LayerId.Items, a);
+            var itemB = board.GetItemAt(LayerId.Items, b);
+
+            boost.Activate(BoostType.ItemSwap);
+            host.Run("tap " + a);
+            Assert.Equal(2, user.GetBoostData(BoostType.ItemSwap).amount);
+            host.Run("tap " + b);
+            Play.Settle(host);
+
+            Assert.Same(itemB, board.GetItemAt(LayerId.Items, a));
+            Assert.Same(itemA, board.GetItemAt(LayerId.Items, b));
+            Assert.Equal(1, user.GetBoostData(BoostType.ItemSwap).amount);
+            Assert.Equal(BoostType.None, boost.type);
+            Assert.Equal(0, host.game.GetInstance<IRound>().moves);
+        }
+
+        [Fact]
+        public void APregameBoostPickedBeforeTheRoundIsAppliedAtItsStartAndDeductedOnceOnTheFirstMove()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+            var type = BoostType.SuperDroneBulletBombRainbow;
+            user.GetBoostData(type).amount = 2;
+            user.progressMarkers.Add(ProgressMarkerHelper.GetMarkerForBoostUnlocked(type));
+            // The row shows the boosts of the level the player is about to play.
+            host.app.GetInstance<ILevelDataProvider>().SetCurrentLevel(0);
+            var screen = new PregameBoostScreen();
+            host.app.GetInstance<MediateViewSignal>().Dispatch(screen);
+
+            screen.Press(type);
+            Assert.Equal(1, screen.shown[type].amount);
+            host.Run("start level 1");
+
+            // Level 1 holds a bomb and a bullet of its own; the drone brings one of each more.
+            var board = host.game.GetInstance<IBoard>();
+            Assert.Equal(2, Count(board, ItemTypeId.Bomb));
+            Assert.Equal(2, Count(board, ItemTypeId.Bullet));
+            Assert.Equal(1, Count(board, ItemTypeId.Rainbow));
+            Assert.Equal(2, user.GetBoostData(type).amount);
+
+            // The board takes a move only once the game has started. The round has two moves:
+            // the first deducts, the loss after the second deducts again.
+            Play.KeepRoundOpen(host);
+            host.game.GetInstance<IRound>().maxMoves = 2;
+            Move(host);
+            Assert.Equal(1, host.game.GetInstance<IRound>().moves);
+            Assert.Equal(1, user.GetBoostData(type).amount);
+
+            Move(host);
+            host.Run("30");
+            Assert.Equal(PhaseType.Losing, host.game.GetInstance<IGamePhases>().currentType);
+            Assert.Equal(1, user.GetBoostData(type).amount);
+            Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().boostsUsed[type]);
+        }
+
+        private static void Move(Headless.Host host)
+        {
+            var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
+            host.Run("swap " + move.origin + " " + move.target);
+        }
+
+        private static bool IsNormal(IBoard board, int index)
+        {
+            var item = board.GetItemAt(LayerId.Items, index);
+            return item.HasComponent(CId.ItemType) && item.GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.Normal;
+        }
+
+        private static int Count(IBoard board, ItemTypeId type)
+        {
+            return Play.Items(board).Count(item => item.HasComponent(CId.ItemType) && item.GetComponent<ItemType>(CId.ItemType).id == type);
+        }
+
+        private static int ActivatedBombs(IBoard board)
+        {
+            return Play.Items(board).Count(item => item.HasComponent(CId.Activated)
+                && item.HasComponent(CId.ItemType) && item.GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.Bomb);
+        }
+
+        /// <summary>
+        /// The pregame boost row of the level's start screen: its buttons and what they show.
+        /// </summary>
+        private class PregameBoostScreen : IPregameBoostView
+        {
+            public event Action<IMediatableView> mediate = v => { };
+            public event Action cleanUp = () => { };
+            public event Action onShowBoostInfo = () => { };
+            public event Action<BoostType, UnityEngine.Vector2> onButtonPressed = (t, p) => { };
+
+            public IDictionary<BoostType, PregameBoostButton.Data> shown;
+
+            public void Press(BoostType type)
+            {
+                onButtonPressed(type, new UnityEngine.Vector2(0, 0));
+            }
+
+            public string viewId { get; set; }
+            public string selectBoostText { set { } }
+
+            public void Init(IDictionary<BoostType, PregameBoostButton.Data> buttonData, string freeText) { shown = buttonData; }
+            public void Refresh(IDictionary<BoostType, PregameBoostButton.Data> buttonData) { shown = buttonData; }
+            public void SetEvent(EventTypeId eventType) { }
+            public void InitTutorialStep(string text, BoostType boostType) { }
+            public void ResetTutorial() { }
+            public void Mediate(IMediatableView view) { mediate(view); }
+            public void Remove() { cleanUp(); }
+            public Type GetViewType() { return GetType(); }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
@@ -8,8 +9,9 @@ namespace Futurama.Tests
 {
     /// <summary>
     /// Issue 16: cards earned on first wins, bought singly and in packs, claimed into their
-    /// collections, and a completed collection's rewards. The claim screen has no headless view,
-    /// so a claim is the signal its commit sends (AddCardToCollection).
+    /// collections, and a completed collection's rewards. The claim screen has no headless view:
+    /// one test shows it with a test layout (TestUIRoot), the others claim through the signal its
+    /// commit sends (AddCardToCollection).
     /// </summary>
     public class CollectionTests
     {
@@ -67,6 +69,40 @@ namespace Futurama.Tests
             Assert.Equal(1, user.collectionsData.unlockedCards[cardId]);
             Assert.Equal(Collection.Card.State.Collected, collections.GetCardState(cardId));
             Assert.True(collections.IsDuplicate(cardId));
+        }
+
+        [Fact]
+        public void OnTheClaimScreenTheCardEarnedInTheRoundGoesIntoItsCollectionAndADuplicateGivesItsTiersCurrency()
+        {
+            var host = FirstWinOfLevelOne();
+            var user = host.app.GetInstance<IUser>();
+            var collections = host.app.GetInstance<ICollections>();
+            string earned = user.collectionsData.cardsToClaim[0];
+            var duplicate = collections.GetCard("pe_ship");
+            host.app.GetInstance<AddCardToCollectionSignal>().Dispatch(duplicate);
+            user.collectionsData.cardsToClaim.Add(duplicate.id);
+            int currency = user.currency;
+            ClaimCardsScreen screen = null;
+            TestUIRoot.Install(host, "Prefabs/UI/ClaimCards", () => screen = TestUIRoot.NewLayout<ClaimCardsScreen>());
+
+            host.Run("signal ShowCollections");
+            Assert.Equal("ClaimCards", host.app.GetInstance<IUIFlow>().screenStack);
+            // Each card: one tap shows it, the next claims it.
+            screen.Tap();
+            Assert.Equal(ClaimCardsView.ClaimState.New, screen.states[0]);
+            screen.Tap();
+            screen.Tap();
+            Assert.Equal(ClaimCardsView.ClaimState.Duplicate, screen.states[1]);
+            screen.Tap();
+
+            Assert.Equal(1, user.collectionsData.unlockedCards[earned]);
+            Assert.Equal(1, user.collectionsData.unlockedCards[duplicate.id]);
+            Assert.Equal(currency + collections.GetTierInfo(Collection.Card.Tier.VeryRare).hardCurrencyValue, user.currency);
+            Assert.Empty(user.collectionsData.cardsToClaim);
+
+            // Nothing left to claim: the next tap closes the screen.
+            screen.Tap();
+            Assert.Equal("WorldMap+AppHUD", host.app.GetInstance<IUIFlow>().screenStack);
         }
 
         [Fact]
@@ -167,6 +203,39 @@ namespace Futurama.Tests
             host.Run("signal ShowCollections");
 
             Assert.Equal(new List<string> { "!ShowCollections", "!ClaimCards" }, events);
+        }
+
+        /// <summary>
+        /// The claim screen's part the player sees: a tap anywhere, and the claim state of each card
+        /// it shows.
+        /// </summary>
+        private class ClaimCardsScreen : WireableView, IClaimCardsView
+        {
+            public event Action onTap = () => { };
+            public event Action onClose = () => { };
+            public event Action<string> onCollectReward = id => { };
+
+            public List<ClaimCardsView.ClaimState> states = new List<ClaimCardsView.ClaimState>();
+
+            public void Tap()
+            {
+                onTap();
+            }
+
+            public string claimTitleText { set { } }
+            public string collectionsTitleText { set { } }
+
+            public void Init(int amountCards, CardPack purchasedPack, Action onInitComplete)
+            {
+                onInitComplete();
+            }
+
+            public void DisplayCard(CardView.ViewData viewData, CollectionViewData collectionData, ClaimCardsView.ClaimState state, bool animate)
+            {
+                states.Add(state);
+            }
+
+            public void ClaimCard(CardView.ViewData viewData, CollectionViewData collectionData, int cardTargetIndex, ClaimCardsView.ClaimState state) { }
         }
     }
 }

@@ -86,6 +86,112 @@ namespace Futurama.Tests
             Assert.Equal(PhaseType.ReceivingInput, host.game.GetInstance<IGamePhases>().currentType);
         }
 
+        [Fact]
+        public void AColorChangerTurnsEveryTileOfTheTappedColourIntoItsOwnAndPicksItsNextColour()
+        {
+            var host = StartLevelOneWith(CompanionTypeId.ColorChanger);
+            var board = host.game.GetInstance<IBoard>();
+            var companion = host.game.GetInstance<ICompanion>();
+            companion.currentColor = ColorId.Color4;
+            int cell = PressCompanion(host).First();
+            var before = Play.Colors(board);
+
+            var colors = TapAndWatch(host, cell, () => Play.Colors(board));
+
+            Assert.Equal(before.Select(c => c == before[cell] ? ColorId.Color4 : c), colors);
+            // The next colour comes from the level's only colour goal.
+            Assert.Equal(ColorId.Color0, companion.currentColor);
+            Assert.Equal(CompanionState.Cooldown, companion.state);
+        }
+
+        [Fact]
+        public void AColorCollectorClearsEveryTileOfTheTappedColour()
+        {
+            var host = StartLevelOneWith(CompanionTypeId.ColorCollect);
+            var board = host.game.GetInstance<IBoard>();
+            PressCompanion(host);
+            var colors = Play.Colors(board);
+            var ofColour = Play.Items(board).Where((item, i) => colors[i] == colors[33]).ToList();
+            Assert.True(ofColour.Count > 1);
+
+            host.Run("tap 33");
+            Play.Settle(host);
+
+            Assert.DoesNotContain(Play.Items(board), item => ofColour.Contains(item));
+            Assert.Equal(CompanionState.Cooldown, host.game.GetInstance<ICompanion>().state);
+        }
+
+        [Fact]
+        public void AnInkNeighborsInksTheNeighboursWithTheTappedColourAndDrawsThemIn()
+        {
+            var host = StartLevelOneWith(CompanionTypeId.InkNeighbors);
+            var board = host.game.GetInstance<IBoard>();
+            PressCompanion(host);
+            var colour = Play.Colors(board)[33];
+            var around = board.GetNeighborIndices(33).Append(33).ToList();
+            var items = around.Select(i => board.GetItemAt(LayerId.Items, i)).ToList();
+
+            var colors = TapAndWatch(host, 33, () => Play.Colors(board));
+
+            Assert.All(around, i => Assert.Equal(colour, colors[i]));
+            Assert.DoesNotContain(Play.Items(board), item => items.Contains(item));
+            Assert.Equal(CompanionState.Cooldown, host.game.GetInstance<ICompanion>().state);
+        }
+
+        [Fact]
+        public void AnInkSplashHitsTheTappedItemAtOnceAndSplashesTheCellsAroundIt()
+        {
+            var host = StartLevelOneWith(CompanionTypeId.InkSplash);
+            var board = host.game.GetInstance<IBoard>();
+            PressCompanion(host);
+            var tapped = board.GetItemAt(LayerId.Items, 33);
+            var around = board.GetNeighborIndices(33).Select(i => board.GetItemAt(LayerId.Items, i)).ToList();
+
+            // Unlike the insta-bomb, the old item does not become the special: it is hit first.
+            var items = TapAndWatch(host, 33, () => Play.Items(board));
+
+            Assert.DoesNotContain(tapped, items);
+            Assert.DoesNotContain(Play.Items(board), item => around.Contains(item));
+            Assert.Equal(CompanionState.Cooldown, host.game.GetInstance<ICompanion>().state);
+        }
+
+        [Fact]
+        public void AMagnetoPullsTheTappedColourAroundTheCellWhereItDissolves()
+        {
+            var host = StartLevelOneWith(CompanionTypeId.Magneto);
+            var board = host.game.GetInstance<IBoard>();
+            Play.ColorWithoutMoves(board);
+            PressCompanion(host);
+            var colors = Play.Colors(board);
+            var pulled = Play.Items(board).Where((item, i) => colors[i] == colors[33]).ToList();
+            var around = board.GetNeighborIndices(33).Append(33).ToList();
+            var landedOn = around.Select(i => board.GetItemAt(LayerId.Items, i)).Except(pulled).ToList();
+            Assert.True(pulled.Count > around.Count);
+
+            var atActivation = TapAndWatch(host, 33, () => around.Select(i => board.GetItemAt(LayerId.Items, i)).ToList());
+
+            Assert.All(atActivation, item => Assert.Contains(item, pulled));
+            Assert.DoesNotContain(Play.Items(board), item => pulled.Contains(item) || landedOn.Contains(item));
+            Assert.Equal(CompanionState.Cooldown, host.game.GetInstance<ICompanion>().state);
+        }
+
+        [Fact]
+        public void TheDefaultCompanionActivatedOnACellLeavesTheBoardAsItIs()
+        {
+            var host = StartLevelOneWith(CompanionTypeId.Default);
+            var board = host.game.GetInstance<IBoard>();
+            PressCompanion(host);
+            var items = Play.Items(board);
+            var colors = Play.Colors(board);
+
+            host.Run("tap 33");
+
+            Assert.Equal(items, Play.Items(board));
+            Assert.Equal(colors, Play.Colors(board));
+            Assert.Equal(CompanionState.Cooldown, host.game.GetInstance<ICompanion>().state);
+            Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().companionUsed);
+        }
+
         /// <summary>
         /// "start level 1" with the level's companion set to the given type before the round
         /// loads, and the companion charged.
@@ -115,6 +221,27 @@ namespace Futurama.Tests
             host.game.GetInstance<GetCompanionTargetsSignal>().Dispatch(targets);
             host.game.GetInstance<MarkTargetsSignal>().Dispatch(targets);
             return targets;
+        }
+
+        /// <summary>
+        /// Taps the cell and lets the round settle; returns what look saw when the activation was
+        /// recorded (the companion cooling down), before the round plays it out.
+        /// </summary>
+        private static T TapAndWatch<T>(Host host, int cell, System.Func<T> look) where T : class
+        {
+            var companion = host.game.GetInstance<ICompanion>();
+            T seen = null;
+            host.game.GetInstance<CompanionUpdatedSignal>().AddListener(() =>
+            {
+                if (seen == null && companion.state == CompanionState.Cooldown)
+                {
+                    seen = look();
+                }
+            });
+            host.Run("tap " + cell);
+            Play.Settle(host);
+            Assert.NotNull(seen);
+            return seen;
         }
     }
 }

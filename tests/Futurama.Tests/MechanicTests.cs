@@ -182,6 +182,76 @@ namespace Futurama.Tests
 
             Assert.Contains(color, wheel.activatedColors);
         }
+
+        [Fact]
+        public void ANibblonianFromTheCompanionEatsItsWayIntoANeighbouringCellEachMove()
+        {
+            var host = Mechanic.Start(13);
+            var board = host.game.GetInstance<IBoard>();
+            // The middle of the board.
+            int cell = 31;
+            Mechanic.PressCompanion(host);
+
+            host.Run("tap " + cell);
+            Futurama.Tests.Play.Settle(host);
+
+            var nibblonian = board.GetItemAt(LayerId.Items, cell);
+            Assert.Equal(ItemTypeId.Nibblonian, nibblonian.GetComponent<ItemType>(CId.ItemType).id);
+            Assert.Contains(nibblonian, host.game.GetInstance<INibblonian>().items);
+            var neighbours = board.GetNeighborIndices(cell).ToDictionary(i => i, i => board.GetItemAt(LayerId.Items, i));
+            var near = board.GetNeighborIndicesInRadius(cell, 2).SelectMany(ring => ring).Append(cell).ToList();
+
+            Mechanic.Play(host, c => !near.Contains(c));
+
+            int now = nibblonian.GetComponent<BoardPosition>(CId.BoardPosition).index;
+            Assert.Same(nibblonian, board.GetItemAt(LayerId.Items, now));
+            Assert.Contains(now, neighbours.Keys);
+            Assert.DoesNotContain(neighbours[now], Futurama.Tests.Play.Items(board));
+        }
+
+        [Fact]
+        public void TheCompanionPlacesNoNibblonianWhileTheBoardHoldsTheMostThereMayBe()
+        {
+            var host = Mechanic.Start(13);
+            var board = host.game.GetInstance<IBoard>();
+            var items = host.game.GetInstance<INibblonian>().items;
+            for (int i = 0; i < host.game.GetInstance<ISettings>().maxNibblonianCount; i++)
+            {
+                items.Add(new Entity());
+            }
+            var before = board.GetItemAt(LayerId.Items, 31);
+            Mechanic.PressCompanion(host);
+
+            host.Run("tap 31");
+
+            Assert.Same(before, board.GetItemAt(LayerId.Items, 31));
+            Assert.Equal(ItemTypeId.Normal, before.GetComponent<ItemType>(CId.ItemType).id);
+            Assert.Equal(CompanionState.Activated, host.game.GetInstance<ICompanion>().state);
+        }
+
+        [Fact]
+        public void AGemClusterIsAConnectedGroupOfOneColourAtLeastTheMinimumSize()
+        {
+            var host = Mechanic.Start(11);
+            var board = host.game.GetInstance<IBoard>();
+            Func<int, List<GemCluster>> find = minSize =>
+            {
+                var clusters = new List<GemCluster>();
+                host.game.GetInstance<FindGemClustersSignal>().Dispatch(clusters, new FindGemClusters.Options { minSize = minSize });
+                return clusters;
+            };
+            Futurama.Tests.Play.ColorWithoutMoves(board);
+            // No two gems of one colour touch.
+            Assert.Empty(find(2));
+            int p = 31, q = board.GetNeighborIndex(31, BoardNeighbors.NORTH);
+            board.GetItemAt(LayerId.Items, q).GetComponent<ItemColor>(CId.ItemColor).id = board.GetItemAt(LayerId.Items, p).GetComponent<ItemColor>(CId.ItemColor).id;
+
+            var cluster = Assert.Single(find(2));
+
+            Assert.Equal(new[] { q, p }, cluster.memberIndices.OrderBy(i => i));
+            Assert.Equal(1, cluster.amountConnections);
+            Assert.Empty(find(3));
+        }
     }
 
     /// <summary>
@@ -197,6 +267,18 @@ namespace Futurama.Tests
             SeededRandom.SetSeed(Seed);
             host.Run("start level " + level);
             return host;
+        }
+
+        /// <summary>
+        /// Charges the companion and does what its button does (CompanionMediator.OnActivating);
+        /// the start has no companion button. The next tap on the board uses it.
+        /// </summary>
+        public static void PressCompanion(Host host)
+        {
+            var companion = host.game.GetInstance<ICompanion>();
+            companion.ChargeToFull();
+            companion.state = CompanionState.Activated;
+            host.game.GetInstance<IGamePhases>().Enter(PhaseType.ActivatingCompanion);
         }
 
         /// <summary>

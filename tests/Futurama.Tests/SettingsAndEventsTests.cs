@@ -101,6 +101,18 @@ namespace Futurama.Tests
             Assert.NotEmpty(Notifications(host));
         }
 
+        [Fact]
+        public void WinningARoundSendsTheTrackingCallForItsFunnelStep()
+        {
+            var host = Game.Start();
+
+            SocialTests.WinLevel(host, 1);
+
+            var tracking = (HeadlessTrackingService)host.app.GetInstance<ITrackingService>();
+            TrackingCall funnel = tracking.tracked.Single(call => call.id == TrackingCallId.Funnel && call.funnelName == "level_1_won");
+            Assert.Equal(150, funnel.funnelId);
+        }
+
         /// <summary>
         /// Starts the level, makes one move (which charges the life) and gives up.
         /// </summary>

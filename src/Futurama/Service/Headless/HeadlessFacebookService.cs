@@ -7,7 +7,7 @@ namespace Alsanor.Futurama.Service.Headless
 {
     /// <summary>
     /// Social service with no network. State is always LoggedIn, the user id and name are empty,
-    /// the counts are zero, and every list and sub-service is null.
+    /// the counts are zero, no friend has a score, and every other list and sub-service is null.
     /// </summary>
     public class HeadlessFacebookService : IFacebookService
     {
@@ -38,8 +38,7 @@ namespace Alsanor.Futurama.Service.Headless
 
         public List<FacebookUser> GetUsersWithScoresForLevel(int worldIndex, int levelIndex)
         {
-            // Null rather than an empty list, so callers that iterate need a null check.
-            return null;
+            return new List<FacebookUser>();
         }
 
         public void SavePersistentData() {}

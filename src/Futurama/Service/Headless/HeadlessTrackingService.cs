@@ -8,12 +8,17 @@ using Alsanor.Pulsepoint.Metrics;
 namespace Alsanor.Futurama.Service.Headless
 {
 	/// <summary>
-	/// Drops every tracking call and reports a non-paying player with zero spend, zero rounds and
-	/// level 0.
+	/// Keeps every tracking call it receives, in order, with no analytics to send them to, and
+	/// reports a non-paying player with zero spend, zero rounds and level 0.
 	/// </summary>
 	public class HeadlessTrackingService : ITrackingService
 	{
-		public HeadlessTrackingService() {}
+		public HeadlessTrackingService()
+		{
+			tracked = new List<TrackingCall>();
+		}
+
+		public List<TrackingCall> tracked { get; private set; }
 
         public bool playerIsPayer
         {
@@ -52,7 +57,10 @@ namespace Alsanor.Futurama.Service.Headless
             }
         }
 
-        public void Track(TrackingCall call){}
+        public void Track(TrackingCall call)
+        {
+            tracked.Add(call);
+        }
 
         public void TrackEvent(string eventType, Dictionary<string,object> dict = null) {}
 

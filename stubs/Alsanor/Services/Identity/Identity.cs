@@ -1,5 +1,6 @@
 // Stand-in for the maker's social identity layer (Alsanor.Services.Identity): passports, identity providers and identity conflicts, resolved locally.
 using System;
+using System.Collections.Generic;
 using Alsanor.Lambda.Control.Monad;
 
 namespace Alsanor.Services.Identity
@@ -126,6 +127,50 @@ namespace Alsanor.Services.Identity
             {
                 _continuation(result);
             }
+        }
+    }
+
+    // The back end's record of the passport each SBS state is linked to, kept locally in memory.
+    // Validation checks the provider's identity against the state's passport: none is
+    // NoPrimaryIdentity, the first one is linked (IdentityVerifiedFirstTime), the linked one is
+    // IdentityVerified, and another one, which no state holds here, is an OldIdStateVsNewId
+    // conflict. No other state is known locally, so a conflict never names a new state.
+    public class IdentityRecords
+    {
+        private readonly Dictionary<string, Passport> _passports = new Dictionary<string, Passport>();
+
+        public void Validate(string stateId, IIdentityProvider provider, Action<IdentityResult> onResult,
+            Action<IdentityConflictWithContinuation> onConflict)
+        {
+            provider.Authenticate(identity =>
+            {
+                Identity found = identity.ValueOr(null);
+                Passport linked;
+                _passports.TryGetValue(stateId, out linked);
+                if (found == null)
+                {
+                    onResult(IdentityResult.NoPrimaryIdentity);
+                }
+                else if (linked == null)
+                {
+                    Link(stateId, found.Passport);
+                    onResult(IdentityResult.IdentityVerifiedFirstTime);
+                }
+                else if (linked.ProviderId == found.Passport.ProviderId && linked.UserId == found.Passport.UserId)
+                {
+                    onResult(IdentityResult.IdentityVerified);
+                }
+                else
+                {
+                    onConflict(new IdentityConflictWithContinuation(ConflictType.OldIdStateVsNewId, Maybe.Just(stateId),
+                        Maybe.Just(linked), found.Passport, Maybe.Return<string>(null)));
+                }
+            });
+        }
+
+        public void Link(string stateId, Passport passport)
+        {
+            _passports[stateId] = passport;
         }
     }
 }
