@@ -301,7 +301,9 @@ namespace Headless
         {
             var text = new StringBuilder();
             var user = _app.GetInstance<IUser>();
-            text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, user.lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
+            // Below the most lives, the time until the next one comes back.
+            string lives = user.lives < _app.GetInstance<ILives>().maxLives ? user.lives + " (next in " + (user.nextLifeAt - Alsanor.ThreadSafe.Time.EpochTime()) + " s)" : user.lives.ToString();
+            text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
             text.AppendLine();
             if (_game != null)
             {
@@ -340,7 +342,7 @@ namespace Headless
                 text.AppendLine();
             }
             var board = _game.GetInstance<IBoard>();
-            foreach (var layer in new[] { LayerId.Items, LayerId.Covers, LayerId.Fields })
+            foreach (var layer in new[] { LayerId.Items, LayerId.Covers, LayerId.Fields, LayerId.Tutorial })
             {
                 var rows = new List<string>();
                 bool empty = true;

@@ -184,12 +184,58 @@ namespace Futurama.Tests
             Assert.Equal(withStart, uiFlow.screenStack);
         }
 
+        [Fact]
+        public void TheClimberContinueScreenShowsThePriceAndItsBuyButtonClearsTheClimberAndPlaysOn()
+        {
+            // The climbers level, with a climber brought to the top by the next move, as in
+            // MechanicTests.AClimberThatReachesTheTopLosesTheRound.
+            var host = Mechanic.Start(5);
+            var prefab = new GameObject("ClimberContinueLayout").AddComponent<ClimberContinueView>();
+            prefab.titleLabel = Label(prefab);
+            prefab.callToActionLabel = Label(prefab);
+            prefab.buttonBuyContinueLabel = Label(prefab);
+            prefab.buttonBuyContinuePriceLabel = Label(prefab);
+            prefab.buttonContinueLabel = Label(prefab);
+            var screen = Place(host, "ClimberContinue", prefab);
+            var events = Events(host);
+            var board = host.game.GetInstance<IBoard>();
+            int climber = board.FindItemIndicesWithComponent(LayerId.Items, CId.Climbing)[0];
+            int top = board.GetGridX(climber) + board.width;
+            board.SwapItems(LayerId.Items, climber, top);
+            var move = Mechanic.ArrangeMove(host, cell => board.GetGridY(cell) > 4);
+            board.GetItemAt(LayerId.Items, top).PreventComponent(CId.ItemColor);
+            var user = host.app.GetInstance<IUser>();
+            int price = host.app.GetInstance<IPricing>().climberContinuePrice;
+            user.currency = price;
+            host.Run("swap " + move.move.origin + " " + move.move.target);
+            Mechanic.Screen(host, "/ClimberContinue");
+
+            var view = (ClimberContinueView)screen.currentView;
+            Assert.Equal(price.ToString(), view.buttonBuyContinuePriceLabel.text);
+            Assert.NotNull(view.titleLabel.text);
+
+            Assert.NotEmpty(host.game.GetInstance<IClimber>().climbersReachedTop);
+            view.OnBuyContinue();
+            host.Run("60");
+
+            Assert.Contains("!Resume", events);
+            Assert.Equal(0, user.currency);
+            Assert.Empty(host.game.GetInstance<IClimber>().climbersReachedTop);
+            Assert.EndsWith("Game", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal(PhaseType.ReceivingInput, host.game.GetInstance<IGamePhases>().currentType);
+        }
+
         /// <summary>
         /// The screen as a prefab placed under the app's root view, as the scene would hold it: a
         /// ManagedView with the layout as its portrait prefab. The flow mediates it when it shows
         /// the screen; its layout is then the screen's currentView.
         /// </summary>
         private static ManagedView Place<T>(Host host, string screenId) where T : WireableView
+        {
+            return Place(host, screenId, new GameObject(screenId + "Layout").AddComponent<T>());
+        }
+
+        private static ManagedView Place(Host host, string screenId, WireableView layout)
         {
             var uiFlow = host.app.GetInstance<IUIFlow>();
             var root = (uiFlow.uiRootViews ?? new IUIRootView[0]).OfType<Root>().FirstOrDefault();
@@ -199,9 +245,19 @@ namespace Futurama.Tests
                 uiFlow.uiRootViews = new IUIRootView[] { root };
             }
             var screen = new GameObject(screenId).AddComponent<ManagedView>();
-            screen._portraitScreen = new GameObject(screenId + "Layout").AddComponent<T>();
+            screen._portraitScreen = layout;
             root.attachedPrefabs[uiFlow.screens[screenId].prefabId] = screen;
             return screen;
+        }
+
+        /// <summary>
+        /// A label in the layout's tree, so the layout's copy gets its own.
+        /// </summary>
+        private static TMPro.TextMeshProUGUI Label(Component layout)
+        {
+            var label = new GameObject("Label").AddComponent<TMPro.TextMeshProUGUI>();
+            label.transform.SetParent(layout.transform, false);
+            return label;
         }
 
         private static List<string> Events(Host host)
