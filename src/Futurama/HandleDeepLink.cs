@@ -30,11 +30,32 @@ namespace Alsanor.Futurama
 
 		public override void Execute()
 		{
+			// The code is the link's last part: "futurama://ABC" gives "ABC". Each code is applied
+			// once, so a link that is still there on the return from background grants nothing.
+			string deepLink = GetDeepLink();
+			Settings.DeepLinks.Entry entry = settings.deepLinks.GetEntry(deepLink.Substring(deepLink.LastIndexOf('/') + 1));
+			if (entry == null || user.activatedDeepLinks.Contains(entry.code))
+			{
+				return;
+			}
+
+			user.activatedDeepLinks.Add(entry.code);
+			if (entry.action == Settings.DeepLinks.Action.UnlimitedLives)
+			{
+				// Minutes, as in the other configs' unlimited lives rewards.
+				beginUnlimitedLives.Dispatch(entry.quantity * 60);
+			}
+			else if (entry.action == Settings.DeepLinks.Action.Currency)
+			{
+				user.currency += entry.quantity;
+			}
+			saveUser.Dispatch(true);
+			ShowConfirmationMessage(entry);
 		}
 
 		private static string GetDeepLink()
 		{
-			string text = string.Empty;
+			string text = Application.absoluteURL;
 			return text;
 		}
 

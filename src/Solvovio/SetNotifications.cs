@@ -157,10 +157,10 @@ namespace Alsanor.Solvovio
             noNotificationFrom -= 24;
           }
 
-          if ((notificationHour >= noNotificationTo && notificationHour < noNotificationFrom) ||
-            (notificationHour >= noNotificationTo + 24 && notificationHour < noNotificationFrom + 24))
+          if ((notificationHour >= noNotificationFrom && notificationHour < noNotificationTo) ||
+            (notificationHour >= noNotificationFrom + 24 && notificationHour < noNotificationTo + 24))
           {
-            dailyTwitchTime.AddHours(noNotificationTo - noNotificationFrom);
+            dailyTwitchTime = dailyTwitchTime.AddHours(noNotificationTo - noNotificationFrom);
           }
 
           String titleString = localizationService.GetText("notification_twitcher_title");

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android Java bridge (Unity engine): AndroidJavaObject, AndroidJavaClass, AndroidJNI, AndroidJNIHelper and jvalue; off Android every call throws, as there is no Java VM.
+// Stand-in for Unity's Android Java bridge (Unity engine): AndroidJavaObject, AndroidJavaClass, AndroidJNI, AndroidJNIHelper and jvalue; off Android there is no Java VM: a class and a static object field give empty handles whose void calls do nothing (the toast a device without that activity would not show), every other call throws.
 using System;
 
 namespace UnityEngine
@@ -10,6 +10,11 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
+        // An empty handle: a class or a static field's object that reaches no Java code.
+        protected AndroidJavaObject()
+        {
+        }
+
         public AndroidJavaObject(string className, params object[] args)
         {
             throw AndroidJNI.NotAvailable();
@@ -17,7 +22,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
-            throw AndroidJNI.NotAvailable();
         }
 
         public T Call<T>(string methodName, params object[] args)
@@ -32,6 +36,10 @@ namespace UnityEngine
 
         public T GetStatic<T>(string fieldName)
         {
+            if (typeof(T) == typeof(AndroidJavaObject))
+            {
+                return (T)(object)new AndroidJavaObject();
+            }
             throw AndroidJNI.NotAvailable();
         }
 
@@ -47,7 +55,7 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className)
+        public AndroidJavaClass(string className)
         {
         }
     }

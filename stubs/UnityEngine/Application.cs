@@ -115,6 +115,9 @@ namespace UnityEngine
             set { _persistentDataPath = value; }
         }
 
+        // The deep link the app was opened with; none unless a test sets one.
+        public static string absoluteURL { get; set; } = string.Empty;
+
         public static void OpenURL(string url)
         {
         }

@@ -113,6 +113,28 @@ namespace Futurama.Tests
             Assert.Equal(150, funnel.funnelId);
         }
 
+        [Fact]
+        public void ADeepLinkOfACodeInTheSettingsGrantsItsRewardOnce()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = host.app.GetInstance<IUser>();
+            int currency = user.currency;
+            var awake = host.app.GetInstance<AwakeFromBackgroundSignal>();
+            UnityEngine.Application.absoluteURL = "futurama://bucks50";
+            try
+            {
+                awake.Dispatch();
+                Assert.Equal(currency + 50, user.currency);
+
+                awake.Dispatch();
+                Assert.Equal(currency + 50, user.currency);
+            }
+            finally
+            {
+                UnityEngine.Application.absoluteURL = string.Empty;
+            }
+        }
+
         /// <summary>
         /// Starts the level, makes one move (which charges the life) and gives up.
         /// </summary>

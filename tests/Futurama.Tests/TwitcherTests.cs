@@ -86,6 +86,29 @@ namespace Futurama.Tests
             Assert.Equal(DateTime.MaxValue, feed.nextDailyTwitchTime);
         }
 
+        [Fact]
+        public void ADailyTwitchNotificationFallingInTheQuietHoursIsMovedPastThem()
+        {
+            var host = StartFullPastLevelOne();
+            var feed = host.app.GetInstance<ITwitcherUserFeed>();
+            var settings = host.app.GetInstance<ISettings>();
+            // The first daily twitch is due in this session (the stand-in server may hold an
+            // earlier test's feed).
+            feed.lastDailyTwitchId = 0;
+            feed.nextDailyTwitchTime = DateTime.Now.AddMinutes(5);
+            // The notification's delay lands half an hour into the quiet window.
+            DateTime now = DateTime.Now;
+            float quietHours = (settings.noNotificationToHour - settings.noNotificationFromHour + 24) % 24;
+            float delay = (settings.noNotificationFromHour - (float)now.TimeOfDay.TotalHours + 24) % 24 + 0.5f;
+            settings.twitcher.delayOSNotificationMinHours = delay;
+            settings.twitcher.delayOSNotificationMaxHours = delay;
+
+            host.app.GetInstance<GoToBackgroundSignal>().Dispatch();
+
+            DateTime expected = now.AddHours(delay + quietHours);
+            Assert.InRange(feed.dailyTwitchOSNotificationTimes.Single(), expected.AddMinutes(-1), expected.AddMinutes(1));
+        }
+
         /// <summary>
         /// Plays the move the hint suggests with the most combos until the won screen shows, then
         /// does what the won screen does when it shows.

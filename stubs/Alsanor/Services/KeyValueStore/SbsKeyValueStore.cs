@@ -1,4 +1,4 @@
-// Stand-in for the maker's SBS key-value store client (Alsanor.Services.KeyValueStore): the player's own buckets are kept by a local stand-in of the server, in memory; other players' buckets live on the server, so a read finds none.
+// Stand-in for the maker's SBS key-value store client (Alsanor.Services.KeyValueStore): the player's own buckets (one player per install, i.e. per data folder) are kept by a local stand-in of the server, in memory; other players' buckets live on the server, so a read finds none.
 using System;
 using System.Collections.Generic;
 using Alsanor.Services.Core.Data;
@@ -36,11 +36,13 @@ namespace Alsanor.Services.KeyValueStore
             Func<ISbsData, ISbsData, ISbsData> merge)
         {
             var result = new SbsKeyValueStoreSyncResult();
+            // Each install (its data folder) is its own player on the server.
+            string key = UnityEngine.Application.persistentDataPath + "/" + bucketName;
             Bucket bucket;
-            if (!_buckets.TryGetValue(bucketName, out bucket))
+            if (!_buckets.TryGetValue(key, out bucket))
             {
                 bucket = new Bucket();
-                _buckets[bucketName] = bucket;
+                _buckets[key] = bucket;
             }
             if (bucket.eTag == null || bucket.eTag == eTag)
             {
