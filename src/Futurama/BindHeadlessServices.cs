@@ -29,16 +29,14 @@ namespace Alsanor.Futurama
             // achievements stay pending while the player is signed out. They are stored where the
             // app's own start puts them.
             Alsanor.Utils.StoragePaths.Init();
-            SocialIdentityService socialIdentity = GameObject.FindGameObjectWithTag("Services").AddComponent<SocialIdentityService>();
+            SocialIdentityService socialIdentity = AddToServices<ISocialIdentityService, SocialIdentityService>();
             socialIdentity.resolveIdentityConflict = injectionBinder.GetInstance<ResolveIdentityConflictSignal>();
             socialIdentity.socialIDLoginStatusChanged = injectionBinder.GetInstance<SocialIDLoginStatusChangedSignal>();
             // The platform's sign-in answers locally, with the device's player.
             DummyIdentityProvider identityProvider = new DummyIdentityProvider();
             identityProvider.SetPassport("local-player", "Player");
             socialIdentity.identityProvider = identityProvider;
-            injectionBinder.Bind<ISocialIdentityService>().ToValue(socialIdentity).CrossContext();
-            AchievementsService achievements = GameObject.FindGameObjectWithTag("Services").AddComponent<AchievementsService>();
-            injectionBinder.Bind<IAchievementsService>().ToValue(achievements).CrossContext();
+            AddToServices<IAchievementsService, AchievementsService>();
             Bind<IAssetService, HeadlessAssetService>();
             Bind<ICDNContentService, HeadlessCDNContentService>();
             Bind<INotificationService, HeadlessNotificationService>();
@@ -47,31 +45,26 @@ namespace Alsanor.Futurama
             injectionBinder.GetInstance<ILoadingScreenService>().onLoadingScreenActivated = injectionBinder.GetInstance<LoadingScreenActivatedSignal>();
 
             // The store, as on the scene's "Services" object, through the in-app purchase stand-in.
-            PaymentService payment = GameObject.FindGameObjectWithTag("Services").AddComponent<PaymentService>();
+            PaymentService payment = AddToServices<IPaymentService, PaymentService>();
             payment.supportedCharacterAsset = new TextAsset(string.Empty);
             payment.paymentServiceStatusChangedSignal = injectionBinder.GetInstance<PaymentServiceStatusChangedSignal>();
             payment.purchaseFinishedSignal = injectionBinder.GetInstance<PurchaseFinishedSignal>();
-            injectionBinder.Bind<IPaymentService>().ToValue(payment).CrossContext();
 
             // Rewarded video, as on the scene's "Services" object, through the Fyber stand-in.
-            VideoAdsService videoAds = GameObject.FindGameObjectWithTag("Services").AddComponent<VideoAdsService>();
+            VideoAdsService videoAds = AddToServices<IVideoAdsService, VideoAdsService>();
             videoAds.videoAdsStatusUpdatedSignal = injectionBinder.GetInstance<VideoAdsStatusUpdatedSignal>();
-            injectionBinder.Bind<IVideoAdsService>().ToValue(videoAds).CrossContext();
 
             // The Twitcher feed's store, as on the scene's "Services" object: the feed on disk and
             // in the key-value store stand-in.
-            TwitcherFeedDataService twitcherFeed = GameObject.FindGameObjectWithTag("Services").AddComponent<TwitcherFeedDataService>();
+            TwitcherFeedDataService twitcherFeed = AddToServices<ITwitcherFeedDataService, TwitcherFeedDataService>();
             twitcherFeed.feed = injectionBinder.GetInstance<ITwitcherUserFeed>();
-            injectionBinder.Bind<ITwitcherFeedDataService>().ToValue(twitcherFeed).CrossContext();
 
             // The screen's orientation, as on the scene's "Services" object: it reads the engine
             // stand-in's Screen.orientation.
-            ScreenOrientationService orientation = GameObject.FindGameObjectWithTag("Services").AddComponent<ScreenOrientationService>();
-            injectionBinder.Bind<IScreenOrientationService>().ToValue(orientation).CrossContext();
+            AddToServices<IScreenOrientationService, ScreenOrientationService>();
 
             // Cached images (friends' pictures), as on the scene's "Services" object.
-            ImageCachingService images = GameObject.FindGameObjectWithTag("Services").AddComponent<ImageCachingService>();
-            injectionBinder.Bind<IImageCachingService>().ToValue(images).CrossContext();
+            AddToServices<IImageCachingService, ImageCachingService>();
 
             Bind<IInterstitialsService, HeadlessInterstitialsService>();
             Bind<ICrosslinkingInterstitialsService, HeadlessCrosslinkingInterstitialsService>();
@@ -86,6 +79,16 @@ namespace Alsanor.Futurama
         private void Bind<TInterface, TService>()
         {
             injectionBinder.Bind<TInterface>().To<TService>().ToSingleton().CrossContext();
+        }
+
+        /// <summary>
+        /// A service component on the scene's "Services" object, bound cross-context.
+        /// </summary>
+        private TService AddToServices<TInterface, TService>() where TService : Component
+        {
+            TService service = GameObject.FindGameObjectWithTag("Services").AddComponent<TService>();
+            injectionBinder.Bind<TInterface>().ToValue(service).CrossContext();
+            return service;
         }
     }
 }
