@@ -22,7 +22,7 @@ namespace Futurama.Tests
         {
             var host = Game.Start();
             var uiFlow = host.app.GetInstance<IUIFlow>();
-            var purchase = Place<BoostPurchaseLayout>(host, "BoostPurchase");
+            var purchase = ScreenTests.Place<BoostPurchaseLayout>(host, "BoostPurchase");
             StartLevel2WithoutBoosts(host);
             var phases = host.game.GetInstance<IGamePhases>();
 
@@ -49,7 +49,7 @@ namespace Futurama.Tests
         {
             var host = Game.Start();
             var uiFlow = host.app.GetInstance<IUIFlow>();
-            var purchase = Place<BoostPurchaseLayout>(host, "BoostPurchase");
+            var purchase = ScreenTests.Place<BoostPurchaseLayout>(host, "BoostPurchase");
             StartLevel2WithoutBoosts(host);
             var user = host.app.GetInstance<IUser>();
             user.currency = 10;
@@ -81,30 +81,6 @@ namespace Futurama.Tests
             user.GetBoostData(BoostType.TileClear).amount = 0;
             host.Run("start level 2");
             host.Run("signal UnlockBoosts");
-        }
-
-        private static ManagedView Place<T>(Host host, string screenId) where T : WireableView
-        {
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            var root = (uiFlow.uiRootViews ?? new IUIRootView[0]).OfType<Root>().FirstOrDefault();
-            if (root == null)
-            {
-                root = new Root();
-                uiFlow.uiRootViews = new IUIRootView[] { root };
-            }
-            var screen = new GameObject(screenId).AddComponent<ManagedView>();
-            screen._portraitScreen = new GameObject(screenId + "Layout").AddComponent<T>();
-            root.attachedPrefabs[uiFlow.screens[screenId].prefabId] = screen;
-            return screen;
-        }
-
-        private class Root : IUIRootView
-        {
-            private readonly Dictionary<string, IMediatableView> _prefabs = new Dictionary<string, IMediatableView>();
-
-            public UIScreenTypeId rootType { get { return UIScreenTypeId.UGUI; } }
-            public IDictionary<string, IMediatableView> attachedPrefabs { get { return _prefabs; } }
-            public IMediatableView CreateSubView(string prefabId) { return null; }
         }
 
         private class BoostPurchaseLayout : WireableView, IBoostPurchaseView

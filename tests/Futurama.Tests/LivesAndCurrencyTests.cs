@@ -18,7 +18,7 @@ namespace Futurama.Tests
             var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
 
-            LoseARound(host);
+            Play.LoseARound(host, 1);
 
             Assert.Equal(4, user.lives);
             int refill = host.app.GetInstance<ILives>().livesRefillTimeSeconds;
@@ -41,7 +41,7 @@ namespace Futurama.Tests
             var user = host.app.GetInstance<IUser>();
 
             host.Run("signal BeginUnlimitedLives 600");
-            LoseARound(host);
+            Play.LoseARound(host, 1);
 
             Assert.Equal(5, user.lives);
             Assert.True(user.IsUnlimitedLivesActive());
@@ -60,7 +60,7 @@ namespace Futurama.Tests
             var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
             int price = host.app.GetInstance<IPricing>().livesRefillPrice;
-            LoseARound(host);
+            Play.LoseARound(host, 1);
             user.currency = price + 10;
             bool bought = false;
 
@@ -78,7 +78,7 @@ namespace Futurama.Tests
             var user = host.app.GetInstance<IUser>();
             var events = new List<string>();
             host.app.GetInstance<ManagedViewEventSignal>().AddListener(e => events.Add(e));
-            LoseARound(host);
+            Play.LoseARound(host, 1);
             bool bought = false;
 
             host.app.GetInstance<BuyLivesSignal>().Dispatch(() => bought = true);
@@ -176,17 +176,6 @@ namespace Futurama.Tests
             host.Run("signal UpdateOffers");
             var package = host.app.GetInstance<IOffers>().currentPackage;
             return package == null ? null : package.id;
-        }
-
-        private static void LoseARound(Host host)
-        {
-            host.Run("start level 1");
-            var hint = host.game.GetInstance<IHint>();
-            var move = hint.suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
-            host.Run("swap " + move.origin + " " + move.target);
-            // The give-up button of the out-of-moves screen.
-            host.app.GetInstance<HandleGiveUpSignal>().Dispatch();
-            host.Run("30");
         }
 
         private static List<PaymentService.PurchaseResult> ListenToPurchases(Host host)

@@ -158,5 +158,59 @@ namespace Futurama.Tests
             int before = index == move.origin ? move.target : index == move.target ? move.origin : index;
             return board.GetItemAt(LayerId.Items, before);
         }
+
+        /// <summary>
+        /// Wins the level with one move: the objective asks one item of the colour the move
+        /// matches. Goes on past a boost gift to the won screen.
+        /// </summary>
+        public static void WinLevel(Host host, int number)
+        {
+            host.Run("start level " + number);
+            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
+            var board = host.game.GetInstance<IBoard>();
+            int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
+            var matchColor = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
+            // One item of the colour the move matches is all the objective asks.
+            var objectives = host.game.GetInstance<IObjectives>();
+            objectives.colorWinningConditions[0] = new ColorWinningCondition { colors = new List<ColorId> { matchColor }, amount = 1 };
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            host.Run("swap " + match.move.origin + " " + match.move.target);
+            for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Won"); i++)
+            {
+                // A first win may gift a boost before the won screen.
+                host.Run(uiFlow.screenStack.EndsWith("/BoostGift") ? "event BoostGift!Continue" : "30");
+            }
+            Assert.EndsWith("/Won", uiFlow.screenStack);
+        }
+
+        /// <summary>
+        /// Plays level 1 with one move allowed until the extra-moves offer shows.
+        /// </summary>
+        public static void LoseOnMoves(Host host)
+        {
+            host.Run("start level 1");
+            KeepRoundOpen(host);
+            host.game.GetInstance<IRound>().maxMoves = 1;
+            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
+            host.Run("swap " + match.origin + " " + match.target);
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            for (int i = 0; i < 30 && !uiFlow.screenStack.EndsWith("/ExtraMoves"); i++)
+            {
+                host.Run("10");
+            }
+            Assert.EndsWith("/ExtraMoves", uiFlow.screenStack);
+        }
+
+        /// <summary>
+        /// Starts the level, makes one move (which charges the life) and gives up.
+        /// </summary>
+        public static void LoseARound(Host host, int level)
+        {
+            host.Run("start level " + level);
+            var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
+            host.Run("swap " + move.origin + " " + move.target);
+            host.app.GetInstance<HandleGiveUpSignal>().Dispatch();
+            host.Run("30");
+        }
     }
 }

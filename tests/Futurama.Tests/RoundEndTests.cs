@@ -48,7 +48,7 @@ namespace Futurama.Tests
             var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
             int lives = user.lives;
-            LoseOnMoves(host);
+            Play.LoseOnMoves(host);
 
             // The extra-moves screen's give-up button.
             host.Run("event ExtraMoves!Quit");
@@ -65,7 +65,7 @@ namespace Futurama.Tests
         {
             var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
-            LoseOnMoves(host);
+            Play.LoseOnMoves(host);
             var round = host.game.GetInstance<IRound>();
             int score = host.game.GetInstance<IScore>().amount;
             var package = host.app.GetInstance<IPricing>().GetPostGamePackage(0);
@@ -87,24 +87,6 @@ namespace Futurama.Tests
 
             Assert.Equal(2, round.moves);
             Assert.True(host.game.GetInstance<IScore>().amount > score);
-        }
-
-        /// <summary>
-        /// Plays level 1 with one move allowed until the extra-moves offer shows.
-        /// </summary>
-        private static void LoseOnMoves(Host host)
-        {
-            host.Run("start level 1");
-            Play.KeepRoundOpen(host);
-            host.game.GetInstance<IRound>().maxMoves = 1;
-            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
-            host.Run("swap " + match.origin + " " + match.target);
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            for (int i = 0; i < 30 && !uiFlow.screenStack.EndsWith("/ExtraMoves"); i++)
-            {
-                host.Run("10");
-            }
-            Assert.EndsWith("/ExtraMoves", uiFlow.screenStack);
         }
     }
 }

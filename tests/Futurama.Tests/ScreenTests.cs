@@ -74,7 +74,7 @@ namespace Futurama.Tests
             var won = Place<WonLayout>(host, "Won");
             var advanced = new List<string>();
             host.app.GetInstance<AdvanceToNextLevelSignal>().AddListener((screen, autoStart) => advanced.Add(screen + " " + autoStart));
-            WinLevel1(host);
+            Play.WinLevel(host, 1);
 
             var view = (WonLayout)won.currentView;
             Assert.True(view.stars > 0);
@@ -95,7 +95,7 @@ namespace Futurama.Tests
             var host = Game.Start();
             var extraMoves = Place<ExtraMovesLayout>(host, "ExtraMoves");
             var events = Events(host);
-            LoseOnMoves(host);
+            Play.LoseOnMoves(host);
 
             var view = (ExtraMovesLayout)extraMoves.currentView;
             Assert.Equal(host.app.GetInstance<IPricing>().GetPostGamePackage(0).price.ToString(), view.price);
@@ -115,7 +115,7 @@ namespace Futurama.Tests
             var host = Game.Start();
             var lost = Place<LostLayout>(host, "Lost");
             var events = Events(host);
-            LoseOnMoves(host);
+            Play.LoseOnMoves(host);
             host.Run("event ExtraMoves!Quit");
             host.app.GetInstance<HandleGiveUpSignal>().Dispatch();
             host.Run("event !ContinueToLost");
@@ -230,7 +230,7 @@ namespace Futurama.Tests
         /// ManagedView with the layout as its portrait prefab. The flow mediates it when it shows
         /// the screen; its layout is then the screen's currentView.
         /// </summary>
-        private static ManagedView Place<T>(Host host, string screenId) where T : WireableView
+        internal static ManagedView Place<T>(Host host, string screenId) where T : WireableView
         {
             return Place(host, screenId, new GameObject(screenId + "Layout").AddComponent<T>());
         }
@@ -265,44 +265,6 @@ namespace Futurama.Tests
             var events = new List<string>();
             host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
             return events;
-        }
-
-        /// <summary>
-        /// Level 1 won with one move: the objective asks one item of the colour the move matches.
-        /// </summary>
-        private static void WinLevel1(Host host)
-        {
-            host.Run("start level 1");
-            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
-            var board = host.game.GetInstance<IBoard>();
-            int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
-            var color = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
-            host.game.GetInstance<IObjectives>().colorWinningConditions[0] = new ColorWinningCondition { colors = new List<ColorId> { color }, amount = 1 };
-            host.Run("swap " + match.move.origin + " " + match.move.target);
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Won"); i++)
-            {
-                // The boost gift screen's button.
-                host.Run(uiFlow.screenStack.EndsWith("/BoostGift") ? "event BoostGift!Continue" : "30");
-            }
-        }
-
-        /// <summary>
-        /// Level 1 with one move allowed and an objective out of reach, played until the
-        /// extra-moves offer shows.
-        /// </summary>
-        private static void LoseOnMoves(Host host)
-        {
-            host.Run("start level 1");
-            Play.KeepRoundOpen(host);
-            host.game.GetInstance<IRound>().maxMoves = 1;
-            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
-            host.Run("swap " + match.origin + " " + match.target);
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            for (int i = 0; i < 30 && !uiFlow.screenStack.EndsWith("/ExtraMoves"); i++)
-            {
-                host.Run("10");
-            }
         }
 
         private class Root : IUIRootView

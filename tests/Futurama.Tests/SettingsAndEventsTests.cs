@@ -58,7 +58,7 @@ namespace Futurama.Tests
             user.SetScore(0, 0, 100);
             user.SetScore(0, 1, 100);
 
-            LoseARound(host, 3);
+            Play.LoseARound(host, 3);
 
             Assert.Equal(EventTypeId.ShorterLivesRefillDuration, host.app.GetInstance<IEvents>().currentEventType);
             Assert.InRange(user.nextLifeAt - Time.EpochTime(), EventRefillSeconds - 5, EventRefillSeconds);
@@ -70,7 +70,7 @@ namespace Futurama.Tests
             var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
 
-            LoseARound(host, 1);
+            Play.LoseARound(host, 1);
 
             Assert.Equal(EventTypeId.None, host.app.GetInstance<IEvents>().currentEventType);
             int refill = host.app.GetInstance<ISettings>().livesRefillTimeSeconds;
@@ -82,7 +82,7 @@ namespace Futurama.Tests
         {
             var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
-            LoseARound(host, 1);
+            Play.LoseARound(host, 1);
             DateTime fullAt = DateTime.Now.AddSeconds(user.nextLifeAt - Time.EpochTime());
 
             host.app.GetInstance<GoToBackgroundSignal>().Dispatch();
@@ -106,7 +106,7 @@ namespace Futurama.Tests
         {
             var host = Game.Start();
 
-            SocialTests.WinLevel(host, 1);
+            Play.WinLevel(host, 1);
 
             var tracking = (HeadlessTrackingService)host.app.GetInstance<ITrackingService>();
             TrackingCall funnel = tracking.tracked.Single(call => call.id == TrackingCallId.Funnel && call.funnelName == "level_1_won");
@@ -133,18 +133,6 @@ namespace Futurama.Tests
             {
                 UnityEngine.Application.absoluteURL = string.Empty;
             }
-        }
-
-        /// <summary>
-        /// Starts the level, makes one move (which charges the life) and gives up.
-        /// </summary>
-        private static void LoseARound(Headless.Host host, int level)
-        {
-            host.Run("start level " + level);
-            var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
-            host.Run("swap " + move.origin + " " + move.target);
-            host.app.GetInstance<HandleGiveUpSignal>().Dispatch();
-            host.Run("30");
         }
 
         private static List<DateTime> Notifications(Headless.Host host)

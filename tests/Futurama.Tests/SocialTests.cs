@@ -50,7 +50,7 @@ namespace Futurama.Tests
             }
             Assert.Equal(SocialIdentityService.LoginState.LoggedOut, host.app.GetInstance<ISocialIdentityService>().loginState);
 
-            WinLevel(host, 1);
+            Play.WinLevel(host, 1);
 
             // Recorded, and false: not reported to the platform, so reported at the next sign-in.
             Assert.False(Achievements().GetBoolean(AchievementID.MasteryWorld(0), true));
@@ -75,7 +75,7 @@ namespace Futurama.Tests
             social.ForceValidateIdentities();
             Assert.Equal(SocialIdentityService.LoginState.LoggedIn, social.loginState);
 
-            WinLevel(host, 1);
+            Play.WinLevel(host, 1);
 
             Assert.True(Achievements().GetBoolean(AchievementID.MasteryWorld(0), false));
         }
@@ -144,26 +144,6 @@ namespace Futurama.Tests
                 host.app.GetInstance<MediateViewSignal>().Dispatch(managed);
                 return (ConflictScreen)managed.currentView;
             }
-        }
-
-        internal static void WinLevel(Headless.Host host, int number)
-        {
-            host.Run("start level " + number);
-            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
-            var board = host.game.GetInstance<IBoard>();
-            int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
-            var matchColor = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
-            // One item of the colour the move matches is all the objective asks.
-            var objectives = host.game.GetInstance<IObjectives>();
-            objectives.colorWinningConditions[0] = new ColorWinningCondition { colors = new List<ColorId> { matchColor }, amount = 1 };
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            host.Run("swap " + match.move.origin + " " + match.move.target);
-            for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Won"); i++)
-            {
-                // A first win may gift a boost before the won screen.
-                host.Run(uiFlow.screenStack.EndsWith("/BoostGift") ? "event BoostGift!Continue" : "30");
-            }
-            Assert.EndsWith("/Won", uiFlow.screenStack);
         }
     }
 }
