@@ -16,7 +16,6 @@ namespace Headless
     /// </summary>
     public partial class Host
     {
-
         private OrientatedView _companionView;
         private BoostsView _boostsView;
         private BoostBubbleView _boostBubbleView;
@@ -29,11 +28,11 @@ namespace Headless
             _game = ((CrossContext)_gameView.context).injectionBinder;
             var boardObject = new GameObject("Board");
             _boardView = boardObject.AddComponent<BoardView>();
-            _game.GetInstance<MediateViewSignal>().Dispatch(_boardView);
             CreateHUD();
-            _game.GetInstance<MediateViewSignal>().Dispatch(_companionView);
-            _game.GetInstance<MediateViewSignal>().Dispatch(_boostsView);
-            _game.GetInstance<MediateViewSignal>().Dispatch(_boostBubbleView);
+            foreach (IMediatableView view in new IMediatableView[] { _boardView, _companionView, _boostsView, _boostBubbleView })
+            {
+                _game.GetInstance<MediateViewSignal>().Dispatch(view);
+            }
         }
 
         /// <summary>
@@ -186,8 +185,7 @@ namespace Headless
             switch (words[0])
             {
                 case "companion":
-                    Press(companion.buttonView.activateButton, "the companion button");
-                    companion.ActivateCompanion();
+                    Press(companion.buttonView.activateButton, "the companion button", companion.ActivateCompanion);
                     break;
                 case "boost":
                     Need(words, 2, "boost TYPE");
@@ -201,11 +199,12 @@ namespace Headless
                 case "accept":
                     // The bubble's button for a boost without cells, the HUD's once the cells
                     // are picked.
-                    if (!_boostsView.acceptButton.activeInHierarchy)
+                    if (_boostsView.acceptButton.activeInHierarchy)
                     {
-                        Press(_boostBubbleView.acceptButton, "an accept button");
+                        _boostBubbleView.AcceptBoost();
+                        break;
                     }
-                    _boostBubbleView.AcceptBoost();
+                    Press(_boostBubbleView.acceptButton, "an accept button", _boostBubbleView.AcceptBoost);
                     break;
                 default:
                     // The open bubble's cancel button: the companion's, else the boost's.
@@ -214,22 +213,23 @@ namespace Headless
                         companion.CancelCompanion();
                         break;
                     }
-                    Press(_boostBubbleView.cancelButton, "a cancel button");
-                    _boostBubbleView.CancelBoost();
+                    Press(_boostBubbleView.cancelButton, "a cancel button", _boostBubbleView.CancelBoost);
                     break;
             }
             return true;
         }
 
         /// <summary>
-        /// A button takes a press only while it is shown and enabled, as Unity's would.
+        /// A button takes a press only while it is shown and enabled, as Unity's would; the press
+        /// calls its handler.
         /// </summary>
-        private static void Press(Behaviour button, string name)
+        private static void Press(Behaviour button, string name, Action onClick)
         {
             if (!button.enabled || !button.gameObject.activeInHierarchy)
             {
                 throw new ArgumentException(name + " takes no press now");
             }
+            onClick();
         }
     }
 }
