@@ -79,8 +79,9 @@ namespace Headless
         /// <summary>
         /// One action: "N" (frames), "event NAME" (a screen's button), "signal NAME [ARGS]" (the
         /// signal a screen's button sends), "start level N" (the level
-        /// node on the map, counted from 1), "swap A B" (a drag on the board), "tap A", or a press of
-        /// the round's companion, boost, accept or cancel button.
+        /// node on the map, counted from 1), "pregame TYPE" (a boost button on the start screen),
+        /// "swap A B" (a drag on the board), "tap A", or a press of the round's companion, boost,
+        /// accept or cancel button.
         /// </summary>
         public void Run(string line)
         {
@@ -113,12 +114,16 @@ namespace Headless
                     Need(words, 2, "signal NAME [ARGS]");
                     DispatchSignal(words);
                     break;
+                case "pregame":
+                    Need(words, 2, "pregame TYPE");
+                    PressPregameBoost(words[1]);
+                    break;
                 default:
                     if (RunRoundAction(words))
                     {
                         break;
                     }
-                    throw new ArgumentException("unknown action: " + line + " (N, event NAME, signal NAME [ARGS], start level N, swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
+                    throw new ArgumentException("unknown action: " + line + " (N, event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
             }
             Settle();
         }
@@ -150,6 +155,7 @@ namespace Headless
                 }
                 Tick(_app, FrameTime);
                 LoadOrDropGame();
+                ShowOrDropPregameRow();
                 PlayBanners(FrameTime);
             }
         }
@@ -305,6 +311,7 @@ namespace Headless
             string lives = user.lives < _app.GetInstance<ILives>().maxLives ? user.lives + " (next in " + (user.nextLifeAt - Alsanor.ThreadSafe.Time.EpochTime()) + " s)" : user.lives.ToString();
             text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
             text.AppendLine();
+            DescribePregameRow(text);
             if (_game != null)
             {
                 DescribeRound(text);

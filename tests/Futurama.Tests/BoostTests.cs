@@ -198,6 +198,31 @@ namespace Futurama.Tests
             Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().boostsUsed[type]);
         }
 
+        [Fact]
+        public void APregameBoostPressedOnTheStartScreenIsAppliedAtTheRoundsStartAndIsFreeOnItsIntroductionLevel()
+        {
+            var host = Game.Start();
+            var user = host.app.GetInstance<IUser>();
+            var type = BoostType.SuperDroneBulletBombRainbow;
+            // Level 4 opens with an unseen comic, so it starts through the start screen; it is
+            // where the drone's boost is introduced.
+            host.Run("start level 4");
+            Assert.Contains("SuperDroneBulletBombRainbow Unlocked free", host.Describe());
+
+            host.Run("pregame SuperDroneBulletBombRainbow");
+            Assert.Contains("SuperDroneBulletBombRainbow Activated free", host.Describe());
+            host.Run("event !Start");
+
+            // Level 4 holds none of the drone's items of its own.
+            var board = host.game.GetInstance<IBoard>();
+            Assert.Equal(1, Count(board, ItemTypeId.Bomb));
+            Assert.Equal(1, Count(board, ItemTypeId.Bullet));
+            Assert.Equal(1, Count(board, ItemTypeId.Rainbow));
+            Move(host);
+            Assert.Equal(0, user.GetBoostData(type).amount);
+            Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().boostsUsed[type]);
+        }
+
         private static void Move(Headless.Host host)
         {
             var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
