@@ -160,57 +160,22 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void APregameBoostPickedBeforeTheRoundIsAppliedAtItsStartAndDeductedOnceOnTheFirstMove()
+        public void PregameBoostsPressedOnTheStartScreenAreAppliedAtTheRoundsStartAndDeductedOnceUnlessFree()
         {
             var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
-            var type = BoostType.SuperDroneBulletBombRainbow;
-            user.GetBoostData(type).amount = 2;
-            user.progressMarkers.Add(ProgressMarkerHelper.GetMarkerForBoostUnlocked(type));
-            // The row shows the boosts of the level the player is about to play.
-            host.app.GetInstance<ILevelDataProvider>().SetCurrentLevel(0);
-            var screen = new PregameBoostScreen();
-            host.app.GetInstance<MediateViewSignal>().Dispatch(screen);
-
-            screen.Press(type);
-            Assert.Equal(1, screen.shown[type].amount);
-            host.Run("start level 1");
-
-            // Level 1 holds a bomb and a bullet of its own; the drone brings one of each more.
-            var board = host.game.GetInstance<IBoard>();
-            Assert.Equal(2, Count(board, ItemTypeId.Bomb));
-            Assert.Equal(2, Count(board, ItemTypeId.Bullet));
-            Assert.Equal(1, Count(board, ItemTypeId.Rainbow));
-            Assert.Equal(2, user.GetBoostData(type).amount);
-
-            // The board takes a move only once the game has started. The round has two moves:
-            // the first deducts, the loss after the second deducts again.
-            Play.KeepRoundOpen(host);
-            host.game.GetInstance<IRound>().maxMoves = 2;
-            Move(host);
-            Assert.Equal(1, host.game.GetInstance<IRound>().moves);
-            Assert.Equal(1, user.GetBoostData(type).amount);
-
-            Move(host);
-            host.Run("30");
-            Assert.Equal(PhaseType.Losing, host.game.GetInstance<IGamePhases>().currentType);
-            Assert.Equal(1, user.GetBoostData(type).amount);
-            Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().boostsUsed[type]);
-        }
-
-        [Fact]
-        public void APregameBoostPressedOnTheStartScreenIsAppliedAtTheRoundsStartAndIsFreeOnItsIntroductionLevel()
-        {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            var type = BoostType.SuperDroneBulletBombRainbow;
+            var drone = BoostType.SuperDroneBulletBombRainbow;
+            var precharge = BoostType.PrechargeCompanion;
+            user.GetBoostData(precharge).amount = 2;
+            user.progressMarkers.Add(ProgressMarkerHelper.GetMarkerForBoostUnlocked(precharge));
             // Level 4 opens with an unseen comic, so it starts through the start screen; it is
-            // where the drone's boost is introduced.
+            // where the drone's boost is introduced, and there it is free.
             host.Run("start level 4");
-            Assert.Contains("SuperDroneBulletBombRainbow Unlocked free", host.Describe());
+            Assert.Contains("SuperDroneBulletBombRainbow Unlocked free | PrechargeCompanion Unlocked 2", host.Describe());
 
             host.Run("pregame SuperDroneBulletBombRainbow");
-            Assert.Contains("SuperDroneBulletBombRainbow Activated free", host.Describe());
+            host.Run("pregame PrechargeCompanion");
+            Assert.Contains("SuperDroneBulletBombRainbow Activated free | PrechargeCompanion Activated 1", host.Describe());
             host.Run("event !Start");
 
             // Level 4 holds none of the drone's items of its own.
@@ -218,9 +183,55 @@ namespace Futurama.Tests
             Assert.Equal(1, Count(board, ItemTypeId.Bomb));
             Assert.Equal(1, Count(board, ItemTypeId.Bullet));
             Assert.Equal(1, Count(board, ItemTypeId.Rainbow));
+            Assert.Equal(CompanionState.Ready, host.game.GetInstance<ICompanion>().state);
+            Assert.Equal(2, user.GetBoostData(precharge).amount);
+
+            // The round has two moves: the first deducts, the loss after the second does not
+            // deduct again.
+            host.game.GetInstance<IRound>().maxMoves = 2;
             Move(host);
-            Assert.Equal(0, user.GetBoostData(type).amount);
-            Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().boostsUsed[type]);
+            Assert.Equal(1, user.GetBoostData(precharge).amount);
+            Assert.Equal(0, user.GetBoostData(drone).amount);
+            Move(host);
+            host.Run("30");
+            Assert.Equal(PhaseType.Losing, host.game.GetInstance<IGamePhases>().currentType);
+            Assert.Equal(1, user.GetBoostData(precharge).amount);
+            var used = host.game.GetInstance<ILastRoundStatistics>().boostsUsed;
+            Assert.Equal(1, used[precharge]);
+            Assert.Equal(1, used[drone]);
+        }
+
+        [Fact]
+        public void TheColourSortSortsTheColoursOfTheGemsItMayRecolourDownTheBoardColumnByColumn()
+        {
+            var host = Game.Start();
+            host.Run("start level 1");
+            var board = host.game.GetInstance<IBoard>();
+            Play.ColorWithoutMoves(board);
+            var gems = new List<Entitas.Entity>();
+            for (int x = 0; x < board.width; x++)
+            {
+                for (int y = 0; y < board.height; y++)
+                {
+                    var item = board.GetItemAt(LayerId.Items, board.GetIndex(x, y));
+                    if (item.HasComponent(CId.ItemColor) && item.HasComponent(CId.Reshuffleable))
+                    {
+                        gems.Add(item);
+                    }
+                }
+            }
+            // A gem that blocks recolouring keeps its colour.
+            var kept = gems[gems.Count / 2];
+            gems.Remove(kept);
+            kept.EnsureComponent(CId.PreventColorChanging);
+            var keptColor = kept.GetComponent<ItemColor>(CId.ItemColor).id;
+            var sorted = gems.ConvertAll(gem => gem.GetComponent<ItemColor>(CId.ItemColor));
+            var colors = sorted.Select(c => c.id).OrderBy(c => c).ToList();
+
+            host.game.GetInstance<HandleColorSortSignal>().Dispatch();
+
+            Assert.Equal(colors, sorted.Select(c => c.id).ToList());
+            Assert.Equal(keptColor, kept.GetComponent<ItemColor>(CId.ItemColor).id);
         }
 
         private static void Move(Headless.Host host)
@@ -244,36 +255,6 @@ namespace Futurama.Tests
         {
             return Play.Items(board).Count(item => item.HasComponent(CId.Activated)
                 && item.HasComponent(CId.ItemType) && item.GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.Bomb);
-        }
-
-        /// <summary>
-        /// The pregame boost row of the level's start screen: its buttons and what they show.
-        /// </summary>
-        private class PregameBoostScreen : IPregameBoostView
-        {
-            public event Action<IMediatableView> mediate = v => { };
-            public event Action cleanUp = () => { };
-            public event Action onShowBoostInfo = () => { };
-            public event Action<BoostType, UnityEngine.Vector2> onButtonPressed = (t, p) => { };
-
-            public IDictionary<BoostType, PregameBoostButton.Data> shown;
-
-            public void Press(BoostType type)
-            {
-                onButtonPressed(type, new UnityEngine.Vector2(0, 0));
-            }
-
-            public string viewId { get; set; }
-            public string selectBoostText { set { } }
-
-            public void Init(IDictionary<BoostType, PregameBoostButton.Data> buttonData, string freeText) { shown = buttonData; }
-            public void Refresh(IDictionary<BoostType, PregameBoostButton.Data> buttonData) { shown = buttonData; }
-            public void SetEvent(EventTypeId eventType) { }
-            public void InitTutorialStep(string text, BoostType boostType) { }
-            public void ResetTutorial() { }
-            public void Mediate(IMediatableView view) { mediate(view); }
-            public void Remove() { cleanUp(); }
-            public Type GetViewType() { return GetType(); }
         }
     }
 }
