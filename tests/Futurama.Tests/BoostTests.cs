@@ -60,7 +60,7 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void BuyingABoostWithTooLittleCurrencyLeavesTheBoostsAndTheCurrencyAsTheyAre()
+        public void BuyingABoostWithTooLittleCurrencyOpensTheCurrencyShopAndLeavesTheBoostsAndTheCurrencyAsTheyAre()
         {
             var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
@@ -68,11 +68,15 @@ namespace Futurama.Tests
             var buyBoosts = host.app.GetInstance<BuyBoostsSignal>();
             int amount = user.GetBoostData(BoostType.TileClear).amount;
             int bought = 0;
+            var events = new List<string>();
+            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
 
             user.currency = package.price - 1;
             buyBoosts.Dispatch(true, () => bought++, BoostType.TileClear, package);
             host.Run("30");
 
+            Assert.Equal(new[] { "!OutOfCurrency" }, events);
+            Assert.Equal("AppHUD/AddCurrency", host.app.GetInstance<IUIFlow>().screenStack);
             Assert.Equal(amount, user.GetBoostData(BoostType.TileClear).amount);
             Assert.Equal(package.price - 1, user.currency);
             Assert.Equal(0, bought);
