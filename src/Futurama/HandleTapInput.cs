@@ -23,15 +23,6 @@ namespace Alsanor.Futurama
 		[Inject]
 		public ActivateCompanionSignal activateCompanion { get; set;}
 
-		[Inject]
-		public HandleTileClearBoostSignal handleTileClearBoost { get; set;}
-
-		[Inject]
-		public HandleItemSwapBoostSignal handleItemSwapBoost { get; set;}
-
-		[Inject]
-		public HandleBoostWithoutInputSignal handleBoostWithoutInput { get; set;}
-
 		public override void Execute()
 		{
 			// The tutorial can block cells.
@@ -46,19 +37,9 @@ namespace Alsanor.Futurama
 				return;
 			}
 
-			switch(boost.type)
+			if(boost.type != BoostType.None)
 			{
-			case BoostType.None:
-				break;
-			case BoostType.TileClear:
-				handleTileClearBoost.Dispatch(index);
-				break;
-			case BoostType.ItemSwap:
-				handleItemSwapBoost.Dispatch(index);
-				break;
-			default:
-				handleBoostWithoutInput.Dispatch(index);
-				break;
+				boost.HandleInput(index);
 			}
 		}
 	}
