@@ -11,14 +11,16 @@ using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 
 namespace Headless
 {
     /// <summary>
-    /// Unity's part for the headless views: it creates the app view and, when the app loads the
-    /// game, the game view with its board view, as loading the game scene would. It runs frames
-    /// the way the player loop drives TickService, and passes input where Unity's input would
-    /// reach the code.
+    /// Unity's part: it starts the app (its own start, or the headless views' start), supplies the
+    /// prefabs and scenes the code loads as blank placeholders, runs frames, and passes input
+    /// where Unity's input would reach the code. For the headless views it also creates the game
+    /// view with the game scene's views when the app loads the game, and runs the frames the way
+    /// the player loop drives TickService.
     /// </summary>
     public partial class Host
     {
@@ -32,12 +34,9 @@ namespace Headless
         private IInjectionBinder _app;
         private HeadlessGameView _gameView;
         private IInjectionBinder _game;
-        private BoardView _boardView;
         private float _slowUpdateDelay;
         private bool _gameRemoved;
         private bool _full;
-        private string _bannerShown;
-        private float _bannerTime;
 
         public Host(TextWriter output)
         {
@@ -46,7 +45,21 @@ namespace Headless
 
         public IInjectionBinder app { get { return _app; } }
 
-        public IInjectionBinder game { get { return _game; } }
+        /// <summary>
+        /// The round's context: the headless game view's, or the one the game scene's view started.
+        /// </summary>
+        public IInjectionBinder game
+        {
+            get
+            {
+                if (!_full)
+                {
+                    return _game;
+                }
+                var view = UnityEngine.Object.FindObjectOfType<GameView>();
+                return view == null ? null : ((CrossContext)view.context).injectionBinder;
+            }
+        }
 
         /// <summary>
         /// Creates the app view and calls Awake; the context starts itself. Then it lets the
@@ -54,6 +67,7 @@ namespace Headless
         /// </summary>
         public void Start()
         {
+            Resources.supply = Placeholders.Supply;
             CreateSceneServices();
             Alsanor.Utils.Timer.Start();
             _appView = new HeadlessAppView();
@@ -66,22 +80,28 @@ namespace Headless
         /// <summary>
         /// The app's own start instead of the headless one: LoadingHandler, then the "Main"
         /// scene's AppView and its AppContext, with the scene's services ticking through
-        /// TickService. Rounds need the game scene, which only the headless start has.
+        /// TickService. Screens open on their placeholder prefabs, and a world map loads its
+        /// placeholder scene.
         /// </summary>
         public void StartFull(string configsFolder)
         {
             _full = true;
+            Resources.supply = Placeholders.Supply;
+            SceneManager.sceneLoaded -= PlaceWorldMap;
+            SceneManager.sceneLoaded += PlaceWorldMap;
+            SceneManager.sceneUnloaded -= DropWorldMap;
+            SceneManager.sceneUnloaded += DropWorldMap;
             MainScene.Load(configsFolder, FrameTime);
             _app = ((CrossContext)Context.firstContext).injectionBinder;
             Frames(SettleFrames * 3);
         }
 
         /// <summary>
-        /// One action: "N" (frames), "event NAME" (a screen's button), "signal NAME [ARGS]" (the
-        /// signal a screen's button sends), "start level N" (the level
-        /// node on the map, counted from 1), "pregame TYPE" (a boost button on the start screen),
-        /// "swap A B" (a drag on the board), "tap A", or a press of the round's companion, boost,
-        /// accept or cancel button.
+        /// One action: "N" (frames), "press NAME [N]" (a screen's button), "event NAME" (the event
+        /// a screen's button sends), "signal NAME [ARGS]" (the signal a screen's button sends),
+        /// "start level N" (the level node on the map, counted from 1), "pregame TYPE" (a boost
+        /// button on the start screen), "swap A B" (a drag on the board), "tap A", or a press of
+        /// the round's companion, boost, accept or cancel button.
         /// </summary>
         public void Run(string line)
         {
@@ -100,7 +120,11 @@ namespace Headless
                     break;
                 case "start":
                     Need(words, 3, "start level N");
-                    _app.GetInstance<StartLevelSignal>().Dispatch(Number(words[2]) - 1);
+                    StartLevel(Number(words[2]));
+                    break;
+                case "press":
+                    Need(words, 2, "press NAME [N]");
+                    Press(words[1], words.Length > 2 ? Number(words[2]) : 1);
                     break;
                 case "swap":
                     Need(words, 3, "swap A B");
@@ -123,7 +147,7 @@ namespace Headless
                     {
                         break;
                     }
-                    throw new ArgumentException("unknown action: " + line + " (N, event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
+                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
             }
             Settle();
         }
@@ -135,7 +159,7 @@ namespace Headless
         private void Settle()
         {
             Frames(SettleFrames);
-            for (int i = 0; i < MaxSettleFrames && _game != null && _game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput; i++)
+            for (int i = 0; i < MaxSettleFrames && game != null && game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput; i++)
             {
                 Frames(1);
             }
@@ -155,57 +179,8 @@ namespace Headless
                 }
                 Tick(_app, FrameTime);
                 LoadOrDropGame();
-                ShowOrDropPregameRow();
-                PlayBanners(FrameTime);
+                ShowBanners();
             }
-        }
-
-        /// <summary>
-        /// The round's two banners are timed screens that go on by themselves once shown long
-        /// enough. Headless views create no screens, so the host does what their mediators do:
-        /// the objectives banner shows the board when it appears, then hides and starts the game
-        /// once the game has loaded; the won banner marks itself finished and continues.
-        /// </summary>
-        private void PlayBanners(float deltaTime)
-        {
-            string top = TopLayer();
-            string banner = Array.Find(top.Split('+'), s => s == "ObjectivesBanner" || s == "WonBanner");
-            if (banner == null || _game == null)
-            {
-                _bannerShown = null;
-                return;
-            }
-            var view = _app.GetInstance<ISettings>().view;
-            var game = _app.GetInstance<IGame>();
-            if (banner != _bannerShown)
-            {
-                _bannerShown = banner;
-                _bannerTime = 0f;
-                if (banner == "ObjectivesBanner")
-                {
-                    game.starting = true;
-                    _app.GetInstance<ShowBoardSignal>().Dispatch();
-                }
-            }
-            _bannerTime += deltaTime;
-            if (banner == "ObjectivesBanner" && _bannerTime > view.objectivesBannerVisibleDuration && game.loaded)
-            {
-                _bannerShown = null;
-                _app.GetInstance<ManagedViewEventSignal>().Dispatch("!Continue");
-                _game.GetInstance<StartGameSignal>().Dispatch();
-            }
-            else if (banner == "WonBanner" && _bannerTime > view.wonBannerVisibleDuration && _app.GetInstance<IUIFlow>().autoTransitionsEnabled)
-            {
-                _bannerShown = null;
-                game.wonBannerFinished = true;
-                _app.GetInstance<ManagedViewEventSignal>().Dispatch("WonBanner!Continue");
-            }
-        }
-
-        private string TopLayer()
-        {
-            string stack = _app.GetInstance<IUIFlow>().screenStack ?? "";
-            return stack.Substring(stack.LastIndexOf('/') + 1);
         }
 
         /// <summary>
@@ -221,7 +196,7 @@ namespace Headless
             {
                 throw new ArgumentException("no signal " + typeName);
             }
-            var binder = _app.GetBinding(type) == null && _game != null && _game.GetBinding(type) != null ? _game : _app;
+            var binder = _app.GetBinding(type) == null && game != null && game.GetBinding(type) != null ? game : _app;
             object signal = binder.GetInstance(type);
             // Callbacks are what a screen passes along; typed actions leave them empty.
             Func<System.Reflection.ParameterInfo, bool> isCallback = p => typeof(Delegate).IsAssignableFrom(p.ParameterType);
@@ -286,17 +261,14 @@ namespace Headless
         }
 
         /// <summary>
-        /// The objects the main scene holds that the game's views look up: the "Services" object
-        /// with its PrefabService, and the touch collider prefab the board view instantiates.
+        /// The object the main scene holds that the game's views look up: the "Services" object
+        /// with its PrefabService.
         /// </summary>
         private static void CreateSceneServices()
         {
             var services = new GameObject("Services");
             services.tag = "Services";
             services.AddComponent<PrefabService>();
-            var touchCollider = new GameObject("TouchCollider");
-            touchCollider.AddComponent<TouchIndex>();
-            Resources.prefabs["Prefabs/Game/TouchCollider"] = touchCollider;
         }
 
         /// <summary>
@@ -311,8 +283,9 @@ namespace Headless
             string lives = user.lives < _app.GetInstance<ILives>().maxLives ? user.lives + " (next in " + (user.nextLifeAt - Alsanor.ThreadSafe.Time.EpochTime()) + " s)" : user.lives.ToString();
             text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
             text.AppendLine();
+            DescribeScreen(text);
             DescribePregameRow(text);
-            if (_game != null)
+            if (game != null)
             {
                 DescribeRound(text);
             }
@@ -321,14 +294,15 @@ namespace Headless
 
         private void DescribeRound(StringBuilder text)
         {
-            var level = _game.GetInstance<ILevel>();
-            var round = _game.GetInstance<IRound>();
-            var score = _game.GetInstance<IScore>();
+            var context = game;
+            var level = context.GetInstance<ILevel>();
+            var round = context.GetInstance<IRound>();
+            var score = context.GetInstance<IScore>();
             text.AppendFormat("level: {0} | score: {1} | moves left: {2} of {3}", level.name, score.amount, round.maxMoves - round.moves, round.maxMoves);
             text.AppendLine();
-            var objectives = _game.GetInstance<IObjectives>().GetProgress();
+            var objectives = context.GetInstance<IObjectives>().GetProgress();
             text.AppendFormat("objectives: {0}/{1}", objectives.amountCollected, objectives.amountRequired);
-            var hint = _game.GetInstance<IHint>();
+            var hint = context.GetInstance<IHint>();
             if (hint.suggestedMoves != null && hint.suggestedMoves.Count > 0)
             {
                 // The move the game would hint at.
@@ -336,19 +310,19 @@ namespace Headless
                 text.AppendFormat(" | hint: swap {0} {1}", move.origin, move.target);
             }
             text.AppendLine();
-            var companion = _game.GetInstance<ICompanion>();
+            var companion = context.GetInstance<ICompanion>();
             var user = _app.GetInstance<IUser>();
             var boosts = new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap };
             text.AppendFormat("companion: {0} {1}% | boosts: {2}", companion.state, (int)Math.Round(companion.chargeLevel * 100), string.Join(" ", boosts.Select(t => t + " " + user.GetBoostData(t).amount)));
             text.AppendLine();
-            var tutorial = _game.GetInstance<ITutorial>();
+            var tutorial = context.GetInstance<ITutorial>();
             if (tutorial.isActive && tutorial.hasSteps && tutorial.GetCurrentStep() != null)
             {
                 var step = tutorial.GetCurrentStep();
                 text.AppendFormat("tutorial step {0}: {1}: {2}", tutorial.stepIndex + 1, step.speaker, step.text);
                 text.AppendLine();
             }
-            var board = _game.GetInstance<IBoard>();
+            var board = context.GetInstance<IBoard>();
             foreach (var layer in new[] { LayerId.Items, LayerId.Covers, LayerId.Fields, LayerId.Tutorial })
             {
                 var rows = new List<string>();

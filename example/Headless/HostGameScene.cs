@@ -11,121 +11,40 @@ using TMPro;
 namespace Headless
 {
     /// <summary>
-    /// The game scene's part of the host: the views loading the game scene would create, and the
-    /// input that reaches them during a round.
+    /// The game scene's part of the host: for the headless views, the views loading the game
+    /// scene would create; in either start, the input that reaches the scene's views during a
+    /// round.
     /// </summary>
     public partial class Host
     {
-        private OrientatedView _companionView;
-        private BoostsView _boostsView;
-        private BoostBubbleView _boostBubbleView;
         private GameObject _sceneObjects;
 
+        /// <summary>
+        /// The headless game view and the views the game scene holds (built as the game prefab
+        /// holds them), each mediated by the round's context, as the scene's views are.
+        /// </summary>
         private void LoadGame()
         {
             _gameView = new HeadlessGameView();
             _gameView.Awake();
             _game = ((CrossContext)_gameView.context).injectionBinder;
-            var boardObject = new GameObject("Board");
-            _boardView = boardObject.AddComponent<BoardView>();
-            CreateHUD();
-            foreach (IMediatableView view in new IMediatableView[] { _boardView, _companionView, _boostsView, _boostBubbleView })
+            _sceneObjects = Placeholders.PlaceParts(typeof(GameView), "GameScene");
+            foreach (Transform part in _sceneObjects.transform)
             {
-                _game.GetInstance<MediateViewSignal>().Dispatch(view);
+                var view = part.GetComponent(typeof(IMediatableView)) as IMediatableView;
+                if (view != null)
+                {
+                    _game.GetInstance<MediateViewSignal>().Dispatch(view);
+                }
             }
-        }
-
-        /// <summary>
-        /// The round's HUD as the game scene holds it, with the fields its prefabs set: the
-        /// camera (which shakes when the companion is charged), the companion (an orientated
-        /// view that builds its layout from a prefab), the boost buttons and the boost bubble.
-        /// Each is built inactive and then activated, so Awake finds its fields set.
-        /// </summary>
-        private void CreateHUD()
-        {
-            _sceneObjects = new GameObject("GameScene");
-            _sceneObjects.SetActive(false);
-            Part<CameraShake>(_sceneObjects, "GameCamera").gameObject.AddComponent<Camera>();
-
-            var prefabs = Child(_sceneObjects, "Prefabs");
-            prefabs.SetActive(false);
-            var companion = Part<CompanionView>(prefabs, "CompanionView");
-            companion.buttonView = Part<CompanionButtonView>(companion.gameObject, "Button");
-            companion.buttonView.activateButton = companion.buttonView.gameObject.AddComponent<Button>();
-            companion.buttonView.effectContainer = Child(companion.buttonView.gameObject, "Effect");
-            companion.buttonView.buttonImage = companion.buttonView.gameObject.AddComponent<Image>();
-            companion.buttonView.buttonImageDisabled = Part<Image>(companion.buttonView.gameObject, "Disabled");
-            companion.buttonView.buttonImagePressed = Part<Image>(companion.buttonView.gameObject, "Pressed");
-            companion.progressView = Part<CompanionProgressView>(companion.gameObject, "Progress");
-            companion.progressView.bar = Part<CompanionProgressBarsView>(companion.progressView.gameObject, "Bar");
-            companion.progressView.bar.progressSprite = companion.progressView.bar.gameObject.AddComponent<Image>();
-            companion.characterComponent = Part<CharacterComponent>(companion.gameObject, "Character");
-            companion.characterComponent.characterImage = Part<Image>(companion.characterComponent.gameObject, "Image");
-            companion.bubbleView = Part<BubbleView>(companion.gameObject, "Bubble");
-            companion.bubbleView.bubbleAnimation = companion.bubbleView.gameObject.AddComponent<Animation>();
-            companion.bubbleLabel = Part<TextMeshProUGUI>(companion.bubbleView.gameObject, "Text");
-            companion.cancelButton = Child(companion.bubbleView.gameObject, "Cancel");
-            companion.finger = Child(companion.gameObject, "Finger");
-            companion.scoreEffectLabel = Part<TextMeshProUGUI>(companion.gameObject, "ScoreEffect");
-            companion.celebrationAnimations = new[] { "celebration_1" };
-            _companionView = Part<OrientatedView>(_sceneObjects, "Companion");
-            _companionView._portraitScreen = companion;
-
-            _boostsView = Part<BoostsView>(_sceneObjects, "Boosts");
-            _boostsView.bubble = Child(_boostsView.gameObject, "Bubble");
-            _boostsView.bubble.SetActive(false);
-            _boostsView.acceptButton = Child(_boostsView.gameObject, "Accept");
-            _boostsView.acceptButton.SetActive(false);
-            var types = new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap };
-            _boostsView.boostButtons = Array.ConvertAll(types, type => BoostButton(_boostsView.gameObject, type));
-
-            _boostBubbleView = Part<BoostBubbleView>(_sceneObjects, "BoostBubble");
-            _boostBubbleView.helpIcons = Array.ConvertAll(types, type => Child(_boostBubbleView.gameObject, "Help" + type));
-            _boostBubbleView.speechBubbleContainer = Child(_boostBubbleView.gameObject, "SpeechBubble");
-            _boostBubbleView.infoBubbleLabel = Part<TextMeshProUGUI>(_boostBubbleView.speechBubbleContainer, "Info");
-            _boostBubbleView.buttonLabel = Part<TextMeshProUGUI>(_boostBubbleView.speechBubbleContainer, "ButtonLabel");
-            _boostBubbleView.acceptButton = Part<Button>(_boostBubbleView.speechBubbleContainer, "Accept");
-            _boostBubbleView.cancelButton = Part<Button>(_boostBubbleView.speechBubbleContainer, "Cancel");
-            _boostBubbleView.bubbleView = Part<BubbleView>(_boostBubbleView.gameObject, "Bubble");
-            _boostBubbleView.bubbleView.bubbleAnimation = _boostBubbleView.bubbleView.gameObject.AddComponent<Animation>();
-            _sceneObjects.SetActive(true);
-        }
-
-        private static BoostButtonView BoostButton(GameObject parent, BoostType type)
-        {
-            var button = Part<BoostButtonView>(parent, type.ToString());
-            button.type = type;
-            button.stateSetups = Array.ConvertAll((BoostButtonView.State[])Enum.GetValues(typeof(BoostButtonView.State)), state => new BoostButtonView.StateVO { state = state, buttonStateContainer = Child(button.gameObject, state.ToString()) });
-            button.amountLabel = Part<TextMeshProUGUI>(button.gameObject, "Amount");
-            button.freeLabel = Part<TextMeshProUGUI>(button.gameObject, "Free");
-            button.button = button.gameObject.AddComponent<Button>();
-            button.tube = Part<SkeletonAnimation>(button.gameObject, "Tube");
-            return button;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
-        private static T Part<T>(GameObject parent, string name) where T : Component
-        {
-            return Child(parent, name).AddComponent<T>();
         }
 
         private void DropGame()
         {
-            if (_boardView != null)
+            if (_sceneObjects != null)
             {
-                UnityEngine.Object.Destroy(_boardView.gameObject);
                 UnityEngine.Object.Destroy(_sceneObjects);
             }
-            _boardView = null;
-            _companionView = null;
-            _boostsView = null;
-            _boostBubbleView = null;
             _sceneObjects = null;
             _gameView = null;
             _game = null;
@@ -151,16 +70,25 @@ namespace Headless
 
         private GameObject BoardObject()
         {
-            if (_boardView == null)
+            return SceneView<BoardView>("no round is running").gameObject;
+        }
+
+        /// <summary>
+        /// The scene's shown view of that type; an action that needs it is refused without one.
+        /// </summary>
+        private static T SceneView<T>(string refusal) where T : UnityEngine.Object
+        {
+            var view = UnityEngine.Object.FindObjectOfType<T>();
+            if (view == null)
             {
-                throw new ArgumentException("no round is running");
+                throw new ArgumentException(refusal);
             }
-            return _boardView.gameObject;
+            return view;
         }
 
         private GameObject TouchCollider(int index)
         {
-            foreach (var touch in _boardView.GetComponentsInChildren<TouchIndex>())
+            foreach (var touch in BoardObject().GetComponentsInChildren<TouchIndex>())
             {
                 if (touch.index == index)
                 {
@@ -181,7 +109,9 @@ namespace Headless
                 return false;
             }
             BoardObject();
-            var companion = (CompanionView)_companionView.currentView;
+            var companion = SceneView<CompanionView>("no companion is shown");
+            var boosts = SceneView<BoostsView>("no boost buttons are shown");
+            var bubble = SceneView<BoostBubbleView>("no boost bubble is shown");
             switch (words[0])
             {
                 case "companion":
@@ -189,22 +119,22 @@ namespace Headless
                     break;
                 case "boost":
                     Need(words, 2, "boost TYPE");
-                    var button = Array.Find(_boostsView.boostButtons, b => b.type.ToString() == words[1]);
+                    var button = Array.Find(boosts.boostButtons, b => b.type.ToString() == words[1]);
                     if (button == null)
                     {
-                        throw new ArgumentException("no boost button " + words[1] + " (" + string.Join(", ", Array.ConvertAll(_boostsView.boostButtons, b => b.type)) + ")");
+                        throw new ArgumentException("no boost button " + words[1] + " (" + string.Join(", ", Array.ConvertAll(boosts.boostButtons, b => b.type)) + ")");
                     }
                     button.Activate();
                     break;
                 case "accept":
                     // The bubble's button for a boost without cells, the HUD's once the cells
                     // are picked.
-                    if (_boostsView.acceptButton.activeInHierarchy)
+                    if (boosts.acceptButton.activeInHierarchy)
                     {
-                        _boostBubbleView.AcceptBoost();
+                        bubble.AcceptBoost();
                         break;
                     }
-                    Press(_boostBubbleView.acceptButton, "an accept button", _boostBubbleView.AcceptBoost);
+                    Press(bubble.acceptButton, "an accept button", bubble.AcceptBoost);
                     break;
                 default:
                     // The open bubble's cancel button: the companion's, else the boost's.
@@ -213,7 +143,7 @@ namespace Headless
                         companion.CancelCompanion();
                         break;
                     }
-                    Press(_boostBubbleView.cancelButton, "a cancel button", _boostBubbleView.CancelBoost);
+                    Press(bubble.cancelButton, "a cancel button", bubble.CancelBoost);
                     break;
             }
             return true;

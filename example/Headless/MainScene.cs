@@ -1,6 +1,7 @@
 using System.IO;
 using Alsanor.Futurama;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 namespace Headless
@@ -8,8 +9,7 @@ namespace Headless
     /// <summary>
     /// Unity's part for the app's own start: the loading scene's LoadingHandler, then the objects
     /// the "Main" scene holds (the "Services" object with the service components, the loading
-    /// screen, and the AppView with its Twitcher banner). Prefabs and art are not here, so the
-    /// scene holds no screens.
+    /// screen, and the AppView with its Twitcher banner and the UI root the screens open under).
     /// </summary>
     public static class MainScene
     {
@@ -26,11 +26,15 @@ namespace Headless
                 File.Copy(file, Path.Combine(cache, Path.GetFileName(file)), true);
             }
 
+            bool mainLoaded = false;
+            UnityAction<Scene, LoadSceneMode> loaded = (scene, mode) => mainLoaded |= scene.name == "Main";
+            SceneManager.sceneLoaded += loaded;
             new GameObject("LoadingHandler").AddComponent<LoadingHandler>();
-            for (int i = 0; i < 300 && SceneManager.sceneCount == 0; i++)
+            for (int i = 0; i < 300 && !mainLoaded; i++)
             {
                 FrameLoop.Step(frameTime);
             }
+            SceneManager.sceneLoaded -= loaded;
             return Build();
         }
 
@@ -40,37 +44,36 @@ namespace Headless
             var services = new GameObject("Services");
             services.tag = "Services";
             services.SetActive(false);
-            services.AddComponent<PrefabService>();
-            services.AddComponent<ConfigService>();
-            services.AddComponent<TimeService>();
-            services.AddComponent<SbsCoreService>();
-            services.AddComponent<FacebookService>();
-            services.AddComponent<TrackingService>();
-            services.AddComponent<UserDataService>();
-            services.AddComponent<CommandBucketService>();
-            services.AddComponent<TwitcherFeedDataService>();
-            services.AddComponent<LocalizationService>();
-            services.AddComponent<AudioService>();
-            services.AddComponent<AchievementsService>();
-            services.AddComponent<CDNService>();
-            services.AddComponent<CDNContentService>();
-            services.AddComponent<ImageCachingService>();
-            services.AddComponent<ScreenOrientationService>();
-            services.AddComponent<LifeCycleService>();
-            var loadingScreen = services.AddComponent<LoadingScreenService>();
-            services.AddComponent<InterstitialsService>();
-            services.AddComponent<CrosslinkingInterstitialsService>();
-            services.AddComponent<TickService>();
-            services.AddComponent<AssetService>();
-            services.AddComponent<PaymentService>();
-            services.AddComponent<VideoAdsService>();
-            services.AddComponent<HelpshiftService>();
-            services.AddComponent<SocialIdentityService>();
-            services.AddComponent<FriendScoresService>();
+            Placeholders.Add<PrefabService>(services);
+            Placeholders.Add<ConfigService>(services);
+            Placeholders.Add<TimeService>(services);
+            Placeholders.Add<SbsCoreService>(services);
+            Placeholders.Add<FacebookService>(services);
+            Placeholders.Add<TrackingService>(services);
+            Placeholders.Add<UserDataService>(services);
+            Placeholders.Add<CommandBucketService>(services);
+            Placeholders.Add<TwitcherFeedDataService>(services);
+            Placeholders.Add<LocalizationService>(services);
+            Placeholders.Add<AudioService>(services);
+            Placeholders.Add<AchievementsService>(services);
+            Placeholders.Add<CDNService>(services);
+            Placeholders.Add<CDNContentService>(services);
+            Placeholders.Add<ImageCachingService>(services);
+            Placeholders.Add<ScreenOrientationService>(services);
+            Placeholders.Add<LifeCycleService>(services);
+            var loadingScreen = Placeholders.Add<LoadingScreenService>(services);
+            Placeholders.Add<InterstitialsService>(services);
+            Placeholders.Add<CrosslinkingInterstitialsService>(services);
+            Placeholders.Add<TickService>(services);
+            Placeholders.Add<AssetService>(services);
+            Placeholders.Add<PaymentService>(services);
+            Placeholders.Add<VideoAdsService>(services);
+            Placeholders.Add<HelpshiftService>(services);
+            Placeholders.Add<SocialIdentityService>(services);
+            Placeholders.Add<FriendScoresService>(services);
             var spinner = new GameObject("LoadingScreen");
             spinner.transform.SetParent(services.transform, false);
-            loadingScreen.loadingSpinnerScreen = spinner.AddComponent<LoadingScreenView>();
-            loadingScreen.loadingSpinnerScreen.animator = spinner.AddComponent<Animator>();
+            loadingScreen.loadingSpinnerScreen = Placeholders.Add<LoadingScreenView>(spinner);
             services.SetActive(true);
 
             var app = new GameObject("App");
@@ -78,7 +81,10 @@ namespace Headless
             var appView = app.AddComponent<AppView>();
             var notification = new GameObject("TwitcherNotification");
             notification.transform.SetParent(app.transform, false);
-            appView.twitcherNotificationView = notification.AddComponent<TwitcherNotificationView>();
+            appView.twitcherNotificationView = Placeholders.Add<TwitcherNotificationView>(notification);
+            var uiRoot = new GameObject("UIRoot");
+            uiRoot.transform.SetParent(app.transform, false);
+            uiRoot.AddComponent<UGUIRootView>();
             app.SetActive(true);
             return appView;
         }

@@ -3,27 +3,27 @@ using System;
 namespace Headless
 {
     /// <summary>
-    /// The start: plays Unity's part for the game's headless views. It starts the app, then reads
-    /// the player's actions from standard input, one per line, and prints what the screen would
-    /// show after each. "dotnet run -- full [DATA_FOLDER]" runs the app's own start (LoadingHandler and the
-    /// "Main" scene's AppView) instead of the headless one.
+    /// The start: plays Unity's part. It runs the app's own start (LoadingHandler and the "Main"
+    /// scene's AppView), saving into DATA_FOLDER when one is given, or with "headless" the first
+    /// commit's screenless headless views; then it reads the player's actions from standard
+    /// input, one per line, and prints what the screen would show after each.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
             var host = new Host(Console.Out);
-            if (args.Length > 0 && args[0] == "full")
+            if (args.Length > 0 && args[0] == "headless")
             {
-                if (args.Length > 1)
-                {
-                    UnityEngine.Application.persistentDataPath = args[1];
-                }
-                host.StartFull("../../configs");
+                host.Start();
             }
             else
             {
-                host.Start();
+                if (args.Length > 0)
+                {
+                    UnityEngine.Application.persistentDataPath = args[0];
+                }
+                host.StartFull("../../configs");
             }
             Console.WriteLine(host.Describe());
             string line;

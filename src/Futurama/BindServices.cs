@@ -26,10 +26,11 @@ namespace Alsanor.Futurama
 			Bind<IScreenOrientationService, ScreenOrientationService>(services);
 			Bind<IInterstitialsService, InterstitialsService>(services);
 			Bind<ICrosslinkingInterstitialsService, CrosslinkingInterstitialsService>(services);
-			// The platform's local notifications and share sheet are not in the scene: their
-			// headless stand-ins serve.
+			// The platform's local notifications and share sheet, and the tooltips, are not in the
+			// scene: their headless stand-ins serve.
 			injectionBinder.Bind<INotificationService>().To<Service.Headless.HeadlessNotificationService>().ToSingleton().CrossContext();
 			injectionBinder.Bind<INativeShareService>().To<Service.Headless.HeadlessNativeShareService>().ToSingleton().CrossContext();
+			injectionBinder.Bind<IToolTipService>().To<Service.Headless.HeadlessToolTipService>().ToSingleton().CrossContext();
 
 			TickService tick = Bind<ITickService, TickService>(services);
 			tick.timeTicker = injectionBinder.GetInstance<ITimeTicker>();

@@ -259,11 +259,18 @@ namespace UnityEngine
         // Assets the host program supplies by path, as the project's asset folders would.
         public static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 
+        // Makes the asset the host program supplies for a path it has not supplied yet (null for none); kept in prefabs.
+        public static Func<string, Object> supply;
+
         // TextAsset reads a file; any other asset type is a supplied asset or a new blank placeholder named after the path.
         public static T Load<T>(string path) where T : Object
         {
             Object supplied;
-            if (prefabs.TryGetValue(path, out supplied) && supplied is T)
+            if (!prefabs.TryGetValue(path, out supplied) && supply != null && (supplied = supply(path)) != null)
+            {
+                prefabs[path] = supplied;
+            }
+            if (supplied is T)
             {
                 return (T)supplied;
             }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Alsanor.Foundation.Json;
@@ -22,6 +23,27 @@ namespace Futurama.Tests
             JSONNode saved = JSON.Deserialize(File.ReadAllText(Path.Combine(data, "userData.json"))).GetNode("data");
             Assert.Equal(user.currency, saved.GetInt("currency", -1));
             Assert.Contains("WorldMap", host.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
+        public void ALockedLevelsNodeStartsNothingAndTheFirstLevelsNodeStartsARoundWonThroughItsBanners()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            var events = new List<string>();
+            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
+
+            host.Run("start level 2");
+
+            Assert.Null(host.game);
+            Assert.Equal("WorldMap+AppHUD", uiFlow.screenStack);
+
+            Play.WinLevel(host, 1);
+
+            // Each banner's mediator goes on by itself once the banner has been shown long enough.
+            Assert.Contains("!Continue", events);
+            Assert.Contains("WonBanner!Continue", events);
+            Assert.True(host.app.GetInstance<IUser>().GetStars(0, 0) > 0);
         }
 
         [Fact]

@@ -166,7 +166,8 @@ namespace Futurama.Tests
         [Fact]
         public void PregameBoostsPressedOnTheStartScreenAreAppliedAtTheRoundsStartAndDeductedOnceUnlessFree()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 4);
             var user = host.app.GetInstance<IUser>();
             var drone = BoostType.SuperDroneBulletBombRainbow;
             var precharge = BoostType.PrechargeCompanion;

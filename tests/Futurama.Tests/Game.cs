@@ -33,6 +33,22 @@ namespace Futurama.Tests
             return host;
         }
 
+        /// <summary>
+        /// Marks the levels of world 0 before the level (counted from 1) won, as playing them
+        /// would, so that the map lets the ship reach the level's node.
+        /// </summary>
+        public static void Reach(Host host, int level)
+        {
+            var user = host.app.GetInstance<Alsanor.Futurama.IUser>();
+            for (int i = 0; i < level - 1; i++)
+            {
+                user.SetScore(0, i, 100);
+                user.SetStars(0, i, 1);
+            }
+            host.app.GetInstance<Alsanor.Solvovio.UserDataUpdatedSignal>().Dispatch();
+            host.Run("30");
+        }
+
         public static string NewDataFolder()
         {
             return Path.Combine(Path.GetTempPath(), "futurama-tests-" + Guid.NewGuid().ToString("N"));

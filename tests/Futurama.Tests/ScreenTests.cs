@@ -157,6 +157,7 @@ namespace Futurama.Tests
             // The app's own start: its Facebook service offers to log in; the headless one is
             // logged in without friend lists, which the add-lives screen reads.
             var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 4);
             var user = host.app.GetInstance<IUser>();
             user.lives = 0;
             user.nextLifeAt = Alsanor.ThreadSafe.Time.EpochTime() + 600;

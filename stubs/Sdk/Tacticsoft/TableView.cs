@@ -1,4 +1,4 @@
-// Stand-in for Tacticsoft's TableView (a Unity list-view package): the data source is asked for row count and sizes, no cells are laid out or pooled.
+// Stand-in for Tacticsoft's TableView (a Unity list-view package): nothing scrolls, so every row's cell is laid out under the table; cells of a reload are kept for reuse.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,6 +24,8 @@ namespace Tacticsoft
     public abstract class TableViewBase : MonoBehaviour
     {
         private readonly List<float> _rowSizes = new List<float>();
+        private readonly List<TableViewCell> _cells = new List<TableViewCell>();
+        private readonly Dictionary<string, List<TableViewCell>> _reusable = new Dictionary<string, List<TableViewCell>>();
 
         public ITableViewDataSource dataSource { get; set; }
 
@@ -35,15 +37,35 @@ namespace Tacticsoft
             get { return 0f; }
         }
 
-        // No cell is ever pooled, so the data source makes a new one.
+        // A cell of the last reload with that identifier, or null when the data source must make one.
         public TableViewCell GetReusableCell(string reuseIdentifier)
         {
-            return null;
+            List<TableViewCell> cells;
+            if (!_reusable.TryGetValue(reuseIdentifier, out cells) || cells.Count == 0)
+            {
+                return null;
+            }
+            TableViewCell cell = cells[cells.Count - 1];
+            cells.RemoveAt(cells.Count - 1);
+            return cell;
         }
 
+        // Asks the data source for the rows' sizes and cells, and lays the cells out in order under the table.
         public void ReloadData()
         {
             _rowSizes.Clear();
+            foreach (TableViewCell cell in _cells)
+            {
+                List<TableViewCell> cells;
+                if (!_reusable.TryGetValue(cell.reuseIdentifier, out cells))
+                {
+                    cells = new List<TableViewCell>();
+                    _reusable[cell.reuseIdentifier] = cells;
+                }
+                cell.gameObject.SetActive(false);
+                cells.Add(cell);
+            }
+            _cells.Clear();
             if (dataSource == null)
             {
                 return;
@@ -52,6 +74,13 @@ namespace Tacticsoft
             for (int i = 0; i < count; i++)
             {
                 _rowSizes.Add(dataSource.GetSizeForCellInTableView(this, i).y);
+            }
+            for (int i = 0; i < count; i++)
+            {
+                TableViewCell cell = dataSource.GetCellForIndexInTableView(this, i);
+                cell.transform.SetParent(transform, false);
+                cell.gameObject.SetActive(true);
+                _cells.Add(cell);
             }
         }
 

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.SceneManagement (Unity engine): scenes are not written, so loading only records the scene's name and is done at once.
+// Stand-in for UnityEngine.SceneManagement (Unity engine): scenes are not written, so loading records the scene's name, is done at once and tells sceneLoaded, where the host program places the scene's blank placeholder.
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -27,6 +28,10 @@ namespace UnityEngine.SceneManagement
     {
         private static readonly List<Scene> _loaded = new List<Scene>();
 
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        public static event UnityAction<Scene> sceneUnloaded;
+
         public static int sceneCount
         {
             get { return _loaded.Count; }
@@ -39,7 +44,12 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            _loaded.Add(new Scene(sceneName));
+            Scene scene = new Scene(sceneName);
+            _loaded.Add(scene);
+            if (sceneLoaded != null)
+            {
+                sceneLoaded(scene, mode);
+            }
             return new AsyncOperation();
         }
 
@@ -50,7 +60,12 @@ namespace UnityEngine.SceneManagement
             {
                 return false;
             }
+            Scene scene = _loaded[index];
             _loaded.RemoveAt(index);
+            if (sceneUnloaded != null)
+            {
+                sceneUnloaded(scene);
+            }
             return true;
         }
     }

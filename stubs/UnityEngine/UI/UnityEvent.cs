@@ -5,6 +5,10 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
     public class UnityEvent
     {
         private readonly List<UnityAction> _listeners = new List<UnityAction>();

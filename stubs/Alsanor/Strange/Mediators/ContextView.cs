@@ -13,7 +13,7 @@ namespace hollywoood
     /// </summary>
     public abstract class ContextView : MediatableView
     {
-        protected IContext context;
+        public IContext context { get; protected set; }
 
         protected override void Awake()
         {
@@ -23,9 +23,9 @@ namespace hollywoood
             mediate += view => ((CrossContext)context).injectionBinder.GetInstance<MediateViewSignal>().Dispatch(view);
         }
 
+        // A context view roots its own context, so it does not bubble up to a view above it.
         protected override void Start()
         {
-            base.Start();
             Init();
             ContextStarted();
         }

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Alsanor.Strange.Mediators
 {
     /// <summary>
-    /// Mediate raises mediate for a sub-view; Remove destroys the game object, and OnDestroy
-    /// raises cleanUp so the mediator is removed.
+    /// Mediate raises mediate for a sub-view; Start passes the view itself to the view above it.
+    /// Remove destroys the game object, and OnDestroy raises cleanUp so the mediator is removed.
     /// </summary>
     public class MediatableView : MonoBehaviour, IMediatableView
     {
@@ -19,8 +19,16 @@ namespace Alsanor.Strange.Mediators
         {
         }
 
+        // A view placed inside another view is mediated through it, as it bubbles up towards its context: the
+        // nearest view above it passes it on to its mediator.
         protected virtual void Start()
         {
+            Transform parent = transform.parent;
+            IMediatableView outer = parent == null ? null : parent.GetComponentInParent(typeof(IMediatableView)) as IMediatableView;
+            if (outer != null)
+            {
+                outer.Mediate(this);
+            }
         }
 
         protected virtual void OnDestroy()

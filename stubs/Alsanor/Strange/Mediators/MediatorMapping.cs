@@ -9,13 +9,14 @@ namespace Alsanor.Strange.Mediators
     /// One per context: bind it as both IMediatorMapping and IMediatorCache, e.g.
     /// injectionBinder.Bind&lt;IMediatorMapping&gt;().Bind&lt;IMediatorCache&gt;().To&lt;MediatorMapping&gt;().ToSingleton().
     /// A view gets the mediator registered for the first view type its GetViewType() is
-    /// assignable to, in registration order.
+    /// assignable to, in registration order, once.
     /// </summary>
     public class MediatorMapping : IMediatorMapping, IMediatorCache
     {
         readonly IInjectionBinder _injectionBinder;
         readonly List<KeyValuePair<Type, Type>> _mappings = new List<KeyValuePair<Type, Type>>();
         readonly List<IMediator> _mediators = new List<IMediator>();
+        readonly List<IMediatableView> _views = new List<IMediatableView>();
 
         public MediatorMapping(IInjectionBinder injectionBinder)
         {
@@ -33,6 +34,12 @@ namespace Alsanor.Strange.Mediators
         /// </summary>
         public IMediator Mediate(IMediatableView view)
         {
+            // A view has one mediator, however often it is passed on.
+            int mediated = _views.IndexOf(view);
+            if (mediated >= 0)
+            {
+                return _mediators[mediated];
+            }
             Type viewType = view.GetViewType();
             Type mediatorType = null;
             foreach (KeyValuePair<Type, Type> mapping in _mappings)
@@ -53,14 +60,18 @@ namespace Alsanor.Strange.Mediators
             mediator.SetView(view);
             _injectionBinder.injector.Inject(mediator);
             _mediators.Add(mediator);
+            _views.Add(view);
             mediator.OnRegister();
             return mediator;
         }
 
         public void Remove(IMediator mediator)
         {
-            if (_mediators.Remove(mediator))
+            int index = _mediators.IndexOf(mediator);
+            if (index >= 0)
             {
+                _mediators.RemoveAt(index);
+                _views.RemoveAt(index);
                 mediator.OnRemove();
             }
         }

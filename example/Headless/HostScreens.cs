@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Alsanor.Futurama;
+using Alsanor.Solvovio;
+using Alsanor.Strange.Mediators;
+using UnityEngine;
+using TMPro;
+
+namespace Headless
+{
+    /// <summary>
+    /// The screens' part of the host: pressing a screen's buttons, and what the topmost screen
+    /// shows. A placeholder prefab's buttons call the handlers its view offers for them, as the
+    /// prefab's buttons are wired to them.
+    /// </summary>
+    public partial class Host
+    {
+        private static readonly string[] Banners = { "ObjectivesBanner", "WonBanner" };
+
+        /// <summary>
+        /// A press of the button whose handler is NAME, on the topmost screen that has one (in
+        /// its layout, or in a part of it): N is the handler's number where it takes one (a
+        /// button of a row), else it picks the N-th part with that button.
+        /// </summary>
+        private void Press(string name, int number)
+        {
+            var names = new SortedSet<string>();
+            foreach (var layout in ShownLayouts().Reverse())
+            {
+                var parts = layout.GetComponentsInChildren<MonoBehaviour>().Where(part => part.GetType().Assembly == typeof(AppView).Assembly).ToList();
+                foreach (var part in parts)
+                {
+                    foreach (var handler in Handlers(part.GetType()))
+                    {
+                        names.Add(handler.Name);
+                    }
+                }
+                var pressed = parts.Where(part => Handlers(part.GetType()).Any(h => h.Name == name)).ToList();
+                if (pressed.Count == 0)
+                {
+                    continue;
+                }
+                var method = Handlers(pressed[0].GetType()).First(h => h.Name == name);
+                if (method.GetParameters().Length == 1)
+                {
+                    method.Invoke(pressed[0], new object[] { number });
+                }
+                else if (number <= pressed.Count)
+                {
+                    method.Invoke(pressed[number - 1], null);
+                }
+                else
+                {
+                    throw new ArgumentException("the screen has " + pressed.Count + " " + name + " buttons");
+                }
+                return;
+            }
+            throw new ArgumentException("no button " + name + " on the screens shown (" + string.Join(", ", names) + ")");
+        }
+
+        /// <summary>
+        /// A view's button handlers: its public methods that take nothing, or a button's number.
+        /// </summary>
+        private static IEnumerable<MethodInfo> Handlers(Type type)
+        {
+            return type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.ReturnType == typeof(void) && m.DeclaringType.Assembly == typeof(AppView).Assembly && !m.IsSpecialName
+                && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(int))
+                && (m.Name.StartsWith("On") || m.Name.EndsWith("Clicked") || m.Name.EndsWith("Pressed")));
+        }
+
+        /// <summary>
+        /// The layouts of the screens the flow shows, bottom first.
+        /// </summary>
+        private IEnumerable<Component> ShownLayouts()
+        {
+            return Layouts(_app.GetInstance<IUIFlow>().screenStack.Split('/', '+'));
+        }
+
+        private IEnumerable<Component> Layouts(IEnumerable<string> screenIds)
+        {
+            var uiFlow = _app.GetInstance<IUIFlow>();
+            foreach (string screenId in screenIds)
+            {
+                UIScreen screen;
+                if (!uiFlow.screens.TryGetValue(screenId, out screen))
+                {
+                    continue;
+                }
+                var orientated = screen.view as OrientatedView;
+                var layout = orientated != null ? orientated.currentView as Component : screen.view as Component;
+                if (layout != null)
+                {
+                    yield return layout;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The texts the top layer's screens show.
+        /// </summary>
+        private void DescribeScreen(StringBuilder text)
+        {
+            string stack = _app.GetInstance<IUIFlow>().screenStack;
+            var texts = Layouts(stack.Substring(stack.LastIndexOf('/') + 1).Split('+'))
+                .SelectMany(layout => layout.GetComponentsInChildren<TextMeshProUGUI>())
+                .Where(label => !string.IsNullOrEmpty(label.text))
+                .Select(label => label.name + " \"" + label.text + "\"").ToList();
+            if (texts.Count > 0)
+            {
+                text.AppendLine("texts: " + string.Join(" | ", texts));
+            }
+        }
+
+        /// <summary>
+        /// The headless views create no screens, but a round goes on only once its two timed
+        /// banners do: while the flow shows one, its placeholder is created and mediated, as the
+        /// app's root view would.
+        /// </summary>
+        private void ShowBanners()
+        {
+            var uiFlow = _app.GetInstance<IUIFlow>();
+            foreach (string id in Banners)
+            {
+                var screen = uiFlow.screens[id];
+                var state = uiFlow.GetViewState(id);
+                if (screen.view != null || (state != UIFlow.ViewState.Active && state != UIFlow.ViewState.Background))
+                {
+                    continue;
+                }
+                var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(screen.prefabId)).GetComponent<ManagedView>();
+                view.viewId = screen.prefabId;
+                screen.view = view;
+                _app.GetInstance<MediateViewSignal>().Dispatch(view);
+                screen.NotifyViewStateChanged();
+            }
+        }
+
+        /// <summary>
+        /// A press of the start screen's button for a pregame boost.
+        /// </summary>
+        private void PressPregameBoost(string type)
+        {
+            var row = SceneView<PregameBoostView>("no start screen is shown");
+            var button = Array.Find(row.boostButtons, b => b.boostType.ToString() == type);
+            if (button == null)
+            {
+                throw new ArgumentException("no pregame boost " + type + " (" + string.Join(", ", row.boostButtons.Select(b => b.boostType)) + ")");
+            }
+            button.OnButtonPressed();
+        }
+
+        /// <summary>
+        /// What each button of the start screen's pregame boost row shows: its state, and "free"
+        /// or how many the user has.
+        /// </summary>
+        private void DescribePregameRow(StringBuilder text)
+        {
+            var row = UnityEngine.Object.FindObjectOfType<PregameBoostView>();
+            if (row == null)
+            {
+                return;
+            }
+            text.Append("pregame boosts:");
+            foreach (var button in row.boostButtons)
+            {
+                var states = new[] { button.unlockedButtonState, button.activatedButtonState, button.lockedButtonState, button.deactivatedButtonState };
+                int state = Array.FindIndex(states, s => s.activeSelf);
+                text.AppendFormat(" {0} {1} {2} |", button.boostType, state < 0 ? "-" : new[] { "Unlocked", "Activated", "Locked", "Deactivated" }[state], button.freeContainer.activeSelf ? "free" : button.counterText.text);
+            }
+            text.Length--;
+            text.AppendLine();
+        }
+    }
+}

@@ -1,0 +1,365 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Alsanor.Futurama;
+using Alsanor.Solvovio;
+using UnityEngine;
+
+namespace Headless
+{
+    /// <summary>
+    /// Unity's part for the prefabs the code loads: the art is not here, so each is a blank
+    /// placeholder built from the view class it holds, found by Resources.Load. A screen's prefab
+    /// ("Prefabs/UI/AddCurrency") is a ManagedView whose layout holds the view class the prefab is
+    /// named after (AddCurrencyView); a view that is no layout stands in the prefab itself. Each
+    /// serialized field of an engine type points at a blank child that carries it, filled the same
+    /// way, and arrays get the entries the views' code indexes. A prefab also holds the parts that
+    /// Holds names: a part that is a layout stands in an OrientatedView.
+    /// </summary>
+    public static class Placeholders
+    {
+        private const string ScreenPath = "Prefabs/UI/";
+        private const int DefaultEntries = 3;
+        private const int MaxDepth = 5;
+
+        /// <summary>
+        /// The parts a prefab holds besides its view's fields: the game scene, the round's HUD in
+        /// the game screen, and the pregame boost row on the start screen.
+        /// </summary>
+        private static readonly Dictionary<Type, Type[]> Holds = new Dictionary<Type, Type[]>
+        {
+            { typeof(GameView), new[] { typeof(CameraShake), typeof(BoardView), typeof(CompanionView), typeof(BoostsView), typeof(BoostBubbleView), typeof(TutorialView), typeof(TutorialUIView) } },
+            { typeof(GameContainerView), new[] { typeof(GameHUDView), typeof(BossBattleHUDView) } },
+            { typeof(StartView), new[] { typeof(PregameBoostView) } }
+        };
+
+        /// <summary>
+        /// The entries of the arrays that the views' code keys by a value: each entry gets its
+        /// value in its field of that type.
+        /// </summary>
+        private static readonly Dictionary<string, IList> Entries = new Dictionary<string, IList>
+        {
+            { "BoostsView.boostButtons", new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap } },
+            { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
+            { "BoostButtonView.stateSetups", Enum.GetValues(typeof(BoostButtonView.State)) },
+            { "TutorialUIView.bubbleSetups", Enum.GetValues(typeof(TutorialStep.Speaker)) }
+        };
+
+        /// <summary>
+        /// The components a part carries besides its field's type, where the views' code looks
+        /// them up on it (on the part, or on the copy of a prefab it instantiates); a part whose
+        /// name says it is a button also carries a button's image and Button.
+        /// </summary>
+        private static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
+        {
+            { "AdSpinView.jackpotPrizes", new[] { typeof(TMPro.TextMeshProUGUI) } },
+            { "AdSpinWheel.wheelRota", new[] { typeof(Animation) } },
+            { "AdSpinWheel.jackpotGlowAnim", new[] { typeof(UIImageLegacyAnimationWrapper) } },
+            { "BossBattleHUDView.comboEffectPrefab", new[] { typeof(SpriteRenderer) } },
+            { "CameraShake.camTransform", new[] { typeof(Camera) } },
+            { "CollectiblesProgressCardView.rarityIcons", new[] { typeof(UnityEngine.UI.Image) } },
+            { "CollectiblesProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
+            { "CollectiblesProgressView.cardReward", new[] { typeof(CollectiblesProgressCardView), typeof(ParticleSystem) } },
+            { "CollectiblesProgressView.collectiblesProgressItemPrefab", new[] { typeof(CollectiblesProgressItem) } },
+            { "CollectionsView.collectionOverviewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
+            { "ComicView.navigationItemPrefab", new[] { typeof(ComicNavigationItem) } },
+            { "ExtraMovesView.boostViewPrefab", new[] { typeof(ExtraMovesBoostView) } },
+            { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
+            { "HighscoreView.itemViewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
+            { "JackpotProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
+            { "MetaMapCharacter.character", new[] { typeof(UnityEngine.UI.Outline) } },
+            { "MetaMapLevelContainer.friendPrefab", new[] { typeof(MetaMapFriendView) } },
+            { "MetaMapView.worldPrefab", new[] { typeof(MetaMapWorldView) } },
+            { "ModalView.dialogPrefab", new[] { typeof(ModalDialogItemView) } },
+            { "RoundEndBaseView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
+            { "RoundEndBaseView.collectionsNotificationContainer", new[] { typeof(UnityEngine.UI.Image) } },
+            { "SpeechBubbleGenerator.pointerPrefabs", new[] { typeof(BoneAndSlotFollower) } },
+            { "SpeechBubbleGenerator.speechBubblePrefab", new[] { typeof(BoneAndSlotFollower), typeof(ComicLocalizerV1) } },
+            { "StartView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
+            { "WorldMapNode.particlePrefab", new[] { typeof(ParticleSystem) } },
+            { "WorldMapNode.userPicPrefab", new[] { typeof(WorldMapNodeUserPic) } },
+            { "WorldMapSetup.cameraPrefab", new[] { typeof(Camera) } },
+            { "WorldMapSetup.shipPrefab", new[] { typeof(SpaceshipView) } }
+        };
+
+        private static GameObject _assets;
+
+        /// <summary>
+        /// The prefab at a Resources path (for Resources.supply), or null where the code loads
+        /// no view from it.
+        /// </summary>
+        public static UnityEngine.Object Supply(string path)
+        {
+            if (path == PrefabAssetPath.GAME)
+            {
+                return Asset(typeof(GameView));
+            }
+            if (path == "Prefabs/Game/TouchCollider")
+            {
+                return Asset(typeof(TouchIndex));
+            }
+            Type view = path.StartsWith(ScreenPath) ? ViewClass(path.Substring(ScreenPath.Length) + "View") : null;
+            if (view == null)
+            {
+                return null;
+            }
+            if (!typeof(WireableView).IsAssignableFrom(view))
+            {
+                return Asset(view);
+            }
+            var screen = AssetObject(path.Substring(ScreenPath.Length));
+            screen.AddComponent<ManagedView>()._portraitScreen = (WireableView)Asset(view).GetComponent(view);
+            return screen;
+        }
+
+        /// <summary>
+        /// The game's view class of that name, in either namespace, or null.
+        /// </summary>
+        public static Type ViewClass(string name)
+        {
+            return typeof(AppView).Assembly.GetTypes().FirstOrDefault(type => type.Name == name && typeof(Component).IsAssignableFrom(type));
+        }
+
+        /// <summary>
+        /// A prefab holding the component, kept with the assets (inactive, so it runs nothing).
+        /// </summary>
+        public static GameObject Asset(Type type)
+        {
+            var asset = AssetObject(type.Name);
+            Build(asset, type, new List<Type>());
+            return asset;
+        }
+
+        private static GameObject AssetObject(string name)
+        {
+            if (_assets == null)
+            {
+                _assets = new GameObject("Assets");
+                _assets.SetActive(false);
+            }
+            return Child(_assets, name);
+        }
+
+        /// <summary>
+        /// A part of a scene the start places: the component on a new object under the parent
+        /// (or a new root), built inactive and then activated, so Awake finds its fields set.
+        /// </summary>
+        public static T Place<T>(string name, GameObject parent) where T : Component
+        {
+            var part = new GameObject(name);
+            part.SetActive(false);
+            if (parent != null)
+            {
+                part.transform.SetParent(parent.transform, false);
+            }
+            var component = Add<T>(part);
+            part.SetActive(true);
+            return component;
+        }
+
+        /// <summary>
+        /// The component added to an object of a scene the start places, filled as a prefab's is.
+        /// </summary>
+        public static T Add<T>(GameObject owner) where T : Component
+        {
+            return (T)Build(owner, typeof(T), new List<Type>());
+        }
+
+        /// <summary>
+        /// The parts a prefab of the type holds, placed without the type's own component (the
+        /// game scene's views, for the headless game view).
+        /// </summary>
+        public static GameObject PlaceParts(Type type, string name)
+        {
+            var root = new GameObject(name);
+            root.SetActive(false);
+            AddParts(root, type, new List<Type> { type });
+            root.SetActive(true);
+            return root;
+        }
+
+        private static Component Build(GameObject owner, Type type, List<Type> path)
+        {
+            var component = owner.AddComponent(type);
+            path.Add(type);
+            Fill(component, type, owner, path);
+            AddParts(owner, type, path);
+            path.RemoveAt(path.Count - 1);
+            return component;
+        }
+
+        /// <summary>
+        /// The parts that Holds names for the type, on children of the owner.
+        /// </summary>
+        private static void AddParts(GameObject owner, Type type, List<Type> path)
+        {
+            Type[] parts;
+            if (!Holds.TryGetValue(type, out parts))
+            {
+                return;
+            }
+            foreach (var part in parts)
+            {
+                if (typeof(WireableView).IsAssignableFrom(part))
+                {
+                    Child(owner, part.Name).AddComponent<OrientatedView>()._portraitScreen = (WireableView)Asset(part).GetComponent(part);
+                }
+                else
+                {
+                    Build(Child(owner, part.Name), part, path);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Points each serialized field that holds nothing yet at a new part.
+        /// </summary>
+        private static void Fill(object target, Type type, GameObject owner, List<Type> path)
+        {
+            for (Type declaring = type; declaring != null && declaring != typeof(MonoBehaviour) && declaring != typeof(object); declaring = declaring.BaseType)
+            {
+                foreach (var field in declaring.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || Holding(field.GetValue(target)))
+                    {
+                        continue;
+                    }
+                    object value = Make(field.FieldType, field.Name, owner, declaring.Name + "." + field.Name, path);
+                    if (value != null)
+                    {
+                        field.SetValue(target, value);
+                    }
+                }
+            }
+        }
+
+        private static bool Holding(object value)
+        {
+            var list = value as IList;
+            return list != null ? list.Count > 0 : value != null && !(value is string);
+        }
+
+        private static object Make(Type type, string name, GameObject owner, string key, List<Type> path)
+        {
+            Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            if (element != null)
+            {
+                return MakeEntries(type, element, name, owner, key, path);
+            }
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                Type concrete = type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type) ? null : Concrete(type);
+                if (concrete != null && (path.Contains(concrete) || path.Count >= MaxDepth))
+                {
+                    return null;
+                }
+                // A prefab the view instantiates is an asset of its own, not a part of the scene.
+                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : Child(owner, name);
+                var component = concrete == null ? part.transform : Build(part, concrete, path);
+                Type[] carried;
+                if (key != null && Carries.TryGetValue(key, out carried))
+                {
+                    Array.ForEach(carried, extra => Build(part, extra, path));
+                }
+                if (name.EndsWith("Button"))
+                {
+                    Carry<UnityEngine.UI.Image>(part);
+                    Carry<UnityEngine.UI.Button>(part);
+                }
+                return type == typeof(GameObject) ? (object)part : component;
+            }
+            if (type == typeof(TextAsset))
+            {
+                return new TextAsset(string.Empty);
+            }
+            if (typeof(Delegate).IsAssignableFrom(type) || type.IsAbstract || !type.IsClass || type.Assembly == typeof(object).Assembly || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+            {
+                return null;
+            }
+            // Art (sprites, materials, curves) is blank; a serializable class of the game's is
+            // filled as a view is.
+            var value = Activator.CreateInstance(type, true);
+            if (type.Assembly == typeof(AppView).Assembly && path.Count < MaxDepth)
+            {
+                Fill(value, type, owner, path);
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// An array or list: the entries Entries gives for the field, each set to its value, or
+        /// DefaultEntries parts (names for a string array, defaults for values).
+        /// </summary>
+        private static object MakeEntries(Type type, Type element, string name, GameObject owner, string key, List<Type> path)
+        {
+            IList keys;
+            Entries.TryGetValue(key, out keys);
+            int count = keys != null ? keys.Count : DefaultEntries;
+            var entries = new List<object>();
+            for (int i = 0; i < count; i++)
+            {
+                object entry = keys != null && element.IsInstanceOfType(keys[i]) ? keys[i] : element == typeof(string) ? name + i : element.IsValueType ? Activator.CreateInstance(element) : Make(element, name + i, owner, key, path);
+                if (entry == null)
+                {
+                    return null;
+                }
+                if (keys != null && !element.IsInstanceOfType(keys[i]))
+                {
+                    Key(entry, keys[i]);
+                }
+                entries.Add(entry);
+            }
+            IList made = type.IsArray ? (IList)Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < count; i++)
+            {
+                if (type.IsArray)
+                {
+                    made[i] = entries[i];
+                }
+                else
+                {
+                    made.Add(entries[i]);
+                }
+            }
+            return made;
+        }
+
+        private static void Carry<T>(GameObject part) where T : Component
+        {
+            if (part.GetComponent<T>() == null)
+            {
+                part.AddComponent<T>();
+            }
+        }
+
+        private static void Key(object entry, object value)
+        {
+            var field = entry.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(f => f.FieldType == value.GetType());
+            if (field != null)
+            {
+                field.SetValue(entry, value);
+            }
+        }
+
+        /// <summary>
+        /// The type itself, or for an abstract one the first of the game's classes that serves.
+        /// </summary>
+        private static Type Concrete(Type type)
+        {
+            if (!type.IsAbstract)
+            {
+                return type;
+            }
+            return typeof(AppView).Assembly.GetTypes().Concat(type.Assembly.GetTypes()).FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Alsanor.Strange.Mediators;
+
+namespace Alsanor.Futurama
+{
+    /// <summary>
+    /// The view of the "Game" screen: the container the app adds the game to. The round's HUD,
+    /// which it holds, is mediated through it.
+    /// </summary>
+    public class GameContainerView : MediatableView, IGameContainerView
+    {
+        public void Show()
+        {
+            gameObject.SetActive(true);
+        }
+
+        public void Hide()
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}
