@@ -1,4 +1,3 @@
-using System.IO;
 using Alsanor.Futurama;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,18 +13,10 @@ namespace Headless
     public static class MainScene
     {
         /// <summary>
-        /// Installs the app's bundled configs where the config service reads its cache, starts
-        /// the loading scene and, once it loads "Main", builds the main scene.
+        /// Starts the loading scene and, once it loads "Main", builds the main scene.
         /// </summary>
         public static AppView Load(string configsFolder, float frameTime)
         {
-            string cache = Path.Combine(Application.persistentDataPath, "sbs_configs");
-            Directory.CreateDirectory(cache);
-            foreach (string file in Directory.GetFiles(configsFolder, "*.json"))
-            {
-                File.Copy(file, Path.Combine(cache, Path.GetFileName(file)), true);
-            }
-
             new GameObject("LoadingHandler").AddComponent<LoadingHandler>();
             for (int i = 0; i < 300 && SceneManager.sceneCount == 0; i++)
             {

@@ -247,8 +247,9 @@ namespace UnityEngine
     {
         private static readonly string[] TextExtensions = { ".json", ".txt", ".bytes" };
 
-        // The folder Load reads text assets from, relative to the working directory unless rooted.
-        public static string root { get; set; } = "Resources";
+        // The folder Load reads text assets from, relative to the working directory unless rooted; by default
+        // the Resources folder shipped beside the program, as a built app holds its resources.
+        public static string root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         // A text asset read from <root>/<path> (trying .json, .txt and .bytes when the path has no extension), or null.
         public static Object Load(string path)

@@ -41,6 +41,20 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void AStartAfterAnUnfinishedOneReadsTheBundledConfigs()
+        {
+            string data = Game.NewDataFolder();
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "safe_startup"), string.Empty);
+
+            var host = Game.StartFull(data);
+
+            Assert.True(LoadingHandler.safeMode);
+            Assert.Equal(5, host.app.GetInstance<ISettings>().maxLives);
+            Assert.Contains("WorldMap", host.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
         public void ResumingFromBackgroundSyncsTheUserAndTheConfig()
         {
             var host = Game.StartFull(Game.NewDataFolder());

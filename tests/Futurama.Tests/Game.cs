@@ -43,6 +43,7 @@ namespace Futurama.Tests
             Directory.SetCurrentDirectory(Path.Combine(RepositoryRoot(), "example", "Headless"));
             FrameLoop.Reset();
             Context.firstContext = null;
+            Alsanor.Futurama.LoadingHandler.safeMode = false;
             Application.persistentDataPath = dataFolder;
             return new Host(TextWriter.Null);
         }

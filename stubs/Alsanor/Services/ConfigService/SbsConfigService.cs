@@ -1,4 +1,4 @@
-// Stand-in for the maker's SBS remote config client (Alsanor.Services.ConfigService): configs are read from local files, a fetch never reaches a server.
+// Stand-in for the maker's SBS remote config client (Alsanor.Services.ConfigService): configs are read from the cache, else from the app's bundled configs; a fetch never reaches a server.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,15 +34,16 @@ namespace Alsanor.Services.ConfigService
             return new NoABTesting();
         }
 
-        // Null when the config is not cached.
+        // The cached config, else the one bundled with the app (Resources/Configuration/<id>), else null.
         public JSONNode GetConfig(string configId)
         {
             string path = Path.Combine(cacheFolder, configId + ".json");
-            if (!File.Exists(path))
+            if (File.Exists(path))
             {
-                return null;
+                return JSON.Deserialize(File.ReadAllText(path));
             }
-            return JSON.Deserialize(File.ReadAllText(path));
+            var bundled = UnityEngine.Resources.Load<UnityEngine.TextAsset>("Configuration/" + configId);
+            return bundled == null ? null : JSON.Deserialize(bundled.text);
         }
 
         public void ClearConfigsCache()
