@@ -55,6 +55,18 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void TheTimeIsValidatedOnceTheBackEndHasAnswered()
+        {
+            string data = Game.NewDataFolder();
+            Game.StartFull(data);
+            var time = GameObject.FindGameObjectWithTag("Services").GetComponent<TimeService>();
+
+            Assert.True(time.isTimeValidated);
+            Assert.InRange(time.currentMinTime, System.DateTime.UtcNow.AddMinutes(-1), System.DateTime.UtcNow.AddMinutes(1));
+            Assert.True(File.Exists(Path.Combine(data, "timeServicePersistentData")));
+        }
+
+        [Fact]
         public void ResumingFromBackgroundSyncsTheUserAndTheConfig()
         {
             var host = Game.StartFull(Game.NewDataFolder());

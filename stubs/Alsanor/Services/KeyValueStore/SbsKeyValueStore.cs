@@ -54,6 +54,7 @@ namespace Alsanor.Services.KeyValueStore
                 bucket.data = result.data.Data;
             }
             _lastETag++;
+            SBS.RecordResponse();
             bucket.eTag = "etag-" + _lastETag;
             result.eTag = bucket.eTag;
 
@@ -65,6 +66,7 @@ namespace Alsanor.Services.KeyValueStore
         // Answers at once with an empty list.
         public Promise<List<SbsKeyValueStoreFbData>> ReadFromBucketWithFacebookIdsAsync(string bucketName, List<string> facebookIds)
         {
+            SBS.RecordResponse();
             var deferred = new Deferred<List<SbsKeyValueStoreFbData>>();
             deferred.Fulfill(new List<SbsKeyValueStoreFbData>());
             return deferred.promise;
