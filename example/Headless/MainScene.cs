@@ -13,7 +13,8 @@ namespace Headless
     public static class MainScene
     {
         /// <summary>
-        /// Starts the loading scene and, once it loads "Main", builds the main scene.
+        /// Starts the loading scene and, once it loads "Main", builds the main scene, whose config
+        /// service fetches its configs as on a phone.
         /// </summary>
         public static AppView Load(string configsFolder, float frameTime)
         {
@@ -32,7 +33,7 @@ namespace Headless
             services.tag = "Services";
             services.SetActive(false);
             services.AddComponent<PrefabService>();
-            services.AddComponent<ConfigService>();
+            services.AddComponent<ConfigService>().fetchConfigFromServer = true;
             services.AddComponent<TimeService>();
             services.AddComponent<SbsCoreService>();
             services.AddComponent<FacebookService>();

@@ -2,6 +2,7 @@ using System.IO;
 using System.Reflection;
 using Alsanor.Foundation.Json;
 using Alsanor.Futurama;
+using Alsanor.Services.ConfigService;
 using Alsanor.Solvovio;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,34 @@ namespace Futurama.Tests
             Assert.True(LoadingHandler.safeMode);
             Assert.Equal(5, host.app.GetInstance<ISettings>().maxLives);
             Assert.Contains("WorldMap", host.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
+        public void AConfigChangedOnTheServerReachesItsModelOnResume()
+        {
+            string served = Game.NewDataFolder();
+            Directory.CreateDirectory(served);
+            foreach (string file in Directory.GetFiles("../../configs", "*.json"))
+            {
+                File.Copy(file, Path.Combine(served, Path.GetFileName(file)));
+            }
+            string serverFolder = SbsConfigService.serverFolder;
+            SbsConfigService.serverFolder = served;
+            try
+            {
+                var host = Game.StartFull(Game.NewDataFolder());
+                string settings = Path.Combine(served, "settings.json");
+                File.WriteAllText(settings, File.ReadAllText(settings).Replace("\"maxLives\": 5", "\"maxLives\": 7"));
+
+                host.app.GetInstance<AwakeFromBackgroundSignal>().Dispatch();
+                host.Frames(30);
+
+                Assert.Equal(7, host.app.GetInstance<ILives>().maxLives);
+            }
+            finally
+            {
+                SbsConfigService.serverFolder = serverFolder;
+            }
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the maker's SBS remote config client (Alsanor.Services.ConfigService): configs are read from the cache, else from the app's bundled configs; a fetch never reaches a server.
+// Stand-in for the maker's SBS remote config client (Alsanor.Services.ConfigService): configs are read from the cache, else from the app's bundled configs; a fetch takes the configs a local folder serves in the config server's place.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +34,9 @@ namespace Alsanor.Services.ConfigService
             return new NoABTesting();
         }
 
+        // The folder the config server stand-in serves, one file <id>.json a config (relative to the working directory unless rooted).
+        public static string serverFolder { get; set; } = System.Environment.GetEnvironmentVariable("SBS_CONFIG_SERVER_FOLDER") ?? "../../configs";
+
         // The cached config, else the one bundled with the app (Resources/Configuration/<id>), else null.
         public JSONNode GetConfig(string configId)
         {
@@ -54,11 +57,54 @@ namespace Alsanor.Services.ConfigService
             }
         }
 
-        // There is no server to fetch from: the fetch fails at once.
+        // Answers at once with what the served folder holds: Failed when there is no such folder,
+        // a failed promise when a served config is no JSON, Rejected when the validator refuses {"config": {<id>: config, ...}}, Success (with the
+        // cache written) when a served config differs from the cached one, else NotModified.
         public Promise<SbsConfigLoader.FetchResult> FetchAsync(Func<JSONNode, bool> validator)
         {
             var deferred = new Deferred<SbsConfigLoader.FetchResult>();
-            deferred.Fulfill(SbsConfigLoader.FetchResult.Failed);
+            if (!Directory.Exists(serverFolder))
+            {
+                deferred.Fulfill(SbsConfigLoader.FetchResult.Failed);
+                return deferred.promise;
+            }
+            SBS.RecordResponse();
+            var served = new Dictionary<string, string>();
+            var config = new JSONObject();
+            try
+            {
+                foreach (string file in Directory.GetFiles(serverFolder, "*.json"))
+                {
+                    string configId = Path.GetFileNameWithoutExtension(file);
+                    served[configId] = File.ReadAllText(file);
+                    config.Add(configId, JSON.Deserialize(served[configId]));
+                }
+            }
+            catch (Exception e)
+            {
+                // An answer the client cannot read fails the promise, as the library's would.
+                deferred.Fail(e);
+                return deferred.promise;
+            }
+            var data = new JSONObject();
+            data.Add("config", config);
+            if (!validator(data))
+            {
+                deferred.Fulfill(SbsConfigLoader.FetchResult.Rejected);
+                return deferred.promise;
+            }
+            bool modified = false;
+            Directory.CreateDirectory(cacheFolder);
+            foreach (var pair in served)
+            {
+                string path = Path.Combine(cacheFolder, pair.Key + ".json");
+                if (!File.Exists(path) || File.ReadAllText(path) != pair.Value)
+                {
+                    File.WriteAllText(path, pair.Value);
+                    modified = true;
+                }
+            }
+            deferred.Fulfill(modified ? SbsConfigLoader.FetchResult.Success : SbsConfigLoader.FetchResult.NotModified);
             return deferred.promise;
         }
 
