@@ -96,6 +96,19 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void WinningLevelFourOffersDailyBucks()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            host.Run("start level 4");
+            host.Run("event !Start");
+            host.Run("event Game!RoundFinished");
+
+            host.Run("signal AdvanceToNextLevel Won false");
+
+            Assert.Equal("DailyBucksPopup", host.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
         public void ResumingFromBackgroundSyncsTheUserAndTheConfig()
         {
             var host = Game.StartFull(Game.NewDataFolder());
