@@ -83,7 +83,7 @@ namespace Headless
         /// TickService. Screens open on their placeholder prefabs, and a world map loads its
         /// placeholder scene.
         /// </summary>
-        public void StartFull(string configsFolder)
+        public void StartFull()
         {
             _full = true;
             Resources.supply = Placeholders.Supply;
@@ -91,7 +91,7 @@ namespace Headless
             SceneManager.sceneLoaded += PlaceWorldMap;
             SceneManager.sceneUnloaded -= DropWorldMap;
             SceneManager.sceneUnloaded += DropWorldMap;
-            MainScene.Load(configsFolder, FrameTime);
+            MainScene.Load(FrameTime);
             _app = ((CrossContext)Context.firstContext).injectionBinder;
             Frames(SettleFrames * 3);
         }

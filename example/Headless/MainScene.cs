@@ -1,4 +1,3 @@
-using System.IO;
 using Alsanor.Futurama;
 using UnityEngine;
 using UnityEngine.Events;
@@ -14,18 +13,11 @@ namespace Headless
     public static class MainScene
     {
         /// <summary>
-        /// Installs the app's bundled configs where the config service reads its cache, starts
-        /// the loading scene and, once it loads "Main", builds the main scene.
+        /// Starts the loading scene and, once it loads "Main", builds the main scene, whose config
+        /// service fetches its configs as on a phone.
         /// </summary>
-        public static AppView Load(string configsFolder, float frameTime)
+        public static AppView Load(float frameTime)
         {
-            string cache = Path.Combine(Application.persistentDataPath, "sbs_configs");
-            Directory.CreateDirectory(cache);
-            foreach (string file in Directory.GetFiles(configsFolder, "*.json"))
-            {
-                File.Copy(file, Path.Combine(cache, Path.GetFileName(file)), true);
-            }
-
             bool mainLoaded = false;
             UnityAction<Scene, LoadSceneMode> loaded = (scene, mode) => mainLoaded |= scene.name == "Main";
             SceneManager.sceneLoaded += loaded;
@@ -45,7 +37,7 @@ namespace Headless
             services.tag = "Services";
             services.SetActive(false);
             Placeholders.Add<PrefabService>(services);
-            Placeholders.Add<ConfigService>(services);
+            Placeholders.Add<ConfigService>(services).fetchConfigFromServer = true;
             Placeholders.Add<TimeService>(services);
             Placeholders.Add<SbsCoreService>(services);
             Placeholders.Add<FacebookService>(services);

@@ -23,7 +23,7 @@ namespace Headless
                 {
                     UnityEngine.Application.persistentDataPath = args[0];
                 }
-                host.StartFull("../../configs");
+                host.StartFull();
             }
             Console.WriteLine(host.Describe());
             string line;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using Alsanor.Foundation.Json;
 using Alsanor.Futurama;
+using Alsanor.Services.ConfigService;
 using Alsanor.Solvovio;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,72 @@ namespace Futurama.Tests
             var second = Game.StartFull(data);
 
             Assert.Equal(currency - 7, second.app.GetInstance<IUser>().currency);
+        }
+
+        [Fact]
+        public void AStartAfterAnUnfinishedOneReadsTheBundledConfigs()
+        {
+            string data = Game.NewDataFolder();
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "safe_startup"), string.Empty);
+
+            var host = Game.StartFull(data);
+
+            Assert.True(LoadingHandler.safeMode);
+            Assert.Equal(5, host.app.GetInstance<ISettings>().maxLives);
+            Assert.Contains("WorldMap", host.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
+        public void AConfigChangedOnTheServerReachesItsModelOnResume()
+        {
+            string served = Game.NewDataFolder();
+            Directory.CreateDirectory(served);
+            foreach (string file in Directory.GetFiles("../../configs", "*.json"))
+            {
+                File.Copy(file, Path.Combine(served, Path.GetFileName(file)));
+            }
+            string serverFolder = SbsConfigService.serverFolder;
+            SbsConfigService.serverFolder = served;
+            try
+            {
+                var host = Game.StartFull(Game.NewDataFolder());
+                string settings = Path.Combine(served, "settings.json");
+                File.WriteAllText(settings, File.ReadAllText(settings).Replace("\"maxLives\": 5", "\"maxLives\": 7"));
+
+                host.app.GetInstance<AwakeFromBackgroundSignal>().Dispatch();
+                host.Frames(30);
+
+                Assert.Equal(7, host.app.GetInstance<ILives>().maxLives);
+            }
+            finally
+            {
+                SbsConfigService.serverFolder = serverFolder;
+            }
+        }
+
+        [Fact]
+        public void TheTimeIsValidatedOnceTheBackEndHasAnswered()
+        {
+            string data = Game.NewDataFolder();
+            Game.StartFull(data);
+            var time = GameObject.FindGameObjectWithTag("Services").GetComponent<TimeService>();
+
+            Assert.True(time.isTimeValidated);
+            Assert.InRange(time.currentMinTime, System.DateTime.UtcNow.AddMinutes(-1), System.DateTime.UtcNow.AddMinutes(1));
+            Assert.True(File.Exists(Path.Combine(data, "timeServicePersistentData")));
+        }
+
+        [Fact]
+        public void WinningLevelFourOffersDailyBucks()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 4);
+            Play.WinLevel(host, 4);
+
+            host.Run("press OnNext");
+
+            Assert.Equal("DailyBucksPopup", host.app.GetInstance<IUIFlow>().screenStack);
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace Futurama.Tests
         public static Host StartFull(string dataFolder)
         {
             var host = NewHost(dataFolder);
-            host.StartFull("../../configs");
+            host.StartFull();
             return host;
         }
 
@@ -59,6 +59,7 @@ namespace Futurama.Tests
             Directory.SetCurrentDirectory(Path.Combine(RepositoryRoot(), "example", "Headless"));
             FrameLoop.Reset();
             Context.firstContext = null;
+            Alsanor.Futurama.LoadingHandler.safeMode = false;
             Application.persistentDataPath = dataFolder;
             return new Host(TextWriter.Null);
         }

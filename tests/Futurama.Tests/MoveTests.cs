@@ -166,13 +166,19 @@ namespace Futurama.Tests
         public static void WinLevel(Host host, int number)
         {
             host.Run("start level " + number);
+            if (host.app.GetInstance<IUIFlow>().screenStack.EndsWith("/Start"))
+            {
+                // A level with an unseen comic opens on the start screen, whose Play starts it.
+                host.Run("press OnStart");
+            }
             var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
             var board = host.game.GetInstance<IBoard>();
             int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
             var matchColor = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
             // One item of the colour the move matches is all the objective asks.
             var objectives = host.game.GetInstance<IObjectives>();
-            objectives.colorWinningConditions[0] = new ColorWinningCondition { colors = new List<ColorId> { matchColor }, amount = 1 };
+            objectives.typeWinningConditions.Clear();
+            objectives.colorWinningConditions = new List<ColorWinningCondition> { new ColorWinningCondition { colors = new List<ColorId> { matchColor }, amount = 1 } };
             var uiFlow = host.app.GetInstance<IUIFlow>();
             host.Run("swap " + match.move.origin + " " + match.move.target);
             for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Won"); i++)
