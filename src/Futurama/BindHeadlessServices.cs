@@ -44,6 +44,11 @@ namespace Alsanor.Futurama
             injectionBinder.Bind<IAudioService>().To<HeadlessAudioService>().ToSingleton().CrossContext();
             injectionBinder.GetInstance<ILoadingScreenService>().onLoadingScreenActivated = injectionBinder.GetInstance<LoadingScreenActivatedSignal>();
 
+            // The tracking component the store and the interstitials on the scene's "Services"
+            // object report to; the app's own tracking calls go to the headless service above.
+            TrackingService tracking = GameObject.FindGameObjectWithTag("Services").AddComponent<TrackingService>();
+            tracking.gatherAppTrackingData = injectionBinder.GetInstance<GatherAppTrackingDataSignal>();
+
             // The store, as on the scene's "Services" object, through the in-app purchase stand-in.
             PaymentService payment = AddToServices<IPaymentService, PaymentService>();
             payment.supportedCharacterAsset = new TextAsset(string.Empty);
@@ -66,9 +71,9 @@ namespace Alsanor.Futurama
             // Cached images (friends' pictures), as on the scene's "Services" object.
             AddToServices<IImageCachingService, ImageCachingService>();
 
-            Bind<IInterstitialsService, HeadlessInterstitialsService>();
-            Bind<ICrosslinkingInterstitialsService, HeadlessCrosslinkingInterstitialsService>();
-            injectionBinder.GetInstance<ICrosslinkingInterstitialsService>().user = injectionBinder.GetInstance<IUser>();
+            // The interstitials, as on the scene's "Services" object, through the MoPub stand-in.
+            AddToServices<IInterstitialsService, InterstitialsService>();
+            AddToServices<ICrosslinkingInterstitialsService, CrosslinkingInterstitialsService>().user = injectionBinder.GetInstance<IUser>();
 
             // Must follow the bindings, since GetInstance resolves ITickService through them and
             // creates the singleton here.

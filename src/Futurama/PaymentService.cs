@@ -329,11 +329,6 @@ namespace Alsanor.Futurama
 
         void TrackPaymentFunnel(string step, string productId, string transactionId = null)
         {
-            if (_trackingService == null)
-            {
-                return;
-            }
-
             Dictionary<string, object> customData = _trackingService.GetPaymentTrackingData();
             _trackingService.TrackPaymentFunnel(customData,
                 new TrackingCall

@@ -153,6 +153,8 @@ namespace Futurama.Tests
             session.AddPlayedLevel(0, 0);
             Assert.Equal(ShouldShowInterstitial.Result.LoadInterstitials, ShouldShow(host));
             interstitials.shouldRequestContent = true;
+            // The service requests once a retry period (114 s) has passed since its start at 10 s.
+            host.Frames(3150);
             Assert.True(interstitials.contentAvailable);
 
             session.AddPlayedLevel(0, 1);
@@ -187,6 +189,8 @@ namespace Futurama.Tests
             MoPub.testInterstitialAvailable = true;
             var crosslinking = host.app.GetInstance<ICrosslinkingInterstitialsService>();
             crosslinking.shouldRequestContent = true;
+            // The service requests once a retry period (60 s) has passed since its start at 10 s.
+            host.Frames(1550);
             Assert.True(crosslinking.contentAvailable);
             bool continued = false;
 
