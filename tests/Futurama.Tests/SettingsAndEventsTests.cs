@@ -84,31 +84,34 @@ namespace Futurama.Tests
             var user = host.app.GetInstance<IUser>();
             Play.LoseARound(host, 1);
             DateTime fullAt = DateTime.Now.AddSeconds(user.nextLifeAt - Time.EpochTime());
+            var notifications = RecordNotifications(host);
 
             host.app.GetInstance<GoToBackgroundSignal>().Dispatch();
 
-            Assert.Contains(LivesNotifications(host), time => Math.Abs((time - fullAt).TotalSeconds) < 5);
+            Assert.Contains(LivesNotifications(notifications), time => Math.Abs((time - fullAt).TotalSeconds) < 5);
         }
 
         [Fact]
         public void WithFullLivesNoLivesNotificationIsScheduled()
         {
             var host = Game.Start();
+            var notifications = RecordNotifications(host);
 
             host.app.GetInstance<GoToBackgroundSignal>().Dispatch();
 
-            Assert.Empty(LivesNotifications(host));
-            Assert.NotEmpty(Notifications(host));
+            Assert.Empty(LivesNotifications(notifications));
+            Assert.NotEmpty(notifications.times);
         }
 
         [Fact]
         public void WinningARoundSendsTheTrackingCallForItsFunnelStep()
         {
             var host = Game.Start();
+            var tracking = new TrackingRecord();
+            host.app.Bind<ITrackingService>().ToValue(tracking).CrossContext();
 
             Play.WinLevel(host, 1);
 
-            var tracking = (HeadlessTrackingService)host.app.GetInstance<ITrackingService>();
             TrackingCall funnel = tracking.tracked.Single(call => call.id == TrackingCallId.Funnel && call.funnelName == "level_1_won");
             Assert.Equal(150, funnel.funnelId);
         }
@@ -135,18 +138,45 @@ namespace Futurama.Tests
             }
         }
 
-        private static List<DateTime> Notifications(Headless.Host host)
+        private static NotificationRecord RecordNotifications(Headless.Host host)
         {
-            var service = (HeadlessNotificationService)host.app.GetInstance<INotificationService>();
-            return service.scheduled.Select(n => n.Item3).ToList();
+            var notifications = new NotificationRecord();
+            host.app.Bind<INotificationService>().ToValue(notifications).CrossContext();
+            return notifications;
         }
 
         /// <summary>
         /// Lives refill within hours; the reminders come a day or more later.
         /// </summary>
-        private static List<DateTime> LivesNotifications(Headless.Host host)
+        private static List<DateTime> LivesNotifications(NotificationRecord notifications)
         {
-            return Notifications(host).Where(time => time < DateTime.Now.AddHours(12)).ToList();
+            return notifications.times.Where(time => time < DateTime.Now.AddHours(12)).ToList();
+        }
+
+        /// <summary>
+        /// The phone's notifications, as the time of each one scheduled.
+        /// </summary>
+        private class NotificationRecord : INotificationService
+        {
+            public readonly List<DateTime> times = new List<DateTime>();
+
+            public void AddNotification(string title, string body, DateTime time)
+            {
+                times.Add(time);
+            }
+        }
+
+        /// <summary>
+        /// The tracking service, keeping every call it receives.
+        /// </summary>
+        private class TrackingRecord : HeadlessTrackingService, ITrackingService
+        {
+            public readonly List<TrackingCall> tracked = new List<TrackingCall>();
+
+            void ITrackingService.Track(TrackingCall call)
+            {
+                tracked.Add(call);
+            }
         }
 
         /// <summary>

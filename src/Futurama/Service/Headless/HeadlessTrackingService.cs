@@ -8,17 +8,12 @@ using Alsanor.Pulsepoint.Metrics;
 namespace Alsanor.Futurama.Service.Headless
 {
 	/// <summary>
-	/// Keeps every tracking call it receives, in order, with no analytics to send them to, and
-	/// reports a non-paying player with zero spend, zero rounds and level 0.
+	/// Drops every tracking call and reports a non-paying player with zero spend, zero rounds and
+	/// level 0.
 	/// </summary>
 	public class HeadlessTrackingService : ITrackingService
 	{
-		public HeadlessTrackingService()
-		{
-			tracked = new List<TrackingCall>();
-		}
-
-		public List<TrackingCall> tracked { get; private set; }
+		public HeadlessTrackingService() {}
 
         public bool playerIsPayer
         {
@@ -57,10 +52,7 @@ namespace Alsanor.Futurama.Service.Headless
             }
         }
 
-        public void Track(TrackingCall call)
-        {
-            tracked.Add(call);
-        }
+        public void Track(TrackingCall call){}
 
         public void TrackEvent(string eventType, Dictionary<string,object> dict = null) {}
 
