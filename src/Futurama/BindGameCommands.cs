@@ -135,7 +135,6 @@ namespace Alsanor.Futurama
 			commandBinder.Bind<RotateCannonsSignal>().To<RotateCannons>();
 			commandBinder.Bind<FindShootingTargetsSignal>().To<FindShootingTargets>();
 			commandBinder.Bind<FindExplosionTargetsSignal>().To<FindExplosionTargets>();
-			commandBinder.Bind<FindGemClustersSignal>().To<FindGemClusters>();
 			commandBinder.Bind<HitWheelSignal>().To<HitWheel>();
 
 			//Mediation

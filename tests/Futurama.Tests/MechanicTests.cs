@@ -228,30 +228,6 @@ namespace Futurama.Tests
             Assert.Equal(ItemTypeId.Normal, before.GetComponent<ItemType>(CId.ItemType).id);
             Assert.Equal(CompanionState.Activated, host.game.GetInstance<ICompanion>().state);
         }
-
-        [Fact]
-        public void AGemClusterIsAConnectedGroupOfOneColourAtLeastTheMinimumSize()
-        {
-            var host = Mechanic.Start(11);
-            var board = host.game.GetInstance<IBoard>();
-            Func<int, List<GemCluster>> find = minSize =>
-            {
-                var clusters = new List<GemCluster>();
-                host.game.GetInstance<FindGemClustersSignal>().Dispatch(clusters, new FindGemClusters.Options { minSize = minSize });
-                return clusters;
-            };
-            Futurama.Tests.Play.ColorWithoutMoves(board);
-            // No two gems of one colour touch.
-            Assert.Empty(find(2));
-            int p = 31, q = board.GetNeighborIndex(31, BoardNeighbors.NORTH);
-            board.GetItemAt(LayerId.Items, q).GetComponent<ItemColor>(CId.ItemColor).id = board.GetItemAt(LayerId.Items, p).GetComponent<ItemColor>(CId.ItemColor).id;
-
-            var cluster = Assert.Single(find(2));
-
-            Assert.Equal(new[] { q, p }, cluster.memberIndices.OrderBy(i => i));
-            Assert.Equal(1, cluster.amountConnections);
-            Assert.Empty(find(3));
-        }
     }
 
     /// <summary>
