@@ -11,7 +11,7 @@ namespace Alsanor.Futurama
 	/// clears the colour it was swapped with (or the most common one), a double rainbow every
 	/// colour, a rain bomb or rain bullet turns the items of a colour into bombs or bullets that go
 	/// off in turn, a cannon or cannon gem shoots the way it points. An item that dissolves after
-	/// its activation is removed afterwards.
+	/// its activation, and a double bomb (a companion's too), is removed afterwards.
 	/// Two specials that were swapped with each other merge first into the combined special on the
 	/// cell the player's item moved to, when the level allows it.
 	/// </summary>
@@ -136,7 +136,7 @@ namespace Alsanor.Futurama
 				spawnItemOnColors.Dispatch(new ReturnValue<ColorId>() { value = activated.color }, ConfigItemType.BULLET, new List<int>(), index);
 			}
 
-			if(item.HasComponent(CId.DissolveAfterActivation) && board.GetItemAt(position.layerId, index) == item)
+			if((item.HasComponent(CId.DissolveAfterActivation) || GetType(item) == ItemTypeId.DoubleBomb) && board.GetItemAt(position.layerId, index) == item)
 			{
 				removeAndScoreItem.Dispatch(item, new RemoveAndScoreItem.Options()
 				{

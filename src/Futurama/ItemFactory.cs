@@ -1850,7 +1850,6 @@ namespace Alsanor.Futurama
 			item.AddComponent(CId.Activatable);
 			item.AddComponent(CId.ActivateOnceOnHit);
 			item.AddComponent(CId.ToActivateOnceOnHit);
-			item.AddComponent(CId.DissolveAfterActivation);
 			item.AddComponent(CId.Climbable);
 			item.AddComponent(CId.EatableBySnake);
 			item.AddComponent(CId.ConverterMaterial);

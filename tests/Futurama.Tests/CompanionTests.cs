@@ -192,6 +192,25 @@ namespace Futurama.Tests
             Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().companionUsed);
         }
 
+        [Fact]
+        public void AfterAMoveTheCellsAnActivatedCompanionLeavesOutAreMarkedWithTheirViews()
+        {
+            var host = StartLevelOneWith(CompanionTypeId.ColumnBurster);
+            var board = host.game.GetInstance<IBoard>();
+            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
+            host.Run("swap " + match.origin + " " + match.target);
+            Play.Settle(host);
+            var targets = PressCompanion(host);
+
+            host.Run("tap " + targets[0]);
+            Play.Settle(host);
+
+            var marks = Enumerable.Range(0, board.count).Select(i => board.GetItemAt(LayerId.Tutorial, i))
+                .Where(item => item.HasComponent(CId.ItemType) && item.GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.TutorialCover).ToList();
+            Assert.NotEmpty(marks);
+            Assert.All(marks, mark => Assert.NotNull(mark.GetComponent<ViewComponent>(CId.ViewComponent).view));
+        }
+
         /// <summary>
         /// "start level 1" with the level's companion set to the given type before the round
         /// loads, and the companion charged.
