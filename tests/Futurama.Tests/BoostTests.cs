@@ -60,36 +60,6 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void BuyingABoostWithTooLittleCurrencyOpensTheCurrencyShopAndLeavesTheBoostsAndTheCurrencyAsTheyAre()
-        {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            var package = host.app.GetInstance<IBoostsConfig>().GetConfig(BoostType.TileClear).packages[0];
-            var buyBoosts = host.app.GetInstance<BuyBoostsSignal>();
-            int amount = user.GetBoostData(BoostType.TileClear).amount;
-            int bought = 0;
-            var events = new List<string>();
-            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
-
-            user.currency = package.price - 1;
-            buyBoosts.Dispatch(true, () => bought++, BoostType.TileClear, package);
-            host.Run("30");
-
-            Assert.Equal(new[] { "!OutOfCurrency" }, events);
-            Assert.Equal("AppHUD/AddCurrency", host.app.GetInstance<IUIFlow>().screenStack);
-            Assert.Equal(amount, user.GetBoostData(BoostType.TileClear).amount);
-            Assert.Equal(package.price - 1, user.currency);
-            Assert.Equal(0, bought);
-
-            user.currency = package.price;
-            buyBoosts.Dispatch(true, () => bought++, BoostType.TileClear, package);
-
-            Assert.Equal(amount + package.amount, user.GetBoostData(BoostType.TileClear).amount);
-            Assert.Equal(0, user.currency);
-            Assert.Equal(1, bought);
-        }
-
-        [Fact]
         public void AHailstormSpendsOneBoostAndHitsItsCountOfCells()
         {
             var host = Game.Start();

@@ -1,10 +1,4 @@
-using System;
-using Alsanor.Futurama;
 using Alsanor.Solvovio;
-using strange.extensions.command.api;
-using strange.extensions.command.impl;
-using strange.extensions.injector.api;
-using strange.extensions.injector.impl;
 using Xunit;
 
 namespace Futurama.Tests
@@ -12,23 +6,22 @@ namespace Futurama.Tests
     public class CommandBindingTests
     {
         [Fact]
-        public void DelayedExecutionRunsItsCallbackOnceTheDelayHasPassed()
+        public void DelayedExecutionRunsItsCallbackOnceTheDelayHasPassedUnlessCancelled()
         {
-            IInjectionBinder injectionBinder = new InjectionBinder();
-            injectionBinder.Bind<IInjectionBinder>().ToValue(injectionBinder);
-            injectionBinder.Bind<ICommandBinder>().To<SignalCommandBinder>().ToSingleton();
-            injectionBinder.Bind<SlowUpdateSignal>().ToSingleton();
-            var commandBinder = injectionBinder.GetInstance<ICommandBinder>();
-            commandBinder.Bind<DelayedExecutionSignal>().To<DelayedExecution>();
+            var host = Game.Start();
+            var delayedExecution = host.app.GetInstance<DelayedExecutionSignal>();
+            int calls = 0, cancelledCalls = 0;
+            delayedExecution.Dispatch(0.5f, () => calls++, () => false);
+            delayedExecution.Dispatch(0.5f, () => cancelledCalls++, () => true);
 
-            int calls = 0;
-            injectionBinder.GetInstance<DelayedExecutionSignal>().Dispatch(0.5f, () => calls++, () => false);
-            var slowUpdate = injectionBinder.GetInstance<SlowUpdateSignal>();
-            slowUpdate.Dispatch(0.3f);
+            // A slow update comes about every 0.23 s of frames.
+            host.Frames(9);
             Assert.Equal(0, calls);
-            slowUpdate.Dispatch(0.3f);
-            slowUpdate.Dispatch(0.3f);
+            host.Frames(15);
             Assert.Equal(1, calls);
+            host.Frames(30);
+            Assert.Equal(1, calls);
+            Assert.Equal(0, cancelledCalls);
         }
     }
 }

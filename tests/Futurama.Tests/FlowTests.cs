@@ -45,7 +45,7 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void APurchaseWithTooLittleCurrencyShowsTheShopWhoseCloseReturnsToTheScreenBelow()
+        public void APurchaseWithTooLittleCurrencyShowsTheShopWhoseCloseReturnsToTheScreenBelowAndWithEnoughBuysThePackage()
         {
             var host = Game.Start();
             var uiFlow = host.app.GetInstance<IUIFlow>();
@@ -68,6 +68,14 @@ namespace Futurama.Tests
             Assert.Equal("Game/BoostPurchase", uiFlow.screenStack);
             Assert.Equal(10, user.currency);
             Assert.Equal(0, user.GetBoostData(BoostType.TileClear).amount);
+
+            user.currency = 30;
+            ((BoostPurchaseLayout)purchase.currentView).onPurchase(0);
+            host.Run("30");
+
+            Assert.Equal("Game", uiFlow.screenStack);
+            Assert.Equal(0, user.currency);
+            Assert.Equal(3, user.GetBoostData(BoostType.TileClear).amount);
         }
 
         /// <summary>
