@@ -123,7 +123,6 @@ namespace DG.Tweening
         private readonly List<Tween> _tweens = new List<Tween>();
         private readonly List<TimelineEvent> _events = new List<TimelineEvent>();
         private int _nextEvent;
-        private float _lastInsertTime;
 
         internal Sequence() : base(0f)
         {
@@ -137,7 +136,6 @@ namespace DG.Tweening
             _tweens.Add(tween);
             float start = atPosition + tween.delay;
             float end = start + tween.duration;
-            _lastInsertTime = start;
             AddEvent(start, tween.Begin);
             AddEvent(end, tween.Finish);
             duration = Math.Max(duration, end);
@@ -146,11 +144,6 @@ namespace DG.Tweening
         internal void AppendTween(Tween tween)
         {
             InsertTween(duration, tween);
-        }
-
-        internal void JoinTween(Tween tween)
-        {
-            InsertTween(_lastInsertTime, tween);
         }
 
         internal void InsertCallback(float atPosition, TweenCallback callback)

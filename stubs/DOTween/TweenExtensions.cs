@@ -45,12 +45,6 @@ namespace DG.Tweening
             return s;
         }
 
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            s.JoinTween(t);
-            return s;
-        }
-
         public static Sequence Insert(this Sequence s, float atPosition, Tween t)
         {
             s.InsertTween(atPosition, t);

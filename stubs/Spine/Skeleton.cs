@@ -80,17 +80,7 @@ namespace Spine
 
     public class BoneData
     {
-        private readonly string _name;
-
-        internal BoneData(string name)
-        {
-            _name = name;
-        }
-
-        public string Name
-        {
-            get { return _name; }
-        }
+        public string Name { get; }
     }
 
     // A blank bone rests at the skeleton's origin, unrotated, at scale 1.
@@ -124,26 +114,11 @@ namespace Spine
     public class EventData
     {
         public string name;
-
-        internal EventData(string name)
-        {
-            this.name = name;
-        }
     }
 
     public class Event
     {
-        private readonly EventData _data;
-
-        internal Event(EventData data)
-        {
-            _data = data;
-        }
-
-        public EventData Data
-        {
-            get { return _data; }
-        }
+        public EventData Data { get; }
     }
 
     public class Skeleton

@@ -78,14 +78,6 @@ namespace strange.extensions.context.impl
             get { return _injectionBinder; }
         }
 
-        /// <summary>
-        /// Holds the cross-context bindings; the same object for the root and every later context.
-        /// </summary>
-        public IInjectionBinder crossContextBinder
-        {
-            get { return _injectionBinder.crossContextBinder; }
-        }
-
         protected override void addCoreComponents()
         {
             base.addCoreComponents();

@@ -208,38 +208,11 @@ namespace strange.extensions.signal.impl
 
     public class Signal<T1, T2, T3, T4> : BaseSignal
     {
-        private readonly List<Action<T1, T2, T3, T4>> _listeners = new List<Action<T1, T2, T3, T4>>();
-
         /// <summary>
-        /// Adds the callback once; adding the same callback again does nothing.
-        /// </summary>
-        public void AddListener(Action<T1, T2, T3, T4> callback)
-        {
-            if (!_listeners.Contains(callback))
-            {
-                _listeners.Add(callback);
-            }
-        }
-
-        public void RemoveListener(Action<T1, T2, T3, T4> callback)
-        {
-            _listeners.Remove(callback);
-        }
-
-        /// <summary>
-        /// Calls the listeners in the order they were added, then the bound commands. A listener added
-        /// during a dispatch is first called by the next one; one removed during a dispatch is not
-        /// called any more.
+        /// Calls the bound commands.
         /// </summary>
         public void Dispatch(T1 type1, T2 type2, T3 type3, T4 type4)
         {
-            foreach (Action<T1, T2, T3, T4> listener in _listeners.ToArray())
-            {
-                if (_listeners.Contains(listener))
-                {
-                    listener(type1, type2, type3, type4);
-                }
-            }
             DispatchToCommands(new object[] { type1, type2, type3, type4 });
         }
 

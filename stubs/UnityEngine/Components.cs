@@ -41,11 +41,6 @@ namespace UnityEngine
             return gameObject.GetComponent(type);
         }
 
-        public Component GetComponent(string type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return gameObject.GetComponentInChildren<T>();

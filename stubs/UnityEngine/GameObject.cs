@@ -169,18 +169,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component component in _components)
-            {
-                if (component.GetType().Name == type && !component.isDestroyed)
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);

@@ -45,11 +45,6 @@ namespace UnityEngine
             return new Vector2(-a.x, -a.y);
         }
 
-        public static Vector2 operator *(Vector2 a, float d)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
         public static Vector2 operator /(Vector2 a, float d)
         {
             return new Vector2(a.x / d, a.y / d);
@@ -484,21 +479,6 @@ namespace UnityEngine
         {
             return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
         }
-
-        public static implicit operator Color(Color32 c)
-        {
-            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        private static byte ToByte(float value)
-        {
-            return (byte)Math.Round(Mathf.Clamp01(value) * 255f);
-        }
     }
 
     public struct Color32
@@ -545,11 +525,6 @@ namespace UnityEngine
         public static float Abs(float f)
         {
             return Math.Abs(f);
-        }
-
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
         }
 
         public static float Clamp(float value, float min, float max)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): a list of listeners that Invoke calls in order.
+// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): the list of listeners that a click would call (nothing clicks here).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -12,19 +12,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             _listeners.Add(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
-        }
-
-        public void Invoke()
-        {
-            foreach (UnityAction listener in _listeners.ToArray())
-            {
-                listener();
-            }
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Alsanor.Foundation.Json
         /// <summary>
         /// Appends value, converted as JSONObject.Add converts it.
         /// </summary>
-        public override void Add(object value)
+        public void Add(object value)
         {
             _items.Add(JSON.ToNode(value));
         }

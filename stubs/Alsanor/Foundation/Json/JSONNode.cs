@@ -32,11 +32,6 @@ namespace Alsanor.Foundation.Json
             throw new InvalidOperationException("JSON : Add(key, value) needs an object node, not " + ToString());
         }
 
-        public virtual void Add(object value)
-        {
-            throw new InvalidOperationException("JSON : Add(value) needs an array node, not " + ToString());
-        }
-
         public int GetInt(string key, int defaultValue = 0)
         {
             JSONNode node = GetNode(key);

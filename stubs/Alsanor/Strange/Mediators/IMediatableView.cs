@@ -23,8 +23,6 @@ namespace Alsanor.Strange.Mediators
 
     public interface IMediator
     {
-        Type viewType { get; }
-
         void SetView(IMediatableView view);
 
         void OnRegister();

@@ -14,11 +14,6 @@ namespace Alsanor.Strange.Mediators
 
         public TView view { get; set; }
 
-        public Type viewType
-        {
-            get { return typeof(TView); }
-        }
-
         public virtual void SetView(IMediatableView view)
         {
             this.view = (TView)view;
