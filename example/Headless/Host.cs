@@ -284,6 +284,7 @@ namespace Headless
             text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
             text.AppendLine();
             DescribeScreen(text);
+            DescribeWorldMap(text);
             DescribePregameRow(text);
             if (game != null)
             {

@@ -61,6 +61,19 @@ namespace Headless
         }
 
         /// <summary>
+        /// The node the ship is at, while a world map is shown.
+        /// </summary>
+        private static void DescribeWorldMap(System.Text.StringBuilder text)
+        {
+            var map = UnityEngine.Object.FindObjectOfType<WorldMapTouchController>();
+            if (map != null)
+            {
+                int node = Array.FindIndex(map.positionForLevel, position => Math.Abs(map.position - position) < 0.001f);
+                text.AppendLine("world map: " + (node < 0 ? "ship between nodes" : "ship at node " + (node + 1)) + " of " + map.positionForLevel.Length);
+            }
+        }
+
+        /// <summary>
         /// The placeholder content of a world's scene, placed when the scene loads (the scene's
         /// name is the world's id) and dropped when it unloads.
         /// </summary>
