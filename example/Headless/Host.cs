@@ -100,8 +100,8 @@ namespace Headless
         /// One action: "N" (frames), "press NAME [N]" (a screen's button), "event NAME" (the event
         /// a screen's button sends), "signal NAME [ARGS]" (the signal a screen's button sends),
         /// "start level N" (the level node on the map, counted from 1), "pregame TYPE" (a boost
-        /// button on the start screen), "swap A B" (a drag on the board), "tap A", or a press of
-        /// the round's companion, boost, accept or cancel button.
+        /// button on the start screen), "swap A B" (a drag on the board), "tap A", a press of
+        /// the round's companion, boost, accept or cancel button, or "quit".
         /// </summary>
         public void Run(string line)
         {
@@ -142,6 +142,10 @@ namespace Headless
                     Need(words, 2, "pregame TYPE");
                     PressPregameBoost(words[1]);
                     break;
+                case "quit":
+                    // As Unity quits: no frame runs after it.
+                    Application.Quit();
+                    return;
                 default:
                     if (RunRoundAction(words))
                     {

@@ -50,6 +50,8 @@ namespace Headless
                 }
                 Console.WriteLine(host.Describe());
             }
+            // "quit" or the end of the input: the app quits, as Unity quits it.
+            host.Run("quit");
             return 0;
         }
     }

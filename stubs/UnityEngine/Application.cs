@@ -122,8 +122,10 @@ namespace UnityEngine
         {
         }
 
+        // OnApplicationQuit reaches the running behaviours; the host program then ends.
         public static void Quit()
         {
+            FrameLoop.Quit();
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (Unity engine): FrameLoop.Step runs one frame (Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destruction), driven by the host program.
+// Stand-in for Unity's player loop (Unity engine): FrameLoop.Step runs one frame (Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destruction), driven by the host program; Application.Quit sends OnApplicationQuit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -64,6 +64,23 @@ namespace UnityEngine
             }
         }
 
+        // Application.Quit: OnApplicationQuit reaches the running behaviours.
+        internal static void Quit()
+        {
+            SendToAll("OnApplicationQuit");
+        }
+
+        private static void SendToAll(string message, params object[] arguments)
+        {
+            foreach (MonoBehaviour behaviour in _behaviours.ToArray())
+            {
+                if (behaviour.IsRunning)
+                {
+                    Send(behaviour, message, arguments);
+                }
+            }
+        }
+
         // Drops every object, coroutine and pending call without sending messages, and sets time and frameCount back to 0.
         public static void Reset()
         {
@@ -122,18 +139,18 @@ namespace UnityEngine
             }
         }
 
-        // Calls a parameterless message method of any access (found on the class or its bases, cached per type);
-        // an exception is logged and the loop goes on, as in Unity.
-        internal static object Send(MonoBehaviour behaviour, string message)
+        // Calls a message method of any access taking the arguments' types (found on the class or its bases, cached per
+        // type); an exception is logged and the loop goes on, as in Unity.
+        internal static object Send(MonoBehaviour behaviour, string message, params object[] arguments)
         {
-            MethodInfo method = FindMethod(behaviour.GetType(), message);
+            MethodInfo method = FindMethod(behaviour.GetType(), message, Type.GetTypeArray(arguments));
             if (method == null)
             {
                 return null;
             }
             try
             {
-                return method.Invoke(behaviour, null);
+                return method.Invoke(behaviour, arguments);
             }
             catch (TargetInvocationException e)
             {
@@ -142,7 +159,7 @@ namespace UnityEngine
             }
         }
 
-        private static MethodInfo FindMethod(Type type, string name)
+        private static MethodInfo FindMethod(Type type, string name, Type[] parameters)
         {
             Dictionary<string, MethodInfo> methods;
             if (!_messages.TryGetValue(type, out methods))
@@ -151,14 +168,14 @@ namespace UnityEngine
                 _messages[type] = methods;
             }
             MethodInfo method;
-            if (!methods.TryGetValue(name, out method))
+            if (!methods.TryGetValue(name + parameters.Length, out method))
             {
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
                 for (Type t = type; t != null && t != typeof(MonoBehaviour) && method == null; t = t.BaseType)
                 {
-                    method = t.GetMethod(name, flags, null, Type.EmptyTypes, null);
+                    method = t.GetMethod(name, flags, null, parameters, null);
                 }
-                methods[name] = method;
+                methods[name + parameters.Length] = method;
             }
             return method;
         }

@@ -147,6 +147,17 @@ namespace Futurama.Tests
             Assert.True(userSynced);
             Assert.True(configSynced);
         }
+
+        [Fact]
+        public void AQuitWritesTheSessionsEndSoTheNextStartReportsNoCrash()
+        {
+            string data = Game.NewDataFolder();
+            Game.StartFull(data).Run("quit");
+
+            var host = Game.StartFull(data);
+
+            Assert.False(host.app.GetInstance<ILifeCycleService>().hasCrashedDuringLastSession);
+        }
     
         [Fact]
         public void AServerCommandIsAppliedOnceAndMarkedProcessed()
