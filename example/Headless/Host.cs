@@ -101,7 +101,8 @@ namespace Headless
         /// a screen's button sends), "signal NAME [ARGS]" (the signal a screen's button sends),
         /// "start level N" (the level node on the map, counted from 1), "pregame TYPE" (a boost
         /// button on the start screen), "swap A B" (a drag on the board), "tap A", a press of
-        /// the round's companion, boost, accept or cancel button, or "quit".
+        /// the round's companion, boost, accept or cancel button, "background", "resume",
+        /// "open URL" or "quit".
         /// </summary>
         public void Run(string line)
         {
@@ -142,6 +143,16 @@ namespace Headless
                     Need(words, 2, "pregame TYPE");
                     PressPregameBoost(words[1]);
                     break;
+                case "background":
+                    FrameLoop.Pause(true);
+                    return;
+                case "resume":
+                    FrameLoop.Pause(false);
+                    break;
+                case "open":
+                    Need(words, 2, "open URL");
+                    OpenURL(words[1]);
+                    break;
                 case "quit":
                     // As Unity quits: no frame runs after it.
                     Application.Quit();
@@ -151,7 +162,7 @@ namespace Headless
                     {
                         break;
                     }
-                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
+                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, background, resume, open URL, quit)");
             }
             Settle();
         }
@@ -177,7 +188,7 @@ namespace Headless
             for (int i = 0; i < count; i++)
             {
                 FrameLoop.Step(FrameTime);
-                if (_full)
+                if (_full || FrameLoop.paused)
                 {
                     continue;
                 }
@@ -287,6 +298,7 @@ namespace Headless
             string lives = user.lives < _app.GetInstance<ILives>().maxLives ? user.lives + " (next in " + (user.nextLifeAt - Alsanor.ThreadSafe.Time.EpochTime()) + " s)" : user.lives.ToString();
             text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
             text.AppendLine();
+            text.Append(FrameLoop.paused ? "in the background" + Environment.NewLine : string.Empty);
             DescribeScreen(text);
             DescribeWorldMap(text);
             DescribePregameRow(text);

@@ -75,6 +75,16 @@ namespace Alsanor.Futurama
             AddToServices<IInterstitialsService, InterstitialsService>();
             AddToServices<ICrosslinkingInterstitialsService, CrosslinkingInterstitialsService>().user = injectionBinder.GetInstance<IUser>();
 
+            // The app's life cycle, which the interstitials require on the scene's "Services"
+            // object: the engine's pause, resume and quit reach it. Resuming syncs the server's
+            // commands and, once signed in to the back end, the user and the config.
+            LifeCycleService lifeCycle = GameObject.FindGameObjectWithTag("Services").GetComponent<LifeCycleService>();
+            injectionBinder.Bind<ILifeCycleService>().ToValue(lifeCycle).CrossContext();
+            lifeCycle.awakeFromBackgroundSignal = injectionBinder.GetInstance<AwakeFromBackgroundSignal>();
+            lifeCycle.goToBackgroundSignal = injectionBinder.GetInstance<GoToBackgroundSignal>();
+            AddToServices<ICommandBucketService, CommandBucketService>();
+            AddToServices<ISbsCoreService, SbsCoreService>().syncUser = injectionBinder.GetInstance<SyncUserSignal>();
+
             // Must follow the bindings, since GetInstance resolves ITickService through them and
             // creates the singleton here.
             var tickService = injectionBinder.GetInstance<ITickService>();

@@ -115,7 +115,7 @@ namespace UnityEngine
             set { _persistentDataPath = value; }
         }
 
-        // The deep link the app was opened with; none unless a test sets one.
+        // The deep link the app was last opened with; none until the start opens one (or a test sets one).
         public static string absoluteURL { get; set; } = string.Empty;
 
         public static void OpenURL(string url)

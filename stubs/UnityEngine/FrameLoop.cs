@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (Unity engine): FrameLoop.Step runs one frame (Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destruction), driven by the host program; Application.Quit sends OnApplicationQuit.
+// Stand-in for Unity's player loop (Unity engine): FrameLoop.Step runs one frame (Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destruction), driven by the host program, which also passes on the phone's pause and resume (OnApplicationPause); Application.Quit sends OnApplicationQuit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +17,9 @@ namespace UnityEngine
 
         public static int frameCount;
 
+        // Whether the app is in the background, where no frame runs, as on a phone.
+        public static bool paused { get; private set; }
+
         // Called each Step with deltaTime, after the coroutines and before LateUpdate (DOTween's timers hang here).
         public static event Action<float> onStep;
 
@@ -29,6 +32,10 @@ namespace UnityEngine
 
         public static void Step(float deltaTime)
         {
+            if (paused)
+            {
+                return;
+            }
             frameCount++;
             Time.Advance(deltaTime);
 
@@ -64,6 +71,13 @@ namespace UnityEngine
             }
         }
 
+        // The phone sends the app to the background (true) or brings it back (false): OnApplicationPause(paused) reaches the running behaviours.
+        public static void Pause(bool paused)
+        {
+            FrameLoop.paused = paused;
+            SendToAll("OnApplicationPause", paused);
+        }
+
         // Application.Quit: OnApplicationQuit reaches the running behaviours.
         internal static void Quit()
         {
@@ -90,6 +104,7 @@ namespace UnityEngine
             _invokes.Clear();
             _destroyQueue.Clear();
             frameCount = 0;
+            paused = false;
             Time.Advance(0f);
             Time.Restart();
         }

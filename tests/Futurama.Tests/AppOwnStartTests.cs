@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Alsanor.Foundation.Json;
 using Alsanor.Futurama;
 using Alsanor.Services.ConfigService;
@@ -129,20 +128,18 @@ namespace Futurama.Tests
             Assert.Equal("DailyBucksPopup", host.app.GetInstance<IUIFlow>().screenStack);
         }
 
-        [Fact]
-        public void ResumingFromBackgroundSyncsTheUserAndTheConfig()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ResumingFromBackgroundSyncsTheUserAndTheConfig(bool headless)
         {
-            var host = Game.StartFull(Game.NewDataFolder());
+            var host = headless ? Game.Start() : Game.StartFull(Game.NewDataFolder());
             bool userSynced = false, configSynced = false;
             host.app.GetInstance<SyncUserSignal>().AddListener((timeout, done) => userSynced = true);
             host.app.GetInstance<SyncConfigSignal>().AddListener((timeout, done) => configSynced = true);
-            var lifeCycle = GameObject.FindGameObjectWithTag("Services").GetComponent<LifeCycleService>();
-            MethodInfo pause = typeof(LifeCycleService).GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
-            pause.Invoke(lifeCycle, new object[] { true });
-            host.Frames(30);
-            pause.Invoke(lifeCycle, new object[] { false });
-            host.Frames(30);
+            host.Run("background");
+            host.Run("resume");
 
             Assert.True(userSynced);
             Assert.True(configSynced);

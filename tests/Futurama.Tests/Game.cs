@@ -12,7 +12,8 @@ namespace Futurama.Tests
 {
     /// <summary>
     /// Starts the game the way `cd example/Headless && dotnet run` does: from the start's folder,
-    /// on the repository's configs, with a fresh engine loop, root context and save folder.
+    /// on the repository's configs, with a fresh engine loop, root context and save folder, and no
+    /// link opened on the phone.
     /// </summary>
     public static class Game
     {
@@ -61,6 +62,7 @@ namespace Futurama.Tests
             Context.firstContext = null;
             Alsanor.Futurama.LoadingHandler.safeMode = false;
             Application.persistentDataPath = dataFolder;
+            Application.absoluteURL = string.Empty;
             return new Host(TextWriter.Null);
         }
 

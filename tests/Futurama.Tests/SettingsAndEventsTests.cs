@@ -117,25 +117,17 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void ADeepLinkOfACodeInTheSettingsGrantsItsRewardOnce()
+        public void ADeepLinkOfACodeInTheSettingsOpenedWithTheAppGrantsItsRewardOnce()
         {
             var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
             int currency = user.currency;
-            var awake = host.app.GetInstance<AwakeFromBackgroundSignal>();
-            UnityEngine.Application.absoluteURL = "futurama://bucks50";
-            try
-            {
-                awake.Dispatch();
-                Assert.Equal(currency + 50, user.currency);
 
-                awake.Dispatch();
-                Assert.Equal(currency + 50, user.currency);
-            }
-            finally
-            {
-                UnityEngine.Application.absoluteURL = string.Empty;
-            }
+            host.Run("open futurama://bucks50");
+            Assert.Equal(currency + 50, user.currency);
+
+            host.Run("open futurama://bucks50");
+            Assert.Equal(currency + 50, user.currency);
         }
 
         private static NotificationRecord RecordNotifications(Headless.Host host)

@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+namespace Headless
+{
+    /// <summary>
+    /// The phone's part in the app's life: a link the app is opened with.
+    /// </summary>
+    public partial class Host
+    {
+        /// <summary>
+        /// A link opened on the phone: the player, away from the app, taps it, and the app comes
+        /// back from the background opened with it.
+        /// </summary>
+        private static void OpenURL(string url)
+        {
+            if (!FrameLoop.paused)
+            {
+                FrameLoop.Pause(true);
+            }
+            Application.absoluteURL = url;
+            FrameLoop.Pause(false);
+        }
+    }
+}
