@@ -102,7 +102,7 @@ namespace Headless
         /// "start level N" (the level node on the map, counted from 1), "pregame TYPE" (a boost
         /// button on the start screen), "swap A B" (a drag on the board), "tap A", a press of
         /// the round's companion, boost, accept or cancel button, "background", "resume",
-        /// "open URL" or "quit".
+        /// "open URL", "wait SECONDS" or "quit".
         /// </summary>
         public void Run(string line)
         {
@@ -153,6 +153,10 @@ namespace Headless
                     Need(words, 2, "open URL");
                     OpenURL(words[1]);
                     break;
+                case "wait":
+                    Need(words, 2, "wait SECONDS");
+                    Wait(Number(words[1]));
+                    break;
                 case "quit":
                     // As Unity quits: no frame runs after it.
                     Application.Quit();
@@ -162,7 +166,7 @@ namespace Headless
                     {
                         break;
                     }
-                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, background, resume, open URL, quit)");
+                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, background, resume, open URL, wait SECONDS, quit)");
             }
             Settle();
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (Unity engine): FrameLoop.Step runs one frame (Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destruction), driven by the host program, which also passes on the phone's pause and resume (OnApplicationPause); Application.Quit sends OnApplicationQuit.
+// Stand-in for Unity's player loop (Unity engine): FrameLoop.Step runs one frame (Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destruction), driven by the host program, which also passes on the phone's pause and resume (OnApplicationPause) and the time that passes without frames; Application.Quit sends OnApplicationQuit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -76,6 +76,12 @@ namespace UnityEngine
         {
             FrameLoop.paused = paused;
             SendToAll("OnApplicationPause", paused);
+        }
+
+        // Time passes without a frame (the phone idle, or the app in the background): the engine's clock moves on, and the next frames run what has come due.
+        public static void Wait(float seconds)
+        {
+            Time.exactTime += seconds;
         }
 
         // Application.Quit: OnApplicationQuit reaches the running behaviours.

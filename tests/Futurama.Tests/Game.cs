@@ -13,7 +13,7 @@ namespace Futurama.Tests
     /// <summary>
     /// Starts the game the way `cd example/Headless && dotnet run` does: from the start's folder,
     /// on the repository's configs, with a fresh engine loop, root context and save folder, and no
-    /// link opened on the phone.
+    /// link or time passed on the phone.
     /// </summary>
     public static class Game
     {
@@ -63,6 +63,7 @@ namespace Futurama.Tests
             Alsanor.Futurama.LoadingHandler.safeMode = false;
             Application.persistentDataPath = dataFolder;
             Application.absoluteURL = string.Empty;
+            Alsanor.ThreadSafe.Time.passed = TimeSpan.Zero;
             return new Host(TextWriter.Null);
         }
 

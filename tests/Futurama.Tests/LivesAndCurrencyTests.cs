@@ -27,9 +27,7 @@ namespace Futurama.Tests
             host.Run("30");
             Assert.Equal(4, user.lives);
 
-            // The refill time has passed.
-            user.nextLifeAt = Now() - 1;
-            host.Run("30");
+            host.Run("wait " + refill);
 
             Assert.Equal(5, user.lives);
         }

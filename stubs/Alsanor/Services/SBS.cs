@@ -26,11 +26,11 @@ namespace Alsanor.Services
             _lastResponseDeviceTimeUtc = DateTime.MinValue;
         }
 
-        // An answer came: the server's time it carries (the stand-in server's clock is this machine's),
-        // with the device's boot time and clock when it came.
+        // An answer came: the server's time it carries (the stand-in server's clock is this machine's,
+        // with the time the host program lets pass), with the device's boot time and clock when it came.
         internal static void RecordResponse()
         {
-            _lastResponseTimestamp = DateTime.UtcNow;
+            _lastResponseTimestamp = Alsanor.ThreadSafe.Time.UtcNow();
             _lastResponseBootTime = Alsanor.ThreadSafe.NativeHelpers.GetBootTime();
             _lastResponseDeviceTimeUtc = Alsanor.ThreadSafe.Time.UtcNow();
         }

@@ -1,4 +1,4 @@
-// Stand-in for Alsanor.ThreadSafe.Time (the maker's thread-safe helpers): wall-clock time and Unix epoch seconds, separate from UnityEngine.Time.
+// Stand-in for Alsanor.ThreadSafe.Time (the maker's thread-safe helpers): wall-clock time and Unix epoch seconds, separate from UnityEngine.Time; the machine's clock, moved on by the time the host program lets pass.
 using System;
 
 namespace Alsanor.ThreadSafe
@@ -10,14 +10,17 @@ namespace Alsanor.ThreadSafe
     {
         static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
+        // The time the host program has let pass beyond the machine's clock.
+        public static TimeSpan passed { get; set; }
+
         public static DateTime Now()
         {
-            return DateTime.Now;
+            return DateTime.Now + passed;
         }
 
         public static DateTime UtcNow()
         {
-            return DateTime.UtcNow;
+            return DateTime.UtcNow + passed;
         }
 
         public static int EpochTime()
