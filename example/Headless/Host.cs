@@ -217,7 +217,7 @@ namespace Headless
             }
             var binder = _app.GetBinding(type) == null && game != null && game.GetBinding(type) != null ? game : _app;
             object signal = binder.GetInstance(type);
-            // Callbacks are what a screen passes along; typed actions leave them empty.
+            // Callbacks are what a screen passes along; typed actions pass ones that do nothing.
             Func<System.Reflection.ParameterInfo, bool> isCallback = p => typeof(Delegate).IsAssignableFrom(p.ParameterType);
             var dispatch = Array.Find(type.GetMethods(), m => m.Name == "Dispatch" && m.GetParameters().Count(p => !isCallback(p)) == words.Length - 2);
             if (dispatch == null)
@@ -232,10 +232,10 @@ namespace Headless
                 Type valueType = parameters[i].ParameterType;
                 if (isCallback(parameters[i]))
                 {
+                    values[i] = DoNothing(valueType);
                     continue;
                 }
-                string text = words[word++];
-                values[i] = valueType.IsEnum ? Enum.Parse(valueType, text) : Convert.ChangeType(text, valueType, System.Globalization.CultureInfo.InvariantCulture);
+                values[i] = Value(typeName, valueType, words[word++]);
             }
             dispatch.Invoke(signal, values);
         }

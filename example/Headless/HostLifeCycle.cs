@@ -1,10 +1,13 @@
 using System;
+using System.Linq;
+using System.Linq.Expressions;
 using UnityEngine;
 
 namespace Headless
 {
     /// <summary>
-    /// The phone's part in the app's life: a link the app is opened with, and time passing.
+    /// The phone's part in the app's life: a link the app is opened with, time passing, and the
+    /// values and callbacks a signal is sent with.
     /// </summary>
     public partial class Host
     {
@@ -33,6 +36,31 @@ namespace Headless
             }
             Alsanor.ThreadSafe.Time.passed += TimeSpan.FromSeconds(seconds);
             FrameLoop.Wait(seconds);
+        }
+
+        /// <summary>
+        /// A value written as a word, as the signal's parameter takes it.
+        /// </summary>
+        private static object Value(string signal, Type type, string text)
+        {
+            try
+            {
+                return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException)
+            {
+                throw new ArgumentException(signal + " takes a " + type.Name + " that a word can't give: " + text);
+            }
+        }
+
+        /// <summary>
+        /// A callback of the given type that does nothing (and answers the default value).
+        /// </summary>
+        private static Delegate DoNothing(Type type)
+        {
+            var invoke = type.GetMethod("Invoke");
+            var parameters = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
+            return Expression.Lambda(type, Expression.Default(invoke.ReturnType), parameters).Compile();
         }
     }
 }
