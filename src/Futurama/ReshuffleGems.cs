@@ -7,14 +7,13 @@ namespace Alsanor.Futurama
 {
 	/// <summary>
 	/// Reshuffles a board without possible moves: the colours of the reshuffleable gems that can be
-	/// swapped are dealt out again among them until the board holds no combo and has a possible
-	/// move. If no deal does, CreateMatch recolours a few of them into a match one swap away. The
-	/// gems then show their new colours.
+	/// swapped are shuffled and dealt out again among them, cell by cell; a gem whose dealt colour
+	/// would make a combo takes another colour of the round that makes none. If the board then has
+	/// no possible move, CreateMatch recolours a few of them into a match one swap away. The gems
+	/// then show their new colours.
 	/// </summary>
 	public class ReshuffleGems : Command
 	{
-		private const int MAX_DEALS = 100;
-
 		[Inject]
 		public IBoard board { get; set;}
 
@@ -56,18 +55,18 @@ namespace Alsanor.Futurama
 				colors.Add(item.GetComponent<ItemColor>(CId.ItemColor).id);
 			}
 
-			bool solved = false;
-			for(int deal = 0; deal < MAX_DEALS && !solved; deal++)
+			// Random never matches, so a gem not yet dealt counts for no combo.
+			foreach(var gem in gems)
 			{
-				colors.Shuffle();
-				for(int i = 0; i < gems.Count; i++)
-				{
-					gems[i].GetComponent<ItemColor>(CId.ItemColor).id = colors[i];
-				}
-				solved = !HasCombo() && HasPossibleMove();
+				gem.GetComponent<ItemColor>(CId.ItemColor).id = ColorId.Random;
+			}
+			colors.Shuffle();
+			for(int i = 0; i < gems.Count; i++)
+			{
+				DealColor(gems[i].GetComponent<ItemColor>(CId.ItemColor), indices[i], colors[i]);
 			}
 
-			if(!solved && indices.Count > 0)
+			if(!HasPossibleMove() && indices.Count > 0)
 			{
 				var solution = new ReturnValue<List<int>>();
 				createMatch.Dispatch(solution, indices, new List<ColorId>(round.colorSpawnPercentages.Keys), round.comboMinLength);
@@ -82,11 +81,25 @@ namespace Alsanor.Futurama
 			animateReshuffle.Dispatch(gems);
 		}
 
-		private bool HasCombo()
+		/// <summary>
+		/// The dealt colour, or else the first colour of the round that makes no combo at the cell.
+		/// </summary>
+		private void DealColor(ItemColor itemColor, int index, ColorId dealt)
 		{
-			var combos = new List<Combo>();
-			findCombos.Execute(combos, board.allIndices, true);
-			return combos.Count > 0;
+			var choices = new List<ColorId>(round.colorSpawnPercentages.Keys);
+			choices.Shuffle();
+			choices.Insert(0, dealt);
+			foreach(var color in choices)
+			{
+				itemColor.id = color;
+				var combos = new List<Combo>();
+				findCombos.Execute(combos, new List<int> { index }, true);
+				if(combos.Count == 0)
+				{
+					return;
+				}
+			}
+			itemColor.id = dealt;
 		}
 
 		private bool HasPossibleMove()

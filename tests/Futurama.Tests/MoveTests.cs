@@ -78,7 +78,7 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void ABoardWithoutAPossibleMoveIsReshuffledIntoOneWithAMoveBeforeInputOpens()
+        public void ABoardWithoutAPossibleMoveIsReshuffledIntoOneWithAMoveAndNoMatchBeforeInputOpens()
         {
             var host = Game.Start();
             host.Run("start level 3");
@@ -91,6 +91,11 @@ namespace Futurama.Tests
 
             Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().amountReshuffles);
             Assert.NotEqual(colors, Play.Colors(board));
+            var combos = new List<Combo>();
+            host.game.GetInstance<IFindCombosHelper>().Execute(combos, board.allIndices, false);
+            Assert.Empty(combos);
+            // A match left standing would have cascaded and scored.
+            Assert.Equal(0, host.game.GetInstance<IScore>().amount);
             Assert.NotEmpty(host.game.GetInstance<IHint>().suggestedMoves);
             Assert.Equal(0, host.game.GetInstance<IRound>().moves);
         }
