@@ -36,7 +36,7 @@ namespace Futurama.Tests
         [Fact]
         public void AColumnBursterActivatedOnACellClearsTheTargetsInItsColumnAndBothBeside()
         {
-            var host = StartLevelOneWith(CompanionTypeId.ColumnBurster);
+            var host = StartChargedOn(17);
             var board = host.game.GetInstance<IBoard>();
             var companion = host.game.GetInstance<ICompanion>();
             var targets = PressCompanion(host);
@@ -56,7 +56,7 @@ namespace Futurama.Tests
         [Fact]
         public void AnInstaBombActivatedOnACellExplodesThereAndClearsTheCellsAroundIt()
         {
-            var host = StartLevelOneWith(CompanionTypeId.InstaBomb);
+            var host = StartChargedOn(20);
             var board = host.game.GetInstance<IBoard>();
             var targets = PressCompanion(host);
             Assert.Contains(33, targets);
@@ -89,7 +89,7 @@ namespace Futurama.Tests
         [Fact]
         public void AColorChangerTurnsEveryTileOfTheTappedColourIntoItsOwnAndPicksItsNextColour()
         {
-            var host = StartLevelOneWith(CompanionTypeId.ColorChanger);
+            var host = StartChargedOn(14);
             var board = host.game.GetInstance<IBoard>();
             var companion = host.game.GetInstance<ICompanion>();
             companion.currentColor = ColorId.Color4;
@@ -107,7 +107,7 @@ namespace Futurama.Tests
         [Fact]
         public void AColorCollectorClearsEveryTileOfTheTappedColour()
         {
-            var host = StartLevelOneWith(CompanionTypeId.ColorCollect);
+            var host = StartChargedOn(15);
             var board = host.game.GetInstance<IBoard>();
             PressCompanion(host);
             var colors = Play.Colors(board);
@@ -122,9 +122,25 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void AColorBucketInksTheTappedTileAndEveryTileSouthOfItWithItsColour()
+        {
+            var host = StartChargedOn(16);
+            var board = host.game.GetInstance<IBoard>();
+            PressCompanion(host);
+            var before = Play.Colors(board);
+            // Column 5 from row 4 down.
+            var south = new[] { 33, 40, 47, 54, 61 };
+
+            var colors = TapAndWatch(host, 33, () => Play.Colors(board));
+
+            Assert.Equal(before.Select((c, i) => south.Contains(i) ? before[33] : c), colors);
+            Assert.Equal(CompanionState.Cooldown, host.game.GetInstance<ICompanion>().state);
+        }
+
+        [Fact]
         public void AnInkNeighborsInksTheNeighboursWithTheTappedColourAndDrawsThemIn()
         {
-            var host = StartLevelOneWith(CompanionTypeId.InkNeighbors);
+            var host = StartChargedOn(18);
             var board = host.game.GetInstance<IBoard>();
             PressCompanion(host);
             var colour = Play.Colors(board)[33];
@@ -141,7 +157,7 @@ namespace Futurama.Tests
         [Fact]
         public void AnInkSplashHitsTheTappedItemAtOnceAndSplashesTheCellsAroundIt()
         {
-            var host = StartLevelOneWith(CompanionTypeId.InkSplash);
+            var host = StartChargedOn(19);
             var board = host.game.GetInstance<IBoard>();
             PressCompanion(host);
             var tapped = board.GetItemAt(LayerId.Items, 33);
@@ -158,7 +174,7 @@ namespace Futurama.Tests
         [Fact]
         public void AMagnetoPullsTheTappedColourAroundTheCellWhereItDissolves()
         {
-            var host = StartLevelOneWith(CompanionTypeId.Magneto);
+            var host = StartChargedOn(21);
             var board = host.game.GetInstance<IBoard>();
             Play.ColorWithoutMoves(board);
             PressCompanion(host);
@@ -178,7 +194,7 @@ namespace Futurama.Tests
         [Fact]
         public void TheDefaultCompanionActivatedOnACellLeavesTheBoardAsItIs()
         {
-            var host = StartLevelOneWith(CompanionTypeId.Default);
+            var host = StartChargedOn(1);
             var board = host.game.GetInstance<IBoard>();
             PressCompanion(host);
             var items = Play.Items(board);
@@ -193,15 +209,12 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// "start level 1" with the level's companion set to the given type before the round
-        /// loads, and the companion charged.
+        /// "start level N" on the level that brings the companion, with the companion charged.
         /// </summary>
-        private static Host StartLevelOneWith(CompanionTypeId companionType)
+        private static Host StartChargedOn(int level)
         {
             var host = Game.Start();
-            host.app.GetInstance<StartLevelSignal>().Dispatch(0);
-            host.app.GetInstance<ILevelDataProvider>().currentLevel.companionType = companionType;
-            host.Run("90");
+            host.Run("start level " + level);
             Play.KeepRoundOpen(host);
             host.game.GetInstance<ICompanion>().ChargeToFull();
             return host;
