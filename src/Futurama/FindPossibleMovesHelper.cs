@@ -3,9 +3,10 @@ using System.Collections.Generic;
 namespace Alsanor.Futurama
 {
 	/// <summary>
-	/// Finds the swaps the player could make: two neighbouring swappable items whose swap makes a
-	/// combo, or of which one is always swappable. A swap is tried by swapping the two items on the
-	/// board, looking for combos around both cells, and swapping them back.
+	/// Finds the swaps the player could make: two neighbouring swappable items, on cells no tutorial
+	/// mark blocks for input, whose swap makes a combo, or of which one is always swappable. A swap
+	/// is tried by swapping the two items on the board, looking for combos around both cells, and
+	/// swapping them back.
 	/// </summary>
 	public class FindPossibleMovesHelper : IFindPossibleMovesHelper
 	{
@@ -30,7 +31,7 @@ namespace Alsanor.Futurama
 
 			foreach(var origin in indices)
 			{
-				if(!itemHelper.IsSwappable(origin))
+				if(!CanSwap(origin))
 				{
 					continue;
 				}
@@ -38,7 +39,7 @@ namespace Alsanor.Futurama
 				foreach(var target in board.GetNeighborIndices(origin))
 				{
 					long key = origin < target ? (long)origin * board.count + target : (long)target * board.count + origin;
-					if(!tried.Add(key) || !itemHelper.IsSwappable(target))
+					if(!tried.Add(key) || !CanSwap(target))
 					{
 						continue;
 					}
@@ -105,6 +106,11 @@ namespace Alsanor.Futurama
 			}
 
 			return unique;
+		}
+
+		private bool CanSwap(int index)
+		{
+			return itemHelper.IsSwappable(index) && !itemHelper.StackContainsComponent(CId.InputBlocking, index);
 		}
 
 		private bool IsAlwaysSwappable(int index)
