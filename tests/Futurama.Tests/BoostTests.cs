@@ -143,9 +143,11 @@ namespace Futurama.Tests
             host.Run("start level 1");
             var board = host.game.GetInstance<IBoard>();
             var boost = host.game.GetInstance<IBoost>();
-            // Two far apart gems of one colour: the swap makes no combo, so both stay.
+            // Two far apart gems of one colour: the swap makes no combo, so both stay. The first
+            // level's tutorial leaves its top rows out.
             var colors = Play.Colors(board);
-            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i));
+            var itemHelper = host.game.GetInstance<IItemHelper>();
+            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i) && !itemHelper.StackContainsComponent(CId.InputBlocking, i));
             int b = Enumerable.Range(0, board.count).Last(i => i != a && IsNormal(board, i) && colors[i] == colors[a]);
             var itemA = board.GetItemAt(LayerId.Items, a);
             var itemB = board.GetItemAt(LayerId.Items, b);

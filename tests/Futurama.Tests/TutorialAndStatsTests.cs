@@ -37,6 +37,38 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void TheFirstLevelsTutorialRefusesAMoveOnACellItLeavesOutAndTakesTheMoveItAsksFor()
+        {
+            var host = Game.Start();
+            host.Run("start level 1");
+            KeepTheRoundGoing(host);
+            var board = host.game.GetInstance<IBoard>();
+            var round = host.game.GetInstance<IRound>();
+            var tutorial = host.game.GetInstance<ITutorial>();
+            var itemHelper = host.game.GetInstance<IItemHelper>();
+            System.Func<int, bool> leftOut = cell => itemHelper.StackContainsComponent(CId.InputBlocking, cell);
+            var items = Play.Items(board);
+            // The hint suggests only moves the player can make.
+            Assert.All(host.game.GetInstance<IHint>().suggestedMoves, m => Assert.False(leftOut(m.move.origin) || leftOut(m.move.target)));
+
+            // Cell 14 is in the top rows the tutorial leaves out; the drag never becomes a swap.
+            Assert.True(leftOut(14));
+            host.Run("swap 14 21");
+
+            Assert.Equal(items, Play.Items(board));
+            Assert.Equal(0, round.illegalMoves);
+            Assert.Equal(0, tutorial.stepIndex);
+
+            var asked = tutorial.GetCurrentStep().helpingHand;
+            Assert.Equal(new List<int> { 28, 35 }, asked);
+            host.Run("swap " + asked[0] + " " + asked[1]);
+            Play.Settle(host);
+
+            Assert.Equal(1, round.moves);
+            Assert.Equal(1, tutorial.stepIndex);
+        }
+
+        [Fact]
         public void ALevelWithoutTutorialShowsNoStepsAndFinishesNone()
         {
             var host = Game.Start();
