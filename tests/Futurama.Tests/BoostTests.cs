@@ -208,6 +208,26 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void TheStartScreenBeforeLevel9OffersThePrechargeAndTheColourSortAndTheRoundAppliesBoth()
+        {
+            var host = Game.Start();
+            // Gifted by the first win of level 6, where the precharge is introduced.
+            host.app.GetInstance<IUser>().GetBoostData(BoostType.PrechargeCompanion).amount = 3;
+            // Level 9, where the colour sort is introduced, opens with an unseen comic.
+            host.Run("start level 9");
+            Assert.Contains("PrechargeCompanion Unlocked 3 | ColorSort Unlocked free", host.Describe());
+
+            host.Run("pregame PrechargeCompanion");
+            host.Run("pregame ColorSort");
+            host.Run("event !Start");
+
+            var executed = host.game.GetInstance<IPregameBoost>().executedBoosts;
+            Assert.Contains(BoostType.PrechargeCompanion, executed);
+            Assert.Contains(BoostType.ColorSort, executed);
+            Assert.Equal(CompanionState.Ready, host.game.GetInstance<ICompanion>().state);
+        }
+
+        [Fact]
         public void TheColourSortSortsTheColoursOfTheGemsItMayRecolourDownTheBoardColumnByColumn()
         {
             var host = Game.Start();
