@@ -113,9 +113,11 @@ namespace Futurama.Tests
             host.Run("start level 1");
             var board = host.game.GetInstance<IBoard>();
             var boost = host.game.GetInstance<IBoost>();
-            // Two far apart gems of one colour: the swap makes no combo, so both stay.
+            // Two far apart gems of one colour: the swap makes no combo, so both stay. The first
+            // level's tutorial leaves its top rows out.
             var colors = Play.Colors(board);
-            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i));
+            var itemHelper = host.game.GetInstance<IItemHelper>();
+            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i) && !itemHelper.StackContainsComponent(CId.InputBlocking, i));
             int b = Enumerable.Range(0, board.count).Last(i => i != a && IsNormal(board, i) && colors[i] == colors[a]);
             var itemA = board.GetItemAt(LayerId.Items, a);
             var itemB = board.GetItemAt(LayerId.Items, b);
@@ -174,6 +176,26 @@ namespace Futurama.Tests
             var used = host.game.GetInstance<ILastRoundStatistics>().boostsUsed;
             Assert.Equal(1, used[precharge]);
             Assert.Equal(1, used[drone]);
+        }
+
+        [Fact]
+        public void TheStartScreenBeforeLevel9OffersThePrechargeAndTheColourSortAndTheRoundAppliesBoth()
+        {
+            var host = Game.Start();
+            // Gifted by the first win of level 6, where the precharge is introduced.
+            host.app.GetInstance<IUser>().GetBoostData(BoostType.PrechargeCompanion).amount = 3;
+            // Level 9, where the colour sort is introduced, opens with an unseen comic.
+            host.Run("start level 9");
+            Assert.Contains("PrechargeCompanion Unlocked 3 | ColorSort Unlocked free", host.Describe());
+
+            host.Run("pregame PrechargeCompanion");
+            host.Run("pregame ColorSort");
+            host.Run("event !Start");
+
+            var executed = host.game.GetInstance<IPregameBoost>().executedBoosts;
+            Assert.Contains(BoostType.PrechargeCompanion, executed);
+            Assert.Contains(BoostType.ColorSort, executed);
+            Assert.Equal(CompanionState.Ready, host.game.GetInstance<ICompanion>().state);
         }
 
         [Fact]
