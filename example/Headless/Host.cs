@@ -300,7 +300,7 @@ namespace Headless
             var user = _app.GetInstance<IUser>();
             // Below the most lives, the time until the next one comes back.
             string lives = user.lives < _app.GetInstance<ILives>().maxLives ? user.lives + " (next in " + (user.nextLifeAt - Alsanor.ThreadSafe.Time.EpochTime()) + " s)" : user.lives.ToString();
-            text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, lives, user.currency, string.Join(" ", user.GetStarsForWorld(0)), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
+            text.AppendFormat("screen: {0} | lives: {1} | currency: {2} | stars in world 0: {3} | twitches: {4}", _app.GetInstance<IUIFlow>().screenStack, lives, user.currency, Stars(user), string.Join(" ", _app.GetInstance<ITwitcherUserFeed>().items.ConvertAll(i => i.id)));
             text.AppendLine();
             text.Append(FrameLoop.paused ? "in the background" + Environment.NewLine : string.Empty);
             DescribeScreen(text);
@@ -311,6 +311,19 @@ namespace Headless
                 DescribeRound(text);
             }
             return text.ToString().TrimEnd();
+        }
+
+        /// <summary>
+        /// The stars of world 0's levels, and of each later world the user has played.
+        /// </summary>
+        private static string Stars(IUser user)
+        {
+            string stars = string.Join(" ", user.GetStarsForWorld(0));
+            for (int world = 1; world <= user.highestWorldIndex; world++)
+            {
+                stars += " | world " + world + ": " + string.Join(" ", user.GetStarsForWorld(world));
+            }
+            return stars;
         }
 
         private void DescribeRound(StringBuilder text)

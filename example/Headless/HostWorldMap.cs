@@ -14,33 +14,53 @@ namespace Headless
     /// The world map's part of the host. The world's content scene, which the world map view
     /// loads by the world's id, is a blank placeholder: its root holds the touch controller, the
     /// setup and the level nodes container with a node for each level of the world's index, laid
-    /// out down the screen, and the containers the setup places the ship and the camera in. A
-    /// level node is started as a player does: the map is dragged until the ship is at the node,
-    /// as far as the map lets it go, and the node is tapped.
+    /// out down the screen, and the containers the setup places the ship and the camera in.
     /// </summary>
     public partial class Host
     {
         private const float DragStep = 20f;
+        private const int MaxDragSteps = 60;
 
         private static readonly Dictionary<string, GameObject[]> _worldScenes = new Dictionary<string, GameObject[]>();
 
+        /// <summary>
+        /// The node of level N (the global number the node shows, counted from 1): the map is
+        /// dragged towards it, on to the next or the previous world where the level lies in
+        /// another, as far as the map lets the ship go, and the node under the ship is tapped.
+        /// </summary>
         private void StartLevel(int number)
         {
+            if (number < 1)
+            {
+                throw new ArgumentException("levels are counted from 1");
+            }
+            var level = LevelDataProvider.CalculateWorldLevelPair(number);
+            var levels = _app.GetInstance<ILevelDataProvider>();
             if (!_full)
             {
-                // The headless views show no map: the node sends its signal.
-                _app.GetInstance<StartLevelSignal>().Dispatch(number - 1);
+                // The headless views show no map: the node's world is loaded as the map's last
+                // node leads there, and the node sends its signal.
+                if (level.world != levels.currentWorldIndex)
+                {
+                    _app.GetInstance<SetWorldAndLoadAsyncSignal>().Dispatch(level.world, SetWorldAndLoadAsync.Context.None);
+                    Frames(SettleFrames);
+                }
+                _app.GetInstance<StartLevelSignal>().Dispatch(level.level);
                 return;
             }
-            var nodes = SceneView<LevelNodesContainer>("no world map is shown");
-            if (number < 1 || number > nodes.nodes.Count)
+            for (int i = 0; i < MaxDragSteps; i++)
             {
-                throw new ArgumentException("the world map has level nodes 1 to " + nodes.nodes.Count);
-            }
-            var map = nodes.GetComponent<WorldMapTouchController>();
-            float target = map.positionForLevel[number - 1];
-            for (int i = 0; i < map.positionForLevel.Length && Math.Abs(map.position - target) > 0.001f; i++)
-            {
+                var map = SceneView<WorldMapTouchController>("no world map is shown");
+                int world = levels.currentWorldIndex;
+                if (level.world == world && level.level >= map.positionForLevel.Length)
+                {
+                    throw new ArgumentException("the world map shows levels " + LevelDataProvider.CalculateGlobalLevelIndex(world, 0) + " to " + LevelDataProvider.CalculateGlobalLevelIndex(world, map.positionForLevel.Length - 1));
+                }
+                float target = level.world == world ? map.positionForLevel[level.level] : level.world > world ? map.endPosition : map.startPosition;
+                if (level.world == world && Math.Abs(map.position - target) < 0.001f)
+                {
+                    break;
+                }
                 float before = map.position;
                 var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(0f, map.position < target ? -DragStep : DragStep) };
                 ExecuteEvents.Execute<IBeginDragHandler>(map.gameObject, drag, (h, d) => h.OnBeginDrag((PointerEventData)d));
@@ -48,28 +68,35 @@ namespace Headless
                 Frames(1);
                 ExecuteEvents.Execute<IEndDragHandler>(map.gameObject, drag, (h, d) => h.OnEndDrag((PointerEventData)d));
                 Frames(SettleFrames);
-                if (Math.Abs(map.position - before) < 0.0001f)
+                if (Math.Abs(map.position - before) < 0.0001f && levels.currentWorldIndex == world)
                 {
                     break;
                 }
             }
+            if (level.world != levels.currentWorldIndex)
+            {
+                // The map went no further: the level's world is not open to the player.
+                return;
+            }
             // The identity projection of the engine stand-in puts a point at half the screen
             // times (1 + its coordinate).
-            var node = nodes.nodes[number - 1].transform.position;
+            var node = SceneView<LevelNodesContainer>("no world map is shown").nodes[level.level].transform.position;
             var tap = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width / 2f * (node.x + 1f), Screen.height / 2f * (node.y + 1f)) };
-            ExecuteEvents.Execute<IPointerClickHandler>(map.gameObject, tap, (h, d) => h.OnPointerClick((PointerEventData)d));
+            ExecuteEvents.Execute<IPointerClickHandler>(SceneView<WorldMapTouchController>("no world map is shown").gameObject, tap, (h, d) => h.OnPointerClick((PointerEventData)d));
         }
 
         /// <summary>
-        /// The node the ship is at, while a world map is shown.
+        /// The world shown, its levels and the level the ship is at, while a world map is shown.
         /// </summary>
-        private static void DescribeWorldMap(System.Text.StringBuilder text)
+        private void DescribeWorldMap(System.Text.StringBuilder text)
         {
             var map = UnityEngine.Object.FindObjectOfType<WorldMapTouchController>();
             if (map != null)
             {
+                int world = _app.GetInstance<ILevelDataProvider>().currentWorldIndex;
+                int first = LevelDataProvider.CalculateGlobalLevelIndex(world, 0);
                 int node = Array.FindIndex(map.positionForLevel, position => Math.Abs(map.position - position) < 0.001f);
-                text.AppendLine("world map: " + (node < 0 ? "ship between nodes" : "ship at node " + (node + 1)) + " of " + map.positionForLevel.Length);
+                text.AppendLine(string.Format("world map: world {0}, levels {1} to {2}, ship {3}", world, first, first + map.positionForLevel.Length - 1, node < 0 ? "between levels" : "at level " + (first + node)));
             }
         }
 

@@ -181,7 +181,8 @@ namespace Futurama.Tests
         [Fact]
         public void TheStartScreenBeforeLevel9OffersThePrechargeAndTheColourSortAndTheRoundAppliesBoth()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 9);
             // Gifted by the first win of level 6, where the precharge is introduced.
             host.app.GetInstance<IUser>().GetBoostData(BoostType.PrechargeCompanion).amount = 3;
             // Level 9, where the colour sort is introduced, opens with an unseen comic.
@@ -190,7 +191,7 @@ namespace Futurama.Tests
 
             host.Run("pregame PrechargeCompanion");
             host.Run("pregame ColorSort");
-            host.Run("event !Start");
+            host.Run("press OnStart");
 
             var executed = host.game.GetInstance<IPregameBoost>().executedBoosts;
             Assert.Contains(BoostType.PrechargeCompanion, executed);

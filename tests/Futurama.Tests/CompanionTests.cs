@@ -211,11 +211,15 @@ namespace Futurama.Tests
         [Fact]
         public void AfterAMoveTheCellsAnActivatedCompanionLeavesOutAreMarkedWithTheirViews()
         {
-            var host = StartLevelOneWith(CompanionTypeId.ColumnBurster);
+            // Level 17 brings the column burster.
+            var host = Game.Start();
+            host.Run("start level 17");
+            Play.KeepRoundOpen(host);
             var board = host.game.GetInstance<IBoard>();
             var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
             host.Run("swap " + match.origin + " " + match.target);
             Play.Settle(host);
+            host.game.GetInstance<ICompanion>().ChargeToFull();
             var targets = PressCompanion(host);
 
             host.Run("tap " + targets[0]);

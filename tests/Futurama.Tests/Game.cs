@@ -35,16 +35,17 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// Marks the levels of world 0 before the level (counted from 1) won, as playing them
-        /// would, so that the map lets the ship reach the level's node.
+        /// Marks the levels before the level (the global number, counted from 1) won, as playing
+        /// them would, so that the map lets the ship reach the level's node.
         /// </summary>
         public static void Reach(Host host, int level)
         {
             var user = host.app.GetInstance<Alsanor.Futurama.IUser>();
-            for (int i = 0; i < level - 1; i++)
+            for (int i = 1; i < level; i++)
             {
-                user.SetScore(0, i, 100);
-                user.SetStars(0, i, 1);
+                var won = Alsanor.Solvovio.LevelDataProvider.CalculateWorldLevelPair(i);
+                user.SetScore(won.world, won.level, 100);
+                user.SetStars(won.world, won.level, 1);
             }
             host.app.GetInstance<Alsanor.Solvovio.UserDataUpdatedSignal>().Dispatch();
             host.Run("30");
