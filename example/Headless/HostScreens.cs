@@ -62,13 +62,14 @@ namespace Headless
         }
 
         /// <summary>
-        /// A view's button handlers: its public methods that take nothing, or a button's number.
+        /// A view's button handlers: its public methods that take nothing, or a button's number (an
+        /// option's switch calls SwitchtToggle).
         /// </summary>
         private static IEnumerable<MethodInfo> Handlers(Type type)
         {
             return type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.ReturnType == typeof(void) && m.DeclaringType.Assembly == typeof(AppView).Assembly && !m.IsSpecialName
                 && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(int))
-                && (m.Name.StartsWith("On") || m.Name.EndsWith("Clicked") || m.Name.EndsWith("Pressed")));
+                && (m.Name.StartsWith("On") || m.Name.EndsWith("Clicked") || m.Name.EndsWith("Pressed") || m.Name.EndsWith("Toggle")));
         }
 
         /// <summary>
@@ -104,10 +105,13 @@ namespace Headless
         private void DescribeScreen(StringBuilder text)
         {
             string stack = _app.GetInstance<IUIFlow>().screenStack;
-            var texts = Layouts(stack.Substring(stack.LastIndexOf('/') + 1).Split('+'))
-                .SelectMany(layout => layout.GetComponentsInChildren<TextMeshProUGUI>())
-                .Where(label => !string.IsNullOrEmpty(label.text))
-                .Select(label => label.name + " \"" + label.text + "\"").ToList();
+            var layouts = Layouts(stack.Substring(stack.LastIndexOf('/') + 1).Split('+')).ToList();
+            // An option's switch shows as its label and whether it is on.
+            var texts = layouts.SelectMany(layout => layout.GetComponentsInChildren<TextMeshProUGUI>())
+                .Where(label => !string.IsNullOrEmpty(label.text) && label.GetComponentInParent<OptionButtonView>() == null)
+                .Select(label => label.name + " \"" + label.text + "\"")
+                .Concat(layouts.SelectMany(layout => layout.GetComponentsInChildren<OptionButtonView>())
+                    .Select(option => "option \"" + option.optionLabel.text + "\" " + (option.onBackground.gameObject.activeSelf ? "on" : "off"))).ToList();
             if (texts.Count > 0)
             {
                 text.AppendLine("texts: " + string.Join(" | ", texts));

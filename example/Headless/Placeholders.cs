@@ -37,12 +37,15 @@ namespace Headless
 
         /// <summary>
         /// The entries of the arrays that the views' code keys by a value: each entry gets its
-        /// value in its field of that type.
+        /// value in its field of that type. An entry of the array's own type is the entry itself
+        /// (the sidebar's tab prefabs, and the empty slots it puts their views in).
         /// </summary>
         private static readonly Dictionary<string, IList> Entries = new Dictionary<string, IList>
         {
             { "BoostsView.boostButtons", new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap } },
             { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
+            { "SidebarView.contentPrefabs", new[] { "Prefabs/UI/Sidebar/Settings", "Prefabs/UI/Sidebar/Inbox" } },
+            { "SidebarView.contentViews", new GameObject[2] },
             { "BoostButtonView.stateSetups", Enum.GetValues(typeof(BoostButtonView.State)) },
             { "TutorialUIView.bubbleSetups", Enum.GetValues(typeof(TutorialStep.Speaker)) }
         };
@@ -68,6 +71,7 @@ namespace Headless
             { "ExtraMovesView.boostViewPrefab", new[] { typeof(ExtraMovesBoostView) } },
             { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
             { "HighscoreView.itemViewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
+            { "InboxView.facebookLoginButton", new[] { typeof(FacebookConnectButtonView) } },
             { "JackpotProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "MetaMapCharacter.character", new[] { typeof(UnityEngine.UI.Outline) } },
             { "MetaMapLevelContainer.friendPrefab", new[] { typeof(MetaMapFriendView) } },
@@ -78,10 +82,20 @@ namespace Headless
             { "SpeechBubbleGenerator.pointerPrefabs", new[] { typeof(BoneAndSlotFollower) } },
             { "SpeechBubbleGenerator.speechBubblePrefab", new[] { typeof(BoneAndSlotFollower), typeof(ComicLocalizerV1) } },
             { "StartView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
+            { "UISelectorView.selectorItemPrefab", new[] { typeof(UISelectorViewItem) } },
             { "WorldMapNode.particlePrefab", new[] { typeof(ParticleSystem) } },
             { "WorldMapNode.userPicPrefab", new[] { typeof(WorldMapNodeUserPic) } },
             { "WorldMapSetup.cameraPrefab", new[] { typeof(Camera) } },
             { "WorldMapSetup.shipPrefab", new[] { typeof(SpaceshipView) } }
+        };
+
+        /// <summary>
+        /// The objects a part sits in below its view, where the views' code reaches up from it
+        /// (an inbox row hides its portraits' frame and container).
+        /// </summary>
+        private static readonly Dictionary<string, string[]> Nests = new Dictionary<string, string[]>
+        {
+            { "MessageView.portraits", new[] { "portraitsContainer", "portraitsFrame" } }
         };
 
         private static GameObject _assets;
@@ -100,7 +114,12 @@ namespace Headless
             {
                 return Asset(typeof(TouchIndex));
             }
-            Type view = path.StartsWith(ScreenPath) ? ViewClass(path.Substring(ScreenPath.Length) + "View") : null;
+            if (path == PrefabAssetPath.UI_SELECTOR_VIEW)
+            {
+                return Asset(typeof(UISelectorView));
+            }
+            // A screen's prefab, or a part of one kept in a folder of its own (Prefabs/UI/Sidebar/Settings).
+            Type view = path.StartsWith(ScreenPath) ? ViewClass(path.Substring(path.LastIndexOf('/') + 1) + "View") : null;
             if (view == null)
             {
                 return null;
@@ -256,7 +275,7 @@ namespace Headless
                     return null;
                 }
                 // A prefab the view instantiates is an asset of its own, not a part of the scene.
-                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : Child(owner, name);
+                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : Child(Within(owner, key), name);
                 var component = concrete == null ? part.transform : Build(part, concrete, path);
                 Type[] carried;
                 if (key != null && Carries.TryGetValue(key, out carried))
@@ -300,12 +319,14 @@ namespace Headless
             var entries = new List<object>();
             for (int i = 0; i < count; i++)
             {
-                object entry = keys != null && element.IsInstanceOfType(keys[i]) ? keys[i] : element == typeof(string) ? name + i : element.IsValueType ? Activator.CreateInstance(element) : Make(element, name + i, owner, key, path);
-                if (entry == null)
+                // A given entry (null: a slot the view fills itself) is taken as it is.
+                bool given = keys != null && (keys[i] == null || element.IsInstanceOfType(keys[i]));
+                object entry = given ? keys[i] : element == typeof(string) ? name + i : element.IsValueType ? Activator.CreateInstance(element) : Make(element, name + i, owner, key, path);
+                if (entry == null && !given)
                 {
                     return null;
                 }
-                if (keys != null && !element.IsInstanceOfType(keys[i]))
+                if (keys != null && !given)
                 {
                     Key(entry, keys[i]);
                 }
@@ -353,6 +374,25 @@ namespace Headless
                 return type;
             }
             return typeof(AppView).Assembly.GetTypes().Concat(type.Assembly.GetTypes()).FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
+        }
+
+        /// <summary>
+        /// The object the part of that key goes in: the owner, or the objects Nests names in it
+        /// (made once).
+        /// </summary>
+        private static GameObject Within(GameObject owner, string key)
+        {
+            string[] nest;
+            if (key == null || !Nests.TryGetValue(key, out nest))
+            {
+                return owner;
+            }
+            foreach (string name in nest)
+            {
+                Transform inner = owner.transform.FindChild(name);
+                owner = inner != null ? inner.gameObject : Child(owner, name);
+            }
+            return owner;
         }
 
         private static GameObject Child(GameObject parent, string name)

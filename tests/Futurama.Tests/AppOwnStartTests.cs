@@ -37,7 +37,7 @@ namespace Futurama.Tests
             host.Run("start level 2");
 
             Assert.Null(host.game);
-            Assert.Equal("WorldMap+AppHUD", uiFlow.screenStack);
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", uiFlow.screenStack);
 
             Play.WinLevel(host, 1);
 

@@ -102,7 +102,7 @@ namespace Futurama.Tests
 
             // Nothing left to claim: the next tap closes the screen.
             screen.Tap();
-            Assert.Equal("WorldMap+AppHUD", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", host.app.GetInstance<IUIFlow>().screenStack);
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace Futurama.Tests
 
             Assert.Equal(new[] { "Won True" }, advanced);
             Assert.Equal(1, host.app.GetInstance<ILevelDataProvider>().currentLevelIndex);
-            Assert.Equal("WorldMap+AppHUD", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", host.app.GetInstance<IUIFlow>().screenStack);
         }
 
         [Fact]
@@ -128,7 +128,7 @@ namespace Futurama.Tests
             host.Run("30");
 
             Assert.Contains("Lost!Quit", events);
-            Assert.Equal("WorldMap+AppHUD", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", host.app.GetInstance<IUIFlow>().screenStack);
         }
 
         [Fact]
