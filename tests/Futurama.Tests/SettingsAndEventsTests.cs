@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Futurama.Service.Headless;
 using Alsanor.Solvovio;
-using Alsanor.Strange.Mediators;
 using Xunit;
 using Time = Alsanor.ThreadSafe.Time;
 
@@ -16,38 +14,36 @@ namespace Futurama.Tests
         private const int EventRefillSeconds = 300;
 
         [Fact]
-        public void PickingALanguageOnTheSettingsScreenReloadsTheTextsAndSavesTheChoice()
+        public void TheSettingsScreenSwitchesTheSoundAndTheLanguageAndKeepsThemForTheNextStart()
         {
-            WithLocalization(() =>
-            {
-                string data = Game.NewDataFolder();
-                var host = Game.StartFull(data);
-                var screen = new SettingsScreen();
-                host.app.GetInstance<MediateViewSignal>().Dispatch(screen);
-                Assert.NotEqual("Einstellungen", screen.title);
+            string data = Game.NewDataFolder();
+            var host = Game.StartFull(data);
+            host.Run("press OnSwitchTab 0");
 
-                screen.Pick("de");
+            host.Run("press SwitchtToggle 1");
+            host.Run("press OnSelectLanguage");
+            host.Run("press OnSelected 4");
 
-                Assert.Equal("Einstellungen", screen.title);
-                Assert.Equal("de", host.app.GetInstance<ILocalizationService>().currentLanguage);
-                var second = Game.StartFull(data);
-                Assert.Equal("Einstellungen", second.app.GetInstance<ILocalizationService>().GetText("ui_settings_title"));
-            });
+            Assert.Contains("titleLabel \"Einstellungen\"", host.Describe());
+            Assert.Contains("option \"Ton\" off", host.Describe());
+            Assert.False(host.app.GetInstance<IUser>().hasSound);
+            var next = Game.StartFull(data);
+            next.Run("press OnSwitchTab 0");
+            Assert.Contains("titleLabel \"Einstellungen\"", next.Describe());
+            Assert.Contains("option \"Ton\" off", next.Describe());
         }
 
         [Fact]
-        public void ALanguageWithoutTextsFallsBackToTheDefaultTexts()
+        public void ALanguageWithoutTextsShowsTheEnglishTexts()
         {
-            WithLocalization(() =>
-            {
-                var host = Game.StartFull(Game.NewDataFolder());
-                var screen = new SettingsScreen();
-                host.app.GetInstance<MediateViewSignal>().Dispatch(screen);
+            var host = Game.StartFull(Game.NewDataFolder());
+            host.Run("press OnSwitchTab 0");
+            host.Run("press OnSelectLanguage");
 
-                screen.Pick("fr");
+            host.Run("press OnSelected 5");
 
-                Assert.Equal("Settings", screen.title);
-            });
+            Assert.Equal("fr", host.app.GetInstance<ILocalizationService>().currentLanguage);
+            Assert.Contains("titleLabel \"Settings\"", host.Describe());
         }
 
         [Fact]
@@ -177,70 +173,6 @@ namespace Futurama.Tests
             {
                 tracked.Add(call);
             }
-        }
-
-        /// <summary>
-        /// Runs the action with English and German texts as the Localization resources.
-        /// </summary>
-        private static void WithLocalization(Action action)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "futurama-loc-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(folder, "Localization"));
-            File.WriteAllText(Path.Combine(folder, "Localization", "en.json"), "{\"ui_settings_title\": \"Settings\"}");
-            File.WriteAllText(Path.Combine(folder, "Localization", "de.json"), "{\"ui_settings_title\": \"Einstellungen\"}");
-            string root = UnityEngine.Resources.root;
-            UnityEngine.Resources.root = folder;
-            try
-            {
-                action();
-            }
-            finally
-            {
-                UnityEngine.Resources.root = root;
-            }
-        }
-
-        /// <summary>
-        /// The settings screen's part that the player sees: the title and the language picker.
-        /// </summary>
-        private class SettingsScreen : ISettingsView
-        {
-            public event Action<IMediatableView> mediate = v => { };
-            public event Action cleanUp = () => { };
-            public event Action onHelp = () => { };
-            public event Action<string> onLanguageSelected = l => { };
-            public event Action onShowAchievements = () => { };
-
-            public string title;
-
-            public void Pick(string language)
-            {
-                onLanguageSelected(language);
-            }
-
-            public string viewId { get; set; }
-            public string titleText { set { title = value; } }
-            public string subTitleText { set { } }
-            public string selectLanguageText { set { } }
-            public List<string> supportedLanguages { set { } }
-            public string currentLanguage { set { } }
-            public string helpLabelText { set { } }
-            public string achievementsText { set { } }
-
-            public void Mediate(IMediatableView view) { mediate(view); }
-            public void Remove() { cleanUp(); }
-            public Type GetViewType() { return GetType(); }
-            public void RefreshSoundOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshMusicOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshDownloadOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshLowPowerOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshFullLivesOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshRemindersOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshNewLevelsOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshTwitcherOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshEnableStoryOption(bool isOn, string optionText, string leftText, string rightText, Action<bool> handler) { }
-            public void RefreshUserID(string user_id) { }
-            public void RefreshAppVersion(string version) { }
         }
     }
 }
