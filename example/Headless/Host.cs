@@ -100,7 +100,8 @@ namespace Headless
         /// One action: "N" (frames), "press NAME [N]" (a screen's button), "event NAME" (the event
         /// a screen's button sends), "signal NAME [ARGS]" (the signal a screen's button sends),
         /// "start level N" (the level node on the map, counted from 1), "pregame TYPE" (a boost
-        /// button on the start screen), "swap A B" (a drag on the board), "tap A", or a press of
+        /// button on the start screen), "player ID [NAME]" (the phone's platform account signs in
+        /// another player), "swap A B" (a drag on the board), "tap A", or a press of
         /// the round's companion, boost, accept or cancel button.
         /// </summary>
         public void Run(string line)
@@ -142,12 +143,17 @@ namespace Headless
                     Need(words, 2, "pregame TYPE");
                     PressPregameBoost(words[1]);
                     break;
+                case "player":
+                    // The phone's platform account changes to another player.
+                    Need(words, 2, "player ID [NAME]");
+                    ((UnityEngine.SocialPlatforms.LocalUser)UnityEngine.Social.localUser).SignIn(words[1], words.Length > 2 ? words[2] : words[1]);
+                    break;
                 default:
                     if (RunRoundAction(words))
                     {
                         break;
                     }
-                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
+                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, player ID [NAME], swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
             }
             Settle();
         }

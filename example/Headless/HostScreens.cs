@@ -50,7 +50,7 @@ namespace Headless
                 }
                 else if (number <= pressed.Count)
                 {
-                    method.Invoke(pressed[number - 1], null);
+                    Handlers(pressed[number - 1].GetType()).First(h => h.Name == name).Invoke(pressed[number - 1], null);
                 }
                 else
                 {

@@ -32,7 +32,8 @@ namespace Headless
         {
             { typeof(GameView), new[] { typeof(CameraShake), typeof(BoardView), typeof(CompanionView), typeof(BoostsView), typeof(BoostBubbleView), typeof(TutorialView), typeof(TutorialUIView) } },
             { typeof(GameContainerView), new[] { typeof(GameHUDView), typeof(BossBattleHUDView) } },
-            { typeof(StartView), new[] { typeof(PregameBoostView) } }
+            { typeof(StartView), new[] { typeof(PregameBoostView) } },
+            { typeof(SettingsView), new[] { typeof(FacebookConnectButtonView), typeof(SocialIDConnectButtonView) } }
         };
 
         /// <summary>
@@ -52,8 +53,9 @@ namespace Headless
 
         /// <summary>
         /// The components a part carries besides its field's type, where the views' code looks
-        /// them up on it (on the part, or on the copy of a prefab it instantiates); a part whose
-        /// name says it is a button also carries a button's image and Button.
+        /// them up on it (on the part, or on the copy of a prefab it instantiates), keyed by the
+        /// view and its field or a part Holds gives it; a part whose name says it is a button also
+        /// carries a button's image and Button.
         /// </summary>
         private static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
         {
@@ -79,6 +81,8 @@ namespace Headless
             { "ModalView.dialogPrefab", new[] { typeof(ModalDialogItemView) } },
             { "RoundEndBaseView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
             { "RoundEndBaseView.collectionsNotificationContainer", new[] { typeof(UnityEngine.UI.Image) } },
+            { "SettingsView.FacebookConnectButtonView", new[] { typeof(UnityEngine.UI.Button) } },
+            { "SettingsView.SocialIDConnectButtonView", new[] { typeof(UnityEngine.UI.Button) } },
             { "SpeechBubbleGenerator.pointerPrefabs", new[] { typeof(BoneAndSlotFollower) } },
             { "SpeechBubbleGenerator.speechBubblePrefab", new[] { typeof(BoneAndSlotFollower), typeof(ComicLocalizerV1) } },
             { "StartView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
@@ -96,6 +100,15 @@ namespace Headless
         private static readonly Dictionary<string, string[]> Nests = new Dictionary<string, string[]>
         {
             { "MessageView.portraits", new[] { "portraitsContainer", "portraitsFrame" } }
+        };
+
+        /// <summary>
+        /// The values the prefabs give a part's plain fields (the settings' sign-in button also
+        /// signs out).
+        /// </summary>
+        private static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+        {
+            { "SocialIDConnectButtonView.useLogout", true }
         };
 
         private static GameObject _assets;
@@ -227,7 +240,13 @@ namespace Headless
                 }
                 else
                 {
-                    Build(Child(owner, part.Name), part, path);
+                    var held = Child(owner, part.Name);
+                    Build(held, part, path);
+                    Type[] carried;
+                    if (Carries.TryGetValue(type.Name + "." + part.Name, out carried))
+                    {
+                        Array.ForEach(carried, extra => Build(held, extra, path));
+                    }
                 }
             }
         }
@@ -241,11 +260,17 @@ namespace Headless
             {
                 foreach (var field in declaring.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    object value;
+                    if (Values.TryGetValue(declaring.Name + "." + field.Name, out value))
+                    {
+                        field.SetValue(target, value);
+                        continue;
+                    }
                     if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || Holding(field.GetValue(target)))
                     {
                         continue;
                     }
-                    object value = Make(field.FieldType, field.Name, owner, declaring.Name + "." + field.Name, path);
+                    value = Make(field.FieldType, field.Name, owner, declaring.Name + "." + field.Name, path);
                     if (value != null)
                     {
                         field.SetValue(target, value);

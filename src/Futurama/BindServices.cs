@@ -70,6 +70,7 @@ namespace Alsanor.Futurama
 			SocialIdentityService socialIdentity = Bind<ISocialIdentityService, SocialIdentityService>(services);
 			socialIdentity.resolveIdentityConflict = injectionBinder.GetInstance<ResolveIdentityConflictSignal>();
 			socialIdentity.socialIDLoginStatusChanged = injectionBinder.GetInstance<SocialIDLoginStatusChangedSignal>();
+			socialIdentity.identityProvider = new Alsanor.Services.Identity.SocialPlatformIdentityProvider();
 
 			TwitcherFeedDataService twitcherFeed = Bind<ITwitcherFeedDataService, TwitcherFeedDataService>(services);
 			twitcherFeed.feed = injectionBinder.GetInstance<ITwitcherUserFeed>();

@@ -203,9 +203,12 @@ namespace UnityEngine
         }
     }
 
-    // No social platform: reports are taken locally and the achievements UI does not open.
+    // No social platform: reports are taken locally and the achievements UI does not open. The
+    // player the phone's platform account signs in is local; the start changes it as the phone would.
     public static class Social
     {
+        public static SocialPlatforms.ILocalUser localUser { get; } = new SocialPlatforms.LocalUser();
+
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             if (callback != null)

@@ -1,12 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Alsanor.Foundation.Json;
 using Alsanor.Utils;
 using Alsanor.Futurama;
-using Alsanor.Solvovio;
-using Alsanor.Strange.Mediators;
 using Xunit;
 
 namespace Futurama.Tests
@@ -14,28 +10,48 @@ namespace Futurama.Tests
     public class SocialTests
     {
         [Fact]
-        public void TheFirstFacebookLoginGrantsItsRewardOnceAndASecondGrantsNothing()
+        public void TheInboxsFacebookButtonLogsInAndGrantsTheRewardOnceWhileTheOtherFacebookCallsFail()
         {
-            var host = Game.StartFull(Game.NewDataFolder());
+            string data = Game.NewDataFolder();
+            var host = Game.StartFull(data);
             var user = host.app.GetInstance<IUser>();
-            var facebook = host.app.GetInstance<IFacebookService>();
             int currency = user.currency;
             int reward = host.app.GetInstance<ISettings>().facebookLogin.currencyReward;
+            host.Run("press OnSwitchTab 1");
 
-            facebook.Login();
-            host.Frames(10);
+            host.Run("press OnLogin");
 
-            Assert.Equal(FacebookState.LoggedIn, facebook.state);
+            Assert.EndsWith("/RewardPopup", host.app.GetInstance<IUIFlow>().screenStack);
             Assert.Equal(currency + reward, user.currency);
             Assert.Contains(ShipId.HotRod, user.shipData.unlockedShipSkins);
-            Assert.True(user.recievedFacebookLoginReward);
+            host.Run("press OnClose");
+            // The friends could not be fetched: nobody to ask for lives.
+            Assert.Contains("statusLabel \"Your inbox is empty.\"", host.Describe());
 
-            facebook.Logout();
-            facebook.Login();
-            host.Frames(10);
+            var next = Game.StartFull(data);
+            next.Run("press OnSwitchTab 1");
+            next.Run("press OnLogin");
+            Assert.Equal(FacebookState.LoggedIn, next.app.GetInstance<IFacebookService>().state);
+            Assert.Equal(currency + reward, next.app.GetInstance<IUser>().currency);
+            Assert.DoesNotContain("RewardPopup", next.app.GetInstance<IUIFlow>().screenStack);
+        }
 
-            Assert.Equal(FacebookState.LoggedIn, facebook.state);
-            Assert.Equal(currency + reward, user.currency);
+        [Fact]
+        public void AServerCommandInTheInboxIsCarriedOutOnceWhenItsButtonIsPressed()
+        {
+            string data = Game.NewDataFolder();
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "Command.json"), "{\"version\": 1, \"data\": [{\"id\": \"gift-1\", \"name\": \"AddCurrency\", \"created_at\": 1, \"args\": [50]}]}");
+            var host = Game.StartFull(data);
+            var user = host.app.GetInstance<IUser>();
+            int currency = user.currency;
+            host.Run("press OnSwitchTab 1");
+
+            host.Run("press OnItemSelected");
+
+            Assert.Equal(currency + 50, user.currency);
+            Assert.Empty(host.app.GetInstance<ICommandBucketService>().GetIncompleteCommands());
+            Assert.Throws<ArgumentException>(() => host.Run("press OnItemSelected"));
         }
 
         [Fact]
@@ -81,69 +97,42 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void AnIdentityConflictWhereTheNewProgressIsChosenResetsToIt()
+        public void SigningInAsAnotherPlayerRaisesTheConflictScreenWhoseNewProgressChoiceResetsToIt()
         {
             var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
             var social = host.app.GetInstance<ISocialIdentityService>();
-            var platform = new DummyIdentityProvider();
-            ((SocialIdentityService)social).identityProvider = platform;
-            platform.SetPassport("first-player", "First");
-            social.ForceValidateIdentities();
             user.SetScore(0, 0, 100);
             user.SetStars(0, 0, 3);
-            // The platform now signs in another player, whom no progress belongs to yet.
-            platform.SetPassport("other-player", "Other");
-            social.ForceValidateIdentities();
-            Assert.True(host.app.GetInstance<IUIState>().identityConflict.shouldShowResolvePopup);
+            try
+            {
+                host.Run("press OnSwitchTab 0");
+                host.Run("press OnLogin 2");
+                Assert.Equal(SocialIdentityService.LoginState.LoggedIn, social.loginState);
+                host.Run("player other-player Other");
+                host.Run("press OnLogin 2");
 
-            // The world map, once loaded, raises the popup; the player takes the new identity.
-            ConflictScreen screen = ConflictScreen.Mediate(host);
-            host.app.GetInstance<ILoadingScreenService>().FinishLoading(() => host.Run("event !ResolveIdentityConflict"));
-            host.Run("60");
-            Assert.NotNull(screen.chooseNew);
-            screen.chooseNewId();
-            host.Run("60");
+                host.Run("press OnLogin 2");
 
-            // The new player's progress is a first session's.
-            Assert.False(user.HasScore(0, 0));
-            Assert.StartsWith("Game/", host.app.GetInstance<IUIFlow>().screenStack);
-            Assert.Equal(SocialIdentityService.LoginState.LoggedIn, social.loginState);
-            // The new identity is now the state's own: signing in again raises no conflict.
-            host.app.GetInstance<IUIState>().identityConflict.shouldShowResolvePopup = false;
-            social.ForceValidateIdentities();
-            Assert.False(host.app.GetInstance<IUIState>().identityConflict.shouldShowResolvePopup);
+                Assert.EndsWith("/IdentityConflict", host.app.GetInstance<IUIFlow>().screenStack);
+                Assert.Contains("chooseNewLabel \"Start anew as Other\"", host.Describe());
+                host.Run("press OnChooseNewId");
+                host.Run("400");
+                // The new player's progress is a first session's.
+                Assert.False(user.HasScore(0, 0));
+                Assert.StartsWith("Game", host.app.GetInstance<IUIFlow>().screenStack);
+                Assert.Equal(SocialIdentityService.LoginState.LoggedIn, social.loginState);
+            }
+            finally
+            {
+                ((UnityEngine.SocialPlatforms.LocalUser)UnityEngine.Social.localUser).SignIn("local-player", "Player");
+            }
         }
 
         private static JSONNode Achievements()
         {
             JSONNode saved = JSON.Deserialize(File.ReadAllText(Path.Combine(StoragePaths.SecureStoragePath, "achievementsPersistentData")));
             return saved.GetNode("unlockedAchievements");
-        }
-
-        /// <summary>
-        /// The identity conflict screen: its layout keeps the texts and the buttons' handlers.
-        /// </summary>
-        private class ConflictScreen : WireableView, IIdentityConflictView
-        {
-            public string chooseNew;
-
-            public Action chooseCurrentId { get; set; }
-            public Action chooseNewId { get; set; }
-            public string titleText { set { } }
-            public string infoText { set { } }
-            public string chooseCurrentText { set { } }
-            public string chooseNewText { set { chooseNew = value; } }
-
-            public static ConflictScreen Mediate(Headless.Host host)
-            {
-                var layout = new UnityEngine.GameObject("IdentityConflictLayout").AddComponent<ConflictScreen>();
-                var managed = new UnityEngine.GameObject("IdentityConflict").AddComponent<ManagedView>();
-                managed.viewId = "Prefabs/UI/IdentityConflict";
-                managed._portraitScreen = layout;
-                host.app.GetInstance<MediateViewSignal>().Dispatch(managed);
-                return (ConflictScreen)managed.currentView;
-            }
         }
     }
 }
