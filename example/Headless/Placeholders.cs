@@ -78,7 +78,7 @@ namespace Headless
             { "MetaMapCharacter.character", new[] { typeof(UnityEngine.UI.Outline) } },
             { "MetaMapLevelContainer.friendPrefab", new[] { typeof(MetaMapFriendView) } },
             { "MetaMapView.worldPrefab", new[] { typeof(MetaMapWorldView) } },
-            { "ModalView.dialogPrefab", new[] { typeof(ModalDialogItemView) } },
+            { "ModalView.dialogPrefab", new[] { typeof(ModalDialogItemView), typeof(Animation) } },
             { "RoundEndBaseView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
             { "RoundEndBaseView.collectionsNotificationContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "SettingsView.FacebookConnectButtonView", new[] { typeof(UnityEngine.UI.Button) } },
@@ -109,6 +109,15 @@ namespace Headless
         private static readonly Dictionary<string, object> Values = new Dictionary<string, object>
         {
             { "SocialIDConnectButtonView.useLogout", true }
+        };
+
+        /// <summary>
+        /// The parts that sit on the part of another field, where the views' code expects them
+        /// together (the ship selector's layout lays out the ships put in its container).
+        /// </summary>
+        private static readonly Dictionary<string, string> Shares = new Dictionary<string, string>
+        {
+            { "ShipSelectorView.shipLayout", "shipContainer" }
         };
 
         private static GameObject _assets;
@@ -300,7 +309,8 @@ namespace Headless
                     return null;
                 }
                 // A prefab the view instantiates is an asset of its own, not a part of the scene.
-                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : Child(Within(owner, key), name);
+                string shared;
+                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : key != null && Shares.TryGetValue(key, out shared) ? Found(owner, shared) : Child(Within(owner, key), name);
                 var component = concrete == null ? part.transform : Build(part, concrete, path);
                 Type[] carried;
                 if (key != null && Carries.TryGetValue(key, out carried))
@@ -402,8 +412,7 @@ namespace Headless
         }
 
         /// <summary>
-        /// The object the part of that key goes in: the owner, or the objects Nests names in it
-        /// (made once).
+        /// The object the part of that key goes in: the owner, or the objects Nests names in it.
         /// </summary>
         private static GameObject Within(GameObject owner, string key)
         {
@@ -414,10 +423,18 @@ namespace Headless
             }
             foreach (string name in nest)
             {
-                Transform inner = owner.transform.FindChild(name);
-                owner = inner != null ? inner.gameObject : Child(owner, name);
+                owner = Found(owner, name);
             }
             return owner;
+        }
+
+        /// <summary>
+        /// The child of that name, made if there is none yet.
+        /// </summary>
+        private static GameObject Found(GameObject parent, string name)
+        {
+            Transform child = parent.transform.FindChild(name);
+            return child != null ? child.gameObject : Child(parent, name);
         }
 
         private static GameObject Child(GameObject parent, string name)
