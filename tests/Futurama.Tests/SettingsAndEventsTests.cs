@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Futurama.Service.Headless;
+using Alsanor.Services.ConfigService;
 using Alsanor.Solvovio;
 using Xunit;
 using Time = Alsanor.ThreadSafe.Time;
@@ -44,6 +46,143 @@ namespace Futurama.Tests
 
             Assert.Equal("fr", host.app.GetInstance<ILocalizationService>().currentLanguage);
             Assert.Contains("titleLabel \"Settings\"", host.Describe());
+        }
+
+        [Fact]
+        public void TheLikeUsQuestionAfterAWonRoundLeadsToTheRatingWhichIsSaved()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var settings = host.app.GetInstance<ISettings>();
+            settings.showRateUsAfterLevel = 1;
+            settings.minimumRoundsToShowRateUs = 1;
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            Play.WinLevel(host, 1);
+            host.Run("press OnNext");
+            Assert.Equal("LikeUs", uiFlow.screenStack);
+
+            host.Run("press OnYes");
+            host.Run("press OnRateUs");
+
+            var user = host.app.GetInstance<IUser>();
+            Assert.Equal("1.8.2", user.ratedVersion);
+            Assert.StartsWith("WorldMap", uiFlow.screenStack);
+        }
+
+        [Fact]
+        public void TheBottomBarsEventButtonShowsTheRunningEventOnlyOnceThePlayerHasReachedItsLevel()
+        {
+            string data = Game.NewDataFolder();
+            ServerCommand(data, "UnlockLevel", 2);
+            var host = Game.StartFull(data);
+            host.Run("press OnEventInfo");
+            Assert.DoesNotContain("titleLabel", host.Describe());
+            host.Run("press OnClose");
+
+            host.Run("press OnSwitchTab 1");
+            host.Run("press OnItemSelected");
+            host.Run("press OnEventInfo");
+
+            Assert.EndsWith("/EventInfo", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Contains("titleLabel \"Quick lives\"", host.Describe());
+            Assert.Contains("daysLabel \"days\"", host.Describe());
+        }
+
+        [Fact]
+        public void ALevelNotYetReleasedOpensTheEndOfContentCountdownWhichARetryBeforeTheReleaseKeeps()
+        {
+            Served(served => File.WriteAllText(Path.Combine(served, "settings_release_dates.json"), "{ \"level_2\": { \"level\": { \"w\": 0, \"l\": 1 }, \"releaseDate\": \"2099/01/01\" } }"), () =>
+            {
+                var host = Game.StartFull(Game.NewDataFolder());
+                var uiFlow = host.app.GetInstance<IUIFlow>();
+                Game.Reach(host, 2);
+
+                host.Run("start level 2");
+                host.Run("30");
+
+                Assert.Equal("EndOfContent", uiFlow.screenStack);
+                Assert.Contains("countdownCaption \"New levels arrive in\"", host.Describe());
+                host.Run("press OnRetry");
+                host.Run("300");
+                Assert.Equal("EndOfContent", uiFlow.screenStack);
+                host.Run("press OnClose");
+                Assert.StartsWith("WorldMap", uiFlow.screenStack);
+            });
+        }
+
+        [Fact]
+        public void APlayerPastTheLevelsOfTheActiveWorldsIsAskedToUpdateTheApp()
+        {
+            string data = Game.NewDataFolder();
+            ServerCommand(data, "UnlockLevel", 6);
+            var host = Game.StartFull(data);
+            host.Run("press OnSwitchTab 1");
+            host.Run("press OnItemSelected");
+
+            var next = Game.StartFull(data);
+
+            Assert.Equal("ContentMissing", next.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Contains("infoLabel \"Update the app to play the next levels.\"", next.Describe());
+            next.Run("press OnClose");
+            Assert.StartsWith("WorldMap", next.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
+        public void ALevelWonModalTalksBeforeTheWonScreen()
+        {
+            Served(served =>
+            {
+                string worlds = Path.Combine(served, "worlds.json");
+                File.WriteAllText(worlds, File.ReadAllText(worlds).Replace("], \"modals\": [] },", "], \"modals\": [ { \"id\": 1, \"l\": 1, \"t\": \"LevelWon\", \"s\": [ { \"c\": \"default\", \"e\": \"happy\" } ] } ] },"));
+            }, () =>
+            {
+                var host = Game.StartFull(Game.NewDataFolder());
+                var uiFlow = host.app.GetInstance<IUIFlow>();
+                host.Run("start level 1");
+                WinTheRound(host);
+                for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Modal"); i++)
+                {
+                    host.Run("30");
+                }
+                Assert.Contains("speechbubbleText \"That went well!\"", host.Describe());
+
+                host.Run("press OnSkip");
+
+                Assert.Equal("Game/Won", uiFlow.screenStack);
+            });
+        }
+
+        [Fact]
+        public void TheShipSelectorEquipsAShipTheFacebookLoginUnlocked()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = host.app.GetInstance<IUser>();
+            Game.Reach(host, 2);
+            host.Run("press OnSwitchTab 1");
+            host.Run("press OnLogin");
+            host.Run("press OnClose");
+
+            host.Run("press OnShipSelector");
+            host.Run("press OnNext");
+            Assert.Contains("shipNameLabel \"Hot Rod\"", host.Describe());
+            host.Run("press OnSelect");
+
+            Assert.Equal(ShipId.HotRod, user.shipData.currentShipSkin);
+            Assert.StartsWith("WorldMap", host.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
+        public void ALockedShipLeadsToTheCollectionThatUnlocksIt()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 2);
+            host.Run("press OnShipSelector");
+            host.Run("press OnNext");
+            Assert.Contains("buttonLabel \"Cards\"", host.Describe());
+
+            host.Run("press OnSelect");
+
+            Assert.EndsWith("Collections", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal(ShipId.Default, host.app.GetInstance<IUser>().shipData.currentShipSkin);
         }
 
         [Fact]
@@ -132,6 +271,54 @@ namespace Futurama.Tests
             {
                 UnityEngine.Application.absoluteURL = string.Empty;
             }
+        }
+
+        /// <summary>
+        /// A command the back end left in the player's command bucket, as the phone keeps it.
+        /// </summary>
+        private static void ServerCommand(string data, string name, int argument)
+        {
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "Command.json"), "{\"version\": 1, \"data\": [{\"id\": \"command-1\", \"name\": \"" + name + "\", \"created_at\": 1, \"args\": [" + argument + "]}]}");
+        }
+
+        /// <summary>
+        /// Runs the action while the config server serves the bundled configs as changed.
+        /// </summary>
+        private static void Served(Action<string> change, Action action)
+        {
+            string served = Game.NewDataFolder();
+            Directory.CreateDirectory(served);
+            foreach (string file in Directory.GetFiles("../../configs", "*.json"))
+            {
+                File.Copy(file, Path.Combine(served, Path.GetFileName(file)));
+            }
+            change(served);
+            string serverFolder = SbsConfigService.serverFolder;
+            SbsConfigService.serverFolder = served;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                SbsConfigService.serverFolder = serverFolder;
+            }
+        }
+
+        /// <summary>
+        /// Makes the move the game hints at, the level's objective asking one item of its colour.
+        /// </summary>
+        private static void WinTheRound(Headless.Host host)
+        {
+            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
+            var board = host.game.GetInstance<IBoard>();
+            int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
+            var color = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
+            var objectives = host.game.GetInstance<IObjectives>();
+            objectives.typeWinningConditions.Clear();
+            objectives.colorWinningConditions = new List<ColorWinningCondition> { new ColorWinningCondition { colors = new List<ColorId> { color }, amount = 1 } };
+            host.Run("swap " + match.move.origin + " " + match.move.target);
         }
 
         private static NotificationRecord RecordNotifications(Headless.Host host)
