@@ -32,25 +32,30 @@ namespace Headless
         {
             { typeof(GameView), new[] { typeof(CameraShake), typeof(BoardView), typeof(CompanionView), typeof(BoostsView), typeof(BoostBubbleView), typeof(TutorialView), typeof(TutorialUIView) } },
             { typeof(GameContainerView), new[] { typeof(GameHUDView), typeof(BossBattleHUDView) } },
-            { typeof(StartView), new[] { typeof(PregameBoostView) } }
+            { typeof(StartView), new[] { typeof(PregameBoostView) } },
+            { typeof(SettingsView), new[] { typeof(FacebookConnectButtonView), typeof(SocialIDConnectButtonView) } }
         };
 
         /// <summary>
         /// The entries of the arrays that the views' code keys by a value: each entry gets its
-        /// value in its field of that type.
+        /// value in its field of that type. An entry of the array's own type is the entry itself
+        /// (the sidebar's tab prefabs, and the empty slots it puts their views in).
         /// </summary>
         private static readonly Dictionary<string, IList> Entries = new Dictionary<string, IList>
         {
             { "BoostsView.boostButtons", new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap } },
             { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
+            { "SidebarView.contentPrefabs", new[] { "Prefabs/UI/Sidebar/Settings", "Prefabs/UI/Sidebar/Inbox" } },
+            { "SidebarView.contentViews", new GameObject[2] },
             { "BoostButtonView.stateSetups", Enum.GetValues(typeof(BoostButtonView.State)) },
             { "TutorialUIView.bubbleSetups", Enum.GetValues(typeof(TutorialStep.Speaker)) }
         };
 
         /// <summary>
         /// The components a part carries besides its field's type, where the views' code looks
-        /// them up on it (on the part, or on the copy of a prefab it instantiates); a part whose
-        /// name says it is a button also carries a button's image and Button.
+        /// them up on it (on the part, or on the copy of a prefab it instantiates), keyed by the
+        /// view and its field or a part Holds gives it; a part whose name says it is a button also
+        /// carries a button's image and Button.
         /// </summary>
         private static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
         {
@@ -68,20 +73,51 @@ namespace Headless
             { "ExtraMovesView.boostViewPrefab", new[] { typeof(ExtraMovesBoostView) } },
             { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
             { "HighscoreView.itemViewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
+            { "InboxView.facebookLoginButton", new[] { typeof(FacebookConnectButtonView) } },
             { "JackpotProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "MetaMapCharacter.character", new[] { typeof(UnityEngine.UI.Outline) } },
             { "MetaMapLevelContainer.friendPrefab", new[] { typeof(MetaMapFriendView) } },
             { "MetaMapView.worldPrefab", new[] { typeof(MetaMapWorldView) } },
-            { "ModalView.dialogPrefab", new[] { typeof(ModalDialogItemView) } },
+            { "ModalView.dialogPrefab", new[] { typeof(ModalDialogItemView), typeof(Animation) } },
             { "RoundEndBaseView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
             { "RoundEndBaseView.collectionsNotificationContainer", new[] { typeof(UnityEngine.UI.Image) } },
+            { "SettingsView.FacebookConnectButtonView", new[] { typeof(UnityEngine.UI.Button) } },
+            { "SettingsView.SocialIDConnectButtonView", new[] { typeof(UnityEngine.UI.Button) } },
             { "SpeechBubbleGenerator.pointerPrefabs", new[] { typeof(BoneAndSlotFollower) } },
             { "SpeechBubbleGenerator.speechBubblePrefab", new[] { typeof(BoneAndSlotFollower), typeof(ComicLocalizerV1) } },
             { "StartView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
+            { "UISelectorView.selectorItemPrefab", new[] { typeof(UISelectorViewItem) } },
             { "WorldMapNode.particlePrefab", new[] { typeof(ParticleSystem) } },
             { "WorldMapNode.userPicPrefab", new[] { typeof(WorldMapNodeUserPic) } },
             { "WorldMapSetup.cameraPrefab", new[] { typeof(Camera) } },
             { "WorldMapSetup.shipPrefab", new[] { typeof(SpaceshipView) } }
+        };
+
+        /// <summary>
+        /// The objects a part sits in below its view, where the views' code reaches up from it
+        /// (an inbox row hides its portraits' frame and container).
+        /// </summary>
+        private static readonly Dictionary<string, string[]> Nests = new Dictionary<string, string[]>
+        {
+            { "MessageView.portraits", new[] { "portraitsContainer", "portraitsFrame" } }
+        };
+
+        /// <summary>
+        /// The values the prefabs give a part's plain fields (the settings' sign-in button also
+        /// signs out).
+        /// </summary>
+        private static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+        {
+            { "SocialIDConnectButtonView.useLogout", true }
+        };
+
+        /// <summary>
+        /// The parts that sit on the part of another field, where the views' code expects them
+        /// together (the ship selector's layout lays out the ships put in its container).
+        /// </summary>
+        private static readonly Dictionary<string, string> Shares = new Dictionary<string, string>
+        {
+            { "ShipSelectorView.shipLayout", "shipContainer" }
         };
 
         private static GameObject _assets;
@@ -100,7 +136,12 @@ namespace Headless
             {
                 return Asset(typeof(TouchIndex));
             }
-            Type view = path.StartsWith(ScreenPath) ? ViewClass(path.Substring(ScreenPath.Length) + "View") : null;
+            if (path == PrefabAssetPath.UI_SELECTOR_VIEW)
+            {
+                return Asset(typeof(UISelectorView));
+            }
+            // A screen's prefab, or a part of one kept in a folder of its own (Prefabs/UI/Sidebar/Settings).
+            Type view = path.StartsWith(ScreenPath) ? ViewClass(path.Substring(path.LastIndexOf('/') + 1) + "View") : null;
             if (view == null)
             {
                 return null;
@@ -208,7 +249,13 @@ namespace Headless
                 }
                 else
                 {
-                    Build(Child(owner, part.Name), part, path);
+                    var held = Child(owner, part.Name);
+                    Build(held, part, path);
+                    Type[] carried;
+                    if (Carries.TryGetValue(type.Name + "." + part.Name, out carried))
+                    {
+                        Array.ForEach(carried, extra => Build(held, extra, path));
+                    }
                 }
             }
         }
@@ -222,11 +269,17 @@ namespace Headless
             {
                 foreach (var field in declaring.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    object value;
+                    if (Values.TryGetValue(declaring.Name + "." + field.Name, out value))
+                    {
+                        field.SetValue(target, value);
+                        continue;
+                    }
                     if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || Holding(field.GetValue(target)))
                     {
                         continue;
                     }
-                    object value = Make(field.FieldType, field.Name, owner, declaring.Name + "." + field.Name, path);
+                    value = Make(field.FieldType, field.Name, owner, declaring.Name + "." + field.Name, path);
                     if (value != null)
                     {
                         field.SetValue(target, value);
@@ -256,7 +309,8 @@ namespace Headless
                     return null;
                 }
                 // A prefab the view instantiates is an asset of its own, not a part of the scene.
-                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : Child(owner, name);
+                string shared;
+                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : key != null && Shares.TryGetValue(key, out shared) ? Found(owner, shared) : Child(Within(owner, key), name);
                 var component = concrete == null ? part.transform : Build(part, concrete, path);
                 Type[] carried;
                 if (key != null && Carries.TryGetValue(key, out carried))
@@ -300,12 +354,14 @@ namespace Headless
             var entries = new List<object>();
             for (int i = 0; i < count; i++)
             {
-                object entry = keys != null && element.IsInstanceOfType(keys[i]) ? keys[i] : element == typeof(string) ? name + i : element.IsValueType ? Activator.CreateInstance(element) : Make(element, name + i, owner, key, path);
-                if (entry == null)
+                // A given entry (null: a slot the view fills itself) is taken as it is.
+                bool given = keys != null && (keys[i] == null || element.IsInstanceOfType(keys[i]));
+                object entry = given ? keys[i] : element == typeof(string) ? name + i : element.IsValueType ? Activator.CreateInstance(element) : Make(element, name + i, owner, key, path);
+                if (entry == null && !given)
                 {
                     return null;
                 }
-                if (keys != null && !element.IsInstanceOfType(keys[i]))
+                if (keys != null && !given)
                 {
                     Key(entry, keys[i]);
                 }
@@ -353,6 +409,32 @@ namespace Headless
                 return type;
             }
             return typeof(AppView).Assembly.GetTypes().Concat(type.Assembly.GetTypes()).FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
+        }
+
+        /// <summary>
+        /// The object the part of that key goes in: the owner, or the objects Nests names in it.
+        /// </summary>
+        private static GameObject Within(GameObject owner, string key)
+        {
+            string[] nest;
+            if (key == null || !Nests.TryGetValue(key, out nest))
+            {
+                return owner;
+            }
+            foreach (string name in nest)
+            {
+                owner = Found(owner, name);
+            }
+            return owner;
+        }
+
+        /// <summary>
+        /// The child of that name, made if there is none yet.
+        /// </summary>
+        private static GameObject Found(GameObject parent, string name)
+        {
+            Transform child = parent.transform.FindChild(name);
+            return child != null ? child.gameObject : Child(parent, name);
         }
 
         private static GameObject Child(GameObject parent, string name)
