@@ -73,6 +73,7 @@ namespace Headless
             { "MetaMapLevelContainer.friendPrefab", new[] { typeof(MetaMapFriendView) } },
             { "MetaMapView.worldPrefab", new[] { typeof(MetaMapWorldView) } },
             { "ModalView.dialogPrefab", new[] { typeof(ModalDialogItemView) } },
+            { "ObjectiveCollectionView.objectiveViewPrefab", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "RoundEndBaseView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
             { "RoundEndBaseView.collectionsNotificationContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "SpeechBubbleGenerator.pointerPrefabs", new[] { typeof(BoneAndSlotFollower) } },

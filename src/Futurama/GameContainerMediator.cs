@@ -11,10 +11,22 @@ namespace Alsanor.Futurama
 		[Inject]
 		public IContextView contextView { get; set; }
 
+		[Inject]
+		public RemoveGameSignal removeGame { get; set; }
+
 		public override void OnRegister()
 		{
 			base.OnRegister();
 			((IAppView)contextView).AddGame(PrefabAssetPath.GAME);
+		}
+
+		/// <summary>
+		/// A game the app has not removed (the round quit to the map) goes with its screen.
+		/// </summary>
+		public override void OnRemove()
+		{
+			removeGame.Dispatch();
+			base.OnRemove();
 		}
 	}
 }

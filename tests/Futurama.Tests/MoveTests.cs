@@ -171,22 +171,30 @@ namespace Futurama.Tests
                 // A level with an unseen comic opens on the start screen, whose Play starts it.
                 host.Run("press OnStart");
             }
-            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
-            var board = host.game.GetInstance<IBoard>();
-            int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
-            var matchColor = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
-            // One item of the colour the move matches is all the objective asks.
-            var objectives = host.game.GetInstance<IObjectives>();
-            objectives.typeWinningConditions.Clear();
-            objectives.colorWinningConditions = new List<ColorWinningCondition> { new ColorWinningCondition { colors = new List<ColorId> { matchColor }, amount = 1 } };
+            WinWithOneMove(host);
             var uiFlow = host.app.GetInstance<IUIFlow>();
-            host.Run("swap " + match.move.origin + " " + match.move.target);
             for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Won"); i++)
             {
                 // A first win may gift a boost before the won screen.
                 host.Run(uiFlow.screenStack.EndsWith("/BoostGift") ? "event BoostGift!Continue" : "30");
             }
             Assert.EndsWith("/Won", uiFlow.screenStack);
+        }
+
+        /// <summary>
+        /// Makes the round's next move win it: the objective asks one item of the colour the
+        /// move matches.
+        /// </summary>
+        public static void WinWithOneMove(Host host)
+        {
+            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
+            var board = host.game.GetInstance<IBoard>();
+            int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
+            var matchColor = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
+            var objectives = host.game.GetInstance<IObjectives>();
+            objectives.typeWinningConditions.Clear();
+            objectives.colorWinningConditions = new List<ColorWinningCondition> { new ColorWinningCondition { colors = new List<ColorId> { matchColor }, amount = 1 } };
+            host.Run("swap " + match.move.origin + " " + match.move.target);
         }
 
         /// <summary>

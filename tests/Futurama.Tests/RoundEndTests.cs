@@ -2,91 +2,170 @@ using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
+using Alsanor.Utils;
 using Headless;
 using Xunit;
 
 namespace Futurama.Tests
 {
+    /// <summary>
+    /// The screens that end a round, from the app's own start and through their buttons: won,
+    /// lost, and the offers to play on (extra moves, extra health on the boss level, a continue on
+    /// the climbers level), each bought with too little currency and with enough.
+    /// </summary>
     public class RoundEndTests
     {
         [Fact]
-        public void ALevelWonInOneMoveStoresItsScoreAndStarsAndUnlocksTheNextLevel()
+        public void TheWonScreenShowsTheRoundAndItsNextButtonGoesPastTheInterstitialCheckToTheNextLevel()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
-            int lives = user.lives;
-            var nextLevel = new WorldLevelPair { world = 0, level = 1 };
-            Assert.False(user.GetWorldLevelIsUnlocked(nextLevel));
-            host.Run("start level 1");
-            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
-            var board = host.game.GetInstance<IBoard>();
-            int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
-            var matchColor = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
-            // One item of the colour the move matches is all the objective asks.
-            host.game.GetInstance<IObjectives>().colorWinningConditions[0] = new ColorWinningCondition { colors = new List<ColorId> { matchColor }, amount = 1 };
-            var uiFlow = host.app.GetInstance<IUIFlow>();
+            var statistics = host.app.GetInstance<ILastRoundStatistics>();
+            var interstitials = host.app.GetInstance<IInterstitialsService>();
+            Play.WinLevel(host, 1);
 
-            host.Run("swap " + match.move.origin + " " + match.move.target);
-            for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Won"); i++)
-            {
-                host.Run("30");
-            }
+            Assert.True(statistics.stars > 0);
+            Assert.Equal(statistics.stars, user.GetStars(0, 0));
+            Assert.EndsWith((statistics.score % 1000).ToString("000"), UnityEngine.Object.FindObjectOfType<WonView>().scoreLabel.text);
+            // The screen unlocks the twitches of the levels won.
+            Assert.True(host.app.GetInstance<ITwitcherUserFeed>().Contains(1));
 
-            Assert.EndsWith("/Won", uiFlow.screenStack);
-            int score = host.game.GetInstance<IScore>().amount;
-            int stars = host.app.GetInstance<ILevelDataProvider>().currentLevel.GetStarsForScore(score);
-            Assert.True(stars > 0);
-            Assert.Equal(score, user.GetScore(0, 0));
-            Assert.Equal(stars, user.GetStars(0, 0));
-            Assert.True(user.GetWorldLevelIsUnlocked(nextLevel));
-            Assert.Equal(lives, user.lives);
+            // Level 1 is before the interstitials' starting level: the check asks for no ad.
+            interstitials.shouldRequestContent = true;
+            host.Run("press OnNext");
+
+            Assert.False(interstitials.shouldRequestContent);
+            Assert.Equal("WorldMap+AppHUD", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal(1, host.app.GetInstance<ILevelDataProvider>().currentLevelIndex);
+            Assert.Null(host.game);
         }
 
         [Fact]
-        public void ALevelLostOnMovesAndGivenUpTakesOneLife()
+        public void ALevelLostOnMovesAndGivenUpTakesALifeShowsItsObjectivesAndItsRetryPlaysTheLevelAgain()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
             int lives = user.lives;
             Play.LoseOnMoves(host);
+            var round = host.game.GetInstance<IRound>();
 
             // The extra-moves screen's give-up button.
-            host.Run("event ExtraMoves!Quit");
-            host.app.GetInstance<HandleGiveUpSignal>().Dispatch();
-            host.Run("event !ContinueToLost");
+            host.Run("press OnContinue");
 
             Assert.EndsWith("/Lost", host.app.GetInstance<IUIFlow>().screenStack);
             Assert.Equal(lives - 1, user.lives);
             Assert.False(user.HasScore(0, 0));
+            var progress = host.app.GetInstance<ILastRoundStatistics>().objectivesProgress[0];
+            Assert.Contains("\"" + progress.collected + "/" + progress.target + "\"", host.Describe());
+
+            host.Run("press OnRetry");
+
+            Assert.Equal("Game", Mechanic.Screen(host, "Game"));
+            Assert.NotSame(round, host.game.GetInstance<IRound>());
+            Assert.Equal(0, host.game.GetInstance<IRound>().moves);
         }
 
         [Fact]
-        public void TakingTheExtraMovesContinuesTheSameRoundWithTheAddedMoves()
+        public void TheExtraMovesBuyButtonWithTooLittleCurrencyOpensTheShopAndWithEnoughPlaysOnWithTheAddedMoves()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
+            var uiFlow = host.app.GetInstance<IUIFlow>();
             Play.LoseOnMoves(host);
             var round = host.game.GetInstance<IRound>();
-            int score = host.game.GetInstance<IScore>().amount;
             var package = host.app.GetInstance<IPricing>().GetPostGamePackage(0);
+            user.currency = package.price - 10;
+
+            host.Run("press OnBuyMoves");
+
+            Assert.Equal("Game/ExtraMoves/AddCurrency", uiFlow.screenStack);
+            Assert.Equal(10, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
+            host.Run("press CloseClicked");
+            Assert.Equal("Game/ExtraMoves", uiFlow.screenStack);
+            Assert.Equal(1, round.maxMoves);
+
             user.currency = package.price;
+            host.Run("press OnBuyMoves");
 
-            // The extra-moves screen's buy button.
-            host.app.GetInstance<BuyExtraMovesSignal>().Dispatch(true);
-            host.Run("30");
-
-            Assert.Equal("Game", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal("Game", uiFlow.screenStack);
             Assert.Same(round, host.game.GetInstance<IRound>());
             Assert.Equal(1 + package.moves, round.maxMoves);
             Assert.Equal(0, user.currency);
-            Assert.Equal(PhaseType.ReceivingInput, host.game.GetInstance<IGamePhases>().currentType);
-
             var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
             host.Run("swap " + match.origin + " " + match.target);
-            Play.Settle(host);
-
             Assert.Equal(2, round.moves);
-            Assert.True(host.game.GetInstance<IScore>().amount > score);
+        }
+
+        [Fact]
+        public void OnTheBossLevelTheExtraHealthBuyButtonWithTooLittleCurrencyOpensTheShopAndWithEnoughHealsThePlayer()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 6);
+            var user = host.app.GetInstance<IUser>();
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            var events = new List<string>();
+            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
+            SeededRandom.SetSeed(Mechanic.Seed);
+            host.Run("start level 6");
+            // The boss has beaten the player already: the battle ends with the next move.
+            var player = host.game.GetInstance<IBossBattle>().players[PlayerTypeId.User];
+            player.damage = player.hitpoints;
+            Mechanic.Play(host, cell => true, false);
+            Assert.EndsWith("/ExtraHealth", Mechanic.Screen(host, "/ExtraHealth"));
+            var package = host.app.GetInstance<IPricing>().GetExtraHealthPackage(0);
+            user.currency = package.price - 10;
+
+            host.Run("press OnBuyHealth");
+
+            Assert.Equal("Game/ExtraHealth/AddCurrency", uiFlow.screenStack);
+            Assert.Equal(10, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
+            host.Run("press CloseClicked");
+            Assert.Equal("Game/ExtraHealth", uiFlow.screenStack);
+
+            user.currency = package.price;
+            host.Run("press OnBuyHealth");
+
+            Assert.Contains("!Resume", events);
+            Assert.Equal(0, user.currency);
+            Assert.Equal(1, host.app.GetInstance<ILastRoundStatistics>().extraHealthBought);
+        }
+
+        [Fact]
+        public void OnTheClimbersLevelTheContinueBuyButtonWithTooLittleCurrencyOpensTheShopAndWithEnoughClearsTheClimberAndPlaysOn()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 5);
+            var user = host.app.GetInstance<IUser>();
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            SeededRandom.SetSeed(Mechanic.Seed);
+            host.Run("start level 5");
+            // A climber brought to the top by the next move, as in
+            // MechanicTests.AClimberThatReachesTheTopLosesTheRound.
+            var board = host.game.GetInstance<IBoard>();
+            int climber = board.FindItemIndicesWithComponent(LayerId.Items, CId.Climbing)[0];
+            int top = board.GetGridX(climber) + board.width;
+            board.SwapItems(LayerId.Items, climber, top);
+            var move = Mechanic.ArrangeMove(host, cell => board.GetGridY(cell) > 4);
+            board.GetItemAt(LayerId.Items, top).PreventComponent(CId.ItemColor);
+            host.Run("swap " + move.move.origin + " " + move.move.target);
+            Assert.EndsWith("/ClimberContinue", Mechanic.Screen(host, "/ClimberContinue"));
+            int price = host.app.GetInstance<IPricing>().climberContinuePrice;
+            user.currency = price - 10;
+
+            host.Run("press OnBuyContinue");
+
+            Assert.Equal("Game/ClimberContinue/AddCurrency", uiFlow.screenStack);
+            Assert.Equal(10, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
+            host.Run("press CloseClicked");
+            Assert.NotEmpty(host.game.GetInstance<IClimber>().climbersReachedTop);
+
+            user.currency = price;
+            host.Run("press OnBuyContinue");
+
+            Assert.Equal("Game", uiFlow.screenStack);
+            Assert.Equal(0, user.currency);
+            Assert.Empty(host.game.GetInstance<IClimber>().climbersReachedTop);
+            Assert.Equal(PhaseType.ReceivingInput, host.game.GetInstance<IGamePhases>().currentType);
         }
     }
 }

@@ -68,90 +68,6 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void TheWonScreenShowsTheRoundsStarsAndItsNextButtonAdvancesToTheMap()
-        {
-            var host = Game.Start();
-            var won = Place<WonLayout>(host, "Won");
-            var advanced = new List<string>();
-            host.app.GetInstance<AdvanceToNextLevelSignal>().AddListener((screen, autoStart) => advanced.Add(screen + " " + autoStart));
-            Play.WinLevel(host, 1);
-
-            var view = (WonLayout)won.currentView;
-            Assert.True(view.stars > 0);
-            Assert.Equal(host.app.GetInstance<IUser>().GetStars(0, 0), view.stars);
-            Assert.NotNull(view.title);
-
-            view.Next();
-            host.Run("30");
-
-            Assert.Equal(new[] { "Won True" }, advanced);
-            Assert.Equal(1, host.app.GetInstance<ILevelDataProvider>().currentLevelIndex);
-            Assert.Equal("WorldMap+AppHUD", host.app.GetInstance<IUIFlow>().screenStack);
-        }
-
-        [Fact]
-        public void TheExtraMovesScreenOffersThePackageAndItsContinueButtonGivesUpToTheLostScreen()
-        {
-            var host = Game.Start();
-            var extraMoves = Place<ExtraMovesLayout>(host, "ExtraMoves");
-            var events = Events(host);
-            Play.LoseOnMoves(host);
-
-            var view = (ExtraMovesLayout)extraMoves.currentView;
-            Assert.Equal(host.app.GetInstance<IPricing>().GetPostGamePackage(0).price.ToString(), view.price);
-            Assert.NotEmpty(view.objectives);
-
-            view.Continue();
-            host.Run("60");
-
-            Assert.Contains("ExtraMoves!Quit", events);
-            Assert.Contains("!ContinueToLost", events);
-            Assert.EndsWith("/Lost", host.app.GetInstance<IUIFlow>().screenStack);
-        }
-
-        [Fact]
-        public void TheLostScreenShowsTheObjectivesAndItsQuitButtonLeavesForTheMap()
-        {
-            var host = Game.Start();
-            var lost = Place<LostLayout>(host, "Lost");
-            var events = Events(host);
-            Play.LoseOnMoves(host);
-            host.Run("event ExtraMoves!Quit");
-            host.app.GetInstance<HandleGiveUpSignal>().Dispatch();
-            host.Run("event !ContinueToLost");
-
-            var view = (LostLayout)lost.currentView;
-            Assert.NotNull(view.title);
-            Assert.NotEmpty(view.objectives);
-
-            view.Quit();
-            host.Run("30");
-
-            Assert.Contains("Lost!Quit", events);
-            Assert.Equal("WorldMap+AppHUD", host.app.GetInstance<IUIFlow>().screenStack);
-        }
-
-        [Fact]
-        public void TheStartScreenShowsTheLevelAndItsPlayButtonStartsTheRound()
-        {
-            var host = Game.Start();
-            var start = Place<StartLayout>(host, "Start");
-            var events = Events(host);
-            // Level 4 opens with an unseen comic, so it starts through the start screen.
-            host.Run("start level 4");
-
-            var view = (StartLayout)start.currentView;
-            Assert.NotNull(view.title);
-            Assert.NotEmpty(view.objectives);
-
-            view.Play();
-            host.Run("30");
-
-            Assert.Contains("!Start", events);
-            Assert.StartsWith("Game", host.app.GetInstance<IUIFlow>().screenStack);
-        }
-
-        [Fact]
         public void WithoutLivesPlayOpensTheAddLivesScreenWhoseCloseButtonGoesBack()
         {
             // The app's own start: its Facebook service offers to log in; the headless one is
@@ -185,47 +101,6 @@ namespace Futurama.Tests
             Assert.Equal(withStart, uiFlow.screenStack);
         }
 
-        [Fact]
-        public void TheClimberContinueScreenShowsThePriceAndItsBuyButtonClearsTheClimberAndPlaysOn()
-        {
-            // The climbers level, with a climber brought to the top by the next move, as in
-            // MechanicTests.AClimberThatReachesTheTopLosesTheRound.
-            var host = Mechanic.Start(5);
-            var prefab = new GameObject("ClimberContinueLayout").AddComponent<ClimberContinueView>();
-            prefab.titleLabel = Label(prefab);
-            prefab.callToActionLabel = Label(prefab);
-            prefab.buttonBuyContinueLabel = Label(prefab);
-            prefab.buttonBuyContinuePriceLabel = Label(prefab);
-            prefab.buttonContinueLabel = Label(prefab);
-            var screen = Place(host, "ClimberContinue", prefab);
-            var events = Events(host);
-            var board = host.game.GetInstance<IBoard>();
-            int climber = board.FindItemIndicesWithComponent(LayerId.Items, CId.Climbing)[0];
-            int top = board.GetGridX(climber) + board.width;
-            board.SwapItems(LayerId.Items, climber, top);
-            var move = Mechanic.ArrangeMove(host, cell => board.GetGridY(cell) > 4);
-            board.GetItemAt(LayerId.Items, top).PreventComponent(CId.ItemColor);
-            var user = host.app.GetInstance<IUser>();
-            int price = host.app.GetInstance<IPricing>().climberContinuePrice;
-            user.currency = price;
-            host.Run("swap " + move.move.origin + " " + move.move.target);
-            Mechanic.Screen(host, "/ClimberContinue");
-
-            var view = (ClimberContinueView)screen.currentView;
-            Assert.Equal(price.ToString(), view.buttonBuyContinuePriceLabel.text);
-            Assert.NotNull(view.titleLabel.text);
-
-            Assert.NotEmpty(host.game.GetInstance<IClimber>().climbersReachedTop);
-            view.OnBuyContinue();
-            host.Run("60");
-
-            Assert.Contains("!Resume", events);
-            Assert.Equal(0, user.currency);
-            Assert.Empty(host.game.GetInstance<IClimber>().climbersReachedTop);
-            Assert.EndsWith("Game", host.app.GetInstance<IUIFlow>().screenStack);
-            Assert.Equal(PhaseType.ReceivingInput, host.game.GetInstance<IGamePhases>().currentType);
-        }
-
         /// <summary>
         /// The screen as a prefab placed under the app's root view, as the scene would hold it: a
         /// ManagedView with the layout as its portrait prefab. The flow mediates it when it shows
@@ -249,16 +124,6 @@ namespace Futurama.Tests
             screen._portraitScreen = layout;
             root.attachedPrefabs[uiFlow.screens[screenId].prefabId] = screen;
             return screen;
-        }
-
-        /// <summary>
-        /// A label in the layout's tree, so the layout's copy gets its own.
-        /// </summary>
-        private static TMPro.TextMeshProUGUI Label(Component layout)
-        {
-            var label = new GameObject("Label").AddComponent<TMPro.TextMeshProUGUI>();
-            label.transform.SetParent(layout.transform, false);
-            return label;
         }
 
         private static List<string> Events(Host host)
@@ -330,76 +195,6 @@ namespace Futurama.Tests
             public void Mediate(IMediatableView view) { mediate(view); }
             public void Remove() { cleanUp(); }
             public Type GetViewType() { return GetType(); }
-        }
-
-        private class RoundEndLayout : WireableView
-        {
-            public string title;
-            public IList<ObjectiveProgress> objectives;
-
-            public string titleText { set { title = value; } }
-            public string bubbleText { set { } }
-            public string faceBookDescriptionText { set { } }
-            public void SetWorld(string world) { }
-            public void SetFacebookButtonActive(bool active) { }
-            public void SetCharacter(string name, string nameTranslation, string skin, string expression) { }
-            public void SetupCollectibles(CollectiblesProgressView.ViewData data, IAudioService audioService) { }
-            public void SetCollectiblesActive(bool active, bool lockButtons, bool visible = false) { }
-            public void AnimateProgressBarFillUp() { }
-            public void SetParticleEmitter(bool active) { }
-            public void SetAnimationBool(string property, bool value) { }
-            public void InitProgress(IList<ObjectiveProgress> progress, bool animate, bool blackholeActive = false) { }
-            public void ShowCollectibles(bool animate, float delay) { }
-        }
-
-        private class WonLayout : RoundEndLayout, IWonView
-        {
-            public event Action onNext = () => { };
-            public event Action onRetry = () => { };
-            public event Action onQuit = () => { };
-            public event Action onCollections = () => { };
-
-            public int stars = -1;
-
-            public void Next() { onNext(); }
-
-            public string nextButtonText { set { } }
-            public void SetStars(int value, bool animate) { stars = value; }
-            public void SetScore(int value, string prefixText, string thousandsSeparator, bool animate, int stars) { }
-        }
-
-        private class LostLayout : RoundEndLayout, ILostView
-        {
-            public event Action onRetry = () => { };
-            public event Action onQuit = () => { };
-            public event Action onCollections = () => { };
-
-            public void Quit() { onQuit(); }
-
-            public string buttonText { set { } }
-            public string bodyText { set { } }
-            public void InitIcons(IList<ObjectiveProgress> progress) { objectives = progress; }
-            public void SetObjectivesActive(bool active) { }
-        }
-
-        private class ExtraMovesLayout : WireableView, IExtraMovesView
-        {
-            public event Action onBuyMoves = () => { };
-            public event Action onContinue = () => { };
-            public event Action onShowOffer = () => { };
-
-            public string price;
-            public IList<ObjectiveProgress> objectives;
-
-            public void Continue() { onContinue(); }
-
-            public string buttonBuyMovesText { set { } }
-            public string buttonBuyMovesPriceText { set { price = value; } }
-            public string buttonContinueText { set { } }
-            public string descriptionText { set { } }
-            public bool offerAviable { set { } }
-            public string offerType { set { } }
-            public void Init(string titleText, string missingText, string captionText, IList<ObjectiveProgress> progress, IList<BoostType> boostTypes, bool eventActive) { objectives = progress; }
         }
 
         private class StartLayout : WireableView, IStartView
