@@ -18,6 +18,42 @@ namespace Futurama.Tests
     public class FlowTests
     {
         [Fact]
+        public void ThePauseButtonPausesTheRoundWhoseResumeGoesOnAndWhoseQuitLeavesForTheMapOrAfterAMoveForTheLostScreen()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = host.app.GetInstance<IUser>();
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            int lives = user.lives;
+            host.Run("start level 1");
+            var phases = host.game.GetInstance<IGamePhases>();
+
+            host.Run("press OnPause");
+            Assert.Equal("Game/Pause", uiFlow.screenStack);
+            Assert.Equal(PhaseType.Pausing, phases.currentType);
+            host.Run("press OnResume");
+            Assert.Equal("Game", uiFlow.screenStack);
+            Assert.Equal(PhaseType.ReceivingInput, phases.currentType);
+
+            // Before the first move, quitting costs no life and goes straight to the map.
+            host.Run("press OnPause");
+            host.Run("press OnQuit");
+            Assert.Equal("WorldMap+AppHUD", uiFlow.screenStack);
+            Assert.Equal(lives, user.lives);
+            Assert.Null(host.game);
+
+            // After a move it is a loss: the lost screen, which shows no objectives for a quit.
+            host.Run("start level 1");
+            Play.KeepRoundOpen(host);
+            var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
+            host.Run("swap " + move.origin + " " + move.target);
+            host.Run("press OnPause");
+            host.Run("press OnQuit");
+            Assert.Equal("Game/Lost", uiFlow.screenStack);
+            Assert.Equal(lives - 1, user.lives);
+            Assert.False(UnityEngine.Object.FindObjectOfType<LostView>().objectivesRoot.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void ABoostButtonWithoutBoostsShowsThePurchaseScreenAndItsCloseReturnsToTheGame()
         {
             var host = Game.Start();
