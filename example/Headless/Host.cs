@@ -101,7 +101,7 @@ namespace Headless
         /// a screen's button sends), "signal NAME [ARGS]" (the signal a screen's button sends),
         /// "start level N" (the level node on the map, counted from 1), "pregame TYPE" (a boost
         /// button on the start screen), "swap A B" (a drag on the board), "tap A", or a press of
-        /// the round's companion, boost, accept or cancel button.
+        /// the round's companion, boost, accept, cancel or info button.
         /// </summary>
         public void Run(string line)
         {
@@ -147,7 +147,7 @@ namespace Headless
                     {
                         break;
                     }
-                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, quit)");
+                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, swap A B, tap A, companion, boost TYPE, accept, cancel, info, quit)");
             }
             Settle();
         }

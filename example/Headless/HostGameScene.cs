@@ -104,7 +104,7 @@ namespace Headless
         /// </summary>
         private bool RunRoundAction(string[] words)
         {
-            if (Array.IndexOf(new[] { "companion", "boost", "accept", "cancel" }, words[0]) < 0)
+            if (Array.IndexOf(new[] { "companion", "boost", "accept", "cancel", "info" }, words[0]) < 0)
             {
                 return false;
             }
@@ -135,6 +135,14 @@ namespace Headless
                         break;
                     }
                     Press(bubble.acceptButton, "an accept button", bubble.AcceptBoost);
+                    break;
+                case "info":
+                    // The open bubble's info button.
+                    if (!bubble.speechBubbleContainer.activeInHierarchy)
+                    {
+                        throw new ArgumentException("no boost bubble is open");
+                    }
+                    bubble.ShowBoostInfo();
                     break;
                 default:
                     // The open bubble's cancel button: the companion's, else the boost's.

@@ -57,6 +57,7 @@ namespace Headless
             { "AdSpinView.jackpotPrizes", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "AdSpinWheel.wheelRota", new[] { typeof(Animation) } },
             { "AdSpinWheel.jackpotGlowAnim", new[] { typeof(UIImageLegacyAnimationWrapper) } },
+            { "BoostPurchaseView.packagePrefab", new[] { typeof(BuyBoostPackageView) } },
             { "BossBattleHUDView.comboEffectPrefab", new[] { typeof(SpriteRenderer) } },
             { "CameraShake.camTransform", new[] { typeof(Camera) } },
             { "CollectiblesProgressCardView.rarityIcons", new[] { typeof(UnityEngine.UI.Image) } },

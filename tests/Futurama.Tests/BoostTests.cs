@@ -146,12 +146,14 @@ namespace Futurama.Tests
             // Level 4 opens with an unseen comic, so it starts through the start screen; it is
             // where the drone's boost is introduced, and there it is free.
             host.Run("start level 4");
-            Assert.Contains("SuperDroneBulletBombRainbow Unlocked free | PrechargeCompanion Unlocked 2", host.Describe());
+            Assert.Contains("SuperDroneBulletBombRainbow Unlocked free | PrechargeCompanion Unlocked 2 | ColorSort Locked 0", host.Describe());
 
             host.Run("pregame SuperDroneBulletBombRainbow");
             host.Run("pregame PrechargeCompanion");
-            Assert.Contains("SuperDroneBulletBombRainbow Activated free | PrechargeCompanion Activated 1", host.Describe());
-            host.Run("event !Start");
+            // A locked boost takes no pick.
+            host.Run("pregame ColorSort");
+            Assert.Contains("SuperDroneBulletBombRainbow Activated free | PrechargeCompanion Activated 1 | ColorSort Locked 0", host.Describe());
+            host.Run("press OnStart");
 
             // Level 4 holds none of the drone's items of its own.
             var board = host.game.GetInstance<IBoard>();
@@ -207,6 +209,98 @@ namespace Futurama.Tests
 
             Assert.Equal(colors, sorted.Select(c => c.id).ToList());
             Assert.Equal(keptColor, kept.GetComponent<ItemColor>(CId.ItemColor).id);
+        }
+
+        [Fact]
+        public void TheFirstWinOfABoostsIntroductionLevelGiftsTheBoostBeforeTheWonScreenAndALaterWinDoesNot()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 2);
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            var tileClear = host.app.GetInstance<IUser>().GetBoostData(BoostType.TileClear);
+            int gift = host.app.GetInstance<IBoostsConfig>().GetConfig(BoostType.TileClear).giftAmount;
+            host.Run("start level 2");
+
+            Play.WinWithOneMove(host);
+            Assert.Equal("Game/BoostGift", Mechanic.Screen(host, "/BoostGift"));
+            Assert.Equal(gift, tileClear.amount);
+            host.Run("press OnContinue");
+            Assert.Equal("Game/Won", uiFlow.screenStack);
+
+            host.Run("press OnRetry");
+            Mechanic.Screen(host, "Game");
+            Play.WinWithOneMove(host);
+            Assert.Equal("Game/Won", Mechanic.Screen(host, "/Won"));
+            Assert.Equal(gift, tileClear.amount);
+        }
+
+        [Fact]
+        public void WithTheUnlockedPopupOnABoostsIntroductionLevelOpensOnItOnceAndItsContinueGoesOnToTheLevel()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 4);
+            host.app.GetInstance<ISettings>().showBoostUnlockedPopup = true;
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+
+            host.Run("start level 4");
+            Assert.Equal("WorldMap+AppHUD/BoostUnlocked", uiFlow.screenStack);
+            // Level 4 opens with an unseen comic, so it goes on to the start screen, whose
+            // pregame row unlocks the boost.
+            host.Run("press OnContinue");
+            Assert.EndsWith("/Start", uiFlow.screenStack);
+
+            host.Run("press OnCancel");
+            host.Run("start level 4");
+            Assert.Equal("WorldMap+AppHUD/Start", uiFlow.screenStack);
+        }
+
+        [Fact]
+        public void TheBoostBubblesInfoButtonShowsTheBoostsInfoWhoseCloseGoesBackToTheRound()
+        {
+            var host = StartLevelFour();
+            host.app.GetInstance<IUser>().GetBoostData(BoostType.TileClear).amount = 2;
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+
+            host.Run("boost TileClear");
+            host.Run("info");
+            Assert.Equal("Game/BoostInfo", uiFlow.screenStack);
+            Assert.Equal(BoostType.TileClear, host.app.GetInstance<IUIState>().boostInfo.boostType);
+
+            host.Run("press OnClose");
+            Assert.Equal("Game", uiFlow.screenStack);
+            Assert.Equal(BoostType.TileClear, host.game.GetInstance<IBoost>().type);
+        }
+
+        [Fact]
+        public void TheStartScreensBoostInfoButtonShowsThePregameBoostsWithTheLockedOnesLockedAndItsCloseGoesBack()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 4);
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            host.Run("start level 4");
+
+            host.Run("press OnShowBoostInfo");
+            Assert.Equal("WorldMap+AppHUD/Start/PreGameBoostInfo", uiFlow.screenStack);
+            // The drone's boost is unlocked at level 4, the other two later.
+            var rows = UnityEngine.Object.FindObjectOfType<PreGameBoostInfoView>().items;
+            Assert.Equal(new[] { false, true, true }, rows.Select(row => row.lockIcon.activeSelf));
+
+            host.Run("press OnClose");
+            Assert.Equal("WorldMap+AppHUD/Start", uiFlow.screenStack);
+        }
+
+        /// <summary>
+        /// The app's own start with the levels before 4 won, and level 4 played from its start
+        /// screen (it opens with an unseen comic), whose pregame row unlocks the boosts
+        /// introduced so far.
+        /// </summary>
+        internal static Headless.Host StartLevelFour()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 4);
+            host.Run("start level 4");
+            host.Run("press OnStart");
+            return host;
         }
 
         private static void Move(Headless.Host host)

@@ -1,9 +1,6 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
-using Alsanor.Strange.Mediators;
 using Headless;
 using UnityEngine;
 using Xunit;
@@ -11,9 +8,8 @@ using Xunit;
 namespace Futurama.Tests
 {
     /// <summary>
-    /// The screens the flow (configs/ui.json) shows for the events the code sends, and the ways
-    /// back their mediators send. Each screen is a ManagedView placed under a root view, so the
-    /// flow mediates it when it shows the screen.
+    /// The screens the flow (configs/ui.json) shows over a round, from the app's own start and
+    /// through their buttons, and the ways back their mediators send.
     /// </summary>
     public class FlowTests
     {
@@ -54,91 +50,30 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void ABoostButtonWithoutBoostsShowsThePurchaseScreenAndItsCloseReturnsToTheGame()
+        public void ABoostButtonWithoutBoostsOpensThePurchaseScreenWhereTooLittleCurrencyOpensTheShopAndEnoughBuysThePackage()
         {
-            var host = Game.Start();
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            var purchase = ScreenTests.Place<BoostPurchaseLayout>(host, "BoostPurchase");
-            StartLevel2WithoutBoosts(host);
-            var phases = host.game.GetInstance<IGamePhases>();
-
-            host.Run("boost TileClear");
-
-            Assert.Equal("Game/BoostPurchase", uiFlow.screenStack);
-            Assert.Equal(PhaseType.BuyBoost, phases.currentType);
-            var view = (BoostPurchaseLayout)purchase.currentView;
-            Assert.Equal(BoostType.TileClear, view.shownType);
-
-            view.onClose();
-            host.Run("30");
-
-            Assert.Equal("Game", uiFlow.screenStack);
-            Assert.Equal(PhaseType.ReceivingInput, phases.currentType);
-            var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
-            host.Run("swap " + move.origin + " " + move.target);
-            Play.Settle(host);
-            Assert.Equal(1, host.game.GetInstance<IRound>().moves);
-        }
-
-        [Fact]
-        public void APurchaseWithTooLittleCurrencyShowsTheShopWhoseCloseReturnsToTheScreenBelowAndWithEnoughBuysThePackage()
-        {
-            var host = Game.Start();
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            var purchase = ScreenTests.Place<BoostPurchaseLayout>(host, "BoostPurchase");
-            StartLevel2WithoutBoosts(host);
+            var host = BoostTests.StartLevelFour();
             var user = host.app.GetInstance<IUser>();
-            user.currency = 10;
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            var packages = host.app.GetInstance<IBoostsConfig>().GetConfig(BoostType.TileClear).packages;
+            user.currency = packages[1].price - 10;
+
             host.Run("boost TileClear");
+            Assert.Equal("Game/BoostPurchase", uiFlow.screenStack);
+            Assert.Equal(PhaseType.BuyBoost, host.game.GetInstance<IGamePhases>().currentType);
 
-            ((BoostPurchaseLayout)purchase.currentView).onPurchase(0);
-            host.Run("30");
-
+            host.Run("press OnPurchase 1");
             Assert.Equal("Game/BoostPurchase/AddCurrency", uiFlow.screenStack);
-            Assert.Equal(20, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
-
-            // The shop's close button (its mediator needs ILifeCycleService, which the headless
-            // start does not bind).
-            host.Run("event AddCurrency!Close");
-
+            Assert.Equal(10, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
+            host.Run("press CloseClicked");
             Assert.Equal("Game/BoostPurchase", uiFlow.screenStack);
-            Assert.Equal(10, user.currency);
-            Assert.Equal(0, user.GetBoostData(BoostType.TileClear).amount);
 
-            user.currency = 30;
-            ((BoostPurchaseLayout)purchase.currentView).onPurchase(0);
-            host.Run("30");
-
+            host.Run("press OnPurchase 0");
             Assert.Equal("Game", uiFlow.screenStack);
-            Assert.Equal(0, user.currency);
-            Assert.Equal(3, user.GetBoostData(BoostType.TileClear).amount);
-        }
-
-        /// <summary>
-        /// Level 2 (TileClear's introduction level) after level 1 is won, its boosts unlocked the
-        /// way the pregame boost row does, with no TileClear boosts.
-        /// </summary>
-        private static void StartLevel2WithoutBoosts(Host host)
-        {
-            var user = host.app.GetInstance<IUser>();
-            user.SetScore(0, 0, 100);
-            user.GetBoostData(BoostType.TileClear).amount = 0;
-            host.Run("start level 2");
-            host.Run("signal UnlockBoosts");
-        }
-
-        private class BoostPurchaseLayout : WireableView, IBoostPurchaseView
-        {
-            public Action onClose = () => { };
-            public Action<int> onPurchase = i => { };
-            public BoostType shownType;
-
-            event Action IBoostPurchaseView.onClose { add { onClose += value; } remove { onClose -= value; } }
-            event Action<int> IBoostPurchaseView.onPurchase { add { onPurchase += value; } remove { onPurchase -= value; } }
-            public string titleText { set { } }
-            public string captionText { set { } }
-            public BoostType type { set { shownType = value; } }
-            public void SetPackages(BoostConfig.Package[] packages, string buyText, BoostType type) { }
+            Assert.Equal(packages[1].price - 10 - packages[0].price, user.currency);
+            Assert.Equal(packages[0].amount, user.GetBoostData(BoostType.TileClear).amount);
+            // The boost bought is picked, its bubble open.
+            Assert.Equal(BoostType.TileClear, host.game.GetInstance<IBoost>().type);
         }
     }
 }
