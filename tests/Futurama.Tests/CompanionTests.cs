@@ -94,11 +94,13 @@ namespace Futurama.Tests
             var companion = host.game.GetInstance<ICompanion>();
             companion.currentColor = ColorId.Color4;
             int cell = PressCompanion(host).First();
+            // The button's bubble gives a colour no goal needs up for the goal's.
+            Assert.Equal(ColorId.Color0, companion.currentColor);
             var before = Play.Colors(board);
 
             var colors = TapAndWatch(host, cell, () => Play.Colors(board));
 
-            Assert.Equal(before.Select(c => c == before[cell] ? ColorId.Color4 : c), colors);
+            Assert.Equal(before.Select(c => c == before[cell] ? ColorId.Color0 : c), colors);
             // The next colour comes from the level's only colour goal.
             Assert.Equal(ColorId.Color0, companion.currentColor);
             Assert.Equal(CompanionState.Cooldown, companion.state);
@@ -227,18 +229,14 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// What the companion button does (CompanionMediator.OnActivating); the start has no
-        /// companion button. Returns the targets the companion marks.
+        /// The companion button of the scene's view. Returns the targets the companion marks.
         /// </summary>
         private static List<int> PressCompanion(Host host)
         {
-            var companion = host.game.GetInstance<ICompanion>();
-            Assert.Equal(CompanionState.Ready, companion.state);
-            companion.state = CompanionState.Activated;
-            host.game.GetInstance<IGamePhases>().Enter(PhaseType.ActivatingCompanion);
+            host.Run("companion");
+            Assert.Equal(CompanionState.Activated, host.game.GetInstance<ICompanion>().state);
             var targets = new List<int>();
             host.game.GetInstance<GetCompanionTargetsSignal>().Dispatch(targets);
-            host.game.GetInstance<MarkTargetsSignal>().Dispatch(targets);
             return targets;
         }
 

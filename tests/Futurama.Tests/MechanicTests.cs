@@ -246,15 +246,13 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// Charges the companion and does what its button does (CompanionMediator.OnActivating);
-        /// the start has no companion button. The next tap on the board uses it.
+        /// Charges the companion and presses its button on the scene's view. The next tap on the
+        /// board uses it.
         /// </summary>
         public static void PressCompanion(Host host)
         {
-            var companion = host.game.GetInstance<ICompanion>();
-            companion.ChargeToFull();
-            companion.state = CompanionState.Activated;
-            host.game.GetInstance<IGamePhases>().Enter(PhaseType.ActivatingCompanion);
+            host.game.GetInstance<ICompanion>().ChargeToFull();
+            host.Run("companion");
         }
 
         /// <summary>

@@ -37,6 +37,28 @@ namespace Futurama.Tests
             Assert.Null(levels.GetLevelFromConfig(levels.currentWorldId, "no_such_level"));
         }
 
+        [Fact]
+        public void TheGameHUDShowsTheRoundsMovesAndAfterRepeatedSwapsWithoutAMatchTheHintMessage()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 3);
+            host.Run("start level 3");
+            var hud = UnityEngine.Object.FindObjectOfType<GameHUDView>();
+            Assert.Equal("20", hud.movesLabel.text);
+            Play.ColorWithoutMoves(host.game.GetInstance<IBoard>());
+            string hint = host.app.GetInstance<ILocalizationService>().GetText(LocalizationKey.HINT_MATCH_CORRECT_AMOUNT);
+            int before = host.app.GetInstance<ISettings>().progressive.current.illegalMovesBeforeShowingHint;
+
+            for (int i = 0; i < before; i++)
+            {
+                Assert.NotEqual(hint, hud.gameMessageLabel.text);
+                host.Run("swap 22 29");
+            }
+
+            Assert.Equal(hint, hud.gameMessageLabel.text);
+            Assert.Equal("20", hud.movesLabel.text);
+        }
+
         private static ItemTypeId TypeAt(IBoard board, int x, int y)
         {
             Entity item = board.GetItemAt(LayerId.Items, y * board.width + x);
