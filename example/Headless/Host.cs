@@ -102,7 +102,7 @@ namespace Headless
         /// "start level N" (the level node on the map, counted from 1), "pregame TYPE" (a boost
         /// button on the start screen), "player ID [NAME]" (the phone's platform account signs in
         /// another player), "swap A B" (a drag on the board), "tap A", a press of the round's
-        /// companion, boost, accept or cancel button, "background", "resume", "open URL",
+        /// companion, boost, accept, cancel or info button, "background", "resume", "open URL",
         /// "wait SECONDS" or "quit".
         /// </summary>
         public void Run(string line)
@@ -172,7 +172,7 @@ namespace Headless
                     {
                         break;
                     }
-                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, player ID [NAME], swap A B, tap A, companion, boost TYPE, accept, cancel, background, resume, open URL, wait SECONDS, quit)");
+                    throw new ArgumentException("unknown action: " + line + " (N, press NAME [N], event NAME, signal NAME [ARGS], start level N, pregame TYPE, player ID [NAME], swap A B, tap A, companion, boost TYPE, accept, cancel, info, background, resume, open URL, wait SECONDS, quit)");
             }
             Settle();
         }
