@@ -41,6 +41,8 @@ namespace Headless
         /// </summary>
         private static readonly Dictionary<string, IList> Entries = new Dictionary<string, IList>
         {
+            { "AdSpinWheel.prizeIcons", new[] { 0, 1, 2, 3 } },
+            { "AdSpinWheel.prizeLabels", new[] { 0, 1, 2, 3 } },
             { "BoostsView.boostButtons", new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap } },
             { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
             { "BoostButtonView.stateSetups", Enum.GetValues(typeof(BoostButtonView.State)) },
@@ -69,6 +71,7 @@ namespace Headless
             { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
             { "HighscoreView.itemViewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
             { "JackpotProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
+            { "JackpotProgressView.jackpotProgressItemPrefab", new[] { typeof(JackpotProgressItem) } },
             { "MetaMapCharacter.character", new[] { typeof(UnityEngine.UI.Outline) } },
             { "MetaMapLevelContainer.friendPrefab", new[] { typeof(MetaMapFriendView) } },
             { "MetaMapView.worldPrefab", new[] { typeof(MetaMapWorldView) } },

@@ -3,16 +3,14 @@ using System.Collections.Generic;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using FyberPlugin;
-using TMPro;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Futurama.Tests
 {
     /// <summary>
-    /// Video ad rewards through the Fyber stand-in, the ad wheel's recharge, the diamond wheel's
-    /// reward, interstitials and crosslinking. The ad stand-ins report no ad unless a test sets
+    /// Video ad rewards through the Fyber stand-in, the ad wheel and the diamond wheel spun on
+    /// their screen, interstitials and crosslinking. The ad stand-ins report no ad unless a test sets
     /// one; each test that sets one clears it again.
     /// </summary>
     public class AdsAndWheelsTests : IDisposable
@@ -25,47 +23,27 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void AWatchedVideoAdGrantsItsLivesUpToTheMaximum()
+        public void TheAddLivesScreenHidesItsVideoWithNoAdAndAWatchedAdGrantsItsLivesUpToTheMaximum()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
             int maxLives = host.app.GetInstance<ILives>().maxLives;
             user.lives = maxLives - 2;
+            user.nextLifeAt = Alsanor.ThreadSafe.Time.EpochTime() + 600;
+            VirtualCurrencyRequester.testCurrencyResponse = new VirtualCurrencyResponse { CurrencyId = "lives", DeltaOfCoins = 3 };
+
+            host.Run("press OnAddLives");
+            Assert.False(Object.FindObjectOfType<AddLivesView>().watchVideoContainer.activeSelf);
+            host.Run("press OnWatchVideo");
+            Assert.Equal(maxLives - 2, user.lives);
+
+            host.Run("press OnClose");
             RewardedVideoRequester.testAdAvailable = true;
-            VirtualCurrencyRequester.testCurrencyResponse = new VirtualCurrencyResponse { CurrencyId = "lives", DeltaOfCoins = 1 };
-
-            var videoAds = host.app.GetInstance<IVideoAdsService>();
-            videoAds.Refresh();
-            Assert.Equal(VideoAdsService.State.OffersAvailable, videoAds.GetState());
-            WatchForLives(host, videoAds);
-
-            Assert.Equal(maxLives - 1, user.lives);
-            Assert.Equal(VideoAdsService.State.AwardedCurrency, videoAds.GetState());
-
-            // The next ad grants past the maximum only up to it.
-            VirtualCurrencyRequester.testCurrencyResponse.DeltaOfCoins = 3;
-            videoAds.Refresh();
-            WatchForLives(host, videoAds);
+            host.Run("press OnAddLives");
+            Assert.True(Object.FindObjectOfType<AddLivesView>().watchVideoContainer.activeSelf);
+            host.Run("press OnWatchVideo");
 
             Assert.Equal(maxLives, user.lives);
-        }
-
-        [Fact]
-        public void WithNoAdAvailableWatchingGrantsNothing()
-        {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            user.lives = 1;
-            VirtualCurrencyRequester.testCurrencyResponse = new VirtualCurrencyResponse { CurrencyId = "lives", DeltaOfCoins = 1 };
-            var videoAds = host.app.GetInstance<IVideoAdsService>();
-            var status = new ReturnValue<GetAdSpinStatus.Status>();
-
-            host.app.GetInstance<GetAdSpinStatusSignal>().Dispatch(status);
-            WatchForLives(host, videoAds);
-
-            Assert.Equal(VideoAdsService.State.OffersUnavailable, videoAds.GetState());
-            Assert.Equal(GetAdSpinStatus.Status.AdsUnavailable, status.value);
-            Assert.Equal(1, user.lives);
         }
 
         [Fact]
@@ -81,21 +59,29 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void TheAdWheelCannotBeSpunAgainBeforeItsRechargeTime()
+        public void TheAdWheelSpunAfterAnAdPaysAPrizeOfItsWheelAndOpensLockedUntilItsRechargeTime()
         {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            var settings = host.app.GetInstance<ISettings>();
             RewardedVideoRequester.testAdAvailable = true;
-            host.app.GetInstance<IVideoAdsService>().Refresh();
-            Assert.Equal(GetAdSpinStatus.Status.AdsAvailable, AdSpinStatus(host));
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 5);
+            var user = host.app.GetInstance<IUser>();
+            var rewards = new List<HandleVideoAdsReward.Reward>();
+            host.app.GetInstance<HandleVideoAdsRewardSignal>().AddListener(rewards.Add);
+            host.Run("event !AdSpin");
 
-            // A spin sets the next one at now plus the recharge time.
-            user.nextAdSpinAt = Alsanor.ThreadSafe.Time.EpochTime() + settings.adSpin.rechargeTimeSeconds;
+            host.Run("press OnSpinButtonPressed");
+            host.Run("300");
+
+            var prize = Assert.Single(rewards);
+            Assert.Contains(host.app.GetInstance<ISettings>().adSpin.GetPrizeList(user), p => p.type == prize.name && p.quantity == prize.amount);
+            Assert.Equal(1, user.numberOfAdSpins);
+
+            host.Run("press OnClose");
+            host.Run("60");
+            host.Run("event !AdSpin");
+
             Assert.Equal(GetAdSpinStatus.Status.Timer, AdSpinStatus(host));
-
-            user.nextAdSpinAt = Alsanor.ThreadSafe.Time.EpochTime() - 1;
-            Assert.Equal(GetAdSpinStatus.Status.AdsAvailable, AdSpinStatus(host));
+            Assert.False(Object.FindObjectOfType<SpinWindowView>().adView.spinButton.enabled);
         }
 
         [Fact]
@@ -115,30 +101,30 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void TheDiamondWheelsSpinButtonWithTooLittleCurrencySendsTheShopForTheShortfallAndSpendsNothing()
+        public void TheDiamondWheelSpinSpendsItsPriceForAPrizeAndWithTooLittleCurrencySendsTheShopForTheShortfall()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 7);
             var user = host.app.GetInstance<IUser>();
-            var settings = host.app.GetInstance<ISettings>();
-            var unlock = LevelDataProvider.CalculateWorldLevelPair(settings.diamondWheel.unlockedAtGlobalLevel);
-            user.SetScore(unlock.world, unlock.level, 100);
-            user.currency = settings.diamondWheel.spinPrice - 1;
-            int lives = user.lives;
-            var events = new List<string>();
-            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
-            SpinWindowScreen window = null;
-            TestUIRoot.Install(host, "Prefabs/UI/AdSpin", () => window = SpinWindowScreen.New(settings.diamondWheel.prizes.Count));
+            int price = host.app.GetInstance<ISettings>().diamondWheel.spinPrice;
+            user.currency = price + 5;
+            var rewards = new List<HandleDiamondSpinReward.Reward>();
+            host.app.GetInstance<HandleDiamondSpinRewardSignal>().AddListener(rewards.Add);
             host.Run("event !AdSpin");
-            Assert.Equal("AdSpin", host.app.GetInstance<IUIFlow>().screenStack);
 
-            window.diamondView.OnSpinButtonPressed();
-            host.Run("60");
+            host.Run("press OnSpinButtonPressed");
+            host.Run("300");
 
-            Assert.Contains("!OutOfCurrency", events);
-            Assert.Equal(1, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
-            Assert.Equal(settings.diamondWheel.spinPrice - 1, user.currency);
-            Assert.Equal(lives, user.lives);
-            Assert.Equal(0, user.numberOfDiamondSpins);
+            Assert.Equal(5, user.currency);
+            Assert.Single(rewards);
+            Assert.Equal(1, user.numberOfDiamondSpins);
+
+            host.Run("press OnSpinButtonPressed");
+
+            Assert.Equal("AdSpin/AddCurrency", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal(price - 5, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
+            Assert.Equal(5, user.currency);
+            Assert.Equal(1, user.numberOfDiamondSpins);
         }
 
         [Fact]
@@ -201,15 +187,6 @@ namespace Futurama.Tests
             Assert.True(crosslinking.contentAvailable);
         }
 
-        /// <summary>
-        /// What the add-lives screen's watch button does: show the ad, and grant its amount as lives.
-        /// </summary>
-        private static void WatchForLives(Headless.Host host, IVideoAdsService videoAds)
-        {
-            var handleReward = host.app.GetInstance<HandleVideoAdsRewardSignal>();
-            videoAds.ShowAd((rewardId, amount) => handleReward.Dispatch(new HandleVideoAdsReward.Reward { name = RewardId.Lives, amount = amount }));
-        }
-
         private static GetAdSpinStatus.Status AdSpinStatus(Headless.Host host)
         {
             var status = new ReturnValue<GetAdSpinStatus.Status>();
@@ -247,70 +224,6 @@ namespace Futurama.Tests
             bool ITrackingService.playerIsPayer
             {
                 get { return true; }
-            }
-        }
-
-        /// <summary>
-        /// The prize-wheel window with its diamond wheel shown: the real DiamondWheelView, with the
-        /// parts its prefab would hold as blank objects.
-        /// </summary>
-        private class SpinWindowScreen : WireableView, ISpinWindowView
-        {
-            public AdSpinView adView { get { return null; } }
-            public DiamondWheelView diamondView { get; private set; }
-            public ISpinView currentWheel { get { return diamondView; } }
-
-            public void ToggleActiveWheel(bool animate) { }
-
-            public void ShowDiamondWheel()
-            {
-                diamondView.Show(true);
-            }
-
-            public static SpinWindowScreen New(int prizes)
-            {
-                var wheel = Part<AdSpinWheel>();
-                wheel.wheelRota = new GameObject("wheelRota");
-                wheel.spinButton = new GameObject("spinButton");
-                wheel.prizeIcons = new GameObject[prizes];
-                wheel.prizeLabels = Array.ConvertAll(new int[prizes], i => Part<TextMeshProUGUI>());
-                var item = Part<JackpotProgressItem>();
-                item.fillContainer = Part<Image>().gameObject;
-                item.backgroundContainer = new GameObject("background");
-                var jackpot = Part<JackpotProgressView>();
-                jackpot.jackpotProgressItemPrefab = item.gameObject;
-                jackpot.jackpotProgressContainer = new GameObject("container");
-
-                var view = Part<DiamondWheelView>();
-                view.wheel = wheel;
-                view.jackpotProgressView = jackpot;
-                view.jackpotPrizes = new List<GameObject>();
-                view.timerWheel = new GameObject("timerWheel");
-                view.headLineLightsAnim = Part<Animation>();
-                view.spinButton = Part<Image>().gameObject.AddComponent<Button>();
-                view.speechbubble = (RectTransform)new GameObject("speechbubble").transform;
-                view.speechbubbleArrow = (RectTransform)new GameObject("speechbubbleArrow").transform;
-                view.unlimitedLivesMinutesLabels = new TextMeshProUGUI[0];
-                view.timerWheelLabel = view.spinButtonLabel = view.devilLabel = view.titleLabel = view.titleAdditionLabel =
-                    view.buttonLabel = view.spinPriceLabel = view.jackpotRewardQuantityLabel = Part<TextMeshProUGUI>();
-                foreach (var part in new Component[] { wheel, jackpot, view })
-                {
-                    part.gameObject.SetActive(true);
-                }
-
-                var window = TestUIRoot.NewLayout<SpinWindowScreen>();
-                window.diamondView = view;
-                return window;
-            }
-
-            /// <summary>
-            /// A component on an object of its own, not yet awake.
-            /// </summary>
-            private static T Part<T>() where T : Component
-            {
-                var holder = new GameObject(typeof(T).Name);
-                holder.SetActive(false);
-                return holder.AddComponent<T>();
             }
         }
     }
