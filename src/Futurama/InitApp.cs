@@ -46,6 +46,12 @@ namespace Alsanor.Futurama
 		[Inject]
 		public ISettings settings { get; set; }
 
+		[Inject]
+		public IPaymentService paymentService { get; set; }
+
+		[Inject]
+		public IPricing pricing { get; set; }
+
 		public override void Execute()
 		{
 			Log.Info("INIT : STARTING APP ...");
@@ -62,6 +68,8 @@ namespace Alsanor.Futurama
 			cdnContentService.Init(true, cdnConfig.startDelaySeconds, cdnConfig.directoriesToSync);
 			videoAdsService.Init(settings.videoAdsDeviceBlacklist);
 			videoAdsService.Refresh();
+			// The store's products, whose prices the shop and the offers show.
+			paymentService.RequestProductInfo(pricing.productInfos);
 
 			initManagedViews.Dispatch();
 			mediateView.Dispatch(view);

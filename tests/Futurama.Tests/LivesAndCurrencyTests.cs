@@ -7,6 +7,7 @@ using Alsanor.Services.InAppPurchase;
 using Alsanor.Services.Payment;
 using Headless;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Futurama.Tests
 {
@@ -55,90 +56,169 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void BuyingLivesWithEnoughCurrencyFillsThem()
+        public void AtNoLivesTheAddLivesScreenSellsAFullRefillForItsPrice()
         {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = OutOfLives(host);
+            int currency = user.currency;
+
+            host.Run("press OnAddLives");
+            Assert.True(Object.FindObjectOfType<AddLivesView>().buyLivesContainer.activeSelf);
+            host.Run("press OnBuyLives");
+
+            Assert.Equal(host.app.GetInstance<ILives>().maxLives, user.lives);
+            Assert.Equal(currency - host.app.GetInstance<IPricing>().livesRefillPrice, user.currency);
+            Assert.Equal("WorldMap+AppHUD", Stack(host));
+        }
+
+        [Fact]
+        public void WithTooLittleCurrencyTheRefillOpensTheShopForTheShortfallAndBuysOnceAPackageIsPaid()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = OutOfLives(host);
+            user.currency = 10;
             int price = host.app.GetInstance<IPricing>().livesRefillPrice;
-            Play.LoseARound(host, 1);
-            user.currency = price + 10;
-            bool bought = false;
 
-            host.app.GetInstance<BuyLivesSignal>().Dispatch(() => bought = true);
+            host.Run("press OnAddLives");
+            host.Run("press OnBuyLives");
 
-            Assert.True(bought);
-            Assert.Equal(5, user.lives);
-            Assert.Equal(10, user.currency);
+            Assert.Equal("WorldMap+AppHUD/AddLives/AddCurrency", Stack(host));
+            Assert.Equal(price - 10, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
+            Assert.Equal(0, user.lives);
+
+            // The first package, 100, paid.
+            Paid(() => host.Run("press OnBuyButtonClicked 1"));
+            Assert.EndsWith("/PurchaseSuccessful", Stack(host));
+            host.Run("press OnClose");
+
+            Assert.Equal(host.app.GetInstance<ILives>().maxLives, user.lives);
+            Assert.Equal(10 + 100 - price, user.currency);
+            Assert.Equal("WorldMap+AppHUD", Stack(host));
         }
 
         [Fact]
-        public void BuyingLivesWithTooLittleCurrencyOpensTheShopAndRechecksAfterAPurchase()
+        public void AskingFriendsLogsInFirstThenSendsTheRequestsFromTheFriendsScreen()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
+            OutOfLives(host);
+            host.Run("press OnAddLives");
+
+            host.Run("press OnAskFriends");
+
+            Assert.Equal(FacebookState.LoggedIn, host.app.GetInstance<IFacebookService>().state);
+            Assert.DoesNotContain("MFS", Stack(host));
+
+            // The login's reward popup, then the button again.
+            host.Run("press OnClose");
+            host.Run("press OnAskFriends");
+            Assert.Equal("WorldMap+AppHUD/AddLives/MFS", Stack(host));
+            host.Run("press OnSend");
+
+            Assert.Equal("WorldMap+AppHUD/AddLives", Stack(host));
+        }
+
+        [Fact]
+        public void AShopPackageGoesToTheStoreWhichAnswersNotPaidSoTheFailedScreenShowsAndNothingIsGranted()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
-            var events = new List<string>();
-            host.app.GetInstance<ManagedViewEventSignal>().AddListener(e => events.Add(e));
-            Play.LoseARound(host, 1);
-            bool bought = false;
+            int currency = user.currency;
 
-            host.app.GetInstance<BuyLivesSignal>().Dispatch(() => bought = true);
+            host.Run("press OnAddCurrency");
+            host.Run("press OnBuyButtonClicked 2");
 
-            Assert.Contains("!OutOfCurrency", events);
-            Assert.False(bought);
-            Assert.Equal(4, user.lives);
-            Assert.Equal(0, user.currency);
+            Assert.Equal("WorldMap+AppHUD/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
+            Assert.Equal(currency, user.currency);
 
-            // The shop sells currency, then reports the purchase.
-            Pay(host, "currency_small");
-            host.app.GetInstance<IUIState>().addCurrency.onPurchaseFinished(true);
-
-            Assert.True(bought);
-            Assert.Equal(5, user.lives);
-            Assert.Equal(100 - host.app.GetInstance<IPricing>().livesRefillPrice, user.currency);
+            host.Run("press OnClose");
+            Assert.Equal("WorldMap+AppHUD", Stack(host));
         }
 
         [Fact]
-        public void AStorePurchaseGrantsNothingWhileTheStoreAnswersNotPaid()
+        public void APaidShopPackageWhoseReceiptFailsTheCheckGrantsNothing()
         {
-            var host = Game.Start();
-            var results = ListenToPurchases(host);
-
-            Buy(host, "currency_small");
-
-            Assert.Equal(new[] { PaymentService.PurchaseResult.Failed }, results);
-            Assert.Equal(0, host.app.GetInstance<IUser>().currency);
-        }
-
-        [Fact]
-        public void AStorePurchaseGrantsItsPackageWhenPaid()
-        {
-            var host = Game.Start();
-            var results = ListenToPurchases(host);
-
-            Pay(host, "currency_medium");
-
-            Assert.Equal(new[] { PaymentService.PurchaseResult.Success }, results);
-            Assert.Equal(550 + 50, host.app.GetInstance<IUser>().currency);
-        }
-
-        [Fact]
-        public void APaidPurchaseWhoseReceiptFailsTheCheckGrantsNothing()
-        {
-            var host = Game.Start();
-            var results = ListenToPurchases(host);
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = host.app.GetInstance<IUser>();
+            int currency = user.currency;
+            host.Run("press OnAddCurrency");
 
             AlsanorPurchasing.testPurchaseResult = true;
             try
             {
-                Buy(host, "currency_small");
+                host.Run("press OnBuyButtonClicked 1");
             }
             finally
             {
                 AlsanorPurchasing.testPurchaseResult = false;
             }
 
-            Assert.Equal(new[] { PaymentService.PurchaseResult.Failed }, results);
-            Assert.Equal(0, host.app.GetInstance<IUser>().currency);
+            Assert.EndsWith("/PurchaseFailed", Stack(host));
+            Assert.Equal(currency, user.currency);
+        }
+
+        [Fact]
+        public void TheOfferScreenSellsTheOffersPackageOnceWhenPaid()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 2);
+            host.Run("signal UpdateOffers");
+            var user = host.app.GetInstance<IUser>();
+            int currency = user.currency;
+
+            host.Run("event !ShowOffer");
+            Paid(() => host.Run("press OnPurchase"));
+
+            Assert.EndsWith("/Offer/PurchaseInProgress/PurchaseSuccessful", Stack(host));
+            Assert.Equal(currency + 150, user.currency);
+            host.Run("press OnClose");
+            Assert.Equal("WorldMap+AppHUD", Stack(host));
+            Assert.False(host.app.GetInstance<IOffers>().offerAvailable);
+        }
+
+        [Fact]
+        public void TheStarterPackShowsOnTheStartAfterItsUnlockLevelAndGrantsItsContentWhenPaid()
+        {
+            string data = Game.NewDataFolder();
+            var first = Game.StartFull(data);
+            Game.Reach(first, 6);
+            first.app.GetInstance<SaveUserSignal>().Dispatch(true);
+            first.Frames(10);
+
+            var host = Game.StartFull(data);
+            var user = host.app.GetInstance<IUser>();
+            int currency = user.currency;
+            int tileClears = user.GetBoostData(BoostType.TileClear).amount;
+            Assert.Equal("WorldMap+AppHUD/StarterPack", Stack(host));
+
+            Paid(() => host.Run("press OnPurchase"));
+
+            Assert.True(user.hasBoughtStarterPack);
+            Assert.Equal(currency + 200, user.currency);
+            Assert.Equal(tileClears + 3, user.GetBoostData(BoostType.TileClear).amount);
+            Assert.True(user.IsUnlimitedLivesActive());
+        }
+
+        [Fact]
+        public void DailyBucksBoughtAfterLevelFourAreClaimedFromTheShopOnceADay()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 4);
+            Play.WinLevel(host, 4);
+            host.Run("press OnNext");
+            Assert.Equal("DailyBucksPopup", Stack(host));
+            var user = host.app.GetInstance<IUser>();
+
+            Paid(() => host.Run("press OnBuy"));
+            host.Run("press OnClose");
+            Assert.EndsWith("/AddCurrency", Stack(host));
+            int currency = user.currency;
+            // The subscription's row comes after the offer's.
+            host.Run("press OnBuyButtonClicked 2");
+            Assert.EndsWith("/DailyBucksClaim", Stack(host));
+            host.Run("press OnClaim");
+            host.Run("press OnClaim");
+
+            Assert.Equal(currency + host.app.GetInstance<IPricing>().dailyBucksPack.bucksAmount, user.currency);
         }
 
         [Fact]
@@ -178,34 +258,35 @@ namespace Futurama.Tests
             return package == null ? null : package.id;
         }
 
-        private static List<PaymentService.PurchaseResult> ListenToPurchases(Host host)
+        private static IUser OutOfLives(Host host)
         {
-            var results = new List<PaymentService.PurchaseResult>();
-            host.app.GetInstance<PurchaseFinishedSignal>().AddListener((result, productId) => results.Add(result));
-            return results;
+            var user = host.app.GetInstance<IUser>();
+            user.lives = 0;
+            user.nextLifeAt = Now() + 600;
+            return user;
         }
 
-        // What the store screen does: loads the products, then buys one.
-        private static void Buy(Host host, string productId)
-        {
-            var payment = host.app.GetInstance<IPaymentService>();
-            payment.RequestProductInfo(host.app.GetInstance<IPricing>().productInfos);
-            payment.Buy(productId);
-        }
-
-        private static void Pay(Host host, string productId)
+        /// <summary>
+        /// The store pays, and the receipt passes its check, for the presses the action makes.
+        /// </summary>
+        private static void Paid(Action presses)
         {
             AlsanorPurchasing.testPurchaseResult = true;
             PaymentValidation.testValidationResult = PaymentValidationResult.Success;
             try
             {
-                Buy(host, productId);
+                presses();
             }
             finally
             {
                 AlsanorPurchasing.testPurchaseResult = false;
                 PaymentValidation.testValidationResult = PaymentValidationResult.Failure;
             }
+        }
+
+        private static string Stack(Host host)
+        {
+            return host.app.GetInstance<IUIFlow>().screenStack;
         }
 
         private static int Now()

@@ -79,6 +79,7 @@ namespace Tacticsoft
             {
                 TableViewCell cell = dataSource.GetCellForIndexInTableView(this, i);
                 cell.transform.SetParent(transform, false);
+                cell.transform.SetAsLastSibling();
                 cell.gameObject.SetActive(true);
                 _cells.Add(cell);
             }
