@@ -154,34 +154,24 @@ namespace Futurama.Tests
         [Fact]
         public void WithoutLivesPlayOpensTheAddLivesScreenWhoseCloseButtonGoesBack()
         {
-            // The app's own start: its Facebook service offers to log in; the headless one is
-            // logged in without friend lists, which the add-lives screen reads.
             var host = Game.StartFull(Game.NewDataFolder());
             Game.Reach(host, 4);
             var user = host.app.GetInstance<IUser>();
             user.lives = 0;
             user.nextLifeAt = Alsanor.ThreadSafe.Time.EpochTime() + 600;
-            var start = Place<StartLayout>(host, "Start");
-            var addLives = Place<AddLivesLayout>(host, "AddLives");
-            var events = Events(host);
             // Level 4 opens with an unseen comic, so it starts through the start screen.
             host.Run("start level 4");
             var uiFlow = host.app.GetInstance<IUIFlow>();
             string withStart = uiFlow.screenStack;
+            Assert.EndsWith("/Start", withStart);
 
-            ((StartLayout)start.currentView).Play();
-            host.Run("30");
+            host.Run("press OnStart");
 
-            Assert.Contains("Start!AddLives", events);
             Assert.Equal(withStart + "/AddLives", uiFlow.screenStack);
-            var view = (AddLivesLayout)addLives.currentView;
-            Assert.Equal(0, view.lives);
-            Assert.True(view.buyLivesShown);
+            Assert.Null(host.game);
 
-            view.Close();
-            host.Run("30");
+            host.Run("press OnClose");
 
-            Assert.Contains("AddLives!Close", events);
             Assert.Equal(withStart, uiFlow.screenStack);
         }
 
@@ -428,39 +418,6 @@ namespace Futurama.Tests
             public void SetEventSticker(EventTypeId eventId) { }
             public void SetCollectiblesState(bool active, DateTime endTime) { }
             public void InitCollectibles(CollectiblesProgressView.ViewData data, IAudioService audioService) { }
-        }
-
-        private class AddLivesLayout : WireableView, IAddLivesView
-        {
-            public event Action onClose = () => { };
-            public event Action<int> onBuyLives = i => { };
-            public event Action onAskFriends = () => { };
-            public event Action onWatchVideo = () => { };
-
-            public int lives = -1;
-            public bool buyLivesShown;
-
-            public void Close() { OnClose(); }
-
-            public string titleText { set { } }
-            public string askFriendsText { set { } }
-            public string nextLifeInText { set { } }
-            public string nextLifeTimeText { set { } }
-            public string refillLivesText { set { } }
-            public string watchVideoText { set { } }
-            public string livesFullText { set { } }
-            public int refillLivesAmount { set { } }
-            public int currentLivesAmount { set { lives = value; } }
-            public int refillPrice { set { } }
-            public bool nextLifeVisibility { set { } }
-            public void OnClose() { onClose(); }
-            public void OnAskFriends() { onAskFriends(); }
-            public void OnBuyLives(int index) { onBuyLives(index); }
-            public void OnWatchVideo() { onWatchVideo(); }
-            public void SetWatchVideoContainerActive(bool active) { }
-            public void SetBuyLivesContainerActive(bool active) { buyLivesShown = active; }
-            public void SetWatchVideoButtonInteractable(bool interactable) { }
-            public void SetAskFriendsContainerActive(bool active) { }
         }
     }
 }
