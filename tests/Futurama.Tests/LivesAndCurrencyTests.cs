@@ -130,6 +130,9 @@ namespace Futurama.Tests
             Assert.Equal("WorldMap+AppHUD/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
             Assert.Equal(currency, user.currency);
 
+            // The retry ends the failed purchase and starts it again.
+            host.Run("press OnRetry");
+            Assert.Equal("WorldMap+AppHUD/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
             host.Run("press OnClose");
             Assert.Equal("WorldMap+AppHUD", Stack(host));
         }
