@@ -43,6 +43,8 @@ namespace Headless
         /// </summary>
         private static readonly Dictionary<string, IList> Entries = new Dictionary<string, IList>
         {
+            { "AdSpinWheel.prizeIcons", new[] { 0, 1, 2, 3 } },
+            { "AdSpinWheel.prizeLabels", new[] { 0, 1, 2, 3 } },
             { "BoostsView.boostButtons", new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap } },
             { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
             { "SidebarView.contentPrefabs", new[] { "Prefabs/UI/Sidebar/Settings", "Prefabs/UI/Sidebar/Inbox" } },
@@ -76,6 +78,7 @@ namespace Headless
             { "HighscoreView.itemViewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
             { "InboxView.facebookLoginButton", new[] { typeof(FacebookConnectButtonView) } },
             { "JackpotProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
+            { "JackpotProgressView.jackpotProgressItemPrefab", new[] { typeof(JackpotProgressItem) } },
             { "MetaMapCharacter.character", new[] { typeof(UnityEngine.UI.Outline) } },
             { "MetaMapLevelContainer.friendPrefab", new[] { typeof(MetaMapFriendView) } },
             { "MetaMapView.worldPrefab", new[] { typeof(MetaMapWorldView) } },
