@@ -178,13 +178,14 @@ namespace Headless
         }
 
         /// <summary>
-        /// Lets an action play out: some frames, then, during a round, until the board waits for
-        /// input again (or a round that ends never does).
+        /// Lets an action play out: some frames, then, during a round, until the round's
+        /// objectives banner has gone and the board waits for input again (or a round that ends
+        /// never does).
         /// </summary>
         private void Settle()
         {
             Frames(SettleFrames);
-            for (int i = 0; i < MaxSettleFrames && game != null && game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput; i++)
+            for (int i = 0; i < MaxSettleFrames && game != null && (game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput || _app.GetInstance<IUIFlow>().screenStack.EndsWith("/ObjectivesBanner")); i++)
             {
                 Frames(1);
             }

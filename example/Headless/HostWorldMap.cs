@@ -56,6 +56,12 @@ namespace Headless
                 {
                     throw new ArgumentException("the world map shows levels " + LevelDataProvider.CalculateGlobalLevelIndex(world, 0) + " to " + LevelDataProvider.CalculateGlobalLevelIndex(world, map.positionForLevel.Length - 1));
                 }
+                if (map.draggingLocked)
+                {
+                    // The ship is on a flight of the map's own; it takes drags once it lands.
+                    Frames(SettleFrames);
+                    continue;
+                }
                 float target = level.world == world ? map.positionForLevel[level.level] : level.world > world ? map.endPosition : map.startPosition;
                 if (level.world == world && Math.Abs(map.position - target) < 0.001f)
                 {
@@ -64,8 +70,13 @@ namespace Headless
                 float before = map.position;
                 var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(0f, map.position < target ? -DragStep : DragStep) };
                 ExecuteEvents.Execute<IBeginDragHandler>(map.gameObject, drag, (h, d) => h.OnBeginDrag((PointerEventData)d));
-                ExecuteEvents.Execute<IDragHandler>(map.gameObject, drag, (h, d) => h.OnDrag((PointerEventData)d));
-                Frames(1);
+                // A drag over two frames, as a finger moves: the map picks the node it leads to
+                // from where the first frame took the ship.
+                for (int frame = 0; frame < 2; frame++)
+                {
+                    ExecuteEvents.Execute<IDragHandler>(map.gameObject, drag, (h, d) => h.OnDrag((PointerEventData)d));
+                    Frames(1);
+                }
                 ExecuteEvents.Execute<IEndDragHandler>(map.gameObject, drag, (h, d) => h.OnEndDrag((PointerEventData)d));
                 Frames(SettleFrames);
                 if (Math.Abs(map.position - before) < 0.0001f && levels.currentWorldIndex == world)

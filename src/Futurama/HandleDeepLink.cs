@@ -30,7 +30,7 @@ namespace Alsanor.Futurama
 
 		public override void Execute()
 		{
-			// The code is the link's last part: "futurama://ABC" gives "ABC". Each code is applied
+			// The code is the link's last part: "app://ABC" gives "ABC". Each code is applied
 			// once, so a link that is still there on the return from background grants nothing.
 			string deepLink = GetDeepLink();
 			Settings.DeepLinks.Entry entry = settings.deepLinks.GetEntry(deepLink.Substring(deepLink.LastIndexOf('/') + 1));

@@ -66,7 +66,7 @@ namespace Futurama.Tests
 
             Assert.Equal(host.app.GetInstance<ILives>().maxLives, user.lives);
             Assert.Equal(currency - host.app.GetInstance<IPricing>().livesRefillPrice, user.currency);
-            Assert.Equal("WorldMap+AppHUD", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", Stack(host));
         }
 
         [Fact]
@@ -80,7 +80,7 @@ namespace Futurama.Tests
             host.Run("press OnAddLives");
             host.Run("press OnBuyLives");
 
-            Assert.Equal("WorldMap+AppHUD/AddLives/AddCurrency", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddLives/AddCurrency", Stack(host));
             Assert.Equal(price - 10, host.app.GetInstance<IUIState>().addCurrency.amountCurrencyRequired);
             Assert.Equal(0, user.lives);
 
@@ -91,7 +91,7 @@ namespace Futurama.Tests
 
             Assert.Equal(host.app.GetInstance<ILives>().maxLives, user.lives);
             Assert.Equal(10 + 100 - price, user.currency);
-            Assert.Equal("WorldMap+AppHUD", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", Stack(host));
         }
 
         [Fact]
@@ -109,10 +109,10 @@ namespace Futurama.Tests
             // The login's reward popup, then the button again.
             host.Run("press OnClose");
             host.Run("press OnAskFriends");
-            Assert.Equal("WorldMap+AppHUD/AddLives/MFS", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddLives/MFS", Stack(host));
             host.Run("press OnSend");
 
-            Assert.Equal("WorldMap+AppHUD/AddLives", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddLives", Stack(host));
         }
 
         [Fact]
@@ -125,14 +125,14 @@ namespace Futurama.Tests
             host.Run("press OnAddCurrency");
             host.Run("press OnBuyButtonClicked 2");
 
-            Assert.Equal("WorldMap+AppHUD/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
             Assert.Equal(currency, user.currency);
 
             // The retry ends the failed purchase and starts it again.
             host.Run("press OnRetry");
-            Assert.Equal("WorldMap+AppHUD/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
             host.Run("press OnClose");
-            Assert.Equal("WorldMap+AppHUD", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", Stack(host));
         }
 
         [Fact]
@@ -172,7 +172,7 @@ namespace Futurama.Tests
             Assert.EndsWith("/Offer/PurchaseInProgress/PurchaseSuccessful", Stack(host));
             Assert.Equal(currency + 150, user.currency);
             host.Run("press OnClose");
-            Assert.Equal("WorldMap+AppHUD", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", Stack(host));
             Assert.False(host.app.GetInstance<IOffers>().offerAvailable);
         }
 
@@ -189,7 +189,7 @@ namespace Futurama.Tests
             var user = host.app.GetInstance<IUser>();
             int currency = user.currency;
             int tileClears = user.GetBoostData(BoostType.TileClear).amount;
-            Assert.Equal("WorldMap+AppHUD/StarterPack", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/StarterPack", Stack(host));
 
             Paid(() => host.Run("press OnPurchase"));
 

@@ -258,10 +258,10 @@ namespace Futurama.Tests
             var user = host.app.GetInstance<IUser>();
             int currency = user.currency;
 
-            host.Run("open futurama://bucks50");
+            host.Run("open app://bucks50");
             Assert.Equal(currency + 50, user.currency);
 
-            host.Run("open futurama://bucks50");
+            host.Run("open app://bucks50");
             Assert.Equal(currency + 50, user.currency);
         }
 
