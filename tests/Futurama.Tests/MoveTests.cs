@@ -171,6 +171,11 @@ namespace Futurama.Tests
                 // A level with an unseen comic opens on the start screen, whose Play starts it.
                 host.Run("press OnStart");
             }
+            // The objectives banner may still be up while the game loads.
+            for (int i = 0; i < 10 && !host.game.GetInstance<IHint>().suggestedMoves.Any(m => m.resultingCombos.Count > 0); i++)
+            {
+                host.Run("30");
+            }
             var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
             var board = host.game.GetInstance<IBoard>();
             int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
