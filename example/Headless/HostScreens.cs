@@ -7,6 +7,7 @@ using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using Alsanor.Strange.Mediators;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using TMPro;
 
 namespace Headless
@@ -44,7 +45,16 @@ namespace Headless
                     continue;
                 }
                 var method = Handlers(pressed[0].GetType()).First(h => h.Name == name);
-                if (method.GetParameters().Length == 1)
+                if (method.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType == typeof(PointerEventData))
+                {
+                    // A press of the pointer on the view: N presses in a row, a frame apart.
+                    for (int i = 0; i < number; i++)
+                    {
+                        method.Invoke(pressed[0], new object[] { new PointerEventData(EventSystem.current) });
+                        Frames(1);
+                    }
+                }
+                else if (method.GetParameters().Length == 1)
                 {
                     method.Invoke(pressed[0], new object[] { number });
                 }
@@ -62,12 +72,13 @@ namespace Headless
         }
 
         /// <summary>
-        /// A view's button handlers: its public methods that take nothing, or a button's number.
+        /// A view's button handlers: its public methods that take nothing, a button's number, or
+        /// the pointer's press on the view (OnPointerUp).
         /// </summary>
         private static IEnumerable<MethodInfo> Handlers(Type type)
         {
             return type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.ReturnType == typeof(void) && m.DeclaringType.Assembly == typeof(AppView).Assembly && !m.IsSpecialName
-                && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(int))
+                && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && (m.GetParameters()[0].ParameterType == typeof(int) || m.Name == "OnPointerUp"))
                 && (m.Name.StartsWith("On") || m.Name.EndsWith("Clicked") || m.Name.EndsWith("Pressed")));
         }
 

@@ -49,8 +49,9 @@ namespace Headless
 
         /// <summary>
         /// The components a part carries besides its field's type, where the views' code looks
-        /// them up on it (on the part, or on the copy of a prefab it instantiates); a part whose
-        /// name says it is a button also carries a button's image and Button.
+        /// them up on it (on the part, or on the copy of a prefab it instantiates; keyed by the
+        /// class alone, on a view's own object); a part whose name says it is a button also
+        /// carries a button's image and Button.
         /// </summary>
         private static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
         {
@@ -64,6 +65,7 @@ namespace Headless
             { "CollectiblesProgressView.cardReward", new[] { typeof(CollectiblesProgressCardView), typeof(ParticleSystem) } },
             { "CollectiblesProgressView.collectiblesProgressItemPrefab", new[] { typeof(CollectiblesProgressItem) } },
             { "CollectionsView.collectionOverviewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
+            { "ComicView", new[] { typeof(UnityEngine.UI.GraphicRaycaster) } },
             { "ComicView.navigationItemPrefab", new[] { typeof(ComicNavigationItem) } },
             { "ExtraMovesView.boostViewPrefab", new[] { typeof(ExtraMovesBoostView) } },
             { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
@@ -78,6 +80,9 @@ namespace Headless
             { "SpeechBubbleGenerator.pointerPrefabs", new[] { typeof(BoneAndSlotFollower) } },
             { "SpeechBubbleGenerator.speechBubblePrefab", new[] { typeof(BoneAndSlotFollower), typeof(ComicLocalizerV1) } },
             { "StartView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
+            { "StoryBookComicEntry.previewComicList", new[] { typeof(TMPro.TextMeshProUGUI) } },
+            { "StoryBookView.chapterPrefab", new[] { typeof(TMPro.TextMeshProUGUI) } },
+            { "StoryBookView.storyBookEntryPrefab", new[] { typeof(StoryBookComicEntry) } },
             { "WorldMapNode.particlePrefab", new[] { typeof(ParticleSystem) } },
             { "WorldMapNode.userPicPrefab", new[] { typeof(WorldMapNodeUserPic) } },
             { "WorldMapSetup.cameraPrefab", new[] { typeof(Camera) } },
@@ -99,6 +104,13 @@ namespace Headless
             if (path == "Prefabs/Game/TouchCollider")
             {
                 return Asset(typeof(TouchIndex));
+            }
+            if (path.StartsWith("Comics/"))
+            {
+                // A bundled comic is a Spine animation, a step per numbered animation.
+                var comic = Asset(typeof(SkeletonAnimation));
+                comic.GetComponent<SkeletonAnimation>().skeletonDataAsset.skeletonJSON = new TextAsset("{ \"animations\": { \"00\": {}, \"01\": {}, \"02\": {}, \"03\": {} } }");
+                return comic;
             }
             Type view = path.StartsWith(ScreenPath) ? ViewClass(path.Substring(ScreenPath.Length) + "View") : null;
             if (view == null)
@@ -183,6 +195,11 @@ namespace Headless
         private static Component Build(GameObject owner, Type type, List<Type> path)
         {
             var component = owner.AddComponent(type);
+            Type[] carried;
+            if (Carries.TryGetValue(type.Name, out carried))
+            {
+                Array.ForEach(carried, extra => owner.AddComponent(extra));
+            }
             path.Add(type);
             Fill(component, type, owner, path);
             AddParts(owner, type, path);

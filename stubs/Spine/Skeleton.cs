@@ -1,6 +1,7 @@
 // Stand-in for spine-csharp's Skeleton, SkeletonData, Bone, Slot, Animation, Event and ExposedList (Spine runtime): blank skeleton data, as the art is missing.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Spine
 {
@@ -44,14 +45,18 @@ namespace Spine
         }
     }
 
-    // Blank data: no bones and no animations until someone fills the lists.
+    // Blank data: no bones, and the animations an export names ("animations": { "00": {} }), each a second long.
     public class SkeletonData
     {
         public ExposedList<Animation> animations = new ExposedList<Animation>();
         private readonly ExposedList<BoneData> _bones = new ExposedList<BoneData>();
 
-        internal SkeletonData()
+        internal SkeletonData(string json)
         {
+            var exported = json.Length == 0 ? null : Newtonsoft.Json.Linq.JObject.Parse(json)["animations"] as Newtonsoft.Json.Linq.JObject;
+            var names = exported == null ? new List<string>() : exported.Properties().Select(p => p.Name).ToList();
+            animations.Items = names.Select(name => new Animation(name, 1f)).ToArray();
+            animations.Count = names.Count;
         }
 
         public ExposedList<Animation> Animations

@@ -1,14 +1,28 @@
-// Stand-in for spine-unity's SkeletonRenderer, SkeletonAnimation and SkeletonDataAsset (Spine runtime for Unity): in the global namespace, as in the spine-unity version most of src was written for; the skeleton data is blank.
+// Stand-in for spine-unity's SkeletonRenderer, SkeletonAnimation and SkeletonDataAsset (Spine runtime for Unity): in the global namespace, as in the spine-unity version most of src was written for; the skeleton data holds the exported animations' names only.
 using UnityEngine;
 
 public class SkeletonDataAsset : ScriptableObject
 {
     public float scale = 0.01f;
+    public TextAsset skeletonJSON;
 
-    // The art is missing: every asset holds blank data.
-    internal readonly Spine.SkeletonData skeletonData = new Spine.SkeletonData();
+    private Spine.SkeletonData _skeletonData;
+
+    // The art is missing: an asset holds the animations its export names, or none.
+    internal Spine.SkeletonData skeletonData
+    {
+        get
+        {
+            if (_skeletonData == null)
+            {
+                _skeletonData = new Spine.SkeletonData(skeletonJSON == null ? string.Empty : skeletonJSON.text);
+            }
+            return _skeletonData;
+        }
+    }
 }
 
+[RequireComponent(typeof(MeshRenderer))]
 public class SkeletonRenderer : MonoBehaviour
 {
     public delegate void SkeletonRendererDelegate(SkeletonRenderer skeletonRenderer);

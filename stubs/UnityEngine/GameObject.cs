@@ -366,6 +366,17 @@ namespace UnityEngine
                 }
                 return copy;
             }
+            // A serialized list is copied as an array is.
+            System.Collections.IList list = value as System.Collections.IList;
+            if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                System.Collections.IList copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in list)
+                {
+                    copy.Add(CopyValue(item, counterparts));
+                }
+                return copy;
+            }
             if (value != null && !(value is Delegate) && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && value.GetType().Assembly != typeof(object).Assembly)
             {
                 object copy = Activator.CreateInstance(value.GetType(), true);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using Alsanor.Strange.Mediators;
@@ -9,54 +10,87 @@ using Xunit;
 namespace Futurama.Tests
 {
     /// <summary>
-    /// Comics before and after a level (configs/worlds.json: level 4 of world 0 has both) and the
-    /// story book screen. Headless views create no screens, so the comic screen's own part (playing
-    /// the comic, setting its seen marker, then calling uiState.comic.callback) is done here as
-    /// ComicMediator does it.
+    /// Comics from the app's own start (configs/worlds.json: level 4 of world 0 has one before and
+    /// one after; a comic's placeholder has four steps, a tap each): the start screen's comic, the
+    /// story book, and the reader detection's question whether to hide the story.
     /// </summary>
     public class ComicTests
     {
         private const int ComicLevel = 3;
 
+        /// <summary>
+        /// The round, with its objectives banner until the game has loaded.
+        /// </summary>
+        private static readonly string[] RoundScreens = { "Game/ObjectivesBanner", "Game" };
+
         [Fact]
-        public void ALevelWithAnUnseenComicStartsThroughTheComicAndOnceSeenLoadsTheGameDirectly()
+        public void PlayOnTheStartScreenShowsTheUnseenComicWhichMarksItselfSeenAndStartsTheRound()
         {
-            var host = Game.Start();
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            var user = host.app.GetInstance<IUser>();
+            string data = Game.NewDataFolder();
+            var host = Game.StartFull(data);
+            Game.Reach(host, 4);
             Comic comic = World(host).GetComic(ComicLevel, Comic.DisplayTime.LevelStart);
-
             host.Run("start level 4");
+            Assert.Equal("WorldMap+AppHUD/Start", Stack(host));
 
-            Assert.Equal("AppHUD/Start", uiFlow.screenStack);
-            Assert.Null(host.game);
+            host.Run("press OnStart");
+            Assert.Equal("Game/Comic", Stack(host));
+            // A tap a step, at a reader's pace; the tap after the last step ends it.
+            for (int i = 0; i < 4; i++)
+            {
+                host.Run("press OnPointerUp");
+            }
 
-            user.progressMarkers.Add(0, comic);
-            host.Run("start level 4");
-
-            Assert.NotNull(host.game);
-            Assert.StartsWith("Game", uiFlow.screenStack);
+            Assert.Contains(Stack(host), RoundScreens);
+            Assert.True(host.app.GetInstance<IUser>().progressMarkers.IsSet(0, comic));
+            Assert.True(host.app.GetInstance<IUser>().hasStoryEnabled);
+            // Once seen, the level's node starts the round without it.
+            var next = Game.StartFull(data);
+            next.Run("start level 4");
+            Assert.Contains(Stack(next), RoundScreens);
         }
 
         [Fact]
-        public void AWonLevelWithAnUnseenComicShowsItAndTheComicsEndGoesOnWithTheRoundEnd()
+        public void TheStoryBookListsTheComicsOfTheLevelsReachedPlaysOneAndRefusesALockedOne()
         {
-            var host = Game.Start();
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            var uiState = host.app.GetInstance<IUIState>();
-            StartComicLevelWithItsStartComicSeen(host);
+            var host = Game.StartFull(Game.NewDataFolder());
+            // The event the map's story book button sends.
+            host.Run("event !StoryBook");
+            Assert.Equal("StoryBook", Stack(host));
+            Assert.False(Entry(0).unlockedEntry.activeSelf);
+            host.Run("press OnPressed 1");
+            Assert.Equal("StoryBook", Stack(host));
+            host.Run("press OnClosePressed");
+            Assert.Equal("WorldMap+AppHUD", Stack(host));
 
-            host.app.GetInstance<IGame>().wonBannerFinished = true;
-            host.Run("signal DecideWhatToDoAfterLastHurrah");
+            Game.Reach(host, 5);
+            host.Run("event !StoryBook");
+            Assert.True(Entry(0).unlockedEntry.activeSelf);
+            host.Run("press OnPressed 1");
+            Assert.Equal("StoryBook/Comic", Stack(host));
+            host.Run("press OnSkip");
 
-            Assert.Equal("Game/Comic", uiFlow.screenStack);
-            Assert.Same(World(host).GetComic(ComicLevel, Comic.DisplayTime.LevelWon), uiState.comic.comicData);
-            Assert.Equal(UIState.Comic.Source.Game, uiState.comic.source);
+            Assert.Equal("StoryBook", Stack(host));
+        }
 
-            uiState.comic.callback();
-            host.Run("1");
+        [Fact]
+        public void TappingThroughAComicFastAsksToHideTheStoryAndHidingItQuitsTheComicIntoTheRound()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = host.app.GetInstance<IUser>();
+            Game.Reach(host, 4);
+            host.Run("start level 4");
+            host.Run("press OnStart");
 
-            Assert.Equal("Game/BoostGift", uiFlow.screenStack);
+            // Three taps a frame apart.
+            host.Run("press OnPointerUp 3");
+            Assert.Equal("Game/Comic/DisableStory", Stack(host));
+            host.Run("press OnDisableStory");
+
+            Assert.Contains(Stack(host), RoundScreens);
+            Assert.False(user.hasStoryEnabled);
+            Assert.True(user.progressMarkers.IsSet("DisStoryPop"));
+            Assert.True(user.progressMarkers.IsSet(0, World(host).GetComic(ComicLevel, Comic.DisplayTime.LevelStart)));
         }
 
         [Fact]
@@ -66,7 +100,8 @@ namespace Futurama.Tests
             var uiFlow = host.app.GetInstance<IUIFlow>();
             var events = new List<string>();
             host.app.GetInstance<ManagedViewEventSignal>().AddListener(e => events.Add(e));
-            StartComicLevelWithItsStartComicSeen(host);
+            host.app.GetInstance<IUser>().progressMarkers.Add(0, World(host).GetComic(ComicLevel, Comic.DisplayTime.LevelStart));
+            host.Run("start level 4");
             host.app.GetInstance<IUser>().hasStoryEnabled = false;
 
             host.app.GetInstance<IGame>().wonBannerFinished = true;
@@ -76,74 +111,22 @@ namespace Futurama.Tests
             Assert.Equal("Game/BoostGift", uiFlow.screenStack);
         }
 
-        [Fact]
-        public void TheStoryBookOpensFromTheMapAndClosesBackToIt()
-        {
-            var host = Game.Start();
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            host.Run("event !ShowWorldMap");
-            string map = uiFlow.screenStack;
-
-            host.Run("event !StoryBook");
-            Assert.Equal("StoryBook", uiFlow.screenStack);
-
-            host.Run("event !Close");
-            Assert.Equal(map, uiFlow.screenStack);
-        }
-
-        [Fact]
-        public void TheStoryBookListsAComicLockedUntilItsLevelIsPlayedThenToPlay()
-        {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            StoryBookScreen book = null;
-            TestUIRoot.Install(host, "Prefabs/UI/StoryBook", () => book = TestUIRoot.NewLayout<StoryBookScreen>());
-            host.Run("event !ShowWorldMap");
-
-            host.Run("event !StoryBook");
-            Assert.Equal(StoryBookComicEntry.StoryBookComicEntryState.Locked, book.comics.Find(c => c.comicId == 0).state);
-            host.Run("event !Close");
-
-            // Levels 1 to 4 played, so the comic of level 4 has been seen.
-            for (int level = 0; level <= ComicLevel; level++)
-            {
-                user.SetScore(0, level, 100);
-            }
-            host.Run("event !StoryBook");
-
-            var seen = book.comics.Find(c => c.comicId == 0);
-            Assert.Equal(StoryBookComicEntry.StoryBookComicEntryState.Play, seen.state);
-            Assert.Equal(0, seen.worldId);
-        }
-
         private static World World(Headless.Host host)
         {
             return host.app.GetInstance<IWorldConfig>().worlds[0];
         }
 
-        private static void StartComicLevelWithItsStartComicSeen(Headless.Host host)
+        private static string Stack(Headless.Host host)
         {
-            host.app.GetInstance<IUser>().progressMarkers.Add(0, World(host).GetComic(ComicLevel, Comic.DisplayTime.LevelStart));
-            host.Run("start level 4");
+            return host.app.GetInstance<IUIFlow>().screenStack;
         }
 
         /// <summary>
-        /// The story book's part the player sees: the list of comics the mediator gives it.
+        /// The story book's entry of world 0's comic.
         /// </summary>
-        private class StoryBookScreen : WireableView, IStoryBookView
+        private static StoryBookComicEntry Entry(int comicId)
         {
-            public event Action<int, int> onEntryPressed = (w, c) => { };
-            public event Action onClosePressed = () => { };
-
-            public List<StoryBookComicData> comics;
-
-            public string titleText { set { } }
-            public void SetEntryState(int worldId, int comicId, StoryBookComicEntry.StoryBookComicEntryState state) { }
-
-            public void Init(List<StoryBookComicData> comics, List<string> chapters, int worldStart = 0, int comicStart = 0)
-            {
-                this.comics = comics;
-            }
+            return UnityEngine.Object.FindObjectsOfType<StoryBookComicEntry>().First(e => e.worldId == 0 && e.comicId == comicId);
         }
     }
 

@@ -168,8 +168,10 @@ namespace Futurama.Tests
             host.Run("start level " + number);
             if (host.app.GetInstance<IUIFlow>().screenStack.EndsWith("/Start"))
             {
-                // A level with an unseen comic opens on the start screen, whose Play starts it.
+                // A level with an unseen comic opens on the start screen, whose Play shows the
+                // comic; skipping it starts the round.
                 host.Run("press OnStart");
+                host.Run("press OnSkip");
             }
             // The objectives banner may still be up while the game loads.
             for (int i = 0; i < 10 && !host.game.GetInstance<IHint>().suggestedMoves.Any(m => m.resultingCombos.Count > 0); i++)
@@ -188,8 +190,8 @@ namespace Futurama.Tests
             host.Run("swap " + match.move.origin + " " + match.move.target);
             for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Won"); i++)
             {
-                // A first win may gift a boost before the won screen.
-                host.Run(uiFlow.screenStack.EndsWith("/BoostGift") ? "event BoostGift!Continue" : "30");
+                // A first win may show the level's comic or gift a boost before the won screen.
+                host.Run(uiFlow.screenStack.EndsWith("/Comic") ? "press OnSkip" : uiFlow.screenStack.EndsWith("/BoostGift") ? "event BoostGift!Continue" : "30");
             }
             Assert.EndsWith("/Won", uiFlow.screenStack);
         }
