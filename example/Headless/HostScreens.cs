@@ -60,7 +60,8 @@ namespace Headless
                 }
                 else if (number <= pressed.Count)
                 {
-                    method.Invoke(pressed[number - 1], null);
+                    // Parts of different views may share a handler's name.
+                    Handlers(pressed[number - 1].GetType()).First(h => h.Name == name).Invoke(pressed[number - 1], null);
                 }
                 else
                 {

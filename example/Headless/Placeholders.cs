@@ -44,6 +44,8 @@ namespace Headless
             { "BoostsView.boostButtons", new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap } },
             { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
             { "BoostButtonView.stateSetups", Enum.GetValues(typeof(BoostButtonView.State)) },
+            { "CardSmallView.lockedRarityColors", Enum.GetValues(typeof(Collection.Card.Tier)) },
+            { "CardSmallView.rarityColors", Enum.GetValues(typeof(Collection.Card.Tier)) },
             { "TutorialUIView.bubbleSetups", Enum.GetValues(typeof(TutorialStep.Speaker)) }
         };
 
@@ -55,11 +57,16 @@ namespace Headless
         /// </summary>
         private static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
         {
+            { "AddCardsView.cardOfferViewPrefab", new[] { typeof(CardOfferView) } },
+            { "AddCardsView.itemViewPrefab", new[] { typeof(CardPackView) } },
             { "AdSpinView.jackpotPrizes", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "AdSpinWheel.wheelRota", new[] { typeof(Animation) } },
             { "AdSpinWheel.jackpotGlowAnim", new[] { typeof(UIImageLegacyAnimationWrapper) } },
             { "BossBattleHUDView.comboEffectPrefab", new[] { typeof(SpriteRenderer) } },
             { "CameraShake.camTransform", new[] { typeof(Camera) } },
+            { "CardDetailsView.cardPrefab", new[] { typeof(CardView) } },
+            { "ClaimCardsView.cardPrefab", new[] { typeof(CardView) } },
+            { "ClaimCardsView.collectionOverviewPrefab", new[] { typeof(CollectionOverview) } },
             { "CollectiblesProgressCardView.rarityIcons", new[] { typeof(UnityEngine.UI.Image) } },
             { "CollectiblesProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "CollectiblesProgressView.cardReward", new[] { typeof(CollectiblesProgressCardView), typeof(ParticleSystem) } },
@@ -68,6 +75,7 @@ namespace Headless
             { "ComicView", new[] { typeof(UnityEngine.UI.GraphicRaycaster) } },
             { "ComicView.navigationItemPrefab", new[] { typeof(ComicNavigationItem) } },
             { "ExtraMovesView.boostViewPrefab", new[] { typeof(ExtraMovesBoostView) } },
+            { "GameObjectPool.prefab", new[] { typeof(CardSmallView), typeof(CollectionRewardView) } },
             { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
             { "HighscoreView.itemViewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
             { "JackpotProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
@@ -104,6 +112,11 @@ namespace Headless
             if (path == "Prefabs/Game/TouchCollider")
             {
                 return Asset(typeof(TouchIndex));
+            }
+            if (path.StartsWith(ScreenPath + "Collections/"))
+            {
+                // A card pack opens with its animation.
+                return Asset(typeof(Animation));
             }
             if (path.StartsWith("Comics/"))
             {

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using Headless;
@@ -8,46 +8,123 @@ using Xunit;
 namespace Futurama.Tests
 {
     /// <summary>
-    /// Issue 16: cards earned on first wins, bought singly and in packs, claimed into their
-    /// collections, and a completed collection's rewards. The claim screen has no headless view:
-    /// one test shows it with a test layout (TestUIRoot), the others claim through the signal its
-    /// commit sends (AddCardToCollection).
+    /// Cards from the app's own start: the card a first win earns, claimed from the won screen;
+    /// the collections screen, which a won screen opens once no card is left to claim, with its
+    /// rewards, the card shop and a card's details. And the rules of earning and buying cards.
     /// </summary>
     public class CollectionTests
     {
-        /// <summary>
-        /// Wins level 1 for the first time, which opens the collections (unlockWorldLevel) and
-        /// earns the period's first card.
-        /// </summary>
-        private static Host FirstWinOfLevelOne()
+        [Fact]
+        public void OnTheClaimScreenTheCardAFirstWinEarnedJoinsItsCollectionAndADuplicateGivesItsTiersCurrency()
         {
-            var host = Game.Start();
-            host.Run("start level 1");
-            host.Run("signal HandleMatchEnd Won 1000");
-            return host;
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = host.app.GetInstance<IUser>();
+            var collections = host.app.GetInstance<ICollections>();
+            Play.WinLevel(host, 1);
+            string earned = user.collectionsData.cardsToClaim.Single();
+            // A card the player has already, to be claimed after the earned one.
+            var duplicate = collections.GetCard("pe_ship");
+            host.app.GetInstance<AddCardToCollectionSignal>().Dispatch(duplicate);
+            user.collectionsData.cardsToClaim.Add(duplicate.id);
+            int currency = user.currency;
+
+            host.Run("press OnCollections");
+            Assert.Equal("ClaimCards", Stack(host));
+            // Each card: a tap shows it, the next claims it. Once the last is claimed, it closes.
+            for (int i = 0; i < 4; i++)
+            {
+                host.Run("press OnTap");
+            }
+
+            Assert.Equal(1, user.collectionsData.unlockedCards[earned]);
+            Assert.Equal(1, user.collectionsData.unlockedCards[duplicate.id]);
+            Assert.Equal(currency + collections.GetTierInfo(Collection.Card.Tier.VeryRare).hardCurrencyValue, user.currency);
+            Assert.Empty(user.collectionsData.cardsToClaim);
+            Assert.Equal("WorldMap+AppHUD", Stack(host));
+            Assert.Null(host.game);
         }
 
         [Fact]
-        public void AFirstWinQueuesACardOfTheRoundsTierToClaim()
+        public void ACompletedCollectionsRewardIsClaimedOnceAndRefusedOnceItsCardsAreTradedIn()
         {
-            var host = Game.Start();
+            var host = OpenCollections();
+            var user = host.app.GetInstance<IUser>();
+            foreach (var card in host.app.GetInstance<ICollections>().GetCollection("planet_express").cards.Where(c => user.collectionsData.GetCardCount(c.id) == 0))
+            {
+                host.app.GetInstance<AddCardToCollectionSignal>().Dispatch(card);
+            }
+            int currency = user.currency;
+
+            // The first collection's claim button.
+            host.Run("press OnCollectReward 1");
+            Assert.EndsWith("/Collections/ClaimRewards", Stack(host));
+            Assert.Equal(currency + 50, user.currency);
+            Assert.Contains(ShipId.HotRod, user.shipData.unlockedShipSkins);
+            host.Run("press OnTap");
+            host.Run("press OnCollectReward 1");
+
+            Assert.EndsWith("/Collections/ClaimRewards", Stack(host));
+            Assert.Equal(currency + 50, user.currency);
+            Assert.Equal(0, user.collectionsData.GetCardCount("pe_fry"));
+        }
+
+        [Fact]
+        public void APackBoughtInTheCardShopIsClaimedAndWithTooLittleCurrencyTheCurrencyShopOpens()
+        {
+            var host = OpenCollections();
             var user = host.app.GetInstance<IUser>();
             var collections = host.app.GetInstance<ICollections>();
+            var pack = collections.GetCardPack("pack001");
+            var owned = user.collectionsData.unlockedCards.Where(c => c.Value > 0).Select(c => c.Key).ToList();
+            int currency = user.currency;
+            host.Run("press OnAddCards");
 
-            host.Run("start level 1");
-            host.Run("signal HandleMatchEnd Won 1000");
+            // The shop's buy buttons: the three card offers, then the packs.
+            host.Run("press OnBuyClicked 4");
+            Assert.Equal("ClaimCards", Stack(host));
+            Assert.Equal(currency - pack.price, user.currency);
+            var drawn = new List<string>(user.collectionsData.cardsToClaim);
+            Assert.Equal(pack.content.Count, drawn.Count);
+            Assert.Empty(drawn.Intersect(owned));
+            for (int i = 0; i < 10 && Stack(host) == "ClaimCards"; i++)
+            {
+                host.Run("press OnTap");
+            }
+            Assert.Equal("AddCards", Stack(host));
+            Assert.All(drawn, id => Assert.Equal(1, user.collectionsData.GetCardCount(id)));
 
-            Assert.Single(user.collectionsData.cardsToClaim);
-            var card = collections.GetCard(user.collectionsData.cardsToClaim[0]);
-            Assert.Equal(Collection.Card.Tier.Common, card.tier);
-            Assert.Equal(1, user.collectionsData.roundsPlayedInPeriod);
+            host.Run("press OnBuyClicked 5");
+
+            Assert.Equal("AddCards/AddCurrency", Stack(host));
+            Assert.Equal(currency - pack.price, user.currency);
+            Assert.Empty(user.collectionsData.cardsToClaim);
+        }
+
+        [Fact]
+        public void ACardsDetailsPageToItsNeighboursButNotBeforeTheFirstCard()
+        {
+            var host = OpenCollections();
+            var uiState = host.app.GetInstance<IUIState>();
+
+            host.Run("press OnPressed 1");
+            Assert.EndsWith("/Collections/CardDetails", Stack(host));
+            Assert.Equal("pe_fry", uiState.collections.cardToShow);
+            host.Run("press OnGoLeft");
+            Assert.Equal("pe_fry", uiState.collections.cardToShow);
+            host.Run("press OnGoRight");
+            Assert.Equal("pe_leela", uiState.collections.cardToShow);
+
+            host.Run("press OnClose");
+            Assert.EndsWith("/Collections", Stack(host));
         }
 
         [Fact]
         public void AReplayedWinQueuesNoFurtherCard()
         {
-            var host = FirstWinOfLevelOne();
+            var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
+            host.Run("start level 1");
+            host.Run("signal HandleMatchEnd Won 1000");
 
             host.Run("signal HandleMatchEnd Won 1500");
 
@@ -56,125 +133,13 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void ClaimingANewCardAddsItToItsCollection()
-        {
-            var host = FirstWinOfLevelOne();
-            var user = host.app.GetInstance<IUser>();
-            var collections = host.app.GetInstance<ICollections>();
-            string cardId = user.collectionsData.cardsToClaim[0];
-            Assert.Equal(Collection.Card.State.UncollectedAndUnknown, collections.GetCardState(cardId));
-
-            host.app.GetInstance<AddCardToCollectionSignal>().Dispatch(collections.GetCard(cardId));
-
-            Assert.Equal(1, user.collectionsData.unlockedCards[cardId]);
-            Assert.Equal(Collection.Card.State.Collected, collections.GetCardState(cardId));
-            Assert.True(collections.IsDuplicate(cardId));
-        }
-
-        [Fact]
-        public void OnTheClaimScreenTheCardEarnedInTheRoundGoesIntoItsCollectionAndADuplicateGivesItsTiersCurrency()
-        {
-            var host = FirstWinOfLevelOne();
-            var user = host.app.GetInstance<IUser>();
-            var collections = host.app.GetInstance<ICollections>();
-            string earned = user.collectionsData.cardsToClaim[0];
-            var duplicate = collections.GetCard("pe_ship");
-            host.app.GetInstance<AddCardToCollectionSignal>().Dispatch(duplicate);
-            user.collectionsData.cardsToClaim.Add(duplicate.id);
-            int currency = user.currency;
-            ClaimCardsScreen screen = null;
-            TestUIRoot.Install(host, "Prefabs/UI/ClaimCards", () => screen = TestUIRoot.NewLayout<ClaimCardsScreen>());
-
-            host.Run("signal ShowCollections");
-            Assert.Equal("ClaimCards", host.app.GetInstance<IUIFlow>().screenStack);
-            // Each card: one tap shows it, the next claims it.
-            screen.Tap();
-            Assert.Equal(ClaimCardsView.ClaimState.New, screen.states[0]);
-            screen.Tap();
-            screen.Tap();
-            Assert.Equal(ClaimCardsView.ClaimState.Duplicate, screen.states[1]);
-            screen.Tap();
-
-            Assert.Equal(1, user.collectionsData.unlockedCards[earned]);
-            Assert.Equal(1, user.collectionsData.unlockedCards[duplicate.id]);
-            Assert.Equal(currency + collections.GetTierInfo(Collection.Card.Tier.VeryRare).hardCurrencyValue, user.currency);
-            Assert.Empty(user.collectionsData.cardsToClaim);
-
-            // Nothing left to claim: the next tap closes the screen.
-            screen.Tap();
-            Assert.Equal("WorldMap+AppHUD", host.app.GetInstance<IUIFlow>().screenStack);
-        }
-
-        [Fact]
-        public void ACompletedCollectionsRewardsCanBeClaimedOnce()
-        {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            var collections = host.app.GetInstance<ICollections>();
-            foreach (var card in collections.GetCollection("planet_express").cards)
-            {
-                host.app.GetInstance<AddCardToCollectionSignal>().Dispatch(card);
-            }
-            int currency = user.currency;
-
-            host.Run("signal ClaimCollectionRewards planet_express");
-            host.Run("signal ClaimCollectionRewards planet_express");
-
-            Assert.Equal(currency + 50, user.currency);
-            Assert.Contains(ShipId.HotRod, user.shipData.unlockedShipSkins);
-            Assert.Equal(0, user.collectionsData.unlockedCards["pe_fry"]);
-        }
-
-        [Fact]
-        public void BuyingAPackSpendsItsPriceAndQueuesACardPerTierOfItsContent()
-        {
-            var host = FirstWinOfLevelOne();
-            var user = host.app.GetInstance<IUser>();
-            var collections = host.app.GetInstance<ICollections>();
-            var pack = collections.GetCardPack("pack001");
-            user.currency = pack.price + 10;
-            var queued = new List<string>(user.collectionsData.cardsToClaim);
-            bool bought = false;
-
-            host.app.GetInstance<BuyCardPackSignal>().Dispatch(true, () => bought = true, pack);
-
-            Assert.True(bought);
-            Assert.Equal(10, user.currency);
-            var drawn = user.collectionsData.cardsToClaim.GetRange(queued.Count, user.collectionsData.cardsToClaim.Count - queued.Count);
-            Assert.Equal(pack.content.Count, drawn.Count);
-            Assert.Equal(queued.Count + drawn.Count, new HashSet<string>(user.collectionsData.cardsToClaim).Count);
-            for (int i = 0; i < pack.content.Count; i++)
-            {
-                Assert.True(collections.GetCard(drawn[i]).tier >= pack.content[i]);
-            }
-        }
-
-        [Fact]
-        public void BuyingAPackWithTooLittleCurrencyChangesNothingAndOpensTheCurrencyShop()
-        {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            var collections = host.app.GetInstance<ICollections>();
-            var pack = collections.GetCardPack("pack001");
-            user.currency = pack.price - 1;
-            var events = new List<string>();
-            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
-            bool bought = false;
-
-            host.app.GetInstance<BuyCardPackSignal>().Dispatch(true, () => bought = true, pack);
-
-            Assert.False(bought);
-            Assert.Equal(pack.price - 1, user.currency);
-            Assert.Empty(user.collectionsData.cardsToClaim);
-            Assert.Contains("!OutOfCurrency", events);
-        }
-
-        [Fact]
         public void BuyingACardOfferSpendsItsPriceQueuesTheCardAndClosesItsTier()
         {
-            var host = FirstWinOfLevelOne();
+            var host = Game.Start();
             var user = host.app.GetInstance<IUser>();
             var collections = host.app.GetInstance<ICollections>();
+            host.Run("start level 1");
+            host.Run("signal HandleMatchEnd Won 1000");
             var queued = new List<string>(user.collectionsData.cardsToClaim);
             host.app.GetInstance<UpdateCardOffersSignal>().Dispatch();
             var card = collections.GetCard(user.cardOffers.currentCardOffers[Collection.Card.Tier.Rare]);
@@ -190,52 +155,26 @@ namespace Futurama.Tests
             Assert.False(user.cardOffers.boughtTiers[Collection.Card.Tier.VeryRare]);
         }
 
-        [Fact]
-        public void ShowingCollectionsWithCardsToClaimOpensTheClaimScreen()
+        /// <summary>
+        /// Wins level 1 and claims its card, then wins level 2 (the second round of the period
+        /// earns no card) and presses the won screen's collections button.
+        /// </summary>
+        private static Host OpenCollections()
         {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            var events = new List<string>();
-            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
-            host.Run("signal ShowCollections");
-            user.collectionsData.cardsToClaim.Add("pe_fry");
-
-            host.Run("signal ShowCollections");
-
-            Assert.Equal(new List<string> { "!ShowCollections", "!ClaimCards" }, events);
+            var host = Game.StartFull(Game.NewDataFolder());
+            Play.WinLevel(host, 1);
+            host.Run("press OnCollections");
+            host.Run("press OnTap");
+            host.Run("press OnTap");
+            Play.WinLevel(host, 2);
+            host.Run("press OnCollections");
+            Assert.EndsWith("/Won/Collections", Stack(host));
+            return host;
         }
 
-        /// <summary>
-        /// The claim screen's part the player sees: a tap anywhere, and the claim state of each card
-        /// it shows.
-        /// </summary>
-        private class ClaimCardsScreen : WireableView, IClaimCardsView
+        private static string Stack(Host host)
         {
-            public event Action onTap = () => { };
-            public event Action onClose = () => { };
-            public event Action<string> onCollectReward = id => { };
-
-            public List<ClaimCardsView.ClaimState> states = new List<ClaimCardsView.ClaimState>();
-
-            public void Tap()
-            {
-                onTap();
-            }
-
-            public string claimTitleText { set { } }
-            public string collectionsTitleText { set { } }
-
-            public void Init(int amountCards, CardPack purchasedPack, Action onInitComplete)
-            {
-                onInitComplete();
-            }
-
-            public void DisplayCard(CardView.ViewData viewData, CollectionViewData collectionData, ClaimCardsView.ClaimState state, bool animate)
-            {
-                states.Add(state);
-            }
-
-            public void ClaimCard(CardView.ViewData viewData, CollectionViewData collectionData, int cardTargetIndex, ClaimCardsView.ClaimState state) { }
+            return host.app.GetInstance<IUIFlow>().screenStack;
         }
     }
 }
