@@ -22,14 +22,15 @@ namespace Headless
         private static readonly string[] Banners = { "ObjectivesBanner", "WonBanner" };
 
         /// <summary>
-        /// A press of the button whose handler is NAME, on the topmost screen that has one (in
-        /// its layout, or in a part of it): N is the handler's number where it takes one (a
-        /// button of a row), else it picks the N-th part with that button.
+        /// A press of the button whose handler is NAME, on the Twitcher banner while it shows, or
+        /// on the topmost screen that has one (in its layout, or in a part of it): N is the
+        /// handler's number where it takes one (a button of a row), else it picks the N-th part
+        /// with that button.
         /// </summary>
         private void Press(string name, int number)
         {
             var names = new SortedSet<string>();
-            foreach (var layout in ShownLayouts().Reverse())
+            foreach (var layout in ShownBanner().Concat(ShownLayouts().Reverse()))
             {
                 var parts = layout.GetComponentsInChildren<MonoBehaviour>().Where(part => part.GetType().Assembly == typeof(AppView).Assembly).ToList();
                 foreach (var part in parts)
@@ -84,6 +85,18 @@ namespace Headless
         }
 
         /// <summary>
+        /// The Twitcher banner the app shows above the screens, while it shows a twitch.
+        /// </summary>
+        private static IEnumerable<Component> ShownBanner()
+        {
+            var banner = UnityEngine.Object.FindObjectOfType<TwitcherNotificationView>();
+            if (banner != null && banner.notificationPanel.activeInHierarchy)
+            {
+                yield return banner;
+            }
+        }
+
+        /// <summary>
         /// The layouts of the screens the flow shows, bottom first.
         /// </summary>
         private IEnumerable<Component> ShownLayouts()
@@ -123,6 +136,10 @@ namespace Headless
             if (texts.Count > 0)
             {
                 text.AppendLine("texts: " + string.Join(" | ", texts));
+            }
+            foreach (var banner in ShownBanner())
+            {
+                text.AppendLine("twitcher banner: " + ((TwitcherNotificationView)banner).textLabel.text);
             }
         }
 

@@ -74,6 +74,8 @@ namespace Headless
             var notification = new GameObject("TwitcherNotification");
             notification.transform.SetParent(app.transform, false);
             appView.twitcherNotificationView = Placeholders.Add<TwitcherNotificationView>(notification);
+            // The banner's panel shows only while a twitch is shown.
+            appView.twitcherNotificationView.notificationPanel.SetActive(false);
             var uiRoot = new GameObject("UIRoot");
             uiRoot.transform.SetParent(app.transform, false);
             uiRoot.AddComponent<UGUIRootView>();

@@ -11,22 +11,34 @@ namespace Futurama.Tests
 {
     /// <summary>
     /// The Twitcher feed: twitches unlocked by won levels (configs/twitcher.json and
-    /// settings_twitcher.json: the Twitcher opens at level 1, twitch 1 unlocks there), the daily
-    /// twitch on resume, and the feed's own store.
+    /// settings_twitcher.json: the Twitcher opens at level 1, twitch 1 unlocks there), whose banner
+    /// opens the feed's screens, the daily twitch on resume, and the feed's own store.
     /// </summary>
     public class TwitcherTests
     {
         [Fact]
-        public void WinningTheLevelThatUnlocksTheTwitcherAddsItsTwitchAndShowsTheNotification()
+        public void WinningTheLevelThatUnlocksTheTwitcherShowsItsTwitchWhoseBannerOpensTheFeedItsContactsAndAProfile()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
             TwitchBase shown = null;
             host.app.GetInstance<ShowTwitcherNotificationSignal>().AddListener(twitch => shown = twitch);
 
-            WinLevelOne(host);
-
+            Play.WinLevel(host, 1);
             Assert.True(host.app.GetInstance<ITwitcherUserFeed>().Contains(1));
             Assert.Equal(1, shown.id);
+
+            host.Run("press OnTapped");
+            Assert.Equal("TwitcherHome", Stack(host));
+            host.Run("press OnContacts");
+            Assert.Equal("TwitcherContacts", Stack(host));
+            host.Run("press OnCharacterClicked 1");
+            Assert.Equal("TwitcherContacts/TwitcherProfile", Stack(host));
+            Assert.Equal("fry", host.app.GetInstance<IUIState>().twitcher.selectedCharacter);
+            host.Run("press OnHome");
+            Assert.Equal("TwitcherHome", Stack(host));
+            host.Run("press OnClose");
+
+            Assert.Equal("WorldMap+AppHUD", Stack(host));
         }
 
         [Fact]
@@ -109,29 +121,9 @@ namespace Futurama.Tests
             Assert.InRange(feed.dailyTwitchOSNotificationTimes.Single(), expected.AddMinutes(-1), expected.AddMinutes(1));
         }
 
-        /// <summary>
-        /// Plays the move the hint suggests with the most combos until the won screen shows, then
-        /// does what the won screen does when it shows.
-        /// </summary>
-        private static void WinLevelOne(Host host)
+        private static string Stack(Host host)
         {
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            host.Run("start level 1");
-            Func<bool> wonShown = () => uiFlow.screenStack.Split('/', '+').Contains("Won");
-            for (int i = 0; i < 60 && !wonShown(); i++)
-            {
-                var moves = host.game.GetInstance<IHint>().suggestedMoves;
-                if (moves.Count == 0 || host.game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput)
-                {
-                    host.Run("30");
-                    continue;
-                }
-                var move = moves.OrderByDescending(m => m.resultingCombos.Count).First().move;
-                host.Run("swap " + move.origin + " " + move.target);
-            }
-            Assert.True(wonShown(), host.Describe());
-            // WonMediator.OnShow: the headless start has no won screen.
-            host.app.GetInstance<UnlockTwitchesSignal>().Dispatch();
+            return host.app.GetInstance<IUIFlow>().screenStack;
         }
 
         /// <summary>
