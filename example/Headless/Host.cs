@@ -154,12 +154,15 @@ namespace Headless
 
         /// <summary>
         /// Lets an action play out: some frames, then, during a round, until the board waits for
-        /// input again (or a round that ends never does).
+        /// input again or a screen over the round waits for the player (or a round that ends never
+        /// does).
         /// </summary>
         private void Settle()
         {
             Frames(SettleFrames);
-            for (int i = 0; i < MaxSettleFrames && game != null && game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput; i++)
+            var uiFlow = _app.GetInstance<IUIFlow>();
+            for (int i = 0; i < MaxSettleFrames && game != null && game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput
+                && uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id)); i++)
             {
                 Frames(1);
             }

@@ -17,5 +17,19 @@ namespace Alsanor.Futurama
         {
             gameObject.SetActive(false);
         }
+
+        /// <summary>
+        /// As a managed view does, it leaves its root's registry, so the next game gets a new
+        /// container.
+        /// </summary>
+        public override void Remove()
+        {
+            IUIRootView root = GetComponentInParent(typeof(IUIRootView)) as IUIRootView;
+            if (root != null)
+            {
+                root.attachedPrefabs.Remove(viewId);
+            }
+            base.Remove();
+        }
     }
 }
