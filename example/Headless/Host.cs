@@ -179,13 +179,15 @@ namespace Headless
 
         /// <summary>
         /// Lets an action play out: some frames, then, during a round, until the round's
-        /// objectives banner has gone and the board waits for input again (or a round that ends
-        /// never does).
+        /// objectives banner has gone and the board waits for input again, or a screen over the
+        /// round waits for the player (or a round that ends never does).
         /// </summary>
         private void Settle()
         {
             Frames(SettleFrames);
-            for (int i = 0; i < MaxSettleFrames && game != null && (game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput || _app.GetInstance<IUIFlow>().screenStack.EndsWith("/ObjectivesBanner")); i++)
+            var uiFlow = _app.GetInstance<IUIFlow>();
+            for (int i = 0; i < MaxSettleFrames && game != null && (game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput || uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
+                && uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id)); i++)
             {
                 Frames(1);
             }

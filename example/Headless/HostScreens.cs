@@ -7,6 +7,7 @@ using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using Alsanor.Strange.Mediators;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using TMPro;
 
 namespace Headless
@@ -21,14 +22,15 @@ namespace Headless
         private static readonly string[] Banners = { "ObjectivesBanner", "WonBanner" };
 
         /// <summary>
-        /// A press of the button whose handler is NAME, on the topmost screen that has one (in
-        /// its layout, or in a part of it): N is the handler's number where it takes one (a
-        /// button of a row), else it picks the N-th part with that button.
+        /// A press of the button whose handler is NAME, on the Twitcher banner while it shows, or
+        /// on the topmost screen that has one (in its layout, or in a part of it): N is the
+        /// handler's number where it takes one (a button of a row), else it picks the N-th part
+        /// with that button.
         /// </summary>
         private void Press(string name, int number)
         {
             var names = new SortedSet<string>();
-            foreach (var layout in ShownLayouts().Reverse())
+            foreach (var layout in ShownBanner().Concat(ShownLayouts().Reverse()))
             {
                 var parts = layout.GetComponentsInChildren<MonoBehaviour>().Where(part => part.GetType().Assembly == typeof(AppView).Assembly).ToList();
                 foreach (var part in parts)
@@ -44,12 +46,22 @@ namespace Headless
                     continue;
                 }
                 var method = Handlers(pressed[0].GetType()).First(h => h.Name == name);
-                if (method.GetParameters().Length == 1)
+                if (method.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType == typeof(PointerEventData))
+                {
+                    // A press of the pointer on the view: N presses in a row, a frame apart.
+                    for (int i = 0; i < number; i++)
+                    {
+                        method.Invoke(pressed[0], new object[] { new PointerEventData(EventSystem.current) });
+                        Frames(1);
+                    }
+                }
+                else if (method.GetParameters().Length == 1)
                 {
                     method.Invoke(pressed[0], new object[] { number });
                 }
                 else if (number <= pressed.Count)
                 {
+                    // Parts of different views may share a handler's name.
                     Handlers(pressed[number - 1].GetType()).First(h => h.Name == name).Invoke(pressed[number - 1], null);
                 }
                 else
@@ -62,14 +74,26 @@ namespace Headless
         }
 
         /// <summary>
-        /// A view's button handlers: its public methods that take nothing, or a button's number (an
-        /// option's switch calls SwitchtToggle).
+        /// A view's button handlers: its public methods that take nothing, a button's number, or
+        /// the pointer's press on the view (OnPointerUp); an option's switch calls SwitchtToggle.
         /// </summary>
         private static IEnumerable<MethodInfo> Handlers(Type type)
         {
             return type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.ReturnType == typeof(void) && m.DeclaringType.Assembly == typeof(AppView).Assembly && !m.IsSpecialName
-                && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(int))
+                && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && (m.GetParameters()[0].ParameterType == typeof(int) || m.Name == "OnPointerUp"))
                 && (m.Name.StartsWith("On") || m.Name.EndsWith("Clicked") || m.Name.EndsWith("Pressed") || m.Name.EndsWith("Toggle")));
+        }
+
+        /// <summary>
+        /// The Twitcher banner the app shows above the screens, while it shows a twitch.
+        /// </summary>
+        private static IEnumerable<Component> ShownBanner()
+        {
+            var banner = UnityEngine.Object.FindObjectOfType<TwitcherNotificationView>();
+            if (banner != null && banner.notificationPanel.activeInHierarchy)
+            {
+                yield return banner;
+            }
         }
 
         /// <summary>
@@ -115,6 +139,10 @@ namespace Headless
             if (texts.Count > 0)
             {
                 text.AppendLine("texts: " + string.Join(" | ", texts));
+            }
+            foreach (var banner in ShownBanner())
+            {
+                text.AppendLine("twitcher banner: " + ((TwitcherNotificationView)banner).textLabel.text);
             }
         }
 

@@ -50,30 +50,40 @@ namespace Headless
             { "SidebarView.contentPrefabs", new[] { "Prefabs/UI/Sidebar/Settings", "Prefabs/UI/Sidebar/Inbox" } },
             { "SidebarView.contentViews", new GameObject[2] },
             { "BoostButtonView.stateSetups", Enum.GetValues(typeof(BoostButtonView.State)) },
+            { "CardSmallView.lockedRarityColors", Enum.GetValues(typeof(Collection.Card.Tier)) },
+            { "CardSmallView.rarityColors", Enum.GetValues(typeof(Collection.Card.Tier)) },
             { "TutorialUIView.bubbleSetups", Enum.GetValues(typeof(TutorialStep.Speaker)) }
         };
 
         /// <summary>
         /// The components a part carries besides its field's type, where the views' code looks
         /// them up on it (on the part, or on the copy of a prefab it instantiates), keyed by the
-        /// view and its field or a part Holds gives it; a part whose name says it is a button also
+        /// view and its field or a part Holds gives it, or by the class alone on a view's own
+        /// object; a part whose name says it is a button also
         /// carries a button's image and Button.
         /// </summary>
         private static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
         {
+            { "AddCardsView.cardOfferViewPrefab", new[] { typeof(CardOfferView) } },
+            { "AddCardsView.itemViewPrefab", new[] { typeof(CardPackView) } },
             { "AdSpinView.jackpotPrizes", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "AdSpinWheel.wheelRota", new[] { typeof(Animation) } },
             { "AdSpinWheel.jackpotGlowAnim", new[] { typeof(UIImageLegacyAnimationWrapper) } },
             { "BoostPurchaseView.packagePrefab", new[] { typeof(BuyBoostPackageView) } },
             { "BossBattleHUDView.comboEffectPrefab", new[] { typeof(SpriteRenderer) } },
             { "CameraShake.camTransform", new[] { typeof(Camera) } },
+            { "CardDetailsView.cardPrefab", new[] { typeof(CardView) } },
+            { "ClaimCardsView.cardPrefab", new[] { typeof(CardView) } },
+            { "ClaimCardsView.collectionOverviewPrefab", new[] { typeof(CollectionOverview) } },
             { "CollectiblesProgressCardView.rarityIcons", new[] { typeof(UnityEngine.UI.Image) } },
             { "CollectiblesProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "CollectiblesProgressView.cardReward", new[] { typeof(CollectiblesProgressCardView), typeof(ParticleSystem) } },
             { "CollectiblesProgressView.collectiblesProgressItemPrefab", new[] { typeof(CollectiblesProgressItem) } },
             { "CollectionsView.collectionOverviewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
+            { "ComicView", new[] { typeof(UnityEngine.UI.GraphicRaycaster) } },
             { "ComicView.navigationItemPrefab", new[] { typeof(ComicNavigationItem) } },
             { "ExtraMovesView.boostViewPrefab", new[] { typeof(ExtraMovesBoostView) } },
+            { "GameObjectPool.prefab", new[] { typeof(CardSmallView), typeof(CollectionRewardView) } },
             { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
             { "HighscoreView.itemViewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
             { "InboxView.facebookLoginButton", new[] { typeof(FacebookConnectButtonView) } },
@@ -91,6 +101,9 @@ namespace Headless
             { "SpeechBubbleGenerator.pointerPrefabs", new[] { typeof(BoneAndSlotFollower) } },
             { "SpeechBubbleGenerator.speechBubblePrefab", new[] { typeof(BoneAndSlotFollower), typeof(ComicLocalizerV1) } },
             { "StartView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
+            { "StoryBookComicEntry.previewComicList", new[] { typeof(TMPro.TextMeshProUGUI) } },
+            { "StoryBookView.chapterPrefab", new[] { typeof(TMPro.TextMeshProUGUI) } },
+            { "StoryBookView.storyBookEntryPrefab", new[] { typeof(StoryBookComicEntry) } },
             { "UISelectorView.selectorItemPrefab", new[] { typeof(UISelectorViewItem) } },
             { "WorldMapNode.particlePrefab", new[] { typeof(ParticleSystem) } },
             { "WorldMapNode.userPicPrefab", new[] { typeof(WorldMapNodeUserPic) } },
@@ -140,6 +153,18 @@ namespace Headless
             if (path == "Prefabs/Game/TouchCollider")
             {
                 return Asset(typeof(TouchIndex));
+            }
+            if (path.StartsWith(ScreenPath + "Collections/"))
+            {
+                // A card pack opens with its animation.
+                return Asset(typeof(Animation));
+            }
+            if (path.StartsWith("Comics/"))
+            {
+                // A bundled comic is a Spine animation, a step per numbered animation.
+                var comic = Asset(typeof(SkeletonAnimation));
+                comic.GetComponent<SkeletonAnimation>().skeletonDataAsset.skeletonJSON = new TextAsset("{ \"animations\": { \"00\": {}, \"01\": {}, \"02\": {}, \"03\": {} } }");
+                return comic;
             }
             if (path == PrefabAssetPath.UI_SELECTOR_VIEW)
             {
@@ -229,6 +254,11 @@ namespace Headless
         private static Component Build(GameObject owner, Type type, List<Type> path)
         {
             var component = owner.AddComponent(type);
+            Type[] carried;
+            if (Carries.TryGetValue(type.Name, out carried))
+            {
+                Array.ForEach(carried, extra => owner.AddComponent(extra));
+            }
             path.Add(type);
             Fill(component, type, owner, path);
             AddParts(owner, type, path);

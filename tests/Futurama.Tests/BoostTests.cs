@@ -156,6 +156,7 @@ namespace Futurama.Tests
             host.Run("pregame ColorSort");
             Assert.Contains("SuperDroneBulletBombRainbow Activated free | PrechargeCompanion Activated 1 | ColorSort Locked 0", host.Describe());
             host.Run("press OnStart");
+            host.Run("press OnSkip");
 
             // Level 4 holds none of the drone's items of its own.
             var board = host.game.GetInstance<IBoard>();
@@ -194,6 +195,7 @@ namespace Futurama.Tests
             host.Run("pregame PrechargeCompanion");
             host.Run("pregame ColorSort");
             host.Run("press OnStart");
+            host.Run("press OnSkip");
 
             var executed = host.game.GetInstance<IPregameBoost>().executedBoosts;
             Assert.Contains(BoostType.PrechargeCompanion, executed);
@@ -322,7 +324,9 @@ namespace Futurama.Tests
             var host = Game.StartFull(Game.NewDataFolder());
             Game.Reach(host, 4);
             host.Run("start level 4");
+            // Play shows the level's comic; skipping it starts the round.
             host.Run("press OnStart");
+            host.Run("press OnSkip");
             return host;
         }
 

@@ -107,8 +107,10 @@ namespace Futurama.Tests
             host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
             SeededRandom.SetSeed(Mechanic.Seed);
             host.Run("start level 6");
-            // Level 6 opens with a comic, so its start screen's Play starts it.
+            // Level 6 opens with a comic, shown by its start screen's Play; skipping it starts
+            // the round.
             host.Run("press OnStart");
+            host.Run("press OnSkip");
             // The boss has beaten the player already: the battle ends with the next move.
             var player = host.game.GetInstance<IBossBattle>().players[PlayerTypeId.User];
             player.damage = player.hitpoints;
