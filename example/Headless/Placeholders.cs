@@ -85,7 +85,6 @@ namespace Headless
             { "ExtraMovesView.boostViewPrefab", new[] { typeof(ExtraMovesBoostView) } },
             { "GameObjectPool.prefab", new[] { typeof(CardSmallView), typeof(CollectionRewardView) } },
             { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
-            { "HighscoreView.itemViewPrefab", new[] { typeof(UnityEngine.UI.LayoutElement) } },
             { "InboxView.facebookLoginButton", new[] { typeof(FacebookConnectButtonView) } },
             { "JackpotProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "JackpotProgressView.jackpotProgressItemPrefab", new[] { typeof(JackpotProgressItem) } },
