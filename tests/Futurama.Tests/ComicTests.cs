@@ -67,10 +67,12 @@ namespace Futurama.Tests
             host.Run("event !StoryBook");
             Assert.True(Entry(0).unlockedEntry.activeSelf);
             host.Run("press OnPressed 1");
-            Assert.Equal("StoryBook/Comic", Stack(host));
+            Assert.Equal("Comic", Stack(host));
             host.Run("press OnSkip");
-
             Assert.Equal("StoryBook", Stack(host));
+            host.Run("press OnClosePressed");
+
+            Assert.Equal("WorldMap+AppHUD", Stack(host));
         }
 
         [Fact]
