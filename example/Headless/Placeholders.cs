@@ -67,6 +67,7 @@ namespace Headless
             { "CardDetailsView.cardPrefab", new[] { typeof(CardView) } },
             { "ClaimCardsView.cardPrefab", new[] { typeof(CardView) } },
             { "ClaimCardsView.collectionOverviewPrefab", new[] { typeof(CollectionOverview) } },
+            { "ClaimRewardsView", new[] { typeof(Animation) } },
             { "CollectiblesProgressCardView.rarityIcons", new[] { typeof(UnityEngine.UI.Image) } },
             { "CollectiblesProgressItem.fillContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "CollectiblesProgressView.cardReward", new[] { typeof(CollectiblesProgressCardView), typeof(ParticleSystem) } },

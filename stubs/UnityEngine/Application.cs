@@ -251,10 +251,11 @@ namespace UnityEngine
         // the Resources folder shipped beside the program, as a built app holds its resources.
         public static string root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        // A text asset read from <root>/<path> (trying .json, .txt and .bytes when the path has no extension), or null.
+        // The asset the host program supplies for the path, else a text asset read from <root>/<path> (trying .json,
+        // .txt and .bytes when the path has no extension), or null.
         public static Object Load(string path)
         {
-            return LoadText(path);
+            return Load<Object>(path);
         }
 
         // Assets the host program supplies by path, as the project's asset folders would.

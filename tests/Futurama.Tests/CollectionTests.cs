@@ -61,6 +61,7 @@ namespace Futurama.Tests
             Assert.Equal(currency + 50, user.currency);
             Assert.Contains(ShipId.HotRod, user.shipData.unlockedShipSkins);
             host.Run("press OnTap");
+            Assert.EndsWith("/Won/Collections", Stack(host));
             host.Run("press OnCollectReward 1");
 
             Assert.EndsWith("/Collections/ClaimRewards", Stack(host));
