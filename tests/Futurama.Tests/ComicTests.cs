@@ -72,7 +72,7 @@ namespace Futurama.Tests
             Assert.Equal("StoryBook", Stack(host));
             host.Run("press OnClosePressed");
 
-            Assert.Equal("WorldMap+AppHUD", Stack(host));
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", Stack(host));
         }
 
         [Fact]
