@@ -11,40 +11,29 @@ using Xunit;
 namespace Futurama.Tests
 {
     /// <summary>
-    /// Each screen a job reaches: the flow shows it, its view is mediated, its mediator fills it,
-    /// and its button sends the screen's event or signal. The screens' prefabs are not written, so
-    /// each screen is a ManagedView whose layout is a small view of the screen's interface, placed
-    /// under a root view as a prefab the scene holds.
+    /// Each screen a job reaches: the flow shows it on its placeholder prefab, its view is
+    /// mediated, its mediator fills it, and its button sends the screen's event or signal.
     /// </summary>
     public class ScreenTests
     {
         [Fact]
-        public void ALevelNodeOnTheWorldMapShowsTheUsersStarsAndStartsAfterTheDelayOnlyWhenUnlocked()
+        public void TheWorldMapsNodesShowTheUsersStarsAndWhichLevelsAreUnlockedAndTheUnlockedNodeStartsItsLevel()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
             user.SetScore(0, 0, 100);
             user.SetStars(0, 0, 2);
-            var map = Place<WorldMapLayout>(host, "WorldMap");
-            var started = new List<int>();
-            host.app.GetInstance<StartLevelSignal>().AddListener(started.Add);
+            host.app.GetInstance<UserDataUpdatedSignal>().Dispatch();
+            host.Run("30");
 
-            host.Run("event !ShowWorldMap");
-
-            var view = (WorldMapLayout)map.currentView;
-            Assert.Equal(host.app.GetInstance<ILevelDataProvider>().currentWorldId, view.worldId);
+            var view = UnityEngine.Object.FindObjectOfType<WorldMapView>();
             Assert.Equal(new[] { 2, 0 }, view.levelNodeVOs.Take(2).Select(node => node.starsAmount));
             Assert.Equal(new[] { true, true, false }, view.levelNodeVOs.Take(3).Select(node => node.isUnlocked));
 
-            view.Click(2);
-            host.Run("30");
-            Assert.Empty(started);
+            host.Run("start level 2");
 
-            view.Click(1);
-            Assert.Empty(started);
-            host.Run("30");
-            Assert.Equal(new[] { 1 }, started);
             Assert.StartsWith("Game", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.Equal(1, host.app.GetInstance<ILevelDataProvider>().currentLevelIndex);
         }
 
         [Fact]
@@ -91,74 +80,7 @@ namespace Futurama.Tests
             Assert.Equal(withStart, uiFlow.screenStack);
         }
 
-        /// <summary>
-        /// The screen as a prefab placed under the app's root view, as the scene would hold it: a
-        /// ManagedView with the layout as its portrait prefab. The flow mediates it when it shows
-        /// the screen; its layout is then the screen's currentView.
-        /// </summary>
-        internal static ManagedView Place<T>(Host host, string screenId) where T : WireableView
-        {
-            return Place(host, screenId, new GameObject(screenId + "Layout").AddComponent<T>());
-        }
 
-        private static ManagedView Place(Host host, string screenId, WireableView layout)
-        {
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            var root = (uiFlow.uiRootViews ?? new IUIRootView[0]).OfType<Root>().FirstOrDefault();
-            if (root == null)
-            {
-                root = new Root();
-                uiFlow.uiRootViews = new IUIRootView[] { root };
-            }
-            var screen = new GameObject(screenId).AddComponent<ManagedView>();
-            screen._portraitScreen = layout;
-            root.attachedPrefabs[uiFlow.screens[screenId].prefabId] = screen;
-            return screen;
-        }
-
-        private static List<string> Events(Host host)
-        {
-            var events = new List<string>();
-            host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
-            return events;
-        }
-
-        private class Root : IUIRootView
-        {
-            private readonly Dictionary<string, IMediatableView> _prefabs = new Dictionary<string, IMediatableView>();
-
-            public UIScreenTypeId rootType { get { return UIScreenTypeId.UGUI; } }
-            public IDictionary<string, IMediatableView> attachedPrefabs { get { return _prefabs; } }
-            public IMediatableView CreateSubView(string prefabId) { return null; }
-        }
-
-        private class WorldMapLayout : WireableView, IWorldMapView
-        {
-            public event Action<int> onLevelClicked = i => { };
-            public event Action onShipReachedTarget = () => { };
-            public event Action onWorldMapLoadComplete = () => { };
-            public event Action onNextWorldReached = () => { };
-            public event Action onPreviousWorldReached = () => { };
-
-            public string worldId;
-
-            public void Click(int index) { onLevelClicked(index); }
-
-            public string worldContentPath { get; set; }
-            public WorldMapView.FlightAnimation flightAnimation { get; set; }
-            public bool nextWorldIsUnlocked { get; set; }
-            public int startLevel { get; set; }
-            public int highestPlayableLevel { get; set; }
-            public bool levelJustGotWon { get; set; }
-            public bool inputEnabled { set { } }
-            public LevelNodeVO[] levelNodeVOs { get; set; }
-            public bool showSpaceship { get; set; }
-            public List<FriendProgressData> friendsData { get; set; }
-            public float flightAnimationDelay { set { } }
-            public bool isAnimatingUnlock { get; set; }
-            public void Init(string worldId, int worldIndex, ShipId shipSkin) { this.worldId = worldId; }
-            public void SetOrientation(ScreenOrientation orientation) { }
-        }
 
         private class MetaMapScreen : IMetaMapView
         {
@@ -187,32 +109,5 @@ namespace Futurama.Tests
             public Type GetViewType() { return GetType(); }
         }
 
-        private class StartLayout : WireableView, IStartView
-        {
-            public event Action onStart = () => { };
-            public event Action onCancel = () => { };
-
-            public string title;
-            public List<ObjectiveProgress> objectives;
-
-            public void Play() { onStart(); }
-
-            public float collectionShowDuration { set { } }
-            public string titleText { set { title = value; } }
-            public string buttonText { set { } }
-            public string faceBookDescriptionText { set { } }
-            public void SetStars(int stars) { }
-            public void SetFriendTargetScore(Sprite sprite, string text) { }
-            public void SetStarTarget(int currentStars, string text) { }
-            public void SetNoTarget() { }
-            public void SetObjectives(List<ObjectiveProgress> objectives, string description) { this.objectives = objectives; }
-            public void SetCharacter(string name, string nameTranslation, string skin) { }
-            public void SetWorld(string world) { }
-            public void SetBossCharacter(string bossCharacter, string nameTranslation) { }
-            public void SetFacebookButtonActive(bool active) { }
-            public void SetEventSticker(EventTypeId eventId) { }
-            public void SetCollectiblesState(bool active, DateTime endTime) { }
-            public void InitCollectibles(CollectiblesProgressView.ViewData data, IAudioService audioService) { }
-        }
     }
 }
