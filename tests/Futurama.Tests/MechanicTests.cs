@@ -37,14 +37,7 @@ namespace Futurama.Tests
         public void AClimberThatReachesTheTopLosesTheRound()
         {
             var host = Mechanic.Start(5);
-            var board = host.game.GetInstance<IBoard>();
-            int climber = board.FindItemIndicesWithComponent(LayerId.Items, CId.Climbing)[0];
-            // The climber stands right under the top row, which it may not enter.
-            int top = board.GetGridX(climber) + board.width;
-            board.SwapItems(LayerId.Items, climber, top);
-            var move = Mechanic.ArrangeMove(host, cell => board.GetGridY(cell) > 4);
-            // Without a colour no cascade can match it away before it climbs.
-            board.GetItemAt(LayerId.Items, top).PreventComponent(CId.ItemColor);
+            var move = Mechanic.ArrangeClimberUnderTheTop(host);
 
             host.Run("swap " + move.move.origin + " " + move.move.target);
 
@@ -290,6 +283,22 @@ namespace Futurama.Tests
         /// The pair's first gem is one that the pick allows (any item with a colour), and the
         /// pair takes one of the given colours, by default any gem colour.
         /// </summary>
+        /// <summary>
+        /// On the climbers level: a climber brought right under the top row, which it may not
+        /// enter, without a colour, so that no cascade can match it away before it climbs, and a
+        /// move away from it; the move makes it reach the top.
+        /// </summary>
+        public static PossibleMove ArrangeClimberUnderTheTop(Host host)
+        {
+            var board = host.game.GetInstance<IBoard>();
+            int climber = board.FindItemIndicesWithComponent(LayerId.Items, CId.Climbing)[0];
+            int top = board.GetGridX(climber) + board.width;
+            board.SwapItems(LayerId.Items, climber, top);
+            var move = ArrangeMove(host, cell => board.GetGridY(cell) > 4);
+            board.GetItemAt(LayerId.Items, top).PreventComponent(CId.ItemColor);
+            return move;
+        }
+
         public static PossibleMove ArrangeMove(Host host, Func<int, bool> allowed, Func<int, bool> pick = null, ColorId[] colors = null, bool required = true)
         {
             var board = host.game.GetInstance<IBoard>();

@@ -143,14 +143,7 @@ namespace Futurama.Tests
             var uiFlow = host.app.GetInstance<IUIFlow>();
             SeededRandom.SetSeed(Mechanic.Seed);
             host.Run("start level 5");
-            // A climber brought to the top by the next move, as in
-            // MechanicTests.AClimberThatReachesTheTopLosesTheRound.
-            var board = host.game.GetInstance<IBoard>();
-            int climber = board.FindItemIndicesWithComponent(LayerId.Items, CId.Climbing)[0];
-            int top = board.GetGridX(climber) + board.width;
-            board.SwapItems(LayerId.Items, climber, top);
-            var move = Mechanic.ArrangeMove(host, cell => board.GetGridY(cell) > 4);
-            board.GetItemAt(LayerId.Items, top).PreventComponent(CId.ItemColor);
+            var move = Mechanic.ArrangeClimberUnderTheTop(host);
             host.Run("swap " + move.move.origin + " " + move.move.target);
             Assert.EndsWith("/ClimberContinue", Mechanic.Screen(host, "/ClimberContinue"));
             int price = host.app.GetInstance<IPricing>().climberContinuePrice;
