@@ -186,9 +186,16 @@ namespace Headless
         {
             Frames(SettleFrames);
             var uiFlow = _app.GetInstance<IUIFlow>();
-            for (int i = 0; i < MaxSettleFrames && game != null && (game.GetInstance<IGamePhases>().currentType != PhaseType.ReceivingInput || uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
-                && uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id)); i++)
+            for (int i = 0; i < MaxSettleFrames; i++)
             {
+                // The round's context is looked up once a frame: in the app's own start that is a
+                // search of the scene.
+                var round = game;
+                if (round == null || (round.GetInstance<IGamePhases>().currentType == PhaseType.ReceivingInput && !uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
+                    || !uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id)))
+                {
+                    return;
+                }
                 Frames(1);
             }
         }

@@ -129,7 +129,9 @@ namespace Headless
             nodes.nodes = new List<WorldMapNode>();
             for (int i = 0; i < levels.Count; i++)
             {
-                var node = Placeholders.Place<WorldMapNode>("node" + i, root);
+                var part = new GameObject("node" + i);
+                part.transform.SetParent(root.transform, false);
+                var node = Placeholders.Add<WorldMapNode>(part);
                 node.transform.localPosition = new Vector3(0f, 0.9f - 1.8f * i / levels.Count, 0f);
                 node.topLeft.transform.localPosition = new Vector3(-0.05f, 0.02f, 0f);
                 node.bottomRight.transform.localPosition = new Vector3(0.05f, -0.02f, 0f);

@@ -188,7 +188,7 @@ namespace Headless
         /// <summary>
         /// The game's view class of that name, in either namespace, or null.
         /// </summary>
-        public static Type ViewClass(string name)
+        private static Type ViewClass(string name)
         {
             return typeof(AppView).Assembly.GetTypes().FirstOrDefault(type => type.Name == name && typeof(Component).IsAssignableFrom(type));
         }
@@ -214,24 +214,8 @@ namespace Headless
         }
 
         /// <summary>
-        /// A part of a scene the start places: the component on a new object under the parent
-        /// (or a new root), built inactive and then activated, so Awake finds its fields set.
-        /// </summary>
-        public static T Place<T>(string name, GameObject parent) where T : Component
-        {
-            var part = new GameObject(name);
-            part.SetActive(false);
-            if (parent != null)
-            {
-                part.transform.SetParent(parent.transform, false);
-            }
-            var component = Add<T>(part);
-            part.SetActive(true);
-            return component;
-        }
-
-        /// <summary>
-        /// The component added to an object of a scene the start places, filled as a prefab's is.
+        /// The component added to an object of a scene the start places (built inactive, so Awake
+        /// finds its fields set once the scene is activated), filled as a prefab's is.
         /// </summary>
         public static T Add<T>(GameObject owner) where T : Component
         {
