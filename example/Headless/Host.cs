@@ -321,6 +321,7 @@ namespace Headless
             text.Append(FrameLoop.paused ? "in the background" + Environment.NewLine : string.Empty);
             DescribeScreen(text);
             DescribeWorldMap(text);
+            DescribeMetaMap(text);
             DescribePregameRow(text);
             if (game != null)
             {

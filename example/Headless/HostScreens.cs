@@ -45,6 +45,10 @@ namespace Headless
                 {
                     continue;
                 }
+                if (PressNumberedPart(pressed, name, number))
+                {
+                    return;
+                }
                 var method = Handlers(pressed[0].GetType()).First(h => h.Name == name);
                 if (method.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType == typeof(PointerEventData))
                 {
@@ -75,13 +79,14 @@ namespace Headless
 
         /// <summary>
         /// A view's button handlers: its public methods that take nothing, a button's number, or
-        /// the pointer's press on the view (OnPointerUp); an option's switch calls SwitchtToggle.
+        /// the pointer's press on the view (OnPointerUp); an option's switch calls SwitchtToggle,
+        /// a meta map's level node Click.
         /// </summary>
         private static IEnumerable<MethodInfo> Handlers(Type type)
         {
             return type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.ReturnType == typeof(void) && m.DeclaringType.Assembly == typeof(AppView).Assembly && !m.IsSpecialName
                 && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && (m.GetParameters()[0].ParameterType == typeof(int) || m.Name == "OnPointerUp"))
-                && (m.Name.StartsWith("On") || m.Name.EndsWith("Clicked") || m.Name.EndsWith("Pressed") || m.Name.EndsWith("Toggle")));
+                && (m.Name.StartsWith("On") || m.Name == "Click" || m.Name.EndsWith("Clicked") || m.Name.EndsWith("Pressed") || m.Name.EndsWith("Toggle")));
         }
 
         /// <summary>
@@ -130,9 +135,10 @@ namespace Headless
         {
             string stack = _app.GetInstance<IUIFlow>().screenStack;
             var layouts = Layouts(stack.Substring(stack.LastIndexOf('/') + 1).Split('+')).ToList();
-            // An option's switch shows as its label and whether it is on.
+            // An option's switch shows as its label and whether it is on; the meta map shows on a
+            // line of its own.
             var texts = layouts.SelectMany(layout => layout.GetComponentsInChildren<TextMeshProUGUI>())
-                .Where(label => !string.IsNullOrEmpty(label.text) && label.GetComponentInParent<OptionButtonView>() == null)
+                .Where(label => !string.IsNullOrEmpty(label.text) && label.GetComponentInParent<OptionButtonView>() == null && label.GetComponentInParent<MetaMapView>() == null)
                 .Select(label => label.name + " \"" + label.text + "\"")
                 .Concat(layouts.SelectMany(layout => layout.GetComponentsInChildren<OptionButtonView>())
                     .Select(option => "option \"" + option.optionLabel.text + "\" " + (option.onBackground.gameObject.activeSelf ? "on" : "off"))).ToList();

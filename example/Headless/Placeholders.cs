@@ -26,14 +26,16 @@ namespace Headless
 
         /// <summary>
         /// The parts a prefab holds besides its view's fields: the game scene, the round's HUD in
-        /// the game screen, and the pregame boost row on the start screen.
+        /// the game screen, the pregame boost row on the start screen, the settings' sign-in
+        /// buttons, and a meta map world's character.
         /// </summary>
         private static readonly Dictionary<Type, Type[]> Holds = new Dictionary<Type, Type[]>
         {
             { typeof(GameView), new[] { typeof(CameraShake), typeof(BoardView), typeof(CompanionView), typeof(BoostsView), typeof(BoostBubbleView), typeof(TutorialView), typeof(TutorialUIView) } },
             { typeof(GameContainerView), new[] { typeof(GameHUDView), typeof(BossBattleHUDView) } },
             { typeof(StartView), new[] { typeof(PregameBoostView) } },
-            { typeof(SettingsView), new[] { typeof(FacebookConnectButtonView), typeof(SocialIDConnectButtonView) } }
+            { typeof(SettingsView), new[] { typeof(FacebookConnectButtonView), typeof(SocialIDConnectButtonView) } },
+            { typeof(MetaMapWorldView), new[] { typeof(MetaMapCharacter) } }
         };
 
         /// <summary>
@@ -47,8 +49,8 @@ namespace Headless
             { "AdSpinWheel.prizeLabels", new[] { 0, 1, 2, 3 } },
             { "BoostsView.boostButtons", new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap } },
             { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
-            { "SidebarView.contentPrefabs", new[] { "Prefabs/UI/Sidebar/Settings", "Prefabs/UI/Sidebar/Inbox" } },
-            { "SidebarView.contentViews", new GameObject[2] },
+            { "SidebarView.contentPrefabs", new[] { "Prefabs/UI/Sidebar/Settings", "Prefabs/UI/Sidebar/Inbox", "Prefabs/UI/Sidebar/MetaMap" } },
+            { "SidebarView.contentViews", new GameObject[3] },
             { "BoostButtonView.stateSetups", Enum.GetValues(typeof(BoostButtonView.State)) },
             { "CardSmallView.lockedRarityColors", Enum.GetValues(typeof(Collection.Card.Tier)) },
             { "CardSmallView.rarityColors", Enum.GetValues(typeof(Collection.Card.Tier)) },
@@ -58,7 +60,8 @@ namespace Headless
         /// <summary>
         /// The components a part carries besides its field's type, where the views' code looks
         /// them up on it (on the part, or on the copy of a prefab it instantiates), keyed by the
-        /// view and its field or a part Holds gives it, or by the class alone on a view's own
+        /// view and its field or a part Holds gives it, or by an entry of an array (the third tab's
+        /// button carries the meta map's badge), or by the class alone on a view's own
         /// object; a part whose name says it is a button also
         /// carries a button's image and Button.
         /// </summary>
@@ -91,6 +94,7 @@ namespace Headless
             { "JackpotProgressView.jackpotProgressItemPrefab", new[] { typeof(JackpotProgressItem) } },
             { "MetaMapCharacter.character", new[] { typeof(UnityEngine.UI.Outline) } },
             { "MetaMapLevelContainer.friendPrefab", new[] { typeof(MetaMapFriendView) } },
+            { "MetaMapLevelContainer.levelNodePrefab", new[] { typeof(MetaMapLevelNode) } },
             { "MetaMapView.worldPrefab", new[] { typeof(MetaMapWorldView) } },
             { "ModalView.dialogPrefab", new[] { typeof(ModalDialogItemView), typeof(Animation) } },
             { "ObjectiveCollectionView.objectiveViewPrefab", new[] { typeof(TMPro.TextMeshProUGUI) } },
@@ -98,6 +102,7 @@ namespace Headless
             { "RoundEndBaseView.collectionsNotificationContainer", new[] { typeof(UnityEngine.UI.Image) } },
             { "SettingsView.FacebookConnectButtonView", new[] { typeof(UnityEngine.UI.Button) } },
             { "SettingsView.SocialIDConnectButtonView", new[] { typeof(UnityEngine.UI.Button) } },
+            { "SidebarView.tabButtons2", new[] { typeof(MetaMapNotificationBubbleView) } },
             { "SpeechBubbleGenerator.pointerPrefabs", new[] { typeof(BoneAndSlotFollower) } },
             { "SpeechBubbleGenerator.speechBubblePrefab", new[] { typeof(BoneAndSlotFollower), typeof(ComicLocalizerV1) } },
             { "StartView.collectiblesProgressPrefab", new[] { typeof(CollectiblesProgressView) } },
@@ -113,11 +118,23 @@ namespace Headless
 
         /// <summary>
         /// The objects a part sits in below its view, where the views' code reaches up from it
-        /// (an inbox row hides its portraits' frame and container).
+        /// (an inbox row hides its portraits' frame and container), keyed by the view and its
+        /// field or by the class alone; ".." is the view's parent, for a view whose code counts
+        /// its own children (a meta map world's level container is empty until it builds nodes).
         /// </summary>
         private static readonly Dictionary<string, string[]> Nests = new Dictionary<string, string[]>
         {
-            { "MessageView.portraits", new[] { "portraitsContainer", "portraitsFrame" } }
+            { "MessageView.portraits", new[] { "portraitsContainer", "portraitsFrame" } },
+            { "MetaMapLevelContainer", new[] { ".." } }
+        };
+
+        /// <summary>
+        /// The children a view's code finds by name on its own object (a meta map node's friends'
+        /// pictures).
+        /// </summary>
+        private static readonly Dictionary<string, string[]> Named = new Dictionary<string, string[]>
+        {
+            { "MetaMapLevelNode", new[] { "FriendsContainer" } }
         };
 
         /// <summary>
@@ -131,10 +148,12 @@ namespace Headless
 
         /// <summary>
         /// The parts that sit on the part of another field, where the views' code expects them
-        /// together (the ship selector's layout lays out the ships put in its container).
+        /// together (the ship selector's layout lays out the ships put in its container; a meta
+        /// map world hides its boss node while folded and shows it again when unfolded).
         /// </summary>
         private static readonly Dictionary<string, string> Shares = new Dictionary<string, string>
         {
+            { "MetaMapWorldView.hideFolded", "bossNodelNode" },
             { "ShipSelectorView.shipLayout", "shipContainer" }
         };
 
@@ -243,6 +262,11 @@ namespace Headless
             {
                 Array.ForEach(carried, extra => owner.AddComponent(extra));
             }
+            string[] named;
+            if (Named.TryGetValue(type.Name, out named))
+            {
+                Array.ForEach(named, name => Found(owner, name));
+            }
             path.Add(type);
             Fill(component, type, owner, path);
             AddParts(owner, type, path);
@@ -332,7 +356,7 @@ namespace Headless
                 var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : key != null && Shares.TryGetValue(key, out shared) ? Found(owner, shared) : Child(Within(owner, key), name);
                 var component = concrete == null ? part.transform : Build(part, concrete, path);
                 Type[] carried;
-                if (key != null && Carries.TryGetValue(key, out carried))
+                if (key != null && (Carries.TryGetValue(key, out carried) || Carries.TryGetValue(key.Substring(0, key.IndexOf('.') + 1) + name, out carried)))
                 {
                     Array.ForEach(carried, extra => Build(part, extra, path));
                 }
@@ -431,18 +455,18 @@ namespace Headless
         }
 
         /// <summary>
-        /// The object the part of that key goes in: the owner, or the objects Nests names in it.
+        /// The object the part of that key goes in: the owner, or the objects Nests names from it.
         /// </summary>
         private static GameObject Within(GameObject owner, string key)
         {
             string[] nest;
-            if (key == null || !Nests.TryGetValue(key, out nest))
+            if (key == null || !Nests.TryGetValue(key, out nest) && !Nests.TryGetValue(key.Substring(0, key.IndexOf('.')), out nest))
             {
                 return owner;
             }
             foreach (string name in nest)
             {
-                owner = Found(owner, name);
+                owner = name == ".." ? owner.transform.parent.gameObject : Found(owner, name);
             }
             return owner;
         }

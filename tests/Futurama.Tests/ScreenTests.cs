@@ -1,9 +1,6 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
-using Alsanor.Strange.Mediators;
 using Headless;
 using UnityEngine;
 using Xunit;
@@ -37,23 +34,26 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void TheMetaMapListsTheWorldsWithTheUsersStarsAndItsLevelChoiceStartsOnlyUnlockedLevels()
+        public void TheMapTabsMetaMapListsTheWorldsAndASecondTapOnWorld1sCharacterLoadsItWhileALockedLevelsNodeStartsNothing()
         {
-            var host = Game.Start();
-            host.app.GetInstance<IUser>().SetScore(0, 0, 100);
-            host.app.GetInstance<IUser>().SetStars(0, 0, 3);
-            var started = new List<int>();
-            host.app.GetInstance<StartLevelSignal>().AddListener(started.Add);
-            var view = new MetaMapScreen();
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 7);
 
-            host.app.GetInstance<MediateViewSignal>().Dispatch(view);
+            host.Run("press OnSwitchTab 2");
 
-            Assert.Equal(3, view.worlds[0].stars[0]);
-            Assert.Equal(3, view.worlds[0].currentStars);
-            view.onLevelSelected(0, 5);
-            Assert.Empty(started);
-            view.onLevelSelected(0, 1);
-            Assert.Equal(new[] { 1 }, started);
+            Assert.Matches("meta map: world 0 .* 6/18 stars, levels 1, 2, 3, 4, 5, 6 \\| world 1 .* 0/57 stars \\| world 2 .* coming soon", host.Describe());
+
+            host.Run("press OnPointerClick 1");
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            string map = uiFlow.screenStack;
+            host.Run("press Click 8");
+
+            Assert.Equal(map, uiFlow.screenStack);
+            Assert.Equal(0, host.app.GetInstance<ILevelDataProvider>().currentWorldIndex);
+
+            host.Run("press OnPointerClick 1");
+
+            Assert.Contains("world map: world 1, levels 7 to 25", host.Describe());
         }
 
         [Fact]
@@ -78,35 +78,6 @@ namespace Futurama.Tests
             host.Run("press OnClose");
 
             Assert.Equal(withStart, uiFlow.screenStack);
-        }
-
-
-
-        private class MetaMapScreen : IMetaMapView
-        {
-            public event Action<IMediatableView> mediate = v => { };
-            public event Action cleanUp = () => { };
-            public Action<int> onWorldSelected = i => { };
-            public Action<int, int> onLevelSelected = (w, l) => { };
-            public event Action onWorldUnfold = () => { };
-            public event Action onEnable = () => { };
-
-            public List<MetaMapMediator.WorldInfo> worlds;
-
-            event Action<int> IMetaMapView.onWorldSelected { add { onWorldSelected += value; } remove { onWorldSelected -= value; } }
-            event Action<int, int> IMetaMapView.onLevelSelected { add { onLevelSelected += value; } remove { onLevelSelected -= value; } }
-
-            public string viewId { get; set; }
-            public List<MetaMapMediator.WorldInfo> worldInfos { set { worlds = value; } }
-            public string buttonText { set { } }
-            public string buttonLockedText { set { } }
-            public string comingSoonText { set { } }
-            public string masteredText { set { } }
-            public List<List<FriendProgressData>> friendsData { set { } }
-            public void Refresh() { }
-            public void Mediate(IMediatableView view) { mediate(view); }
-            public void Remove() { cleanUp(); }
-            public Type GetViewType() { return GetType(); }
         }
 
     }
