@@ -27,14 +27,14 @@ namespace Headless
         /// <summary>
         /// The parts a prefab holds besides its view's fields: the game scene, the round's HUD in
         /// the game screen, the pregame boost row on the start screen, the settings' sign-in
-        /// buttons, and a meta map world's character.
+        /// buttons and the help button's counter, and a meta map world's character.
         /// </summary>
         private static readonly Dictionary<Type, Type[]> Holds = new Dictionary<Type, Type[]>
         {
             { typeof(GameView), new[] { typeof(CameraShake), typeof(BoardView), typeof(CompanionView), typeof(BoostsView), typeof(BoostBubbleView), typeof(TutorialView), typeof(TutorialUIView) } },
             { typeof(GameContainerView), new[] { typeof(GameHUDView), typeof(BossBattleHUDView) } },
             { typeof(StartView), new[] { typeof(PregameBoostView) } },
-            { typeof(SettingsView), new[] { typeof(FacebookConnectButtonView), typeof(SocialIDConnectButtonView) } },
+            { typeof(SettingsView), new[] { typeof(FacebookConnectButtonView), typeof(SocialIDConnectButtonView), typeof(HelpshiftNotificationCounterView) } },
             { typeof(MetaMapWorldView), new[] { typeof(MetaMapCharacter) } }
         };
 
@@ -72,6 +72,7 @@ namespace Headless
             { "AdSpinView.jackpotPrizes", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "AdSpinWheel.wheelRota", new[] { typeof(Animation) } },
             { "AdSpinWheel.jackpotGlowAnim", new[] { typeof(UIImageLegacyAnimationWrapper) } },
+            { "BackgroundContainerView.backgroundView", new[] { typeof(BackgroundView) } },
             { "BoostPurchaseView.packagePrefab", new[] { typeof(BuyBoostPackageView) } },
             { "BossBattleHUDView.comboEffectPrefab", new[] { typeof(SpriteRenderer) } },
             { "CameraShake.camTransform", new[] { typeof(Camera) } },
@@ -149,10 +150,12 @@ namespace Headless
         /// <summary>
         /// The parts that sit on the part of another field, where the views' code expects them
         /// together (the ship selector's layout lays out the ships put in its container; a meta
-        /// map world hides its boss node while folded and shows it again when unfolded).
+        /// map world hides its boss node while folded and shows it again when unfolded; the help
+        /// button's counter is its label, hidden at none).
         /// </summary>
         private static readonly Dictionary<string, string> Shares = new Dictionary<string, string>
         {
+            { "HelpshiftNotificationCounterView.notificationCounter", "notificationCountLabel" },
             { "MetaMapWorldView.hideFolded", "bossNodelNode" },
             { "ShipSelectorView.shipLayout", "shipContainer" }
         };
