@@ -214,7 +214,7 @@ namespace Headless
                 }
                 Tick(_app, FrameTime);
                 LoadOrDropGame();
-                ShowBanners();
+                ShowRoundScreens();
             }
         }
 

@@ -19,6 +19,7 @@ namespace Headless
     /// </summary>
     public partial class Host
     {
+        private const string StartScreenId = "Start";
         private static readonly string[] Banners = { "ObjectivesBanner", "WonBanner" };
 
         /// <summary>
@@ -147,14 +148,14 @@ namespace Headless
         }
 
         /// <summary>
-        /// The headless views create no screens, but a round goes on only once its two timed
-        /// banners do: while the flow shows one, its placeholder is created and mediated, as the
-        /// app's root view would.
+        /// The headless views create no screens, but a round starts only from its level's start
+        /// screen's Play, and goes on only once its two timed banners do: while the flow shows one
+        /// of these, its placeholder is created and mediated, as the app's root view would.
         /// </summary>
-        private void ShowBanners()
+        private void ShowRoundScreens()
         {
             var uiFlow = _app.GetInstance<IUIFlow>();
-            foreach (string id in Banners)
+            foreach (string id in Banners.Prepend(StartScreenId))
             {
                 var screen = uiFlow.screens[id];
                 var state = uiFlow.GetViewState(id);

@@ -26,7 +26,9 @@ namespace Headless
         /// <summary>
         /// The node of level N (the global number the node shows, counted from 1): the map is
         /// dragged towards it, on to the next or the previous world where the level lies in
-        /// another, as far as the map lets the ship go, and the node under the ship is tapped.
+        /// another, as far as the map lets the ship go, and the node under the ship is tapped. The
+        /// action ends on the level's start screen, which the flow shows before every level but the
+        /// first session's; its Play starts the round.
         /// </summary>
         private void StartLevel(int number)
         {

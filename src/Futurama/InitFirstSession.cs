@@ -4,7 +4,8 @@ namespace Alsanor.Futurama
 {
     /// <summary>
     /// Starts the first session: the first level of world 0 goes straight into the game, without
-    /// the loading screen.
+    /// the loading screen and without the level's start screen (!LoadGame leads there), through the
+    /// event the start screen's Play sends.
     /// </summary>
     public class InitFirstSession : Command
     {
@@ -14,7 +15,7 @@ namespace Alsanor.Futurama
         public override void Execute()
         {
             Log.Info("FIRST SESSION : START");
-            managedViewEvent.Dispatch("!LoadGame");
+            managedViewEvent.Dispatch("!Start");
         }
     }
 }

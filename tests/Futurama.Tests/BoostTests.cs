@@ -145,8 +145,7 @@ namespace Futurama.Tests
             var precharge = BoostType.PrechargeCompanion;
             user.GetBoostData(precharge).amount = 2;
             user.progressMarkers.Add(ProgressMarkerHelper.GetMarkerForBoostUnlocked(precharge));
-            // Level 4 opens with an unseen comic, so it starts through the start screen; it is
-            // where the drone's boost is introduced, and there it is free.
+            // Level 4 is where the drone's boost is introduced, and there it is free.
             host.Run("start level 4");
             Assert.Contains("SuperDroneBulletBombRainbow Unlocked free | PrechargeCompanion Unlocked 2 | ColorSort Locked 0", host.Describe());
 
@@ -188,14 +187,13 @@ namespace Futurama.Tests
             Game.Reach(host, 9);
             // Gifted by the first win of level 6, where the precharge is introduced.
             host.app.GetInstance<IUser>().GetBoostData(BoostType.PrechargeCompanion).amount = 3;
-            // Level 9, where the colour sort is introduced, opens with an unseen comic.
+            // Level 9 is where the colour sort is introduced.
             host.Run("start level 9");
             Assert.Contains("PrechargeCompanion Unlocked 3 | ColorSort Unlocked free", host.Describe());
 
             host.Run("pregame PrechargeCompanion");
             host.Run("pregame ColorSort");
             host.Run("press OnStart");
-            host.Run("press OnSkip");
 
             var executed = host.game.GetInstance<IPregameBoost>().executedBoosts;
             Assert.Contains(BoostType.PrechargeCompanion, executed);
@@ -244,7 +242,7 @@ namespace Futurama.Tests
             var uiFlow = host.app.GetInstance<IUIFlow>();
             var tileClear = host.app.GetInstance<IUser>().GetBoostData(BoostType.TileClear);
             int gift = host.app.GetInstance<IBoostsConfig>().GetConfig(BoostType.TileClear).giftAmount;
-            host.Run("start level 2");
+            Play.StartLevel(host, 2);
 
             Play.WinWithOneMove(host);
             Assert.Equal("Game/BoostGift", Mechanic.Screen(host, "/BoostGift"));
@@ -253,6 +251,7 @@ namespace Futurama.Tests
             Assert.Equal("Game/Won", uiFlow.screenStack);
 
             host.Run("press OnRetry");
+            host.Run("press OnStart");
             Mechanic.Screen(host, "Game");
             Play.WinWithOneMove(host);
             Assert.Equal("Game/Won", Mechanic.Screen(host, "/Won"));
@@ -269,8 +268,8 @@ namespace Futurama.Tests
 
             host.Run("start level 4");
             Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/BoostUnlocked", uiFlow.screenStack);
-            // Level 4 opens with an unseen comic, so it goes on to the start screen, whose
-            // pregame row unlocks the boost.
+            // It goes on to the start screen (over the map: level 4 opens with an unseen comic),
+            // whose pregame row unlocks the boost.
             host.Run("press OnContinue");
             Assert.EndsWith("/Start", uiFlow.screenStack);
 

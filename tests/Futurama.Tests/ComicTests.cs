@@ -44,10 +44,10 @@ namespace Futurama.Tests
             Assert.Contains(Stack(host), RoundScreens);
             Assert.True(host.app.GetInstance<IUser>().progressMarkers.IsSet(0, comic));
             Assert.True(host.app.GetInstance<IUser>().hasStoryEnabled);
-            // Once seen, the level's node starts the round without it.
+            // Once seen, the level's node opens the start screen over the loading game.
             var next = Game.StartFull(data);
             next.Run("start level 4");
-            Assert.Contains(Stack(next), RoundScreens);
+            Assert.Equal("Game/Start", Stack(next));
         }
 
         [Fact]
@@ -103,7 +103,7 @@ namespace Futurama.Tests
             var events = new List<string>();
             host.app.GetInstance<ManagedViewEventSignal>().AddListener(e => events.Add(e));
             host.app.GetInstance<IUser>().progressMarkers.Add(0, World(host).GetComic(ComicLevel, Comic.DisplayTime.LevelStart));
-            host.Run("start level 4");
+            Play.StartLevel(host, 4);
             host.app.GetInstance<IUser>().hasStoryEnabled = false;
 
             host.app.GetInstance<IGame>().wonBannerFinished = true;

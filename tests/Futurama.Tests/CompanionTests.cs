@@ -215,7 +215,7 @@ namespace Futurama.Tests
         {
             // Level 17 brings the column burster.
             var host = Game.Start();
-            host.Run("start level 17");
+            Play.StartLevel(host, 17);
             Play.KeepRoundOpen(host);
             var board = host.game.GetInstance<IBoard>();
             var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
@@ -234,12 +234,12 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// "start level N" on the level that brings the companion, with the companion charged.
+        /// The level that brings the companion started, with the companion charged.
         /// </summary>
         private static Host StartChargedOn(int level)
         {
             var host = Game.Start();
-            host.Run("start level " + level);
+            Play.StartLevel(host, level);
             Play.KeepRoundOpen(host);
             host.game.GetInstance<ICompanion>().ChargeToFull();
             return host;

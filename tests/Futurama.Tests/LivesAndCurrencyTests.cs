@@ -54,6 +54,23 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void AtNoLivesALevelsNodeOpensItsStartScreenWhosePlayOpensTheAddLivesScreenInsteadOfTheRound()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 2);
+            OutOfLives(host);
+
+            host.Run("start level 2");
+            Assert.Equal("Game/Start", Stack(host));
+            host.Run("press OnStart");
+
+            Assert.Equal("Game/Start/AddLives", Stack(host));
+            Assert.False(host.app.GetInstance<IGame>().starting);
+            host.Run("press OnClose");
+            Assert.Equal("Game/Start", Stack(host));
+        }
+
+        [Fact]
         public void AtNoLivesTheAddLivesScreenSellsAFullRefillForItsPrice()
         {
             var host = Game.StartFull(Game.NewDataFolder());

@@ -234,12 +234,7 @@ namespace Futurama.Tests
         {
             var host = Game.Start();
             SeededRandom.SetSeed(Seed);
-            host.Run("start level " + level);
-            // A level that opens with an unseen comic starts through the start screen.
-            if (host.app.GetInstance<IUIFlow>().screenStack.EndsWith("/Start"))
-            {
-                host.Run("event !Start");
-            }
+            Futurama.Tests.Play.StartLevel(host, level);
             return host;
         }
 

@@ -81,7 +81,7 @@ namespace Futurama.Tests
         public void ABoardWithoutAPossibleMoveIsReshuffledIntoOneWithAMoveAndNoMatchBeforeInputOpens()
         {
             var host = Game.Start();
-            host.Run("start level 3");
+            Play.StartLevel(host, 3);
             var board = host.game.GetInstance<IBoard>();
             Play.ColorWithoutMoves(board);
             var colors = Play.Colors(board);
@@ -165,19 +165,30 @@ namespace Futurama.Tests
         }
 
         /// <summary>
+        /// Starts the level from its node: Play on the start screen that comes before every level
+        /// but the first session's, and a skip of the unseen comic Play shows.
+        /// </summary>
+        public static void StartLevel(Host host, int number)
+        {
+            host.Run("start level " + number);
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            if (uiFlow.screenStack.EndsWith("/Start"))
+            {
+                host.Run("press OnStart");
+            }
+            if (uiFlow.screenStack.EndsWith("/Comic"))
+            {
+                host.Run("press OnSkip");
+            }
+        }
+
+        /// <summary>
         /// Wins the level with one move: the objective asks one item of the colour the move
         /// matches. Goes on past a boost gift to the won screen.
         /// </summary>
         public static void WinLevel(Host host, int number)
         {
-            host.Run("start level " + number);
-            if (host.app.GetInstance<IUIFlow>().screenStack.EndsWith("/Start"))
-            {
-                // A level with an unseen comic opens on the start screen, whose Play shows the
-                // comic; skipping it starts the round.
-                host.Run("press OnStart");
-                host.Run("press OnSkip");
-            }
+            StartLevel(host, number);
             // The objectives banner may still be up while the game loads.
             for (int i = 0; i < 10 && !host.game.GetInstance<IHint>().suggestedMoves.Any(m => m.resultingCombos.Count > 0); i++)
             {
@@ -232,7 +243,7 @@ namespace Futurama.Tests
         /// </summary>
         public static void LoseARound(Host host, int level)
         {
-            host.Run("start level " + level);
+            StartLevel(host, level);
             var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
             host.Run("swap " + move.origin + " " + move.target);
             host.app.GetInstance<HandleGiveUpSignal>().Dispatch();

@@ -58,7 +58,10 @@ namespace Futurama.Tests
             var progress = host.app.GetInstance<ILastRoundStatistics>().objectivesProgress[0];
             Assert.Contains("\"" + progress.collected + "/" + progress.target + "\"", host.Describe());
 
+            // The retry opens the level's start screen, whose Play plays the level again.
             host.Run("press OnRetry");
+            Assert.Equal("Game/Start", Mechanic.Screen(host, "/Start"));
+            host.Run("press OnStart");
 
             Assert.Equal("Game", Mechanic.Screen(host, "Game"));
             Assert.NotSame(round, host.game.GetInstance<IRound>());
@@ -106,11 +109,7 @@ namespace Futurama.Tests
             var events = new List<string>();
             host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
             SeededRandom.SetSeed(Mechanic.Seed);
-            host.Run("start level 6");
-            // Level 6 opens with a comic, shown by its start screen's Play; skipping it starts
-            // the round.
-            host.Run("press OnStart");
-            host.Run("press OnSkip");
+            Play.StartLevel(host, 6);
             // The boss has beaten the player already: the battle ends with the next move.
             var player = host.game.GetInstance<IBossBattle>().players[PlayerTypeId.User];
             player.damage = player.hitpoints;
@@ -142,7 +141,7 @@ namespace Futurama.Tests
             var user = host.app.GetInstance<IUser>();
             var uiFlow = host.app.GetInstance<IUIFlow>();
             SeededRandom.SetSeed(Mechanic.Seed);
-            host.Run("start level 5");
+            Play.StartLevel(host, 5);
             var move = Mechanic.ArrangeClimberUnderTheTop(host);
             host.Run("swap " + move.move.origin + " " + move.move.target);
             Assert.EndsWith("/ClimberContinue", Mechanic.Screen(host, "/ClimberContinue"));

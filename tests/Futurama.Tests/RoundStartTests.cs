@@ -42,7 +42,7 @@ namespace Futurama.Tests
         {
             var host = Game.StartFull(Game.NewDataFolder());
             Game.Reach(host, 3);
-            host.Run("start level 3");
+            Play.StartLevel(host, 3);
             var hud = UnityEngine.Object.FindObjectOfType<GameHUDView>();
             Assert.Equal("20", hud.movesLabel.text);
             Play.ColorWithoutMoves(host.game.GetInstance<IBoard>());

@@ -56,30 +56,6 @@ namespace Futurama.Tests
             Assert.Equal(new[] { 1 }, started);
         }
 
-        [Fact]
-        public void WithoutLivesPlayOpensTheAddLivesScreenWhoseCloseButtonGoesBack()
-        {
-            var host = Game.StartFull(Game.NewDataFolder());
-            Game.Reach(host, 4);
-            var user = host.app.GetInstance<IUser>();
-            user.lives = 0;
-            user.nextLifeAt = Alsanor.ThreadSafe.Time.EpochTime() + 600;
-            // Level 4 opens with an unseen comic, so it starts through the start screen.
-            host.Run("start level 4");
-            var uiFlow = host.app.GetInstance<IUIFlow>();
-            string withStart = uiFlow.screenStack;
-            Assert.EndsWith("/Start", withStart);
-
-            host.Run("press OnStart");
-
-            Assert.Equal(withStart + "/AddLives", uiFlow.screenStack);
-            Assert.Null(host.game);
-
-            host.Run("press OnClose");
-
-            Assert.Equal(withStart, uiFlow.screenStack);
-        }
-
 
 
         private class MetaMapScreen : IMetaMapView

@@ -72,7 +72,7 @@ namespace Futurama.Tests
         public void ALevelWithoutTutorialShowsNoStepsAndFinishesNone()
         {
             var host = Game.Start();
-            host.Run("start level 2");
+            Play.StartLevel(host, 2);
             KeepTheRoundGoing(host);
             int events = 0;
             host.game.GetInstance<ShowTutorialStepSignal>().AddListener(data => events++);
