@@ -84,7 +84,8 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
+        // Reachable (as over Wi-Fi): every service the code reaches through it is a local stand-in.
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 

@@ -101,6 +101,9 @@ namespace UnityEngine
             }
         }
 
+        // Called by Reset, for the static listeners of outside code (the ad SDKs' callbacks) to drop the behaviours it drops.
+        internal static event Action onReset;
+
         // Drops every object, coroutine and pending call without sending messages, and sets time and frameCount back to 0.
         public static void Reset()
         {
@@ -113,6 +116,10 @@ namespace UnityEngine
             paused = false;
             Time.Advance(0f);
             Time.Restart();
+            if (onReset != null)
+            {
+                onReset();
+            }
         }
 
         private static void SendToRunning(MonoBehaviour[] behaviours, string message)

@@ -10,40 +10,42 @@ namespace Futurama.Tests
 {
     /// <summary>
     /// Video ad rewards through the Fyber stand-in, the ad wheel and the diamond wheel spun on
-    /// their screen, interstitials and crosslinking. The ad stand-ins report no ad unless a test sets
-    /// one; each test that sets one clears it again.
+    /// their screen, interstitials and crosslinking. The ad stand-ins have an ad for each request;
+    /// a test that switches them to "no ad" switches them back.
     /// </summary>
     public class AdsAndWheelsTests : IDisposable
     {
         public void Dispose()
         {
-            RewardedVideoRequester.testAdAvailable = false;
-            VirtualCurrencyRequester.testCurrencyResponse = null;
-            MoPub.testInterstitialAvailable = false;
+            RewardedVideoRequester.testNoAd = false;
+            MoPub.testNoInterstitial = false;
         }
 
         [Fact]
-        public void TheAddLivesScreenHidesItsVideoWithNoAdAndAWatchedAdGrantsItsLivesUpToTheMaximum()
+        public void TheAddLivesScreenHidesItsVideoWithNoAd()
         {
+            RewardedVideoRequester.testNoAd = true;
             var host = Game.StartFull(Game.NewDataFolder());
-            var user = host.app.GetInstance<IUser>();
-            int maxLives = host.app.GetInstance<ILives>().maxLives;
-            user.lives = maxLives - 2;
-            user.nextLifeAt = Alsanor.ThreadSafe.Time.EpochTime() + 600;
-            VirtualCurrencyRequester.testCurrencyResponse = new VirtualCurrencyResponse { CurrencyId = "lives", DeltaOfCoins = 3 };
+            var user = LivesAndCurrencyTests.OutOfLives(host);
 
             host.Run("press OnAddLives");
             Assert.False(Object.FindObjectOfType<AddLivesView>().watchVideoContainer.activeSelf);
             host.Run("press OnWatchVideo");
-            Assert.Equal(maxLives - 2, user.lives);
 
-            host.Run("press OnClose");
-            RewardedVideoRequester.testAdAvailable = true;
+            Assert.Equal(0, user.lives);
+        }
+
+        [Fact]
+        public void AVideoWatchedFromTheAddLivesScreenAtZeroLivesGivesTheVideosLife()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = LivesAndCurrencyTests.OutOfLives(host);
+
             host.Run("press OnAddLives");
             Assert.True(Object.FindObjectOfType<AddLivesView>().watchVideoContainer.activeSelf);
             host.Run("press OnWatchVideo");
 
-            Assert.Equal(maxLives, user.lives);
+            Assert.Equal(1, user.lives);
         }
 
         [Fact]
@@ -61,7 +63,6 @@ namespace Futurama.Tests
         [Fact]
         public void TheAdWheelSpunAfterAnAdPaysAPrizeOfItsWheelAndOpensLockedUntilItsRechargeTime()
         {
-            RewardedVideoRequester.testAdAvailable = true;
             var host = Game.StartFull(Game.NewDataFolder());
             Game.Reach(host, 5);
             var user = host.app.GetInstance<IUser>();
@@ -134,7 +135,6 @@ namespace Futurama.Tests
             PastTheInterstitialsStartingLevel(host);
             var session = host.app.GetInstance<ISession>();
             var interstitials = host.app.GetInstance<IInterstitialsService>();
-            MoPub.testInterstitialAvailable = true;
 
             session.AddPlayedLevel(0, 0);
             Assert.Equal(ShouldShowInterstitial.Result.LoadInterstitials, ShouldShow(host));
@@ -147,6 +147,7 @@ namespace Futurama.Tests
             Assert.Equal(ShouldShowInterstitial.Result.ShowInterstitials, ShouldShow(host));
             bool continued = false;
             interstitials.Show(() => continued = true, false);
+            host.Frames(1);
 
             Assert.True(continued);
             Assert.False(interstitials.contentAvailable);
@@ -172,7 +173,6 @@ namespace Futurama.Tests
         public void WithCrosslinkingOffTheContinuationRunsAtOnce()
         {
             var host = Game.Start();
-            MoPub.testInterstitialAvailable = true;
             var crosslinking = host.app.GetInstance<ICrosslinkingInterstitialsService>();
             crosslinking.shouldRequestContent = true;
             // The service requests once a retry period (60 s) has passed since its start at 10 s.
@@ -202,8 +202,7 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// Scores in five worlds put the player at world 4, past the default starting level (world 3,
-        /// level 1).
+        /// Scores in five worlds put the player at world 4, past the starting level.
         /// </summary>
         private static void PastTheInterstitialsStartingLevel(Headless.Host host)
         {

@@ -259,7 +259,7 @@ namespace Futurama.Tests
             return package == null ? null : package.id;
         }
 
-        private static IUser OutOfLives(Host host)
+        internal static IUser OutOfLives(Host host)
         {
             var user = host.app.GetInstance<IUser>();
             user.lives = 0;

@@ -1,4 +1,4 @@
-// Stand-in for the Fyber SDK for Unity (FyberPlugin): no ad is ever available, unless a test sets RewardedVideoRequester.testAdAvailable.
+// Stand-in for the Fyber SDK for Unity (FyberPlugin): each request finds a rewarded video (on the next frame, as the SDK answers from its native side), which plays at once and closes as watched, and the currency answer grants what one watched video earns; a test may set RewardedVideoRequester.testNoAd.
 using System;
 
 namespace FyberPlugin
@@ -91,6 +91,22 @@ namespace FyberPlugin
         public static event Action<VirtualCurrencyResponse> VirtualCurrencySuccess;
         public static event Action<VirtualCurrencyErrorResponse> VirtualCurrencyError;
 
+        // The engine's frame loop, reset, drops the behaviours that listen here.
+        static FyberCallback()
+        {
+            UnityEngine.FrameLoop.onReset += () =>
+            {
+                AdAvailable = null;
+                AdNotAvailable = null;
+                RequestFail = null;
+                AdStarted = null;
+                AdFinished = null;
+                NativeError = null;
+                VirtualCurrencySuccess = null;
+                VirtualCurrencyError = null;
+            };
+        }
+
         internal static void OnAdAvailable(Ad ad)
         {
             if (AdAvailable != null)
@@ -144,14 +160,14 @@ namespace FyberPlugin
 
         public AdFormat AdFormat { get; private set; }
 
-        // The ad plays to its end at once; the currency answer follows if a test set one.
+        // The ad plays to its end at once and closes as watched; the currency answer follows.
         public void Start()
         {
             FyberCallback.OnAdStarted(this);
             FyberCallback.OnAdFinished(new AdResult(AdStatus.OK, "CLOSE_FINISHED", AdFormat));
-            if (_currencyRequester != null && VirtualCurrencyRequester.testCurrencyResponse != null)
+            if (_currencyRequester != null)
             {
-                FyberCallback.OnVirtualCurrencySuccess(VirtualCurrencyRequester.testCurrencyResponse);
+                FyberCallback.OnVirtualCurrencySuccess(VirtualCurrencyRequester.Earned());
             }
         }
     }
@@ -197,11 +213,14 @@ namespace FyberPlugin
 
     public class VirtualCurrencyRequester
     {
-        // Test hook, never set by the game: the currency answer that follows a watched ad.
-        public static VirtualCurrencyResponse testCurrencyResponse;
-
         private VirtualCurrencyRequester()
         {
+        }
+
+        // One watched video earns one coin of the app's currency; the game's code decides what it grants.
+        internal static VirtualCurrencyResponse Earned()
+        {
+            return new VirtualCurrencyResponse { CurrencyId = "coins", CurrencyName = "Coins", DeltaOfCoins = 1 };
         }
 
         public static VirtualCurrencyRequester Create()
@@ -217,8 +236,8 @@ namespace FyberPlugin
 
     public class RewardedVideoRequester
     {
-        // Test hook, never set by the game: makes a request find a rewarded video.
-        public static bool testAdAvailable;
+        // Test hook, never set by the game: makes a request find no rewarded video.
+        public static bool testNoAd;
 
         private VirtualCurrencyRequester _currencyRequester;
 
@@ -242,17 +261,24 @@ namespace FyberPlugin
             return this;
         }
 
-        // Answers at once: no ad is available unless a test set testAdAvailable.
+        // Answers on the next frame: a rewarded video, unless a test set testNoAd.
         public void Request()
         {
-            if (testAdAvailable)
+            Ad ad = new Ad(AdFormat.REWARDED_VIDEO, _currencyRequester);
+            Action<float> answer = null;
+            answer = deltaTime =>
             {
-                FyberCallback.OnAdAvailable(new Ad(AdFormat.REWARDED_VIDEO, _currencyRequester));
-            }
-            else
-            {
-                FyberCallback.OnAdNotAvailable(AdFormat.REWARDED_VIDEO);
-            }
+                UnityEngine.FrameLoop.onStep -= answer;
+                if (testNoAd)
+                {
+                    FyberCallback.OnAdNotAvailable(AdFormat.REWARDED_VIDEO);
+                }
+                else
+                {
+                    FyberCallback.OnAdAvailable(ad);
+                }
+            };
+            UnityEngine.FrameLoop.onStep += answer;
         }
     }
 }

@@ -1,28 +1,34 @@
-// Stand-in for the MoPub SDK for Unity (global MoPub and MoPubManager): an interstitial request fails to load, unless a test sets MoPub.testInterstitialAvailable.
+// Stand-in for the MoPub SDK for Unity (global MoPub and MoPubManager): each requested interstitial loads, and a shown one is dismissed on the next frame, as the SDK answers from its native side; a test may set MoPub.testNoInterstitial.
 using System;
 
 public static class MoPub
 {
-    // Test hook, never set by the game: makes interstitial requests load.
-    public static bool testInterstitialAvailable;
+    // Test hook, never set by the game: makes interstitial requests fail to load.
+    public static bool testNoInterstitial;
 
     // Answers at once through MoPubManager's events.
     public static void requestInterstitialAd(string adUnitId, string keywords = "")
     {
-        if (testInterstitialAvailable)
-        {
-            MoPubManager.RaiseInterstitialLoaded(adUnitId);
-        }
-        else
+        if (testNoInterstitial)
         {
             MoPubManager.RaiseInterstitialFailed(adUnitId);
         }
+        else
+        {
+            MoPubManager.RaiseInterstitialLoaded(adUnitId);
+        }
     }
 
-    // The interstitial is dismissed as soon as it is shown.
+    // The interstitial shows with no art, and is dismissed on the next frame.
     public static void showInterstitialAd(string adUnitId)
     {
-        MoPubManager.RaiseInterstitialDismissed(adUnitId);
+        Action<float> dismiss = null;
+        dismiss = deltaTime =>
+        {
+            UnityEngine.FrameLoop.onStep -= dismiss;
+            MoPubManager.RaiseInterstitialDismissed(adUnitId);
+        };
+        UnityEngine.FrameLoop.onStep += dismiss;
     }
 }
 
@@ -32,6 +38,18 @@ public static class MoPubManager
     public static event Action<string> onInterstitialFailedEvent;
     public static event Action<string> onInterstitialClickedEvent;
     public static event Action<string> onInterstitialDismissedEvent;
+
+    // The engine's frame loop, reset, drops the behaviours that listen here.
+    static MoPubManager()
+    {
+        UnityEngine.FrameLoop.onReset += () =>
+        {
+            onInterstitialLoadedEvent = null;
+            onInterstitialFailedEvent = null;
+            onInterstitialClickedEvent = null;
+            onInterstitialDismissedEvent = null;
+        };
+    }
 
     internal static void RaiseInterstitialLoaded(string adUnitId)
     {
