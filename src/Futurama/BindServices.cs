@@ -25,7 +25,7 @@ namespace Alsanor.Futurama
 			Bind<IImageCachingService, ImageCachingService>(services);
 			Bind<IScreenOrientationService, ScreenOrientationService>(services);
 			Bind<IInterstitialsService, InterstitialsService>(services);
-			Bind<ICrosslinkingInterstitialsService, CrosslinkingInterstitialsService>(services);
+			Bind<ICrosslinkingInterstitialsService, CrosslinkingInterstitialsService>(services).user = injectionBinder.GetInstance<IUser>();
 			// The platform's local notifications and share sheet, and the tooltips, are not in the
 			// scene: their headless stand-ins serve.
 			injectionBinder.Bind<INotificationService>().To<Service.Headless.HeadlessNotificationService>().ToSingleton().CrossContext();

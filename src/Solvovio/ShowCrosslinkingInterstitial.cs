@@ -24,6 +24,7 @@ namespace Alsanor.Solvovio
     /// </summary>
     public override void Execute()
     {
+      crosslinkingInterstitialsService.shouldRequestContent = settings.enableCrosslinking;
       if (!settings.enableCrosslinking ||
         IsExcludedDeviceIdByABTest() ||
         !crosslinkingInterstitialsService.contentAvailable)

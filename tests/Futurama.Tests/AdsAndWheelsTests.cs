@@ -170,21 +170,21 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void WithCrosslinkingOffTheContinuationRunsAtOnce()
+        public void TheAddLivesScreenClosedAtZeroLivesAsksForTheCrosslinkingInterstitialAndClosesPastIt()
         {
-            var host = Game.Start();
+            var host = Game.StartFull(Game.NewDataFolder());
+            LivesAndCurrencyTests.OutOfLives(host);
             var crosslinking = host.app.GetInstance<ICrosslinkingInterstitialsService>();
-            crosslinking.shouldRequestContent = true;
-            // The service requests once a retry period (60 s) has passed since its start at 10 s.
-            host.Frames(1550);
+            host.Run("press OnAddLives");
+            host.Run("press OnClose");
+            // The service requests once its retry period (60 s) has passed.
+            host.Run("1800");
             Assert.True(crosslinking.contentAvailable);
-            bool continued = false;
 
-            host.app.GetInstance<ShowCrosslinkingInterstitialSignal>().Dispatch(() => continued = true, false);
+            host.Run("press OnAddLives");
+            host.Run("press OnClose");
 
-            Assert.True(continued);
-            // Not shown: the ad is still there.
-            Assert.True(crosslinking.contentAvailable);
+            Assert.StartsWith("WorldMap", host.app.GetInstance<IUIFlow>().screenStack);
         }
 
         private static GetAdSpinStatus.Status AdSpinStatus(Headless.Host host)
