@@ -117,11 +117,11 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void WinningLevelFourOffersDailyBucks()
+        public void WinningLevelEighteenOffersDailyBucks()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            Game.Reach(host, 4);
-            Play.WinLevel(host, 4);
+            Game.Reach(host, 18);
+            Play.WinLevel(host, 18);
 
             host.Run("press OnNext");
 

@@ -240,11 +240,11 @@ namespace Futurama.Tests
         public void TheFirstWinOfABoostsIntroductionLevelGiftsTheBoostBeforeTheWonScreenAndALaterWinDoesNot()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            Game.Reach(host, 2);
+            Game.Reach(host, 3);
             var uiFlow = host.app.GetInstance<IUIFlow>();
             var tileClear = host.app.GetInstance<IUser>().GetBoostData(BoostType.TileClear);
             int gift = host.app.GetInstance<IBoostsConfig>().GetConfig(BoostType.TileClear).giftAmount;
-            host.Run("start level 2");
+            host.Run("start level 3");
 
             Play.WinWithOneMove(host);
             Assert.Equal("Game/BoostGift", Mechanic.Screen(host, "/BoostGift"));

@@ -80,8 +80,9 @@ namespace Futurama.Tests
         {
             var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
-            Game.Reach(host, 4);
-            host.Run("start level 4");
+            // The reader detection asks from level 5 on; level 6 opens with a comic.
+            Game.Reach(host, 6);
+            host.Run("start level 6");
             host.Run("press OnStart");
 
             // Three taps a frame apart.
@@ -92,7 +93,7 @@ namespace Futurama.Tests
             Assert.Contains(Stack(host), RoundScreens);
             Assert.False(user.hasStoryEnabled);
             Assert.True(user.progressMarkers.IsSet("DisStoryPop"));
-            Assert.True(user.progressMarkers.IsSet(0, World(host).GetComic(ComicLevel, Comic.DisplayTime.LevelStart)));
+            Assert.True(user.progressMarkers.IsSet(0, World(host).GetComic(5, Comic.DisplayTime.LevelStart)));
         }
 
         [Fact]

@@ -181,7 +181,7 @@ namespace Futurama.Tests
         {
             string data = Game.NewDataFolder();
             var first = Game.StartFull(data);
-            Game.Reach(first, 6);
+            Game.Reach(first, 23);
             first.app.GetInstance<SaveUserSignal>().Dispatch(true);
             first.Frames(10);
 
@@ -200,11 +200,11 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void DailyBucksBoughtAfterLevelFourAreClaimedFromTheShopOnceADay()
+        public void DailyBucksBoughtAfterLevelEighteenAreClaimedFromTheShopOnceADay()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            Game.Reach(host, 4);
-            Play.WinLevel(host, 4);
+            Game.Reach(host, 18);
+            Play.WinLevel(host, 18);
             host.Run("press OnNext");
             Assert.Equal("DailyBucksPopup", Stack(host));
             var user = host.app.GetInstance<IUser>();

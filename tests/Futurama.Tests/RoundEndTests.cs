@@ -27,8 +27,6 @@ namespace Futurama.Tests
             Assert.True(statistics.stars > 0);
             Assert.Equal(statistics.stars, user.GetStars(0, 0));
             Assert.EndsWith((statistics.score % 1000).ToString("000"), UnityEngine.Object.FindObjectOfType<WonView>().scoreLabel.text);
-            // The screen unlocks the twitches of the levels won.
-            Assert.True(host.app.GetInstance<ITwitcherUserFeed>().Contains(1));
 
             // Level 1 is before the interstitials' starting level: the check asks for no ad.
             interstitials.shouldRequestContent = true;

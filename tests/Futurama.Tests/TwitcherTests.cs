@@ -11,7 +11,7 @@ namespace Futurama.Tests
 {
     /// <summary>
     /// The Twitcher feed: twitches unlocked by won levels (configs/twitcher.json and
-    /// settings_twitcher.json: the Twitcher opens at level 1, twitch 1 unlocks there), whose banner
+    /// settings_twitcher.json: the Twitcher opens at level 12, with twitch 1), whose banner
     /// opens the feed's screens, the daily twitch on resume, and the feed's own store.
     /// </summary>
     public class TwitcherTests
@@ -23,7 +23,8 @@ namespace Futurama.Tests
             TwitchBase shown = null;
             host.app.GetInstance<ShowTwitcherNotificationSignal>().AddListener(twitch => shown = twitch);
 
-            Play.WinLevel(host, 1);
+            Game.Reach(host, 12);
+            Play.WinLevel(host, 12);
             Assert.True(host.app.GetInstance<ITwitcherUserFeed>().Contains(1));
             Assert.Equal(1, shown.id);
 
@@ -58,7 +59,7 @@ namespace Futurama.Tests
         public void TheFeedSurvivesASaveAndALoad()
         {
             var host = Game.Start();
-            host.app.GetInstance<IUser>().SetScore(0, 0, 1000);
+            host.app.GetInstance<IUser>().SetScore(1, 5, 1000);
             host.app.GetInstance<UnlockTwitchesSignal>().Dispatch();
 
             var next = Game.StartFull(Application.persistentDataPath);
@@ -69,7 +70,7 @@ namespace Futurama.Tests
         [Fact]
         public void ResumingADayAfterTheLastDailyTwitchSchedulesTheNextInThisSession()
         {
-            var host = StartFullPastLevelOne();
+            var host = StartFullPastLevelTwelve();
             var feed = host.app.GetInstance<ITwitcherUserFeed>();
             var twitcher = host.app.GetInstance<ISettings>().twitcher;
             feed.lastDailyTwitchTime = DateTime.Now.AddHours(-twitcher.newDailyTwitchAfterHours - 1);
@@ -83,7 +84,7 @@ namespace Futurama.Tests
         [Fact]
         public void ResumingAfterTheDailyNotificationAddsItsTwitchAndReplyAndSchedulesNoOtherThatDay()
         {
-            var host = StartFullPastLevelOne();
+            var host = StartFullPastLevelTwelve();
             var feed = host.app.GetInstance<ITwitcherUserFeed>();
             feed.lastDailyTwitchTime = DateTime.Now.AddDays(-2);
 
@@ -101,7 +102,7 @@ namespace Futurama.Tests
         [Fact]
         public void ADailyTwitchNotificationFallingInTheQuietHoursIsMovedPastThem()
         {
-            var host = StartFullPastLevelOne();
+            var host = StartFullPastLevelTwelve();
             var feed = host.app.GetInstance<ITwitcherUserFeed>();
             var settings = host.app.GetInstance<ISettings>();
             // The first daily twitch is due in this session (the stand-in server may hold an
@@ -127,12 +128,12 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// The app's own start, for a player who has won level 1 (where the Twitcher opens).
+        /// The app's own start, for a player who has won level 12 (where the Twitcher opens).
         /// </summary>
-        private static Host StartFullPastLevelOne()
+        private static Host StartFullPastLevelTwelve()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            host.app.GetInstance<IUser>().SetScore(0, 0, 1000);
+            host.app.GetInstance<IUser>().SetScore(1, 5, 1000);
             return host;
         }
 
