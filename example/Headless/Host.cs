@@ -369,7 +369,9 @@ namespace Headless
             if (tutorial.isActive && tutorial.hasSteps && tutorial.GetCurrentStep() != null)
             {
                 var step = tutorial.GetCurrentStep();
-                text.AppendFormat("tutorial step {0}: {1}: {2}", tutorial.stepIndex + 1, step.speaker, step.text);
+                // The text its bubble shows; the screenless mode's texts are empty, so there its key.
+                string shown = _app.GetInstance<ILocalizationService>().GetText(step.text);
+                text.AppendFormat("tutorial step {0}: {1}: {2}", tutorial.stepIndex + 1, step.speaker, shown.Length > 0 ? shown : step.text);
                 text.AppendLine();
             }
             var board = context.GetInstance<IBoard>();
