@@ -104,6 +104,7 @@ namespace Headless
             { "StoryBookComicEntry.previewComicList", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "StoryBookView.chapterPrefab", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "StoryBookView.storyBookEntryPrefab", new[] { typeof(StoryBookComicEntry) } },
+            { "TutorialUIView", new[] { typeof(UnityEngine.UI.CanvasScaler) } },
             { "UISelectorView.selectorItemPrefab", new[] { typeof(UISelectorViewItem) } },
             { "WorldMapNode.particlePrefab", new[] { typeof(ParticleSystem) } },
             { "WorldMapNode.userPicPrefab", new[] { typeof(WorldMapNodeUserPic) } },
@@ -131,10 +132,12 @@ namespace Headless
 
         /// <summary>
         /// The parts that sit on the part of another field, where the views' code expects them
-        /// together (the ship selector's layout lays out the ships put in its container).
+        /// together (the ship selector's layout lays out the ships put in its container), or on a
+        /// part of the name the code finds it by (the game's camera).
         /// </summary>
         private static readonly Dictionary<string, string> Shares = new Dictionary<string, string>
         {
+            { "CameraShake.camTransform", "GameCamera" },
             { "ShipSelectorView.shipLayout", "shipContainer" }
         };
 

@@ -136,6 +136,32 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void OnItsIntroductionLevelTheItemSwapsTutorialStepGivesTheBoostFreeToSwapTwoItems()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 7);
+            var user = host.app.GetInstance<IUser>();
+            host.Run("start level 7");
+            Play.Settle(host);
+            var board = host.game.GetInstance<IBoard>();
+            // Two far apart gems of one colour: the swap makes no combo, so both stay.
+            var colors = Play.Colors(board);
+            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i));
+            int b = Enumerable.Range(0, board.count).Last(i => i != a && IsNormal(board, i) && colors[i] == colors[a]);
+            var itemA = board.GetItemAt(LayerId.Items, a);
+            var itemB = board.GetItemAt(LayerId.Items, b);
+
+            host.Run("boost ItemSwap");
+            host.Run("tap " + a);
+            host.Run("tap " + b);
+            Play.Settle(host);
+
+            Assert.Same(itemB, board.GetItemAt(LayerId.Items, a));
+            Assert.Same(itemA, board.GetItemAt(LayerId.Items, b));
+            Assert.Equal(0, user.GetBoostData(BoostType.ItemSwap).amount);
+        }
+
+        [Fact]
         public void PregameBoostsPressedOnTheStartScreenAreAppliedAtTheRoundsStartAndDeductedOnceUnlessFree()
         {
             var host = Game.StartFull(Game.NewDataFolder());
