@@ -110,6 +110,7 @@ namespace Headless
             { "StoryBookComicEntry.previewComicList", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "StoryBookView.chapterPrefab", new[] { typeof(TMPro.TextMeshProUGUI) } },
             { "StoryBookView.storyBookEntryPrefab", new[] { typeof(StoryBookComicEntry) } },
+            { "TutorialUIView", new[] { typeof(UnityEngine.UI.CanvasScaler) } },
             { "UISelectorView.selectorItemPrefab", new[] { typeof(UISelectorViewItem) } },
             { "WorldMapNode.particlePrefab", new[] { typeof(ParticleSystem) } },
             { "WorldMapNode.userPicPrefab", new[] { typeof(WorldMapNodeUserPic) } },
@@ -151,10 +152,12 @@ namespace Headless
         /// The parts that sit on the part of another field, where the views' code expects them
         /// together (the ship selector's layout lays out the ships put in its container; a meta
         /// map world hides its boss node while folded and shows it again when unfolded; the help
-        /// button's counter is its label, hidden at none).
+        /// button's counter is its label, hidden at none), or on a part of the name the code finds it by
+        /// (the game's camera).
         /// </summary>
         private static readonly Dictionary<string, string> Shares = new Dictionary<string, string>
         {
+            { "CameraShake.camTransform", "GameCamera" },
             { "HelpshiftNotificationCounterView.notificationCounter", "notificationCountLabel" },
             { "MetaMapWorldView.hideFolded", "bossNodelNode" },
             { "ShipSelectorView.shipLayout", "shipContainer" }

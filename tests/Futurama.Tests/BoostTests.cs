@@ -136,6 +136,32 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void OnItsIntroductionLevelTheItemSwapsTutorialStepGivesTheBoostFreeToSwapTwoItems()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 7);
+            var user = host.app.GetInstance<IUser>();
+            Play.StartLevel(host, 7);
+            Play.Settle(host);
+            var board = host.game.GetInstance<IBoard>();
+            // Two far apart gems of one colour: the swap makes no combo, so both stay.
+            var colors = Play.Colors(board);
+            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i));
+            int b = Enumerable.Range(0, board.count).Last(i => i != a && IsNormal(board, i) && colors[i] == colors[a]);
+            var itemA = board.GetItemAt(LayerId.Items, a);
+            var itemB = board.GetItemAt(LayerId.Items, b);
+
+            host.Run("boost ItemSwap");
+            host.Run("tap " + a);
+            host.Run("tap " + b);
+            Play.Settle(host);
+
+            Assert.Same(itemB, board.GetItemAt(LayerId.Items, a));
+            Assert.Same(itemA, board.GetItemAt(LayerId.Items, b));
+            Assert.Equal(0, user.GetBoostData(BoostType.ItemSwap).amount);
+        }
+
+        [Fact]
         public void PregameBoostsPressedOnTheStartScreenAreAppliedAtTheRoundsStartAndDeductedOnceUnlessFree()
         {
             var host = Game.StartFull(Game.NewDataFolder());
@@ -238,11 +264,11 @@ namespace Futurama.Tests
         public void TheFirstWinOfABoostsIntroductionLevelGiftsTheBoostBeforeTheWonScreenAndALaterWinDoesNot()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            Game.Reach(host, 2);
+            Game.Reach(host, 3);
             var uiFlow = host.app.GetInstance<IUIFlow>();
             var tileClear = host.app.GetInstance<IUser>().GetBoostData(BoostType.TileClear);
             int gift = host.app.GetInstance<IBoostsConfig>().GetConfig(BoostType.TileClear).giftAmount;
-            Play.StartLevel(host, 2);
+            Play.StartLevel(host, 3);
 
             Play.WinWithOneMove(host);
             Assert.Equal("Game/BoostGift", Mechanic.Screen(host, "/BoostGift"));
