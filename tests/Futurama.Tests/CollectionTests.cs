@@ -10,7 +10,8 @@ namespace Futurama.Tests
     /// <summary>
     /// Cards from the app's own start: the card a first win earns, claimed from the won screen;
     /// the collections screen, which a won screen opens once no card is left to claim, with its
-    /// rewards, the card shop and a card's details. And the rules of earning and buying cards.
+    /// rewards, the card shop, a card's details and its close. And the rules of earning and buying
+    /// cards.
     /// </summary>
     public class CollectionTests
     {
@@ -57,14 +58,14 @@ namespace Futurama.Tests
 
             // The first collection's claim button.
             host.Run("press OnCollectReward 1");
-            Assert.EndsWith("/Collections/ClaimRewards", Stack(host));
+            Assert.Equal("Collections/ClaimRewards", Stack(host));
             Assert.Equal(currency + 50, user.currency);
             Assert.Contains(ShipId.HotRod, user.shipData.unlockedShipSkins);
             host.Run("press OnTap");
-            Assert.EndsWith("/Won/Collections", Stack(host));
+            Assert.Equal("Collections", Stack(host));
             host.Run("press OnCollectReward 1");
 
-            Assert.EndsWith("/Collections/ClaimRewards", Stack(host));
+            Assert.Equal("Collections/ClaimRewards", Stack(host));
             Assert.Equal(currency + 50, user.currency);
             Assert.Equal(0, user.collectionsData.GetCardCount("pe_fry"));
         }
@@ -108,7 +109,7 @@ namespace Futurama.Tests
             var uiState = host.app.GetInstance<IUIState>();
 
             host.Run("press OnPressed 1");
-            Assert.EndsWith("/Collections/CardDetails", Stack(host));
+            Assert.Equal("Collections/CardDetails", Stack(host));
             Assert.Equal("pe_fry", uiState.collections.cardToShow);
             host.Run("press OnGoLeft");
             Assert.Equal("pe_fry", uiState.collections.cardToShow);
@@ -116,7 +117,20 @@ namespace Futurama.Tests
             Assert.Equal("pe_leela", uiState.collections.cardToShow);
 
             host.Run("press OnClose");
-            Assert.EndsWith("/Collections", Stack(host));
+            Assert.Equal("Collections", Stack(host));
+        }
+
+        [Fact]
+        public void ClosingTheCollectionsOpenedFromTheMapLoadsTheMapAgainWhoseButtonsTakePresses()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            host.Run("press OnCollections");
+            Assert.Equal("Collections", Stack(host));
+
+            host.Run("press OnClose");
+            host.Run("press OnAddLives");
+
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddLives", Stack(host));
         }
 
         [Fact]
@@ -169,7 +183,7 @@ namespace Futurama.Tests
             host.Run("press OnTap");
             Play.WinLevel(host, 2);
             host.Run("press OnCollections");
-            Assert.EndsWith("/Won/Collections", Stack(host));
+            Assert.Equal("Collections", Stack(host));
             return host;
         }
 
