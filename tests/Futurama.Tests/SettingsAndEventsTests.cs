@@ -110,20 +110,21 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void WinningTheLastLevelOfTheActiveWorldsAsksToUpdateTheApp()
+        public void WinningTheLastLevelShowsTheCountdownToTheNextWorldsReleaseWhoseCloseGivesTheMapBack()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            // Level 25 ends world 1, the last active world.
+            // Level 25 ends world 1; world 2's first level is released in the future.
             Game.Reach(host, 25);
             Play.WinLevel(host, 25);
 
             host.Run("press OnNext");
 
             var uiFlow = host.app.GetInstance<IUIFlow>();
-            Assert.Equal("ContentMissing", uiFlow.screenStack);
-            Assert.Contains("infoLabel \"Update the app to play the next levels.\"", host.Describe());
+            Assert.Equal("EndOfContent", uiFlow.screenStack);
+            Assert.Contains("countdownCaption \"New levels arrive in\"", host.Describe());
             host.Run("press OnClose");
-            Assert.StartsWith("WorldMap", uiFlow.screenStack);
+            host.Run("press OnAddLives");
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddLives", uiFlow.screenStack);
         }
 
         [Fact]
