@@ -153,6 +153,25 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void AFailedDailyBucksPurchaseFromTheShopsRowGoesBackToTheShop()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            // The shop offers the subscription from level 3 on: the ship goes there.
+            Game.Reach(host, 3);
+            host.Run("start level 3");
+            host.Run("press OnPause");
+            host.Run("press OnQuit");
+            host.Run("press OnAddCurrency");
+
+            // The subscription's row comes after the offer's.
+            host.Run("press OnBuyButtonClicked 2");
+            Assert.EndsWith("/PurchaseFailed", Stack(host));
+            host.Run("press OnClose");
+
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddCurrency", Stack(host));
+        }
+
+        [Fact]
         public void APaidShopPackageWhoseReceiptFailsTheCheckGrantsNothing()
         {
             var host = Game.StartFull(Game.NewDataFolder());
