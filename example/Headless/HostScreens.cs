@@ -23,6 +23,17 @@ namespace Headless
         private static readonly string[] Banners = { "ObjectivesBanner", "WonBanner" };
 
         /// <summary>
+        /// The buttons a prefab has for a handler that takes a button's number, counted on the
+        /// placeholder shown: the sidebar's tabs, one per tab prefab, and the boost purchase
+        /// screen's rows, one per package shown. Their numbers count from 0.
+        /// </summary>
+        private static readonly Dictionary<string, Func<Component, int>> NumberedButtons = new Dictionary<string, Func<Component, int>>
+        {
+            { "SidebarView.OnSwitchTab", view => ((SidebarView)view).contentPrefabs.Length },
+            { "BoostPurchaseView.OnPurchase", view => view.GetComponentsInChildren<BuyBoostPackageView>().Length }
+        };
+
+        /// <summary>
         /// A press of the button whose handler is NAME, on the Twitcher banner while it shows, or
         /// on the topmost screen that has one (in its layout, or in a part of it): N is the
         /// handler's number where it takes one (a button of a row), else it picks the N-th part
@@ -56,18 +67,23 @@ namespace Headless
                     // A press of the pointer on the view: N presses in a row, a frame apart.
                     for (int i = 0; i < number; i++)
                     {
-                        method.Invoke(pressed[0], new object[] { new PointerEventData(EventSystem.current) });
+                        Call(method, pressed[0], new PointerEventData(EventSystem.current));
                         Frames(1);
                     }
                 }
                 else if (method.GetParameters().Length == 1)
                 {
-                    method.Invoke(pressed[0], new object[] { number });
+                    Func<Component, int> buttons;
+                    if (NumberedButtons.TryGetValue(pressed[0].GetType().Name + "." + name, out buttons) && (number < 0 || number >= buttons(pressed[0])))
+                    {
+                        throw new ArgumentException("the screen has " + buttons(pressed[0]) + " " + name + " buttons, numbered from 0");
+                    }
+                    Call(method, pressed[0], number);
                 }
                 else if (number <= pressed.Count)
                 {
                     // Parts of different views may share a handler's name.
-                    Handlers(pressed[number - 1].GetType()).First(h => h.Name == name).Invoke(pressed[number - 1], null);
+                    Call(Handlers(pressed[number - 1].GetType()).First(h => h.Name == name), pressed[number - 1]);
                 }
                 else
                 {
@@ -76,6 +92,22 @@ namespace Headless
                 return;
             }
             throw new ArgumentException("no button " + name + " on the screens shown (" + string.Join(", ", names) + ")");
+        }
+
+        /// <summary>
+        /// Calls a button's handler. An exception it throws is logged as the frame loop logs the
+        /// ones its calls throw, and the press is over, as in Unity.
+        /// </summary>
+        private static void Call(MethodInfo handler, Component part, params object[] arguments)
+        {
+            try
+            {
+                handler.Invoke(part, arguments);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogError(e.InnerException);
+            }
         }
 
         /// <summary>
