@@ -152,7 +152,11 @@ namespace Headless
             Placeholders.Add<WorldMapBending>(root);
             var animation = new GameObject(scene.name + "_animation");
             animation.AddComponent<Animation>();
-            _worldScenes[scene.name] = new[] { root, animation, new GameObject(WorldMapSetup.MODEL_SHIP_CONTAINER_NAME), new GameObject(WorldMapSetup.MODEL_CAMERA_CONTAINER_NAME) };
+            // The camera follows the ship from a distance, as the scene's does; a ship at the
+            // camera would stop every drag once the ship has gone past the map's limit.
+            var camera = new GameObject(WorldMapSetup.MODEL_CAMERA_CONTAINER_NAME);
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            _worldScenes[scene.name] = new[] { root, animation, new GameObject(WorldMapSetup.MODEL_SHIP_CONTAINER_NAME), camera };
             root.SetActive(true);
         }
 
