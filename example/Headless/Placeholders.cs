@@ -140,12 +140,14 @@ namespace Headless
         };
 
         /// <summary>
-        /// The values the prefabs give a part's plain fields (the settings' sign-in button also
-        /// signs out).
+        /// The values the prefabs give a part's plain fields, keyed by the part's class and field,
+        /// or for a part Holds gives a view, by the view too (the settings' sign-in buttons also
+        /// sign out).
         /// </summary>
         private static readonly Dictionary<string, object> Values = new Dictionary<string, object>
         {
-            { "SocialIDConnectButtonView.useLogout", true }
+            { "SocialIDConnectButtonView.useLogout", true },
+            { "SettingsView.FacebookConnectButtonView.useLogout", true }
         };
 
         /// <summary>
@@ -319,7 +321,7 @@ namespace Headless
                 foreach (var field in declaring.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object value;
-                    if (Values.TryGetValue(declaring.Name + "." + field.Name, out value))
+                    if (Values.TryGetValue(declaring.Name + "." + field.Name, out value) || path.Count > 1 && Values.TryGetValue(path[path.Count - 2].Name + "." + declaring.Name + "." + field.Name, out value))
                     {
                         field.SetValue(target, value);
                         continue;
