@@ -50,6 +50,11 @@ namespace Alsanor.Futurama
         /// </summary>
         private int _flyUpsActive;
 
+        /// <summary>
+        /// Set once the round is won: the pause button takes no press from then on.
+        /// </summary>
+        private bool _roundWon;
+
         public override void OnRegister()
         {
             scoreUpdated.AddListener(OnScoreUpdated);
@@ -195,14 +200,19 @@ namespace Alsanor.Futurama
 
         void OnGameWon()
         {
+            _roundWon = true;
             view.SetPauseButtonActive(false);
         }
 
         /// <summary>
-        /// Pauses the round and opens the pause screen over the game.
+        /// Pauses the round and opens the pause screen over the game, unless the round is won.
         /// </summary>
         void OnPause()
         {
+            if (_roundWon)
+            {
+                return;
+            }
             pauseGame.Dispatch();
             managedViewEvent.Dispatch(HandleScreenFlow.GAME_SCREEN_ID + "!Pause");
         }
