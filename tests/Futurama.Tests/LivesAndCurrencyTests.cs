@@ -156,11 +156,10 @@ namespace Futurama.Tests
         public void AFailedDailyBucksPurchaseFromTheShopsRowGoesBackToTheShop()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            // The shop offers the subscription from level 3 on: the ship goes there.
-            Game.Reach(host, 3);
-            host.Run("start level 3");
-            host.Run("press OnPause");
-            host.Run("press OnQuit");
+            // The shop offers the subscription from level 18 on: the ship goes there.
+            Game.Reach(host, 18);
+            host.Run("start level 18");
+            host.Run("press OnCancel");
             host.Run("press OnAddCurrency");
 
             // The subscription's row comes after the offer's.
