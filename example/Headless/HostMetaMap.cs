@@ -33,7 +33,7 @@ namespace Headless
                 {
                     foreach (var handler in Handlers(part.GetType()).Where(h => h.GetParameters().Length == 0))
                     {
-                        handler.Invoke(part, null);
+                        Call(handler, part);
                     }
                 }
                 return true;
@@ -48,7 +48,7 @@ namespace Headless
             {
                 throw new ArgumentException("the meta map shows " + name + " buttons numbered " + string.Join(", ", numbers.OrderBy(n => n)));
             }
-            Handlers(pressed[index].GetType()).First(h => h.Name == name).Invoke(pressed[index], null);
+            Call(Handlers(pressed[index].GetType()).First(h => h.Name == name), pressed[index]);
             return true;
         }
 
