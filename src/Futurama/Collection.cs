@@ -53,17 +53,46 @@ namespace Alsanor.Futurama
                 TradedPermanently
             }
 
+            /// <summary>
+            /// The id of the collection that lists a card, where a collection's id is asked for.
+            /// The config's ids are names, so a number's format leaves them as they are.
+            /// </summary>
+            public struct CollectionId
+            {
+                private readonly string id;
+
+                public CollectionId(string id)
+                {
+                    this.id = id;
+                }
+
+                public static implicit operator string(CollectionId collection)
+                {
+                    return collection.id;
+                }
+
+                public string ToString(string format)
+                {
+                    return id;
+                }
+
+                public override string ToString()
+                {
+                    return id;
+                }
+            }
+
             public Card(JSONNode data, string collection)
             {
                 id = data.GetString(KEY_ID, null);
-                this.collection = collection;
+                this.collection = new CollectionId(collection);
                 tier = EnumUtils.ParseEnum<Tier>(data.GetString(KEY_TIER, Tier.Common.ToString()));
                 episode = data.GetString(KEY_EPISODE, string.Empty);
                 cardNumberText = data.GetInt(KEY_CARD_NUMBER, 0).ToString();
             }
 
             public string id { get; private set; }
-            public string collection { get; private set; }
+            public CollectionId collection { get; private set; }
             public Tier tier { get; private set; }
             public string episode { get; private set; }
             public string cardNumberText { get; private set; }

@@ -125,7 +125,7 @@ namespace Alsanor.Solvovio
                 state = cardState,
                 hardCurrencyValue = 100,
                 nameText = _localizationService.GetText("ui_collectible_card_name_" + card.id),
-                collectionText = _localizationService.GetText("ui_collection_name_" + card.collection),
+                collectionText = _localizationService.GetText("ui_collection_name_" + card.collection.ToString("D4")),
                 rarityText = _localizationService.GetText(card.tier.ToLocaKey()),
                 stateText = _localizationService.GetText(cardState.ToLocaKey()),
                 episodeText = _localizationService.GetText(card.episode),
