@@ -30,7 +30,7 @@ namespace Alsanor.Futurama
 
         /// <summary>
         /// Replaces the icons with one per entry, in order. With animate the icons pop in one after
-        /// another.
+        /// another. Null (the boss banner sets no objectives) leaves no icons.
         /// </summary>
         public void UpdateProgressViews(IList<ObjectiveProgress> progress, bool animate = true)
         {
@@ -39,6 +39,10 @@ namespace Alsanor.Futurama
                 Destroy(_objectiveViews[i]);
             }
             _objectiveViews.Clear();
+            if (progress == null)
+            {
+                return;
+            }
 
             for (int i = 0; i < progress.Count; i++)
             {

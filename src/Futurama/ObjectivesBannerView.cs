@@ -32,7 +32,6 @@ namespace Alsanor.Futurama {
 
         public void SetBossCharacter(string name, string nameTranslation, string title) {
             bossCharacterComponent.gameObject.SetActive(true);
-            _objectives = new System.Collections.Generic.List<ObjectiveProgress>();
             bossCharacterComponent.SetCharacter(name, nameTranslation, "default_1", string.Empty, string.Empty);
             objectivesDescription.text = title;
             bossCharacterComponent.CenterSpriteVersionIfNoSpineCharacter();
