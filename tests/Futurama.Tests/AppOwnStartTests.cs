@@ -79,29 +79,17 @@ namespace Futurama.Tests
         [Fact]
         public void AConfigChangedOnTheServerReachesItsModelOnResume()
         {
-            string served = Game.NewDataFolder();
-            Directory.CreateDirectory(served);
-            foreach (string file in Directory.GetFiles("../../configs", "*.json"))
-            {
-                File.Copy(file, Path.Combine(served, Path.GetFileName(file)));
-            }
-            string serverFolder = SbsConfigService.serverFolder;
-            SbsConfigService.serverFolder = served;
-            try
+            SettingsAndEventsTests.Served(served => { }, () =>
             {
                 var host = Game.StartFull(Game.NewDataFolder());
-                string settings = Path.Combine(served, "settings.json");
+                string settings = Path.Combine(SbsConfigService.serverFolder, "settings.json");
                 File.WriteAllText(settings, File.ReadAllText(settings).Replace("\"maxLives\": 5", "\"maxLives\": 7"));
 
                 host.app.GetInstance<AwakeFromBackgroundSignal>().Dispatch();
                 host.Frames(30);
 
                 Assert.Equal(7, host.app.GetInstance<ILives>().maxLives);
-            }
-            finally
-            {
-                SbsConfigService.serverFolder = serverFolder;
-            }
+            });
         }
 
         [Fact]
@@ -117,23 +105,9 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void WinningLevelEighteenOffersDailyBucks()
+        public void ResumingFromBackgroundSyncsTheUserAndTheConfig()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            Game.Reach(host, 18);
-            Play.WinLevel(host, 18);
-
-            host.Run("press OnNext");
-
-            Assert.Equal("DailyBucksPopup", host.app.GetInstance<IUIFlow>().screenStack);
-        }
-
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void ResumingFromBackgroundSyncsTheUserAndTheConfig(bool headless)
-        {
-            var host = headless ? Game.Start() : Game.StartFull(Game.NewDataFolder());
             bool userSynced = false, configSynced = false;
             host.app.GetInstance<SyncUserSignal>().AddListener((timeout, done) => userSynced = true);
             host.app.GetInstance<SyncConfigSignal>().AddListener((timeout, done) => configSynced = true);

@@ -194,10 +194,10 @@ namespace Futurama.Tests
             // The round has two moves: the first deducts, the loss after the second does not
             // deduct again.
             host.game.GetInstance<IRound>().maxMoves = 2;
-            Move(host);
+            Play.Move(host);
             Assert.Equal(1, user.GetBoostData(precharge).amount);
             Assert.Equal(0, user.GetBoostData(drone).amount);
-            Move(host);
+            Play.Move(host);
             host.Run("30");
             Assert.Equal(PhaseType.Losing, host.game.GetInstance<IGamePhases>().currentType);
             Assert.Equal(1, user.GetBoostData(precharge).amount);
@@ -353,12 +353,6 @@ namespace Futurama.Tests
             host.Run("press OnStart");
             host.Run("press OnSkip");
             return host;
-        }
-
-        private static void Move(Headless.Host host)
-        {
-            var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
-            host.Run("swap " + move.origin + " " + move.target);
         }
 
         private static bool IsNormal(IBoard board, int index)

@@ -4,6 +4,7 @@ using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using Headless;
 using Xunit;
+using static Futurama.Tests.Game;
 
 namespace Futurama.Tests
 {
@@ -185,11 +186,6 @@ namespace Futurama.Tests
             host.Run("press OnCollections");
             Assert.Equal("Collections", Stack(host));
             return host;
-        }
-
-        private static string Stack(Host host)
-        {
-            return host.app.GetInstance<IUIFlow>().screenStack;
         }
     }
 }

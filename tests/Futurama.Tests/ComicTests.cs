@@ -6,6 +6,7 @@ using Alsanor.Solvovio;
 using Alsanor.Strange.Mediators;
 using UnityEngine;
 using Xunit;
+using static Futurama.Tests.Game;
 
 namespace Futurama.Tests
 {
@@ -116,11 +117,6 @@ namespace Futurama.Tests
         private static World World(Headless.Host host)
         {
             return host.app.GetInstance<IWorldConfig>().worlds[0];
-        }
-
-        private static string Stack(Headless.Host host)
-        {
-            return host.app.GetInstance<IUIFlow>().screenStack;
         }
 
         /// <summary>

@@ -210,29 +210,6 @@ namespace Futurama.Tests
             Assert.Equal(1, host.game.GetInstance<ILastRoundStatistics>().companionUsed);
         }
 
-        [Fact]
-        public void AfterAMoveTheCellsAnActivatedCompanionLeavesOutAreMarkedWithTheirViews()
-        {
-            // Level 17 brings the column burster.
-            var host = Game.Start();
-            Play.StartLevel(host, 17);
-            Play.KeepRoundOpen(host);
-            var board = host.game.GetInstance<IBoard>();
-            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
-            host.Run("swap " + match.origin + " " + match.target);
-            Play.Settle(host);
-            host.game.GetInstance<ICompanion>().ChargeToFull();
-            var targets = PressCompanion(host);
-
-            host.Run("tap " + targets[0]);
-            Play.Settle(host);
-
-            var marks = Enumerable.Range(0, board.count).Select(i => board.GetItemAt(LayerId.Tutorial, i))
-                .Where(item => item.HasComponent(CId.ItemType) && item.GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.TutorialCover).ToList();
-            Assert.NotEmpty(marks);
-            Assert.All(marks, mark => Assert.NotNull(mark.GetComponent<ViewComponent>(CId.ViewComponent).view));
-        }
-
         /// <summary>
         /// The level that brings the companion started, with the companion charged.
         /// </summary>

@@ -56,6 +56,14 @@ namespace Futurama.Tests
             return Path.Combine(Path.GetTempPath(), "futurama-tests-" + Guid.NewGuid().ToString("N"));
         }
 
+        /// <summary>
+        /// The screens the flow shows, as the start prints them.
+        /// </summary>
+        public static string Stack(Host host)
+        {
+            return host.app.GetInstance<Alsanor.Futurama.IUIFlow>().screenStack;
+        }
+
         private static Host NewHost(string dataFolder)
         {
             Directory.SetCurrentDirectory(Path.Combine(RepositoryRoot(), "example", "Headless"));

@@ -8,6 +8,7 @@ using Alsanor.Services.Payment;
 using Headless;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Futurama.Tests.Game;
 
 namespace Futurama.Tests
 {
@@ -318,11 +319,6 @@ namespace Futurama.Tests
                 AlsanorPurchasing.testPurchaseResult = false;
                 PaymentValidation.testValidationResult = PaymentValidationResult.Failure;
             }
-        }
-
-        private static string Stack(Host host)
-        {
-            return host.app.GetInstance<IUIFlow>().screenStack;
         }
 
         private static int Now()

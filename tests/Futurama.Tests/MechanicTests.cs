@@ -275,10 +275,6 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// The pair's first gem is one that the pick allows (any item with a colour), and the
-        /// pair takes one of the given colours, by default any gem colour.
-        /// </summary>
-        /// <summary>
         /// On the climbers level: a climber brought right under the top row, which it may not
         /// enter, without a colour, so that no cascade can match it away before it climbs, and a
         /// move away from it; the move makes it reach the top.
@@ -294,6 +290,10 @@ namespace Futurama.Tests
             return move;
         }
 
+        /// <summary>
+        /// The pair's first gem is one that the pick allows (any item with a colour), and the
+        /// pair takes one of the given colours, by default any gem colour.
+        /// </summary>
         public static PossibleMove ArrangeMove(Host host, Func<int, bool> allowed, Func<int, bool> pick = null, ColorId[] colors = null, bool required = true)
         {
             var board = host.game.GetInstance<IBoard>();
@@ -351,17 +351,12 @@ namespace Futurama.Tests
             return uiFlow.screenStack;
         }
 
-        public static int Before(Move move, int index)
-        {
-            return index == move.origin ? move.target : index == move.target ? move.origin : index;
-        }
-
         /// <summary>
         /// The colour of the move's first combo.
         /// </summary>
         public static ColorId ColorOf(IBoard board, PossibleMove move)
         {
-            return board.GetItemAt(LayerId.Items, Before(move.move, move.resultingCombos[0].items[0])).GetComponent<ItemColor>(CId.ItemColor).id;
+            return Futurama.Tests.Play.ItemBeforeSwap(board, move.move, move.resultingCombos[0].items[0]).GetComponent<ItemColor>(CId.ItemColor).id;
         }
     }
 }

@@ -121,12 +121,29 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// Puts the level's colour objective out of reach, so that no cascade wins the round.
+        /// Puts the level's objectives out of reach, so that no cascade wins the round.
         /// </summary>
         public static void KeepRoundOpen(Host host)
         {
-            var conditions = host.game.GetInstance<IObjectives>().colorWinningConditions;
-            conditions[0] = new ColorWinningCondition { colors = conditions[0].colors, amount = 10000 };
+            var objectives = host.game.GetInstance<IObjectives>();
+            var conditions = objectives.colorWinningConditions ?? new List<ColorWinningCondition>();
+            for (int i = 0; i < conditions.Count; i++)
+            {
+                conditions[i] = new ColorWinningCondition { colors = conditions[i].colors, amount = 10000 };
+            }
+            foreach (var type in (objectives.typeWinningConditions ?? new Dictionary<ItemTypeId, int>()).Keys.ToList())
+            {
+                objectives.typeWinningConditions[type] = 10000;
+            }
+        }
+
+        /// <summary>
+        /// Makes the first move the game hints at that matches; the start lets the board settle.
+        /// </summary>
+        public static void Move(Host host)
+        {
+            var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
+            host.Run("swap " + move.origin + " " + move.target);
         }
 
         /// <summary>

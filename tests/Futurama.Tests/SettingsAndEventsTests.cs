@@ -139,7 +139,7 @@ namespace Futurama.Tests
                 var host = Game.StartFull(Game.NewDataFolder());
                 var uiFlow = host.app.GetInstance<IUIFlow>();
                 host.Run("start level 1");
-                WinTheRound(host);
+                Play.WinWithOneMove(host);
                 for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Modal"); i++)
                 {
                     host.Run("30");
@@ -278,7 +278,7 @@ namespace Futurama.Tests
         /// <summary>
         /// Runs the action while the config server serves the bundled configs as changed.
         /// </summary>
-        private static void Served(Action<string> change, Action action)
+        internal static void Served(Action<string> change, Action action)
         {
             string served = Game.NewDataFolder();
             Directory.CreateDirectory(served);
@@ -297,21 +297,6 @@ namespace Futurama.Tests
             {
                 SbsConfigService.serverFolder = serverFolder;
             }
-        }
-
-        /// <summary>
-        /// Makes the move the game hints at, the level's objective asking one item of its colour.
-        /// </summary>
-        private static void WinTheRound(Headless.Host host)
-        {
-            var match = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0);
-            var board = host.game.GetInstance<IBoard>();
-            int matched = match.resultingCombos[0].items.First(i => i != match.move.origin && i != match.move.target);
-            var color = board.GetItemAt(LayerId.Items, matched).GetComponent<ItemColor>(CId.ItemColor).id;
-            var objectives = host.game.GetInstance<IObjectives>();
-            objectives.typeWinningConditions.Clear();
-            objectives.colorWinningConditions = new List<ColorWinningCondition> { new ColorWinningCondition { colors = new List<ColorId> { color }, amount = 1 } };
-            host.Run("swap " + match.move.origin + " " + match.move.target);
         }
 
         private static NotificationRecord RecordNotifications(Headless.Host host)

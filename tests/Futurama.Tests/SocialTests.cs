@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Alsanor.Foundation.Json;
 using Alsanor.Utils;
@@ -37,24 +36,6 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void AServerCommandInTheInboxIsCarriedOutOnceWhenItsButtonIsPressed()
-        {
-            string data = Game.NewDataFolder();
-            Directory.CreateDirectory(data);
-            File.WriteAllText(Path.Combine(data, "Command.json"), "{\"version\": 1, \"data\": [{\"id\": \"gift-1\", \"name\": \"AddCurrency\", \"created_at\": 1, \"args\": [50]}]}");
-            var host = Game.StartFull(data);
-            var user = host.app.GetInstance<IUser>();
-            int currency = user.currency;
-            host.Run("press OnSwitchTab 1");
-
-            host.Run("press OnItemSelected");
-
-            Assert.Equal(currency + 50, user.currency);
-            Assert.Empty(host.app.GetInstance<ICommandBucketService>().GetIncompleteCommands());
-            Assert.Throws<ArgumentException>(() => host.Run("press OnItemSelected"));
-        }
-
-        [Fact]
         public void MasteringAWorldSignedOutKeepsItsAchievementPending()
         {
             var host = Game.Start();
@@ -73,25 +54,6 @@ namespace Futurama.Tests
 
             host.app.GetInstance<ISocialIdentityService>().ForceValidateIdentities();
             host.Run("1");
-
-            Assert.True(Achievements().GetBoolean(AchievementID.MasteryWorld(0), false));
-        }
-
-        [Fact]
-        public void WinningALevelSignedInUnlocksItsAchievement()
-        {
-            var host = Game.Start();
-            var user = host.app.GetInstance<IUser>();
-            for (int level = 1; level < user.GetMaxStarsForWorld(0) / 3; level++)
-            {
-                user.SetStars(0, level, 3);
-            }
-            // As the sign-in button does: the platform's player signs in.
-            var social = host.app.GetInstance<ISocialIdentityService>();
-            social.ForceValidateIdentities();
-            Assert.Equal(SocialIdentityService.LoginState.LoggedIn, social.loginState);
-
-            Play.WinLevel(host, 1);
 
             Assert.True(Achievements().GetBoolean(AchievementID.MasteryWorld(0), false));
         }

@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using Headless;
 using UnityEngine;
 using Xunit;
+using static Futurama.Tests.Game;
 
 namespace Futurama.Tests
 {
@@ -75,8 +75,9 @@ namespace Futurama.Tests
             var twitcher = host.app.GetInstance<ISettings>().twitcher;
             feed.lastDailyTwitchTime = DateTime.Now.AddHours(-twitcher.newDailyTwitchAfterHours - 1);
 
+            host.Run("background");
             DateTime resumed = DateTime.Now;
-            AwakeFromBackground(host);
+            host.Run("resume");
 
             Assert.InRange(feed.nextDailyTwitchTime, resumed.AddSeconds(twitcher.delayInSessionMinSeconds), DateTime.Now.AddSeconds(twitcher.delayInSessionMaxSeconds));
         }
@@ -87,10 +88,11 @@ namespace Futurama.Tests
             var host = StartFullPastLevelTwelve();
             var feed = host.app.GetInstance<ITwitcherUserFeed>();
             feed.lastDailyTwitchTime = DateTime.Now.AddDays(-2);
+            host.Run("background");
 
             // The daily twitch's notification came while the app was away.
             feed.dailyTwitchOSNotificationTimes.Add(DateTime.Now.AddMinutes(-5));
-            AwakeFromBackground(host);
+            host.Run("resume");
 
             Assert.True(feed.Contains(101));
             Assert.True(feed.Contains(102));
@@ -122,11 +124,6 @@ namespace Futurama.Tests
             Assert.InRange(feed.dailyTwitchOSNotificationTimes.Single(), expected.AddMinutes(-1), expected.AddMinutes(1));
         }
 
-        private static string Stack(Host host)
-        {
-            return host.app.GetInstance<IUIFlow>().screenStack;
-        }
-
         /// <summary>
         /// The app's own start, for a player who has won level 12 (where the Twitcher opens).
         /// </summary>
@@ -135,17 +132,6 @@ namespace Futurama.Tests
             var host = Game.StartFull(Game.NewDataFolder());
             host.app.GetInstance<IUser>().SetScore(1, 5, 1000);
             return host;
-        }
-
-        /// <summary>
-        /// The engine's call when the app comes back from the background.
-        /// </summary>
-        private static void AwakeFromBackground(Host host)
-        {
-            var lifeCycle = GameObject.FindGameObjectWithTag("Services").GetComponent<LifeCycleService>();
-            MethodInfo pause = typeof(LifeCycleService).GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            pause.Invoke(lifeCycle, new object[] { false });
-            host.Frames(30);
         }
     }
 }
