@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 using Alsanor.Futurama;
@@ -29,7 +28,6 @@ namespace Headless
         private const int SettleFrames = 90;
         private const int MaxSettleFrames = 900;
 
-        private readonly TextWriter _out;
         private HeadlessAppView _appView;
         private IInjectionBinder _app;
         private HeadlessGameView _gameView;
@@ -37,11 +35,6 @@ namespace Headless
         private float _slowUpdateDelay;
         private bool _gameRemoved;
         private bool _full;
-
-        public Host(TextWriter output)
-        {
-            _out = output;
-        }
 
         public IInjectionBinder app { get { return _app; } }
 

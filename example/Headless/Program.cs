@@ -12,7 +12,7 @@ namespace Headless
     {
         public static int Main(string[] args)
         {
-            var host = new Host(Console.Out);
+            var host = new Host();
             if (args.Length > 0 && args[0] == "headless")
             {
                 host.Start();

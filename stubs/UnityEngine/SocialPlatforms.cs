@@ -9,8 +9,6 @@ namespace UnityEngine.SocialPlatforms
 
         string userName { get; }
 
-        bool authenticated { get; }
-
         void Authenticate(Action<bool> callback);
     }
 
@@ -21,11 +19,8 @@ namespace UnityEngine.SocialPlatforms
 
         public string userName { get; private set; } = "Player";
 
-        public bool authenticated { get; private set; }
-
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
             callback(true);
         }
 
@@ -33,7 +28,6 @@ namespace UnityEngine.SocialPlatforms
         {
             id = newId;
             userName = newUserName;
-            authenticated = false;
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Futurama.Tests
             Application.persistentDataPath = dataFolder;
             Application.absoluteURL = string.Empty;
             Alsanor.ThreadSafe.Time.passed = TimeSpan.Zero;
-            return new Host(TextWriter.Null);
+            return new Host();
         }
 
         /// <summary>

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): the list of listeners that a click would call (nothing clicks here).
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): an event a click would call; nothing clicks here, so a listener is not kept.
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
@@ -11,11 +9,8 @@ namespace UnityEngine.Events
 
     public class UnityEvent
     {
-        private readonly List<UnityAction> _listeners = new List<UnityAction>();
-
         public void AddListener(UnityAction call)
         {
-            _listeners.Add(call);
         }
     }
 }
