@@ -356,8 +356,7 @@ namespace Headless
             text.AppendLine();
             var companion = context.GetInstance<ICompanion>();
             var user = _app.GetInstance<IUser>();
-            var boosts = new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap };
-            text.AppendFormat("companion: {0} {1}% | boosts: {2}", companion.state, (int)Math.Round(companion.chargeLevel * 100), string.Join(" ", boosts.Select(t => t + " " + user.GetBoostData(t).amount)));
+            text.AppendFormat("companion: {0} {1}% | boosts: {2}", companion.state, (int)Math.Round(companion.chargeLevel * 100), string.Join(" ", Placeholders.RoundBoosts.Select(t => t + " " + user.GetBoostData(t).amount)));
             text.AppendLine();
             var tutorial = context.GetInstance<ITutorial>();
             if (tutorial.isActive && tutorial.hasSteps && tutorial.GetCurrentStep() != null)

@@ -29,14 +29,7 @@ namespace Headless
             _gameView.Awake();
             _game = ((CrossContext)_gameView.context).injectionBinder;
             _sceneObjects = Placeholders.PlaceParts(typeof(GameView), "GameScene");
-            foreach (Transform part in _sceneObjects.transform)
-            {
-                var view = part.GetComponent(typeof(IMediatableView)) as IMediatableView;
-                if (view != null)
-                {
-                    _game.GetInstance<MediateViewSignal>().Dispatch(view);
-                }
-            }
+            GameView.MediateParts(_sceneObjects.transform, _game.GetInstance<MediateViewSignal>().Dispatch);
         }
 
         private void DropGame()

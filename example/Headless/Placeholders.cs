@@ -25,6 +25,11 @@ namespace Headless
         private const int MaxDepth = 5;
 
         /// <summary>
+        /// The in-round boosts, one button each in the game scene's boost row.
+        /// </summary>
+        public static readonly BoostType[] RoundBoosts = { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap };
+
+        /// <summary>
         /// The parts a prefab holds besides its view's fields: the game scene, the round's HUD in
         /// the game screen, the pregame boost row on the start screen, the settings' sign-in
         /// buttons and the help button's counter, and a meta map world's character.
@@ -47,7 +52,7 @@ namespace Headless
         {
             { "AdSpinWheel.prizeIcons", new[] { 0, 1, 2, 3 } },
             { "AdSpinWheel.prizeLabels", new[] { 0, 1, 2, 3 } },
-            { "BoostsView.boostButtons", new[] { BoostType.TileClear, BoostType.Hailstorm, BoostType.SuperDroneDelivery, BoostType.ItemSwap } },
+            { "BoostsView.boostButtons", RoundBoosts },
             { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
             { "SidebarView.contentPrefabs", new[] { "Prefabs/UI/Sidebar/Settings", "Prefabs/UI/Sidebar/Inbox", "Prefabs/UI/Sidebar/MetaMap" } },
             { "SidebarView.contentViews", new GameObject[3] },

@@ -18,12 +18,21 @@ namespace Alsanor.Futurama
         protected override void Awake()
         {
             base.Awake();
-            foreach (Transform part in transform)
+            MediateParts(transform, Mediate);
+        }
+
+        /// <summary>
+        /// Passes each view the scene holds to mediate: the game view's own, or the headless
+        /// game view's context's for the same parts.
+        /// </summary>
+        public static void MediateParts(Transform scene, System.Action<IMediatableView> mediate)
+        {
+            foreach (Transform part in scene)
             {
                 var view = part.GetComponent(typeof(IMediatableView)) as IMediatableView;
                 if (view != null)
                 {
-                    Mediate(view);
+                    mediate(view);
                 }
             }
         }
