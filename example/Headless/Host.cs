@@ -265,7 +265,10 @@ namespace Headless
 
         /// <summary>
         /// The game scene is there while the flow shows the game screen, and goes when the app
-        /// removes the game.
+        /// removes the game. The screen has its container, as the app's root view would give it,
+        /// bare, and mediated by the app: when the screen goes without the app removing the game
+        /// (e.g. quitting the lost screen), the flow removes the container, whose mediator removes
+        /// the game.
         /// </summary>
         private void LoadOrDropGame()
         {
@@ -276,15 +279,15 @@ namespace Headless
             }
             var uiFlow = _app.GetInstance<IUIFlow>();
             bool gameShown = Array.IndexOf(uiFlow.screenStack.Split('/', '+'), HandleScreenFlow.GAME_SCREEN_ID) >= 0;
+            var screen = uiFlow.screens[HandleScreenFlow.GAME_SCREEN_ID];
+            if (gameShown && screen.view == null)
+            {
+                screen.view = new GameObject(HandleScreenFlow.GAME_SCREEN_ID).AddComponent<GameContainerView>();
+                _app.GetInstance<MediateViewSignal>().Dispatch(screen.view);
+            }
             if (gameShown && _gameView == null)
             {
                 LoadGame();
-            }
-            else if (!gameShown && _gameView != null)
-            {
-                // The game screen went without the app removing the game (e.g. quitting the lost
-                // screen): its container goes, and with it the game.
-                _app.GetInstance<RemoveGameSignal>().Dispatch();
             }
         }
 
