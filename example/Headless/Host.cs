@@ -293,13 +293,26 @@ namespace Headless
 
         /// <summary>
         /// The object the main scene holds that the game's views look up: the "Services" object
-        /// with its PrefabService.
+        /// with its PrefabService, and the service components the headless mode binds as the app's
+        /// own start does (BindServices.BindCommonServices). Their storage is where the loading
+        /// scene puts it.
         /// </summary>
         private static void CreateSceneServices()
         {
+            Alsanor.Utils.StoragePaths.Init();
             var services = new GameObject("Services");
             services.tag = "Services";
             services.AddComponent<PrefabService>();
+            services.AddComponent<SocialIdentityService>();
+            services.AddComponent<AchievementsService>();
+            services.AddComponent<ImageCachingService>();
+            services.AddComponent<VideoAdsService>();
+            services.AddComponent<TwitcherFeedDataService>();
+            services.AddComponent<ScreenOrientationService>();
+            services.AddComponent<LifeCycleService>();
+            services.AddComponent<InterstitialsService>();
+            services.AddComponent<CommandBucketService>();
+            services.AddComponent<SbsCoreService>();
         }
 
         /// <summary>

@@ -17,14 +17,9 @@ namespace Alsanor.Futurama
 			Bind<IConfigService, ConfigService>(services);
 			Bind<ITimeService, TimeService>(services);
 			Bind<IUserDataService, UserDataService>(services);
-			Bind<ICommandBucketService, CommandBucketService>(services);
 			Bind<ILocalizationService, LocalizationService>(services);
 			Bind<IAudioService, AudioService>(services);
-			Bind<IAchievementsService, AchievementsService>(services);
 			Bind<ICDNContentService, CDNContentService>(services);
-			Bind<IImageCachingService, ImageCachingService>(services);
-			Bind<IScreenOrientationService, ScreenOrientationService>(services);
-			Bind<IInterstitialsService, InterstitialsService>(services);
 			Bind<ICrosslinkingInterstitialsService, CrosslinkingInterstitialsService>(services).user = injectionBinder.GetInstance<IUser>();
 			// The platform's local notifications and share sheet, and the tooltips, are not in the
 			// scene: their headless stand-ins serve.
@@ -36,13 +31,6 @@ namespace Alsanor.Futurama
 			tick.timeTicker = injectionBinder.GetInstance<ITimeTicker>();
 			tick.frameUpdateSignal = injectionBinder.GetInstance<FrameUpdateSignal>();
 			tick.slowUpdateSignal = injectionBinder.GetInstance<SlowUpdateSignal>();
-
-			LifeCycleService lifeCycle = Bind<ILifeCycleService, LifeCycleService>(services);
-			lifeCycle.awakeFromBackgroundSignal = injectionBinder.GetInstance<AwakeFromBackgroundSignal>();
-			lifeCycle.goToBackgroundSignal = injectionBinder.GetInstance<GoToBackgroundSignal>();
-
-			SbsCoreService sbsCore = Bind<ISbsCoreService, SbsCoreService>(services);
-			sbsCore.syncUser = injectionBinder.GetInstance<SyncUserSignal>();
 
 			LoadingScreenService loading = Bind<ILoadingScreenService, LoadingScreenService>(services);
 			loading.onLoadingScreenActivated = injectionBinder.GetInstance<LoadingScreenActivatedSignal>();
@@ -61,22 +49,46 @@ namespace Alsanor.Futurama
 			payment.paymentServiceStatusChangedSignal = injectionBinder.GetInstance<PaymentServiceStatusChangedSignal>();
 			payment.purchaseFinishedSignal = injectionBinder.GetInstance<PurchaseFinishedSignal>();
 
+			HelpshiftService helpshift = Bind<IHelpshiftService, HelpshiftService>(services);
+			helpshift.helpshiftNotificationCountUpdatedSignal = injectionBinder.GetInstance<HelpshiftNotificationCountUpdatedSignal>();
+
+			BindCommonServices(services).identityProvider = new Alsanor.Services.Identity.SocialPlatformIdentityProvider();
+		}
+
+		/// <summary>
+		/// The service components the headless start's "Services" object holds too, bound and handed
+		/// their signals alike: the server's commands, achievements, cached images, the screen's
+		/// orientation, the interstitials, the app's life cycle, the back end's core, rewarded video,
+		/// the Twitcher feed's store and the social sign-in, whose identity provider the caller gives.
+		/// </summary>
+		protected SocialIdentityService BindCommonServices(GameObject services)
+		{
+			Bind<ICommandBucketService, CommandBucketService>(services);
+			Bind<IAchievementsService, AchievementsService>(services);
+			Bind<IImageCachingService, ImageCachingService>(services);
+			Bind<IScreenOrientationService, ScreenOrientationService>(services);
+			Bind<IInterstitialsService, InterstitialsService>(services);
+
+			LifeCycleService lifeCycle = Bind<ILifeCycleService, LifeCycleService>(services);
+			lifeCycle.awakeFromBackgroundSignal = injectionBinder.GetInstance<AwakeFromBackgroundSignal>();
+			lifeCycle.goToBackgroundSignal = injectionBinder.GetInstance<GoToBackgroundSignal>();
+
+			SbsCoreService sbsCore = Bind<ISbsCoreService, SbsCoreService>(services);
+			sbsCore.syncUser = injectionBinder.GetInstance<SyncUserSignal>();
+
 			VideoAdsService videoAds = Bind<IVideoAdsService, VideoAdsService>(services);
 			videoAds.videoAdsStatusUpdatedSignal = injectionBinder.GetInstance<VideoAdsStatusUpdatedSignal>();
 
-			HelpshiftService helpshift = Bind<IHelpshiftService, HelpshiftService>(services);
-			helpshift.helpshiftNotificationCountUpdatedSignal = injectionBinder.GetInstance<HelpshiftNotificationCountUpdatedSignal>();
+			TwitcherFeedDataService twitcherFeed = Bind<ITwitcherFeedDataService, TwitcherFeedDataService>(services);
+			twitcherFeed.feed = injectionBinder.GetInstance<ITwitcherUserFeed>();
 
 			SocialIdentityService socialIdentity = Bind<ISocialIdentityService, SocialIdentityService>(services);
 			socialIdentity.resolveIdentityConflict = injectionBinder.GetInstance<ResolveIdentityConflictSignal>();
 			socialIdentity.socialIDLoginStatusChanged = injectionBinder.GetInstance<SocialIDLoginStatusChangedSignal>();
-			socialIdentity.identityProvider = new Alsanor.Services.Identity.SocialPlatformIdentityProvider();
-
-			TwitcherFeedDataService twitcherFeed = Bind<ITwitcherFeedDataService, TwitcherFeedDataService>(services);
-			twitcherFeed.feed = injectionBinder.GetInstance<ITwitcherUserFeed>();
+			return socialIdentity;
 		}
 
-		private TService Bind<TInterface, TService>(GameObject services) where TService : Component
+		protected TService Bind<TInterface, TService>(GameObject services) where TService : Component
 		{
 			TService service = services.GetComponent<TService>();
 			injectionBinder.Bind<TInterface>().ToValue(service).CrossContext();
