@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Alsanor.Futurama;
 using Alsanor.Solvovio;
 using Alsanor.Strange.Mediators;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using TMPro;
 
 namespace Headless
@@ -62,6 +64,10 @@ namespace Headless
                     return;
                 }
                 var method = Handlers(pressed[0].GetType()).First(h => h.Name == name);
+                if (!Pressable(pressed[0], name))
+                {
+                    throw new ArgumentException("the button " + name + " is hidden or switched off");
+                }
                 if (method.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType == typeof(PointerEventData))
                 {
                     // A press of the pointer on the view: N presses in a row, a frame apart.
@@ -92,6 +98,28 @@ namespace Headless
                 return;
             }
             throw new ArgumentException("no button " + name + " on the screens shown (" + string.Join(", ", names) + ")");
+        }
+
+        /// <summary>
+        /// Whether the button that calls a handler takes a press: the button a view names after
+        /// its handler (OnOffer's offerButton, OnSpinButtonPressed's spinButton) takes none while
+        /// it is hidden, switched off or not interactable, as in Unity.
+        /// </summary>
+        private static bool Pressable(Component part, string handler)
+        {
+            string button = Regex.Replace(handler, "^On|Clicked$|Pressed$", "");
+            button = button.EndsWith("Button") ? button : button + "Button";
+            var field = part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(f => string.Equals(f.Name, button, StringComparison.OrdinalIgnoreCase) || string.Equals(f.Name, "_" + button, StringComparison.OrdinalIgnoreCase));
+            object value = field == null ? null : field.GetValue(part);
+            var gameObject = value is Component ? ((Component)value).gameObject : value as GameObject;
+            if (gameObject == null)
+            {
+                return true;
+            }
+            var behaviour = value as Behaviour;
+            var selectable = value as Selectable ?? gameObject.GetComponent<Selectable>();
+            return gameObject.activeInHierarchy && (behaviour == null || behaviour.enabled) && (selectable == null || selectable.interactable);
         }
 
         /// <summary>

@@ -276,6 +276,7 @@ namespace Futurama.Tests
             host.Run("press OnContinue");
             Assert.Equal("Game/Won", uiFlow.screenStack);
 
+            Play.UntilButtonsUnlock(host);
             host.Run("press OnRetry");
             host.Run("press OnStart");
             Mechanic.Screen(host, "Game");

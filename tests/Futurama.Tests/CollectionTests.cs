@@ -125,6 +125,8 @@ namespace Futurama.Tests
         public void ClosingTheCollectionsOpenedFromTheMapLoadsTheMapAgainWhoseButtonsTakePresses()
         {
             var host = Game.StartFull(Game.NewDataFolder());
+            // The map's collections button shows once a level is won.
+            Game.Reach(host, 2);
             host.Run("press OnCollections");
             Assert.Equal("Collections", Stack(host));
 

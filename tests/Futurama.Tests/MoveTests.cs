@@ -219,6 +219,19 @@ namespace Futurama.Tests
                 host.Run(uiFlow.screenStack.EndsWith("/Comic") ? "press OnSkip" : uiFlow.screenStack.EndsWith("/BoostGift") ? "event BoostGift!Continue" : "30");
             }
             Assert.EndsWith("/Won", uiFlow.screenStack);
+            UntilButtonsUnlock(host);
+        }
+
+        /// <summary>
+        /// Runs frames until the round end screen's buttons take presses: the won and lost
+        /// screens lock them while their collectibles show.
+        /// </summary>
+        public static void UntilButtonsUnlock(Host host)
+        {
+            for (int i = 0; i < 20 && UnityEngine.Object.FindObjectsOfType<RoundEndBaseView>().Any(view => !view.retryButton.GetComponent<UnityEngine.UI.Button>().interactable); i++)
+            {
+                host.Run("30");
+            }
         }
 
         /// <summary>

@@ -88,7 +88,7 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void ALevelNotYetReleasedOpensTheEndOfContentCountdownWhichARetryBeforeTheReleaseKeeps()
+        public void ALevelNotYetReleasedOpensTheEndOfContentCountdownWithNoRetryBeforeTheRelease()
         {
             Served(served => File.WriteAllText(Path.Combine(served, "settings_release_dates.json"), "{ \"level_2\": { \"level\": { \"w\": 0, \"l\": 1 }, \"releaseDate\": \"2099/01/01\" } }"), () =>
             {
@@ -101,9 +101,7 @@ namespace Futurama.Tests
 
                 Assert.Equal("EndOfContent", uiFlow.screenStack);
                 Assert.Contains("countdownCaption \"New levels arrive in\"", host.Describe());
-                host.Run("press OnRetry");
-                host.Run("300");
-                Assert.Equal("EndOfContent", uiFlow.screenStack);
+                Assert.Throws<ArgumentException>(() => host.Run("press OnRetry"));
                 host.Run("press OnClose");
                 Assert.StartsWith("WorldMap", uiFlow.screenStack);
             });
@@ -157,7 +155,8 @@ namespace Futurama.Tests
         {
             var host = Game.StartFull(Game.NewDataFolder());
             var user = host.app.GetInstance<IUser>();
-            Game.Reach(host, 2);
+            // The ship selector shows once level 5 is won.
+            Game.Reach(host, 6);
             host.Run("press OnSwitchTab 1");
             host.Run("press OnLogin");
             host.Run("press OnClose");
@@ -175,7 +174,8 @@ namespace Futurama.Tests
         public void ALockedShipLeadsToTheCollectionThatUnlocksIt()
         {
             var host = Game.StartFull(Game.NewDataFolder());
-            Game.Reach(host, 2);
+            // The ship selector shows once level 5 is won.
+            Game.Reach(host, 6);
             host.Run("press OnShipSelector");
             host.Run("press OnNext");
             Assert.Contains("buttonLabel \"Cards\"", host.Describe());

@@ -24,7 +24,10 @@ namespace Futurama.Tests
             host.app.GetInstance<ShowTwitcherNotificationSignal>().AddListener(twitch => shown = twitch);
 
             Game.Reach(host, 12);
-            Play.WinLevel(host, 12);
+            // The banner shows for a while from the won screen.
+            Play.StartLevel(host, 12);
+            Play.WinWithOneMove(host);
+            Mechanic.Screen(host, "/Won");
             Assert.True(host.app.GetInstance<ITwitcherUserFeed>().Contains(1));
             Assert.Equal(1, shown.id);
 
