@@ -26,13 +26,16 @@ namespace Headless
 
         /// <summary>
         /// The buttons a prefab has for a handler that takes a button's number, counted on the
-        /// placeholder shown: the sidebar's tabs, one per tab prefab, and the boost purchase
-        /// screen's rows, one per package shown. Their numbers count from 0.
+        /// placeholder shown: the sidebar's tabs, one per tab prefab, the boost purchase screen's
+        /// rows, one per package shown, the language picker's items and the friends list's rows.
+        /// Their numbers count from 0.
         /// </summary>
         private static readonly Dictionary<string, Func<Component, int>> NumberedButtons = new Dictionary<string, Func<Component, int>>
         {
             { "SidebarView.OnSwitchTab", view => ((SidebarView)view).contentPrefabs.Length },
-            { "BoostPurchaseView.OnPurchase", view => view.GetComponentsInChildren<BuyBoostPackageView>().Length }
+            { "BoostPurchaseView.OnPurchase", view => view.GetComponentsInChildren<BuyBoostPackageView>().Length },
+            { "UISelectorView.OnItemSelected", view => view.GetComponentsInChildren<UISelectorViewItem>().Length },
+            { "MFSScrollView.OnListItemSelected", view => ((MFSScrollView)view).viewData.Count }
         };
 
         /// <summary>
