@@ -101,6 +101,18 @@ namespace UnityEngine
             }
         }
 
+        // Runs the action once, in the next Step's onStep (outside code answering from its native side).
+        internal static void NextFrame(Action action)
+        {
+            Action<float> once = null;
+            once = deltaTime =>
+            {
+                onStep -= once;
+                action();
+            };
+            onStep += once;
+        }
+
         // Called by Reset, for the static listeners of outside code (the ad SDKs' callbacks) to drop the behaviours it drops.
         internal static event Action onReset;
 

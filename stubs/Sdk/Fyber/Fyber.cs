@@ -265,10 +265,8 @@ namespace FyberPlugin
         public void Request()
         {
             Ad ad = new Ad(AdFormat.REWARDED_VIDEO, _currencyRequester);
-            Action<float> answer = null;
-            answer = deltaTime =>
+            UnityEngine.FrameLoop.NextFrame(() =>
             {
-                UnityEngine.FrameLoop.onStep -= answer;
                 if (testNoAd)
                 {
                     FyberCallback.OnAdNotAvailable(AdFormat.REWARDED_VIDEO);
@@ -277,8 +275,7 @@ namespace FyberPlugin
                 {
                     FyberCallback.OnAdAvailable(ad);
                 }
-            };
-            UnityEngine.FrameLoop.onStep += answer;
+            });
         }
     }
 }

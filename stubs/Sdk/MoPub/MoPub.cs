@@ -22,13 +22,7 @@ public static class MoPub
     // The interstitial shows with no art, and is dismissed on the next frame.
     public static void showInterstitialAd(string adUnitId)
     {
-        Action<float> dismiss = null;
-        dismiss = deltaTime =>
-        {
-            UnityEngine.FrameLoop.onStep -= dismiss;
-            MoPubManager.RaiseInterstitialDismissed(adUnitId);
-        };
-        UnityEngine.FrameLoop.onStep += dismiss;
+        UnityEngine.FrameLoop.NextFrame(() => MoPubManager.RaiseInterstitialDismissed(adUnitId));
     }
 }
 
