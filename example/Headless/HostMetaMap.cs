@@ -24,7 +24,7 @@ namespace Headless
         private static bool PressNumberedPart(List<MonoBehaviour> pressed, string name, int number)
         {
             var sidebar = pressed[0] as SidebarView;
-            var tab = sidebar != null && name == "OnSwitchTab" && number >= 0 && number < sidebar.tabButtons.Length ? sidebar.tabButtons[number] : pressed[0].GetComponent<SidebarTabButtonView>();
+            var tab = sidebar != null && name == "OnSwitchTab" ? sidebar.tabButtons[number] : pressed[0].GetComponent<SidebarTabButtonView>();
             if (tab != null)
             {
                 sidebar = tab.GetComponentInParent<SidebarView>();

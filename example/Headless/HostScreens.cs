@@ -62,11 +62,16 @@ namespace Headless
                 {
                     continue;
                 }
+                var method = Handlers(pressed[0].GetType()).First(h => h.Name == name);
+                Func<Component, int> buttons;
+                if (NumberedButtons.TryGetValue(pressed[0].GetType().Name + "." + name, out buttons) && (number < 0 || number >= buttons(pressed[0])))
+                {
+                    throw new ArgumentException("the screen has " + buttons(pressed[0]) + " " + name + " buttons, numbered from 0");
+                }
                 if (PressNumberedPart(pressed, name, number))
                 {
                     return;
                 }
-                var method = Handlers(pressed[0].GetType()).First(h => h.Name == name);
                 if (!Pressable(pressed[0], name))
                 {
                     throw new ArgumentException("the button " + name + " is hidden or switched off");
@@ -82,11 +87,6 @@ namespace Headless
                 }
                 else if (method.GetParameters().Length == 1)
                 {
-                    Func<Component, int> buttons;
-                    if (NumberedButtons.TryGetValue(pressed[0].GetType().Name + "." + name, out buttons) && (number < 0 || number >= buttons(pressed[0])))
-                    {
-                        throw new ArgumentException("the screen has " + buttons(pressed[0]) + " " + name + " buttons, numbered from 0");
-                    }
                     Call(method, pressed[0], number);
                 }
                 else if (number <= pressed.Count)
