@@ -10,8 +10,8 @@ namespace Alsanor.Futurama
     /// "Background+WorldMap+AppHUD/AddLives" AddLives is Active and the three screens under it are
     /// Background. Every screen not in the stack is Inactive, or AnimatingOut while its view hides.
     /// A transition's finalState is a whole new stack, or "/Layer" to push a layer on the current
-    /// stack, or ".." to go back below the layer of the transition's screen (the top layer when it
-    /// has none). Going back from the bottom layer leads to defaultFinalState.
+    /// stack, or ".." to go back below the topmost layer of the transition's screen (the top layer
+    /// when it has none). Going back from the bottom layer leads to defaultFinalState.
     /// </summary>
     public class UIFlow : IUIFlow
     {
@@ -259,8 +259,8 @@ namespace Alsanor.Futurama
         }
 
         /// <summary>
-        /// The stack without the layer holding the screen (the top layer for null) and the layers
-        /// above it.
+        /// The stack without the topmost layer holding the screen (the top layer for null) and the
+        /// layers above it, as the screen's transition was found on that layer.
         /// </summary>
         string GetStateBelow(string screenId)
         {
@@ -268,7 +268,7 @@ namespace Alsanor.Futurama
             int index = layers.Length - 1;
             if (!string.IsNullOrEmpty(screenId))
             {
-                index = Array.FindIndex(layers, layer => Array.IndexOf(layer.Split(SCREEN_SEPARATOR), screenId) >= 0);
+                index = Array.FindLastIndex(layers, layer => Array.IndexOf(layer.Split(SCREEN_SEPARATOR), screenId) >= 0);
             }
             if (index <= 0)
             {

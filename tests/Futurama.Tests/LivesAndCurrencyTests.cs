@@ -172,6 +172,24 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void AFailedPurchaseInTheShopOverTheDailyBucksPopupsFailedPurchaseStepsBackFromTheUpperLayer()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 18);
+            Play.WinLevel(host, 18);
+            host.Run("press OnNext");
+            host.Run("press OnBuy");
+            host.Run("press OnClose");
+            // The shop's daily bucks row fails too: two layers hold PurchaseFailed.
+            host.Run("press OnBuyButtonClicked 2");
+            Assert.Equal("DailyBucksPopup/PurchaseInProgress/PurchaseFailed/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
+
+            host.Run("press OnClose");
+
+            Assert.Equal("DailyBucksPopup/PurchaseInProgress/PurchaseFailed/AddCurrency", Stack(host));
+        }
+
+        [Fact]
         public void APaidShopPackageWhoseReceiptFailsTheCheckGrantsNothing()
         {
             var host = Game.StartFull(Game.NewDataFolder());
