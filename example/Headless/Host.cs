@@ -111,7 +111,15 @@ namespace Headless
             {
                 case "event":
                     Need(words, 2, "event NAME");
-                    _app.GetInstance<ManagedViewEventSignal>().Dispatch(words[1]);
+                    try
+                    {
+                        _app.GetInstance<ManagedViewEventSignal>().Dispatch(words[1]);
+                    }
+                    catch (Exception e)
+                    {
+                        // As a press's: the handler's exception is logged, and the start goes on.
+                        Debug.LogError(e);
+                    }
                     break;
                 case "start":
                     Need(words, 3, "start level N");
@@ -246,7 +254,7 @@ namespace Headless
                 }
                 values[i] = Value(typeName, valueType, words[word++]);
             }
-            dispatch.Invoke(signal, values);
+            Call(dispatch, signal, values);
         }
 
         private void Tick(IInjectionBinder binder, float deltaTime)

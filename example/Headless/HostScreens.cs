@@ -40,9 +40,9 @@ namespace Headless
 
         /// <summary>
         /// A press of the button whose handler is NAME, on the Twitcher banner while it shows, or
-        /// on the topmost screen that has one (in its layout, or in a part of it): N is the
-        /// handler's number where it takes one (a button of a row), else it picks the N-th part
-        /// with that button.
+        /// on the top layer's screen that has one (in its layout, or in a part of it), as a popup
+        /// layer covers the layers below: N is the handler's number where it takes one (a button
+        /// of a row), else it picks the N-th part with that button.
         /// </summary>
         private void Press(string name, int number)
         {
@@ -126,10 +126,10 @@ namespace Headless
         }
 
         /// <summary>
-        /// Calls a button's handler. An exception it throws is logged as the frame loop logs the
-        /// ones its calls throw, and the press is over, as in Unity.
+        /// Calls a button's handler (or a signal's Dispatch). An exception it throws is logged as
+        /// the frame loop logs the ones its calls throw, and the press is over, as in Unity.
         /// </summary>
-        private static void Call(MethodInfo handler, Component part, params object[] arguments)
+        private static void Call(MethodInfo handler, object part, params object[] arguments)
         {
             try
             {
@@ -166,11 +166,12 @@ namespace Headless
         }
 
         /// <summary>
-        /// The layouts of the screens the flow shows, bottom first.
+        /// The layouts of the top layer's screens, the ones not covered.
         /// </summary>
         private IEnumerable<Component> ShownLayouts()
         {
-            return Layouts(_app.GetInstance<IUIFlow>().screenStack.Split('/', '+'));
+            string stack = _app.GetInstance<IUIFlow>().screenStack;
+            return Layouts(stack.Substring(stack.LastIndexOf('/') + 1).Split('+'));
         }
 
         private IEnumerable<Component> Layouts(IEnumerable<string> screenIds)
@@ -197,8 +198,7 @@ namespace Headless
         /// </summary>
         private void DescribeScreen(StringBuilder text)
         {
-            string stack = _app.GetInstance<IUIFlow>().screenStack;
-            var layouts = Layouts(stack.Substring(stack.LastIndexOf('/') + 1).Split('+')).ToList();
+            var layouts = ShownLayouts().ToList();
             // An option's switch shows as its label and whether it is on; the meta map shows on a
             // line of its own.
             var texts = layouts.SelectMany(layout => layout.GetComponentsInChildren<TextMeshProUGUI>())
