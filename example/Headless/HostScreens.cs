@@ -143,13 +143,13 @@ namespace Headless
 
         /// <summary>
         /// A view's button handlers: its public methods that take nothing, a button's number, or
-        /// the pointer's press on the view (OnPointerUp); an option's switch calls SwitchtToggle,
-        /// a meta map's level node Click.
+        /// the pointer's press on the view (OnPointerUp, OnPointerClick); an option's switch calls
+        /// SwitchtToggle, a meta map's level node Click.
         /// </summary>
         private static IEnumerable<MethodInfo> Handlers(Type type)
         {
             return type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.ReturnType == typeof(void) && m.DeclaringType.Assembly == typeof(AppView).Assembly && !m.IsSpecialName
-                && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && (m.GetParameters()[0].ParameterType == typeof(int) || m.Name == "OnPointerUp"))
+                && (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && (m.GetParameters()[0].ParameterType == typeof(int) || m.GetParameters()[0].ParameterType == typeof(PointerEventData)))
                 && (m.Name.StartsWith("On") || m.Name == "Click" || m.Name.EndsWith("Clicked") || m.Name.EndsWith("Pressed") || m.Name.EndsWith("Toggle")));
         }
 

@@ -32,7 +32,8 @@ namespace Headless
         /// <summary>
         /// The parts a prefab holds besides its view's fields: the game scene, the round's HUD in
         /// the game screen, the pregame boost row on the start screen, the settings' sign-in
-        /// buttons and the help button's counter, and a meta map world's character.
+        /// buttons and the help button's counter, the Facebook login popup's connect button, and a
+        /// meta map world's character.
         /// </summary>
         private static readonly Dictionary<Type, Type[]> Holds = new Dictionary<Type, Type[]>
         {
@@ -40,6 +41,7 @@ namespace Headless
             { typeof(GameContainerView), new[] { typeof(GameHUDView), typeof(BossBattleHUDView) } },
             { typeof(StartView), new[] { typeof(PregameBoostView) } },
             { typeof(SettingsView), new[] { typeof(FacebookConnectButtonView), typeof(SocialIDConnectButtonView), typeof(HelpshiftNotificationCounterView) } },
+            { typeof(FacebookLoginPopupView), new[] { typeof(FacebookConnectButtonView) } },
             { typeof(MetaMapWorldView), new[] { typeof(MetaMapCharacter) } }
         };
 
@@ -93,6 +95,7 @@ namespace Headless
             { "ComicView", new[] { typeof(UnityEngine.UI.GraphicRaycaster) } },
             { "ComicView.navigationItemPrefab", new[] { typeof(ComicNavigationItem) } },
             { "ExtraMovesView.boostViewPrefab", new[] { typeof(ExtraMovesBoostView) } },
+            { "FacebookLoginPopupView.FacebookConnectButtonView", new[] { typeof(UnityEngine.UI.Button) } },
             { "GameObjectPool.prefab", new[] { typeof(CardSmallView), typeof(CollectionRewardView) } },
             { "HailstormEffect.affectedItemPrefab", new[] { typeof(HailstormAffectedItem) } },
             { "InboxView.facebookLoginButton", new[] { typeof(FacebookConnectButtonView) } },
@@ -147,10 +150,11 @@ namespace Headless
         /// <summary>
         /// The values the prefabs give a part's plain fields, keyed by the part's class and field,
         /// or for a part Holds gives a view, by the view too (the settings' sign-in buttons also
-        /// sign out).
+        /// sign out; the popup's connect button is the popup's).
         /// </summary>
         private static readonly Dictionary<string, object> Values = new Dictionary<string, object>
         {
+            { "FacebookLoginPopupView.FacebookConnectButtonView.context", FacebookConnectButtonView.Context.Popup },
             { "SocialIDConnectButtonView.useLogout", true },
             { "SettingsView.FacebookConnectButtonView.useLogout", true }
         };
@@ -169,6 +173,12 @@ namespace Headless
             { "MetaMapWorldView.hideFolded", "bossNodelNode" },
             { "ShipSelectorView.shipLayout", "shipContainer" }
         };
+
+        /// <summary>
+        /// The prefabs saved inactive, which the views' code shows in their time (a modal's dialog
+        /// item, a step at a time).
+        /// </summary>
+        private static readonly string[] Hidden = { "ModalView.dialogPrefab" };
 
         private static GameObject _assets;
 
@@ -377,6 +387,10 @@ namespace Headless
                 {
                     Carry<UnityEngine.UI.Image>(part);
                     Carry<UnityEngine.UI.Button>(part);
+                }
+                if (Array.IndexOf(Hidden, key) >= 0)
+                {
+                    part.SetActive(false);
                 }
                 return type == typeof(GameObject) ? (object)part : component;
             }

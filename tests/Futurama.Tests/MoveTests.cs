@@ -183,7 +183,7 @@ namespace Futurama.Tests
 
         /// <summary>
         /// Starts the level from its node: Play on the start screen that comes before every level
-        /// but the first session's, and a skip of the unseen comic Play shows.
+        /// but the first session's, and a skip of the unseen modal or comic Play shows.
         /// </summary>
         public static void StartLevel(Host host, int number)
         {
@@ -192,6 +192,10 @@ namespace Futurama.Tests
             if (uiFlow.screenStack.EndsWith("/Start"))
             {
                 host.Run("press OnStart");
+            }
+            if (uiFlow.screenStack.EndsWith("/Modal"))
+            {
+                host.Run("press OnSkip");
             }
             if (uiFlow.screenStack.EndsWith("/Comic"))
             {

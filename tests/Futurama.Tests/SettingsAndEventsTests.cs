@@ -126,12 +126,34 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void ALevelStartModalTalksAStepAPressOnceThenTheRoundStarts()
+        {
+            string data = Game.NewDataFolder();
+            var host = Game.StartFull(data);
+            Game.Reach(host, 2);
+            host.Run("start level 2");
+            host.Run("press OnStart");
+            Assert.Contains("speechbubbleText \"That went well!\"", host.Describe());
+            Assert.DoesNotContain("On to the next one.", host.Describe());
+            host.Run("press OnPointerClick");
+            Assert.Contains("speechbubbleText \"On to the next one.\"", host.Describe());
+            host.Run("press OnPointerClick");
+            Assert.StartsWith("Game", host.app.GetInstance<IUIFlow>().screenStack);
+            Assert.DoesNotContain("Start", host.app.GetInstance<IUIFlow>().screenStack);
+
+            var next = Game.StartFull(data);
+            next.Run("start level 2");
+            next.Run("press OnStart");
+            Assert.DoesNotContain("Start", next.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
         public void ALevelWonModalTalksBeforeTheWonScreen()
         {
             Served(served =>
             {
                 string worlds = Path.Combine(served, "worlds.json");
-                File.WriteAllText(worlds, File.ReadAllText(worlds).Replace("], \"modals\": [] },", "], \"modals\": [ { \"id\": 1, \"l\": 1, \"t\": \"LevelWon\", \"s\": [ { \"c\": \"default\", \"e\": \"happy\" } ] } ] },"));
+                File.WriteAllText(worlds, File.ReadAllText(worlds).Replace("\"l\": 2, \"t\": \"LevelStart\"", "\"l\": 1, \"t\": \"LevelWon\""));
             }, () =>
             {
                 var host = Game.StartFull(Game.NewDataFolder());

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Alsanor.Foundation.Json;
 using Alsanor.Utils;
@@ -33,6 +34,35 @@ namespace Futurama.Tests
             Assert.Equal(FacebookState.LoggedIn, next.app.GetInstance<IFacebookService>().state);
             Assert.Equal(currency + reward, next.app.GetInstance<IUser>().currency);
             Assert.DoesNotContain("RewardPopup", next.app.GetInstance<IUIFlow>().screenStack);
+        }
+
+        [Fact]
+        public void TheFacebookPopupAfterAWonLevelGivesTheLoginRewardOnceAndGoes()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var user = host.app.GetInstance<IUser>();
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            var settings = host.app.GetInstance<ISettings>();
+            // The popup follows a won level from level afterLevel on.
+            int level = settings.facebookLogin.afterLevel;
+            Game.Reach(host, level);
+            Play.WinLevel(host, level);
+            host.Run("press OnNext");
+            Assert.Equal("FacebookLogin", uiFlow.screenStack);
+            int currency = user.currency;
+
+            host.Run("press OnLogin");
+
+            Assert.EndsWith("/RewardPopup", uiFlow.screenStack);
+            Assert.Equal(currency + settings.facebookLogin.currencyReward, user.currency);
+            Assert.Contains(ShipId.HotRod, user.shipData.unlockedShipSkins);
+            host.Run("press OnClose");
+            Assert.DoesNotContain("FacebookLogin", uiFlow.screenStack);
+
+            // Signed in, the popup shown again has no connect button: the reward is given once.
+            host.Run("event !ShowFacebookLogin");
+            Assert.Throws<ArgumentException>(() => host.Run("press OnLogin"));
+            Assert.Equal(currency + settings.facebookLogin.currencyReward, user.currency);
         }
 
         [Fact]
