@@ -164,6 +164,8 @@ namespace Futurama.Tests
                 {
                     host.Run("30");
                 }
+                // The first step shows once the dialog's background has faded in.
+                host.Run("30");
                 Assert.Contains("speechbubbleText \"That went well!\"", host.Describe());
 
                 host.Run("press OnSkip");
