@@ -21,7 +21,7 @@ namespace Headless
     /// </summary>
     public partial class Host
     {
-        private const string StartScreenId = "Start";
+        private static readonly string[] StartScreens = { "Start", "Modal" };
         private static readonly string[] Banners = { "ObjectivesBanner", "WonBanner" };
 
         /// <summary>
@@ -218,13 +218,14 @@ namespace Headless
 
         /// <summary>
         /// The headless views create no screens, but a round starts only from its level's start
-        /// screen's Play, and goes on only once its two timed banners do: while the flow shows one
-        /// of these, its placeholder is created and mediated, as the app's root view would.
+        /// screen's Play (and the end of the modal that Play may show first), and goes on only once
+        /// its two timed banners do: while the flow shows one of these, its placeholder is created
+        /// and mediated, as the app's root view would.
         /// </summary>
         private void ShowRoundScreens()
         {
             var uiFlow = _app.GetInstance<IUIFlow>();
-            foreach (string id in Banners.Prepend(StartScreenId))
+            foreach (string id in StartScreens.Concat(Banners))
             {
                 var screen = uiFlow.screens[id];
                 var state = uiFlow.GetViewState(id);

@@ -64,7 +64,7 @@ namespace Futurama.Tests
         public void ALevelWithoutTutorialShowsNoStepsAndFinishesNone()
         {
             var host = Game.Start();
-            Play.StartLevel(host, 3);
+            Play.StartLevel(host, 2);
             Play.KeepRoundOpen(host);
             int events = 0;
             host.game.GetInstance<ShowTutorialStepSignal>().AddListener(data => events++);
