@@ -35,6 +35,9 @@ namespace Alsanor.Futurama
         public ILastRoundStatistics lastRoundStatistics { get; set; }
 
         [Inject]
+        public IRound round { get; set; }
+
+        [Inject]
         public ResetTargetsSignal resetTargets { get; set; }
 
         protected bool HasColor(int index)
@@ -43,11 +46,12 @@ namespace Alsanor.Futurama
         }
 
         /// <summary>
-        /// Records a used activation: the marks on the non-targets go, and the companion's charge
-        /// is emptied.
+        /// Records a used activation: the marks on the non-targets go, the companion's charge
+        /// is emptied, and the move ends once the board settles.
         /// </summary>
         protected void ActivatedCompanion()
         {
+            round.lastActionType = LastActionType.UseCompanion;
             resetTargets.Dispatch();
             lastRoundStatistics.companionUsed++;
             companion.Reset();

@@ -8,11 +8,13 @@ namespace Alsanor.Futurama
 	/// reached an exit leave (and the board is refilled again), then new combos are resolved as a
 	/// cascade. When the board has settled the move goes on:
 	/// - during the last hurrah, HandleEndOfMove;
-	/// - when no action is pending (the round's start, a reshuffle, a companion), PrepareNextMove;
+	/// - when no action is pending (the round's start, a reshuffle), PrepareNextMove;
 	/// - after a swap, first the post-move actions: climbers climb and Nibblonians eat
 	///   (PostMoveActions1), conveyors move (PostMoveActions2), warp fields act (PostMoveActions3),
 	///   and the board settles again;
-	/// - then HandleEndOfMove ends the move, and no action is pending any more.
+	/// - then HandleEndOfMove ends the move, and no action is pending any more; a companion's or
+	///   boost's action comes straight here, as the post-move actions are a swap's (StartGame marks
+	///   them executed, and only InitMove clears the mark).
 	/// </summary>
 	public class RenderRefillingSystem : PhaseSystem
 	{

@@ -18,6 +18,9 @@ namespace Alsanor.Futurama
         public IBoard board { get; set; }
 
         [Inject]
+        public IRound round { get; set; }
+
+        [Inject]
         public IUser user { get; set; }
 
         [Inject]
@@ -119,10 +122,12 @@ namespace Alsanor.Futurama
         }
 
         /// <summary>
-        /// The boost is used up: the bubble closes and the boost has no type or selection.
+        /// The boost is used up: the bubble closes, the boost has no type or selection, and the
+        /// move ends once the board settles.
         /// </summary>
         protected void EndBoost()
         {
+            round.lastActionType = LastActionType.UseBoost;
             boost.Reset();
             showBoostBubble.Dispatch(false, BoostType.None);
         }

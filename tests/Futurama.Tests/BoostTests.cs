@@ -211,7 +211,7 @@ namespace Futurama.Tests
         {
             var host = Game.StartFull(Game.NewDataFolder());
             Game.Reach(host, 9);
-            // Gifted by the first win of level 6, where the precharge is introduced.
+            // Gifted by the first win of level 5, where the precharge is introduced.
             host.app.GetInstance<IUser>().GetBoostData(BoostType.PrechargeCompanion).amount = 3;
             // Level 9 is where the colour sort is introduced.
             host.Run("start level 9");

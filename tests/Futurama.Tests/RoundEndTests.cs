@@ -67,6 +67,44 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void ATileClearThatCompletesTheObjectivesEndsTheRoundWithoutAnotherSwap()
+        {
+            var host = StartLevel3WithATileClear();
+            var board = host.game.GetInstance<IBoard>();
+            // The objective asks one gem of the colour of the cell the boost clears.
+            var color = board.GetItemAt(LayerId.Items, 33).GetComponent<ItemColor>(CId.ItemColor).id;
+            var objectives = host.game.GetInstance<IObjectives>();
+            objectives.typeWinningConditions.Clear();
+            objectives.colorWinningConditions = new List<ColorWinningCondition> { new ColorWinningCondition { colors = new List<ColorId> { color }, amount = 1 } };
+
+            host.Run("boost TileClear");
+            host.Run("tap 33");
+            host.Run("accept");
+
+            Assert.Equal("Game/Won", Mechanic.Screen(host, "/Won"));
+            Assert.Equal(0, host.app.GetInstance<ILastRoundStatistics>().moves);
+        }
+
+        [Fact]
+        public void ABoostThatCompletesNothingCountsNoMoveSoTheLastMoveIsStillThere()
+        {
+            var host = StartLevel3WithATileClear();
+            Play.KeepRoundOpen(host);
+            var round = host.game.GetInstance<IRound>();
+            round.maxMoves = 1;
+
+            host.Run("boost TileClear");
+            host.Run("tap 33");
+            host.Run("accept");
+            Play.Settle(host);
+
+            Assert.Equal(0, round.moves);
+            Assert.Equal("Game", Game.Stack(host));
+            Play.Move(host);
+            Assert.Equal("Game/ExtraMoves", Mechanic.Screen(host, "/ExtraMoves"));
+        }
+
+        [Fact]
         public void TheExtraMovesBuyButtonWithTooLittleCurrencyOpensTheShopAndWithEnoughPlaysOnWithTheAddedMoves()
         {
             var host = Game.StartFull(Game.NewDataFolder());
@@ -160,6 +198,22 @@ namespace Futurama.Tests
             Assert.Equal(0, user.currency);
             Assert.Empty(host.game.GetInstance<IClimber>().climbersReachedTop);
             Assert.Equal(PhaseType.ReceivingInput, host.game.GetInstance<IGamePhases>().currentType);
+        }
+
+        /// <summary>
+        /// Level 3 played again (levels 1 to 3 won, and the TileClear its first win gifts given),
+        /// with one TileClear, once the board takes input.
+        /// </summary>
+        private static Host StartLevel3WithATileClear()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 4);
+            var user = host.app.GetInstance<IUser>();
+            user.progressMarkers.Add(ProgressMarkerHelper.GetMarkerForBoostGifted(BoostType.TileClear));
+            user.GetBoostData(BoostType.TileClear).amount = 1;
+            Play.StartLevel(host, 3);
+            Play.Settle(host);
+            return host;
         }
     }
 }
