@@ -96,7 +96,7 @@ namespace Headless
         /// button on the start screen), "player ID [NAME]" (the phone's platform account signs in
         /// another player), "swap A B" (a drag on the board), "tap A", a press of the round's
         /// companion, boost, accept, cancel or info button, "background", "resume", "open URL",
-        /// "wait SECONDS" or "quit".
+        /// "wait SECONDS" or "quit"; in the story viewer's scene "click LABEL" (a button it built).
         /// </summary>
         public void Run(string line)
         {
@@ -106,6 +106,10 @@ namespace Headless
             {
                 Frames(frames);
                 return;
+            }
+            if (_viewer != null && words[0] != "click" && words[0] != "press" && words[0] != "quit")
+            {
+                throw new ArgumentException("the story viewer takes N, click LABEL, press NAME [N] or quit");
             }
             switch (words[0])
             {
@@ -164,6 +168,10 @@ namespace Headless
                     Need(words, 2, "wait SECONDS");
                     Wait(Number(words[1]));
                     break;
+                case "click":
+                    Need(words, 2, "click LABEL");
+                    Click(line.Substring(line.IndexOf(' ') + 1).Trim());
+                    break;
                 case "quit":
                     // As Unity quits: no frame runs after it.
                     Application.Quit();
@@ -186,6 +194,10 @@ namespace Headless
         private void Settle()
         {
             Frames(SettleFrames);
+            if (_viewer != null)
+            {
+                return;
+            }
             var uiFlow = _app.GetInstance<IUIFlow>();
             for (int i = 0; i < MaxSettleFrames; i++)
             {
@@ -209,7 +221,7 @@ namespace Headless
             for (int i = 0; i < count; i++)
             {
                 FrameLoop.Step(FrameTime);
-                if (_full || FrameLoop.paused)
+                if (_full || _viewer != null || FrameLoop.paused)
                 {
                     continue;
                 }
@@ -329,6 +341,10 @@ namespace Headless
         /// </summary>
         public string Describe()
         {
+            if (_viewer != null)
+            {
+                return DescribeNarrative();
+            }
             var text = new StringBuilder();
             var user = _app.GetInstance<IUser>();
             // Below the most lives, the time until the next one comes back.

@@ -170,6 +170,11 @@ namespace Headless
         /// </summary>
         private IEnumerable<Component> ShownLayouts()
         {
+            if (_viewer != null)
+            {
+                // The story viewer's scene: its modal or comic while it shows one.
+                return new Component[] { UnityEngine.Object.FindObjectOfType<ModalView>(), UnityEngine.Object.FindObjectOfType<ComicView>() }.Where(view => view != null);
+            }
             string stack = _app.GetInstance<IUIFlow>().screenStack;
             return Layouts(stack.Substring(stack.LastIndexOf('/') + 1).Split('+'));
         }

@@ -507,7 +507,7 @@ namespace Headless
             return child != null ? child.gameObject : Child(parent, name);
         }
 
-        private static GameObject Child(GameObject parent, string name)
+        public static GameObject Child(GameObject parent, string name)
         {
             var child = new GameObject(name);
             child.transform.SetParent(parent.transform, false);

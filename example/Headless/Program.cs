@@ -5,7 +5,8 @@ namespace Headless
     /// <summary>
     /// The start: plays Unity's part. It runs the app's own start (LoadingHandler and the "Main"
     /// scene's AppView), saving into DATA_FOLDER when one is given, or with "headless" the first
-    /// commit's screenless headless views; then it reads the player's actions from standard
+    /// commit's screenless headless views, or with "narrative" the story viewer's
+    /// standalone scene; then it reads the player's actions from standard
     /// input, one per line, and prints what the screen would show after each.
     /// </summary>
     public static class Program
@@ -16,6 +17,10 @@ namespace Headless
             if (args.Length > 0 && args[0] == "headless")
             {
                 host.Start();
+            }
+            else if (args.Length > 0 && args[0] == "narrative")
+            {
+                host.StartNarrative();
             }
             else
             {

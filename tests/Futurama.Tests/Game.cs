@@ -35,6 +35,16 @@ namespace Futurama.Tests
         }
 
         /// <summary>
+        /// The story viewer's standalone scene, as `dotnet run -- narrative` starts it.
+        /// </summary>
+        public static Host StartNarrative()
+        {
+            var host = NewHost(NewDataFolder());
+            host.StartNarrative();
+            return host;
+        }
+
+        /// <summary>
         /// Marks the levels before the level (the global number, counted from 1) won, as playing
         /// them would, so that the map lets the ship reach the level's node.
         /// </summary>

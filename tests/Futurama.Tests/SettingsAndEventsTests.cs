@@ -175,6 +175,21 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void TheStoryViewerListsWorld0sModalShowsItsStepsAndFinishingGoesBackToTheList()
+        {
+            var host = Game.StartNarrative();
+            host.Run("click 0");
+            Assert.Contains("modalButtonGrid: modal 01", host.Describe());
+
+            host.Run("click modal 01");
+            Assert.Contains("speechbubbleText \"That went well!\"", host.Describe());
+            host.Run("press OnPointerClick 2");
+
+            Assert.StartsWith("screen: Viewer", host.Describe());
+            Assert.Contains("comicButtonGrid: comic 01 | comic 02", host.Describe());
+        }
+
+        [Fact]
         public void TheShipSelectorEquipsAShipTheFacebookLoginUnlocked()
         {
             var host = Game.StartFull(Game.NewDataFolder());

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): an event a click would call; nothing clicks here, so a listener is not kept.
+// Stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine): an event a click calls (the start's click of a button the code built calls Invoke).
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
@@ -9,8 +9,16 @@ namespace UnityEngine.Events
 
     public class UnityEvent
     {
+        private UnityAction _calls = () => { };
+
         public void AddListener(UnityAction call)
         {
+            _calls += call;
+        }
+
+        public void Invoke()
+        {
+            _calls();
         }
     }
 }
