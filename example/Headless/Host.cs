@@ -115,15 +115,9 @@ namespace Headless
             {
                 case "event":
                     Need(words, 2, "event NAME");
-                    try
-                    {
-                        _app.GetInstance<ManagedViewEventSignal>().Dispatch(words[1]);
-                    }
-                    catch (Exception e)
-                    {
-                        // As a press's: the handler's exception is logged, and the start goes on.
-                        Debug.LogError(e);
-                    }
+                    // As a press's: the handler's exception is logged, and the start goes on.
+                    Action<string> dispatch = _app.GetInstance<ManagedViewEventSignal>().Dispatch;
+                    Call(dispatch.Method, dispatch.Target, words[1]);
                     break;
                 case "start":
                     Need(words, 3, "start level N");
