@@ -126,8 +126,9 @@ namespace Headless
         }
 
         /// <summary>
-        /// Calls a button's handler (or an event's or a signal's Dispatch). An exception it throws is logged as
-        /// the frame loop logs the ones its calls throw, and the press is over, as in Unity.
+        /// Calls a button's handler (or an event's or a signal's Dispatch). An exception it throws
+        /// is logged as the frame loop logs the ones its calls throw, and the press is over, as in
+        /// Unity.
         /// </summary>
         private static void Call(MethodInfo handler, object part, params object[] arguments)
         {
