@@ -113,6 +113,25 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void AFailedPurchaseInTheShopTheRefillOpenedShowsTheAddLivesScreenAgainWhoseCloseLeadsToTheStartScreen()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 2);
+            OutOfLives(host).currency = 10;
+            host.Run("start level 2");
+            host.Run("press OnStart");
+            host.Run("press OnBuyLives");
+            host.Run("press OnBuyButtonClicked 1");
+            Assert.Equal("Game/Start/AddLives/AddCurrency/PurchaseInProgress/PurchaseFailed", Stack(host));
+
+            host.Run("press OnClose");
+            Assert.Equal("Game/Start/AddLives", Stack(host));
+            host.Run("press OnClose");
+
+            Assert.Equal("Game/Start", Stack(host));
+        }
+
+        [Fact]
         public void AskingFriendsLogsInFirstThenSendsTheRequestsFromTheFriendsScreen()
         {
             var host = Game.StartFull(Game.NewDataFolder());
