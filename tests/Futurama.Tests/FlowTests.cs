@@ -50,6 +50,28 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void TheStartScreenOverTheMapCancelledLeavesTheMapTakingPressesAndNodeTaps()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            var uiFlow = host.app.GetInstance<IUIFlow>();
+            Game.Reach(host, 3);
+            Play.WinLevel(host, 3);
+            host.Run("press OnNext");
+            host.Run("press OnClose");
+            // The map flies to level 4, whose unseen comic opens its start screen over the map.
+            host.Run("300");
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/Start", uiFlow.screenStack);
+
+            host.Run("press OnCancel");
+            host.Run("start level 4");
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/Start", uiFlow.screenStack);
+            host.Run("press OnCancel");
+            host.Run("press OnAddLives");
+
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar/AddLives", uiFlow.screenStack);
+        }
+
+        [Fact]
         public void ABoostButtonWithoutBoostsOpensThePurchaseScreenWhereTooLittleCurrencyOpensTheShopAndEnoughBuysThePackage()
         {
             var host = BoostTests.StartLevelFour();
