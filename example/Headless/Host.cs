@@ -401,6 +401,11 @@ namespace Headless
                 text.AppendFormat("tutorial step {0}: {1}: {2}", tutorial.stepIndex + 1, step.speaker, shown.Length > 0 ? shown : step.text);
                 text.AppendLine();
             }
+            var endMessage = UnityEngine.Object.FindObjectOfType<FirstSessionText>();
+            if (endMessage != null && !string.IsNullOrEmpty(endMessage.label.text))
+            {
+                text.AppendLine("first session's end message: " + endMessage.label.text);
+            }
             var board = context.GetInstance<IBoard>();
             foreach (var layer in new[] { LayerId.Items, LayerId.Covers, LayerId.Fields, LayerId.Tutorial })
             {

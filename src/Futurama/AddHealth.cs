@@ -3,8 +3,9 @@ using strange.extensions.command.impl;
 namespace Alsanor.Futurama
 {
 	/// <summary>
-	/// Bought health after the user lost a boss battle: the user's damage goes down by the amount
-	/// (never below none), the boss battle UI is updated and the round goes on, as after bought
+	/// Bought health after the user lost a boss battle: damage past the user's hitpoints counts as
+	/// the hitpoints, then goes down by the amount (never below none), so the user fights on with
+	/// the health bought; the boss battle UI is updated and the round goes on, as after bought
 	/// moves (AddMoves).
 	/// </summary>
 	public class AddHealth : Command
@@ -24,7 +25,7 @@ namespace Alsanor.Futurama
 		public override void Execute()
 		{
 			BossBattle.Player user = bossBattle.players[PlayerTypeId.User];
-			user.damage = System.Math.Max(0, user.damage - health);
+			user.damage = System.Math.Max(0, System.Math.Min(user.damage, user.hitpoints) - health);
 			updateBossBattleUI.Dispatch();
 			enterRenderDissolving.Dispatch();
 		}

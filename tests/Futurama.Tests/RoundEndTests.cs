@@ -136,7 +136,7 @@ namespace Futurama.Tests
         }
 
         [Fact]
-        public void OnTheBossLevelTheExtraHealthBuyButtonWithTooLittleCurrencyOpensTheShopAndWithEnoughHealsThePlayer()
+        public void OnTheBossLevelTheExtraHealthBuyButtonWithTooLittleCurrencyOpensTheShopAndWithEnoughGivesTheBeatenPlayerTheHealthBought()
         {
             var host = Game.StartFull(Game.NewDataFolder());
             Game.Reach(host, 6);
@@ -146,9 +146,9 @@ namespace Futurama.Tests
             host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
             SeededRandom.SetSeed(Mechanic.Seed);
             Play.StartLevel(host, 6);
-            // The boss has beaten the player already: the battle ends with the next move.
+            // The boss has beaten the player already, past its hitpoints: the battle ends with the next move.
             var player = host.game.GetInstance<IBossBattle>().players[PlayerTypeId.User];
-            player.damage = player.hitpoints;
+            player.damage = player.hitpoints + 44;
             Mechanic.Play(host, cell => true, false);
             Assert.EndsWith("/ExtraHealth", Mechanic.Screen(host, "/ExtraHealth"));
             var package = host.app.GetInstance<IPricing>().GetExtraHealthPackage(0);
@@ -162,11 +162,15 @@ namespace Futurama.Tests
             Assert.Equal("Game/ExtraHealth", uiFlow.screenStack);
 
             user.currency = package.price;
+            // The health the bought health leaves, as the boss battle UI is told of it.
+            var health = new List<int>();
+            host.game.GetInstance<UpdateBossBattleUISignal>().AddListener(scored => health.Add(player.hitpoints - player.damage));
             host.Run("press OnBuyHealth");
 
             Assert.Contains("!Resume", events);
             Assert.Equal(0, user.currency);
             Assert.Equal(1, host.app.GetInstance<ILastRoundStatistics>().extraHealthBought);
+            Assert.Equal(package.moves, health[0]);
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace Futurama.Tests
             Assert.Equal(ItemTypeId.Bullet, TypeAt(board, 3, 6));
             Assert.Equal(ColorId.Color2, ColorAt(board, 1, 2));
             Assert.Equal(ColorId.Color2, ColorAt(board, 5, 2));
-            Assert.Equal(20, host.game.GetInstance<IRound>().maxMoves);
+            Assert.Equal(30, host.game.GetInstance<IRound>().maxMoves);
         }
 
         [Fact]
