@@ -105,8 +105,9 @@ namespace Headless
 
         /// <summary>
         /// Whether the button that calls a handler takes a press: the button a view names after
-        /// its handler (OnOffer's offerButton, OnSpinButtonPressed's spinButton) takes none while
-        /// it is hidden, switched off or not interactable, as in Unity.
+        /// its handler (OnOffer's offerButton, OnSpinButtonPressed's spinButton), else the
+        /// placeholder's part of that name (OnBuyLives's BuyLivesButton), takes none while it is
+        /// hidden, switched off or not interactable, as in Unity.
         /// </summary>
         private static bool Pressable(Component part, string handler)
         {
@@ -114,7 +115,7 @@ namespace Headless
             button = button.EndsWith("Button") ? button : button + "Button";
             var field = part.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(f => string.Equals(f.Name, button, StringComparison.OrdinalIgnoreCase) || string.Equals(f.Name, "_" + button, StringComparison.OrdinalIgnoreCase));
-            object value = field == null ? null : field.GetValue(part);
+            object value = field != null ? field.GetValue(part) : part.GetComponentsInChildren<Transform>(true).FirstOrDefault(child => child.name == button);
             var gameObject = value is Component ? ((Component)value).gameObject : value as GameObject;
             if (gameObject == null)
             {

@@ -128,22 +128,30 @@ namespace Headless
 
         /// <summary>
         /// The objects a part sits in below its view, where the views' code reaches up from it
-        /// (an inbox row hides its portraits' frame and container), keyed by the view and its
-        /// field or by the class alone; ".." is the view's parent, for a view whose code counts
-        /// its own children (a meta map world's level container is empty until it builds nodes).
+        /// (an inbox row hides its portraits' frame and container) or hides it with them (the
+        /// lives' video and refill and ask-friends buttons), keyed by
+        /// the view and its field or by the class alone; ".." is the view's parent, for a view
+        /// whose code counts its own children (a meta map world's level container is empty until
+        /// it builds nodes).
         /// </summary>
         private static readonly Dictionary<string, string[]> Nests = new Dictionary<string, string[]>
         {
+            { "AddLivesView.AskFriendsButton", new[] { "requestLivesContainer" } },
+            { "AddLivesView.BuyLivesButton", new[] { "buyLivesContainer" } },
+            { "AddLivesView.watchVideoButton", new[] { "watchVideoContainer" } },
             { "MessageView.portraits", new[] { "portraitsContainer", "portraitsFrame" } },
             { "MetaMapLevelContainer", new[] { ".." } }
         };
 
         /// <summary>
         /// The children a view's code finds by name on its own object (a meta map node's friends'
-        /// pictures).
+        /// pictures), or in the objects Nests names, and the buttons the prefab wires to a
+        /// handler whose view has no field for them, named as the start finds a handler's button
+        /// (the lives' refill and ask-friends buttons).
         /// </summary>
         private static readonly Dictionary<string, string[]> Named = new Dictionary<string, string[]>
         {
+            { "AddLivesView", new[] { "AskFriendsButton", "BuyLivesButton" } },
             { "MetaMapLevelNode", new[] { "FriendsContainer" } }
         };
 
@@ -164,11 +172,14 @@ namespace Headless
         /// together (the ship selector's layout lays out the ships put in its container; a meta
         /// map world hides its boss node while folded and shows it again when unfolded; the help
         /// button's counter is its label, hidden at none), or on a part of the name the code finds it by
-        /// (the game's camera).
+        /// (the game's camera; a button the start finds by its handler's name, where the view's
+        /// field is named otherwise: the offer's and the wheel switch's).
         /// </summary>
         private static readonly Dictionary<string, string> Shares = new Dictionary<string, string>
         {
+            { "AdSpinView.toggleWheelButton", "SwitchWheelButton" },
             { "CameraShake.camTransform", "GameCamera" },
+            { "ExtraMovesView.offerButton", "ShowOfferButton" },
             { "HelpshiftNotificationCounterView.notificationCounter", "notificationCountLabel" },
             { "MetaMapWorldView.hideFolded", "bossNodelNode" },
             { "ShipSelectorView.shipLayout", "shipContainer" }
@@ -285,13 +296,13 @@ namespace Headless
             {
                 Array.ForEach(carried, extra => owner.AddComponent(extra));
             }
+            path.Add(type);
+            Fill(component, type, owner, path);
             string[] named;
             if (Named.TryGetValue(type.Name, out named))
             {
-                Array.ForEach(named, name => Found(owner, name));
+                Array.ForEach(named, name => Found(Within(owner, type.Name + "." + name), name));
             }
-            path.Add(type);
-            Fill(component, type, owner, path);
             AddParts(owner, type, path);
             path.RemoveAt(path.Count - 1);
             return component;
@@ -375,8 +386,10 @@ namespace Headless
                     return null;
                 }
                 // A prefab the view instantiates is an asset of its own, not a part of the scene.
+                // A part that others sit in is made once, by whichever comes first.
                 string shared;
-                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : key != null && Shares.TryGetValue(key, out shared) ? Found(owner, shared) : Child(Within(owner, key), name);
+                var part = name.EndsWith("Prefab") || name.EndsWith("prefab") ? AssetObject(name) : key != null && Shares.TryGetValue(key, out shared) ? Found(owner, shared)
+                    : Nests.Values.Any(nest => nest.Contains(name)) ? Found(Within(owner, key), name) : Child(Within(owner, key), name);
                 var component = concrete == null ? part.transform : Build(part, concrete, path);
                 Type[] carried;
                 if (key != null && (Carries.TryGetValue(key, out carried) || Carries.TryGetValue(key.Substring(0, key.IndexOf('.') + 1) + name, out carried)))

@@ -30,7 +30,7 @@ namespace Futurama.Tests
 
             host.Run("press OnAddLives");
             Assert.False(Object.FindObjectOfType<AddLivesView>().watchVideoContainer.activeSelf);
-            host.Run("press OnWatchVideo");
+            Assert.Throws<ArgumentException>(() => host.Run("press OnWatchVideo"));
 
             Assert.Equal(0, user.lives);
         }
