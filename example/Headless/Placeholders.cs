@@ -129,7 +129,7 @@ namespace Headless
         /// <summary>
         /// The objects a part sits in below its view, where the views' code reaches up from it
         /// (an inbox row hides its portraits' frame and container) or hides it with them (the
-        /// lives' video and refill and ask-friends buttons), keyed by
+        /// boost bubble's buttons, the lives' video and refill and ask-friends buttons), keyed by
         /// the view and its field or by the class alone; ".." is the view's parent, for a view
         /// whose code counts its own children (a meta map world's level container is empty until
         /// it builds nodes).
@@ -139,6 +139,8 @@ namespace Headless
             { "AddLivesView.AskFriendsButton", new[] { "requestLivesContainer" } },
             { "AddLivesView.BuyLivesButton", new[] { "buyLivesContainer" } },
             { "AddLivesView.watchVideoButton", new[] { "watchVideoContainer" } },
+            { "BoostBubbleView.acceptButton", new[] { "speechBubbleContainer" } },
+            { "BoostBubbleView.cancelButton", new[] { "speechBubbleContainer" } },
             { "MessageView.portraits", new[] { "portraitsContainer", "portraitsFrame" } },
             { "MetaMapLevelContainer", new[] { ".." } }
         };
@@ -186,10 +188,11 @@ namespace Headless
         };
 
         /// <summary>
-        /// The prefabs saved inactive, which the views' code shows in their time (a modal's dialog
-        /// item, a step at a time).
+        /// The prefabs and parts saved inactive, which the views' code shows in their time (a
+        /// modal's dialog item, a step at a time; the round's accept button, once a boost's cells
+        /// are picked).
         /// </summary>
-        private static readonly string[] Hidden = { "ModalView.dialogPrefab" };
+        private static readonly string[] Hidden = { "BoostsView.acceptButton", "ModalView.dialogPrefab" };
 
         private static GameObject _assets;
 
