@@ -26,7 +26,7 @@ namespace Headless
         public const float FrameTime = 1f / 30f;
         private const float SlowUpdateInterval = 0.2f;
         private const int SettleFrames = 90;
-        private const int MaxSettleFrames = 900;
+        private const int MaxSettleFrames = 3600;
 
         private HeadlessAppView _appView;
         private IInjectionBinder _app;
@@ -181,9 +181,11 @@ namespace Headless
         }
 
         /// <summary>
-        /// Lets an action play out: some frames, then, during a round, until the round's
-        /// objectives banner has gone and the board waits for input again, or a screen over the
-        /// round waits for the player (or a round that ends never does).
+        /// Lets an action play out: some frames, then until the screens take input (no screen's
+        /// or the loading screen's transition runs, as the screens' input check asks, and a modal
+        /// has faded in to its first step), and during a round until the round's objectives
+        /// banner has gone and the board waits for input again, or a screen over the round waits
+        /// for the player (or a round that ends never does).
         /// </summary>
         private void Settle()
         {
@@ -193,18 +195,28 @@ namespace Headless
                 return;
             }
             var uiFlow = _app.GetInstance<IUIFlow>();
+            var transitions = _app.GetInstance<IUITransitionState>();
             for (int i = 0; i < MaxSettleFrames; i++)
             {
                 // The round's context is looked up once a frame: in the app's own start that is a
                 // search of the scene.
                 var round = game;
-                if (round == null || (round.GetInstance<IGamePhases>().currentType == PhaseType.ReceivingInput && !uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
-                    || !uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id)))
+                if (!transitions.transitionsActive && !ModalFadingIn() && (round == null || (round.GetInstance<IGamePhases>().currentType == PhaseType.ReceivingInput && !uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
+                    || !uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id))))
                 {
                     return;
                 }
                 Frames(1);
             }
+        }
+
+        /// <summary>
+        /// Whether a modal's background still fades in: its dialog's items are there, none shown
+        /// yet, and it takes no click before it shows the first.
+        /// </summary>
+        private static bool ModalFadingIn()
+        {
+            return UnityEngine.Object.FindObjectsOfType<ModalView>().Any(modal => modal.dialogContainer.transform.childCount > 0 && modal.dialogContainer.GetComponentsInChildren<ModalDialogItemView>().Length == 0);
         }
 
         /// <summary>

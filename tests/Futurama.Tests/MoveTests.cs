@@ -273,11 +273,13 @@ namespace Futurama.Tests
         }
 
         /// <summary>
-        /// Starts the level, makes one move (which charges the life) and gives up.
+        /// Starts the level, makes one move (which charges the life) and gives up; no cascade of
+        /// the move wins the round meanwhile.
         /// </summary>
         public static void LoseARound(Host host, int level)
         {
             StartLevel(host, level);
+            KeepRoundOpen(host);
             var move = host.game.GetInstance<IHint>().suggestedMoves.First(m => m.resultingCombos.Count > 0).move;
             host.Run("swap " + move.origin + " " + move.target);
             host.app.GetInstance<HandleGiveUpSignal>().Dispatch();
