@@ -404,6 +404,15 @@ namespace Headless
             var user = _app.GetInstance<IUser>();
             text.AppendFormat("companion: {0} {1}% | boosts: {2}", companion.state, (int)Math.Round(companion.chargeLevel * 100), string.Join(" ", Placeholders.RoundBoosts.Select(t => t + " " + user.GetBoostData(t).amount)));
             text.AppendLine();
+            var players = context.GetInstance<IBossBattle>().players;
+            if (level.hasBoss && players != null)
+            {
+                // What the boss battle HUD is given (UpdateBossBattleUI): each side's health as its
+                // bar fills, and whose turn it is.
+                Func<PlayerTypeId, int> health = side => (int)Math.Round(Mathf.Clamp01(1 - (float)players[side].damage / players[side].hitpoints) * 100);
+                text.AppendFormat("boss battle: your health {0}% | the boss's health {1}% | turn: {2}", health(PlayerTypeId.User), health(PlayerTypeId.Boss), round.currentPlayerType);
+                text.AppendLine();
+            }
             var tutorial = context.GetInstance<ITutorial>();
             if (tutorial.isActive && tutorial.hasSteps && tutorial.GetCurrentStep() != null)
             {
