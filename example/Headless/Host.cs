@@ -182,10 +182,11 @@ namespace Headless
 
         /// <summary>
         /// Lets an action play out: some frames, then until the screens take input (no screen's
-        /// or the loading screen's transition runs, as the screens' input check asks, and a modal
-        /// has faded in to its first step), and during a round until the round's objectives
-        /// banner has gone and the board waits for input again, or a screen over the round waits
-        /// for the player (or a round that ends never does).
+        /// or the loading screen's transition runs, as the screens' input check asks, a modal has
+        /// faded in to its first step, and a world map shown is not flying its ship on to start
+        /// the next level), and during a round until the round's objectives banner has gone and
+        /// the board waits for input again, or a screen over the round waits for the player (or a
+        /// round that ends never does).
         /// </summary>
         private void Settle()
         {
@@ -201,7 +202,7 @@ namespace Headless
                 // The round's context is looked up once a frame: in the app's own start that is a
                 // search of the scene.
                 var round = game;
-                if (!transitions.transitionsActive && !ModalFadingIn() && (round == null || (round.GetInstance<IGamePhases>().currentType == PhaseType.ReceivingInput && !uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
+                if (!transitions.transitionsActive && !ModalFadingIn() && !MapLocked() && (round == null || (round.GetInstance<IGamePhases>().currentType == PhaseType.ReceivingInput && !uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
                     || !uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id))))
                 {
                     return;
@@ -217,6 +218,15 @@ namespace Headless
         private static bool ModalFadingIn()
         {
             return UnityEngine.Object.FindObjectsOfType<ModalView>().Any(modal => modal.dialogContainer.transform.childCount > 0 && modal.dialogContainer.GetComponentsInChildren<ModalDialogItemView>().Length == 0);
+        }
+
+        /// <summary>
+        /// Whether the world map on the top layer is set to start the next level once its ship
+        /// has flown there, and takes no taps before.
+        /// </summary>
+        private bool MapLocked()
+        {
+            return _app.GetInstance<IUIState>().worldMap.autostartNextLevel && ShownLayouts().Any(layout => layout is WorldMapView);
         }
 
         /// <summary>

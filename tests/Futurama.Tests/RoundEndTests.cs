@@ -33,9 +33,10 @@ namespace Futurama.Tests
             host.Run("press OnNext");
 
             Assert.False(interstitials.shouldRequestContent);
-            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", host.app.GetInstance<IUIFlow>().screenStack);
+            // The map flies the ship on and starts level 2 on its own.
+            Assert.Equal("Game/Start", host.app.GetInstance<IUIFlow>().screenStack);
             Assert.Equal(1, host.app.GetInstance<ILevelDataProvider>().currentLevelIndex);
-            Assert.Null(host.game);
+            Assert.Equal("level_2_plain_cages", host.game.GetInstance<ILevel>().name);
         }
 
         [Fact]

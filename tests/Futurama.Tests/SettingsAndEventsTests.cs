@@ -65,7 +65,8 @@ namespace Futurama.Tests
 
             var user = host.app.GetInstance<IUser>();
             Assert.Equal("1.8.2", user.ratedVersion);
-            Assert.StartsWith("WorldMap", uiFlow.screenStack);
+            // The map flies the ship on and starts level 2 on its own.
+            Assert.Equal("Game/Start", uiFlow.screenStack);
         }
 
         [Fact]
