@@ -26,7 +26,7 @@ namespace Headless
         public const float FrameTime = 1f / 30f;
         private const float SlowUpdateInterval = 0.2f;
         private const int SettleFrames = 90;
-        private const int MaxSettleFrames = 900;
+        private const int MaxSettleFrames = 3600;
 
         private HeadlessAppView _appView;
         private IInjectionBinder _app;
@@ -181,9 +181,12 @@ namespace Headless
         }
 
         /// <summary>
-        /// Lets an action play out: some frames, then, during a round, until the round's
-        /// objectives banner has gone and the board waits for input again, or a screen over the
-        /// round waits for the player (or a round that ends never does).
+        /// Lets an action play out: some frames, then until the screens take input (no screen's
+        /// or the loading screen's transition runs, as the screens' input check asks, a modal has
+        /// faded in to its first step, and a world map shown is not flying its ship on to start
+        /// the next level), and during a round until the round's objectives banner has gone and
+        /// the board waits for input again, or a screen over the round waits for the player (or a
+        /// round that ends never does).
         /// </summary>
         private void Settle()
         {
@@ -193,18 +196,37 @@ namespace Headless
                 return;
             }
             var uiFlow = _app.GetInstance<IUIFlow>();
+            var transitions = _app.GetInstance<IUITransitionState>();
             for (int i = 0; i < MaxSettleFrames; i++)
             {
                 // The round's context is looked up once a frame: in the app's own start that is a
                 // search of the scene.
                 var round = game;
-                if (round == null || (round.GetInstance<IGamePhases>().currentType == PhaseType.ReceivingInput && !uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
-                    || !uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id)))
+                if (!transitions.transitionsActive && !ModalFadingIn() && !MapLocked() && (round == null || (round.GetInstance<IGamePhases>().currentType == PhaseType.ReceivingInput && !uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
+                    || !uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id))))
                 {
                     return;
                 }
                 Frames(1);
             }
+        }
+
+        /// <summary>
+        /// Whether a modal's background still fades in: its dialog's items are there, none shown
+        /// yet, and it takes no click before it shows the first.
+        /// </summary>
+        private static bool ModalFadingIn()
+        {
+            return UnityEngine.Object.FindObjectsOfType<ModalView>().Any(modal => modal.dialogContainer.transform.childCount > 0 && modal.dialogContainer.GetComponentsInChildren<ModalDialogItemView>().Length == 0);
+        }
+
+        /// <summary>
+        /// Whether the world map on the top layer is set to start the next level once its ship
+        /// has flown there, and takes no taps before.
+        /// </summary>
+        private bool MapLocked()
+        {
+            return _app.GetInstance<IUIState>().worldMap.autostartNextLevel && ShownLayouts().Any(layout => layout is WorldMapView);
         }
 
         /// <summary>
@@ -392,6 +414,15 @@ namespace Headless
             var user = _app.GetInstance<IUser>();
             text.AppendFormat("companion: {0} {1}% | boosts: {2}", companion.state, (int)Math.Round(companion.chargeLevel * 100), string.Join(" ", Placeholders.RoundBoosts.Select(t => t + " " + user.GetBoostData(t).amount)));
             text.AppendLine();
+            var players = context.GetInstance<IBossBattle>().players;
+            if (level.hasBoss && players != null)
+            {
+                // What the boss battle HUD is given (UpdateBossBattleUI): each side's health as its
+                // bar fills, and whose turn it is.
+                Func<PlayerTypeId, int> health = side => (int)Math.Round(Mathf.Clamp01(1 - (float)players[side].damage / players[side].hitpoints) * 100);
+                text.AppendFormat("boss battle: your health {0}% | the boss's health {1}% | turn: {2}", health(PlayerTypeId.User), health(PlayerTypeId.Boss), round.currentPlayerType);
+                text.AppendLine();
+            }
             var tutorial = context.GetInstance<ITutorial>();
             if (tutorial.isActive && tutorial.hasSteps && tutorial.GetCurrentStep() != null)
             {
