@@ -8,7 +8,8 @@ namespace Headless
     /// <summary>
     /// Unity's part for the app's own start: the loading scene's LoadingHandler, then the objects
     /// the "Main" scene holds (the "Services" object with the service components, the loading
-    /// screen, and the AppView with its Twitcher banner and the UI root the screens open under).
+    /// screen, and the AppView with its Twitcher banner, the UI root the screens open under and
+    /// the UI camera, tagged UICamera, that draws them).
     /// </summary>
     public static class MainScene
     {
@@ -79,6 +80,10 @@ namespace Headless
             var uiRoot = new GameObject("UIRoot");
             uiRoot.transform.SetParent(app.transform, false);
             uiRoot.AddComponent<UGUIRootView>();
+            var uiCamera = new GameObject("UICamera");
+            uiCamera.tag = "UICamera";
+            uiCamera.transform.SetParent(app.transform, false);
+            uiCamera.AddComponent<Camera>();
             app.SetActive(true);
             return appView;
         }

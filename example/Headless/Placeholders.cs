@@ -48,7 +48,8 @@ namespace Headless
         /// <summary>
         /// The entries of the arrays that the views' code keys by a value: each entry gets its
         /// value in its field of that type. An entry of the array's own type is the entry itself
-        /// (the sidebar's tab prefabs, and the empty slots it puts their views in).
+        /// (the sidebar's tab prefabs, and the empty slots it puts their views in; the boss battle's
+        /// colour sprites, named by the sprite id the HUD matches them by).
         /// </summary>
         private static readonly Dictionary<string, IList> Entries = new Dictionary<string, IList>
         {
@@ -58,6 +59,7 @@ namespace Headless
             { "PregameBoostView.boostButtons", new[] { BoostType.SuperDroneBulletBombRainbow, BoostType.PrechargeCompanion, BoostType.ColorSort } },
             { "SidebarView.contentPrefabs", new[] { "Prefabs/UI/Sidebar/Settings", "Prefabs/UI/Sidebar/Inbox", "Prefabs/UI/Sidebar/MetaMap" } },
             { "SidebarView.contentViews", new GameObject[3] },
+            { "BossBattleProgressView.colorSprites", Enum.GetValues(typeof(ColorId)).Cast<ColorId>().Select(id => new Sprite { name = new Colors().GetSpriteId(id) }).ToArray() },
             { "BoostButtonView.stateSetups", Enum.GetValues(typeof(BoostButtonView.State)) },
             { "CardSmallView.lockedRarityColors", Enum.GetValues(typeof(Collection.Card.Tier)) },
             { "CardSmallView.rarityColors", Enum.GetValues(typeof(Collection.Card.Tier)) },
