@@ -56,6 +56,7 @@ namespace Alsanor.Futurama
 
         protected override void Start()
         {
+            base.Start();
             _lastProgressUpdate = 0;
         }
 
