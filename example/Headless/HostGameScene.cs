@@ -61,9 +61,20 @@ namespace Headless
             ExecuteEvents.Execute<IPointerClickHandler>(BoardObject(), data, (h, d) => h.OnPointerClick((PointerEventData)d));
         }
 
+        /// <summary>
+        /// The board, which takes no touch while a screen over the round covers it (the round's
+        /// banners aside), as a popup covers the layers below.
+        /// </summary>
         private GameObject BoardObject()
         {
-            return SceneView<BoardView>("no round is running").gameObject;
+            var board = SceneView<BoardView>("no round is running").gameObject;
+            string stack = _app.GetInstance<IUIFlow>().screenStack;
+            string top = stack.Substring(stack.LastIndexOf('/') + 1);
+            if (top != HandleScreenFlow.GAME_SCREEN_ID && Array.IndexOf(Banners, top) < 0)
+            {
+                throw new ArgumentException("the round is covered by " + top);
+            }
+            return board;
         }
 
         /// <summary>
