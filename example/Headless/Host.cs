@@ -203,7 +203,7 @@ namespace Headless
                 // search of the scene.
                 var round = game;
                 if (!transitions.transitionsActive && !ModalFadingIn() && !MapLocked() && (round == null || (round.GetInstance<IGamePhases>().currentType == PhaseType.ReceivingInput && !uiFlow.screenStack.EndsWith("/ObjectivesBanner"))
-                    || !uiFlow.screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id))))
+                    || RoundCovered()))
                 {
                     return;
                 }

@@ -68,11 +68,9 @@ namespace Headless
         private GameObject BoardObject()
         {
             var board = SceneView<BoardView>("no round is running").gameObject;
-            string stack = _app.GetInstance<IUIFlow>().screenStack;
-            string top = stack.Substring(stack.LastIndexOf('/') + 1);
-            if (top != HandleScreenFlow.GAME_SCREEN_ID && Array.IndexOf(Banners, top) < 0)
+            if (RoundCovered())
             {
-                throw new ArgumentException("the round is covered by " + top);
+                throw new ArgumentException("the round is covered by " + TopLayer());
             }
             return board;
         }

@@ -177,8 +177,24 @@ namespace Headless
                 // The story viewer's scene: its modal or comic while it shows one.
                 return new Component[] { UnityEngine.Object.FindObjectOfType<ModalView>(), UnityEngine.Object.FindObjectOfType<ComicView>() }.Where(view => view != null);
             }
+            return Layouts(TopLayer().Split('+'));
+        }
+
+        /// <summary>
+        /// The top layer of the flow's stack, whose screens are not covered.
+        /// </summary>
+        private string TopLayer()
+        {
             string stack = _app.GetInstance<IUIFlow>().screenStack;
-            return Layouts(stack.Substring(stack.LastIndexOf('/') + 1).Split('+'));
+            return stack.Substring(stack.LastIndexOf('/') + 1);
+        }
+
+        /// <summary>
+        /// Whether a screen over the round covers it (the round's banners aside).
+        /// </summary>
+        private bool RoundCovered()
+        {
+            return !_app.GetInstance<IUIFlow>().screenStack.Split('/', '+').All(id => id == HandleScreenFlow.GAME_SCREEN_ID || Banners.Contains(id));
         }
 
         private IEnumerable<Component> Layouts(IEnumerable<string> screenIds)
