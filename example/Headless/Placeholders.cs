@@ -31,7 +31,7 @@ namespace Headless
 
         /// <summary>
         /// The parts a prefab holds besides its view's fields: the game scene, the round's HUD in
-        /// the game screen, the pregame boost row on the start screen, the settings' sign-in
+        /// the game screen (and the boss battle HUD, which it shows on a boss level only), the pregame boost row on the start screen, the settings' sign-in
         /// buttons and the help button's counter, the Facebook login popup's connect button, and a
         /// meta map world's character.
         /// </summary>
@@ -333,6 +333,11 @@ namespace Headless
                 {
                     var held = Child(owner, part.Name);
                     Build(held, part, path);
+                    if (part == typeof(BossBattleHUDView))
+                    {
+                        held.SetActive(false);
+                        owner.AddComponent<BossBattleHUDSwitch>().hud = held;
+                    }
                     Type[] carried;
                     if (Carries.TryGetValue(type.Name + "." + part.Name, out carried))
                     {

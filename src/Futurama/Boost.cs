@@ -38,6 +38,9 @@ namespace Alsanor.Futurama
         [Inject]
         public AcceptSuperDroneDeliveryBoostSignal acceptSuperDroneDeliveryBoost { get; set; }
 
+        [Inject]
+        public ITutorial tutorial { get; set; }
+
         public event Action onSelectionChange = () => {};
 
         private IDictionary<BoostType, BoostInfo> _info;
@@ -86,11 +89,17 @@ namespace Alsanor.Futurama
 
         public BoostType type { get; private set; }
 
+        public bool isFree { get; private set; }
+
         public Entity item { get; set; }
 
         public void Activate(BoostType type)
         {
             this.type = type;
+            // Decided now, while the step that made the button free is current: the press moves
+            // the tutorial on before the boost is used.
+            TutorialStep step = tutorial.GetCurrentStep();
+            isFree = step != null && step.freeBoost == type;
             _selectedIndices.Clear();
             onSelectionChange();
 

@@ -25,6 +25,11 @@ namespace Alsanor.Futurama
 
         BoostType type { get; }
 
+        /// <summary>
+        /// Whether the tutorial step gave the boost for free when its button activated it.
+        /// </summary>
+        bool isFree { get; }
+
         void Activate(BoostType type);
 
         void HandleInput(int index);

@@ -24,9 +24,6 @@ namespace Alsanor.Futurama
         public IUser user { get; set; }
 
         [Inject]
-        public ITutorial tutorial { get; set; }
-
-        [Inject]
         public ILastRoundStatistics lastRoundStatistics { get; set; }
 
         [Inject]
@@ -45,16 +42,13 @@ namespace Alsanor.Futurama
         public ShowBoostBubbleSignal showBoostBubble { get; set; }
 
         /// <summary>
-        /// Takes one boost from the user, unless the boost is unlimited right now or the current
-        /// tutorial step gives it for free. Every use is counted in boostsUsed; one taken from
-        /// the bought ones is also counted in purchasedBoostsUsed.
+        /// Takes one boost from the user, unless the boost is unlimited right now or the tutorial
+        /// step gave it for free when its button activated it. Every use is counted in boostsUsed;
+        /// one taken from the bought ones is also counted in purchasedBoostsUsed.
         /// </summary>
         protected void SpendBoost(BoostType type)
         {
-            TutorialStep step = tutorial.GetCurrentStep();
-            bool isFree = step != null && step.freeBoost == type;
-
-            if (!isFree && !IsUnlimited(type))
+            if (!boost.isFree && !IsUnlimited(type))
             {
                 BoostData data = user.GetBoostData(type);
                 data.amount--;

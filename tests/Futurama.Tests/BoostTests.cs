@@ -143,21 +143,28 @@ namespace Futurama.Tests
             var user = host.app.GetInstance<IUser>();
             Play.StartLevel(host, 7);
             Play.Settle(host);
-            var board = host.game.GetInstance<IBoard>();
-            // Two far apart gems of one colour: the swap makes no combo, so both stay.
-            var colors = Play.Colors(board);
-            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i));
-            int b = Enumerable.Range(0, board.count).Last(i => i != a && IsNormal(board, i) && colors[i] == colors[a]);
-            var itemA = board.GetItemAt(LayerId.Items, a);
-            var itemB = board.GetItemAt(LayerId.Items, b);
 
-            host.Run("boost ItemSwap");
-            host.Run("tap " + a);
-            host.Run("tap " + b);
+            SwapTwoGemsWithTheItemSwap(host);
+
+            Assert.Equal(0, user.GetBoostData(BoostType.ItemSwap).amount);
+        }
+
+        [Fact]
+        public void AnItemSwapTheTutorialsLastStepGaveFreeIsUsedFreeThoughItsPressEndedTheTutorial()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(host, 7);
+            var user = host.app.GetInstance<IUser>();
+            Play.StartLevel(host, 7);
+            Play.Settle(host);
+            Play.KeepRoundOpen(host);
+            // A plain swap instead of the boost moves the tutorial on to its last step.
+            Play.Move(host);
             Play.Settle(host);
 
-            Assert.Same(itemB, board.GetItemAt(LayerId.Items, a));
-            Assert.Same(itemA, board.GetItemAt(LayerId.Items, b));
+            SwapTwoGemsWithTheItemSwap(host);
+
+            Assert.Null(host.game.GetInstance<ITutorial>().GetCurrentStep());
             Assert.Equal(0, user.GetBoostData(BoostType.ItemSwap).amount);
         }
 
@@ -354,6 +361,28 @@ namespace Futurama.Tests
             host.Run("press OnStart");
             host.Run("press OnSkip");
             return host;
+        }
+
+        /// <summary>
+        /// Presses the item swap and taps two far apart gems of one colour: the swap makes no
+        /// combo, so both stay, swapped.
+        /// </summary>
+        private static void SwapTwoGemsWithTheItemSwap(Headless.Host host)
+        {
+            var board = host.game.GetInstance<IBoard>();
+            var colors = Play.Colors(board);
+            int a = Enumerable.Range(0, board.count).First(i => IsNormal(board, i));
+            int b = Enumerable.Range(0, board.count).Last(i => i != a && IsNormal(board, i) && colors[i] == colors[a]);
+            var itemA = board.GetItemAt(LayerId.Items, a);
+            var itemB = board.GetItemAt(LayerId.Items, b);
+
+            host.Run("boost ItemSwap");
+            host.Run("tap " + a);
+            host.Run("tap " + b);
+            Play.Settle(host);
+
+            Assert.Same(itemB, board.GetItemAt(LayerId.Items, a));
+            Assert.Same(itemA, board.GetItemAt(LayerId.Items, b));
         }
 
         private static bool IsNormal(IBoard board, int index)

@@ -59,6 +59,31 @@ namespace Futurama.Tests
             Assert.Equal("20", hud.movesLabel.text);
         }
 
+        [Fact]
+        public void APlainLevelsRoundLoadsWithoutAnExceptionAndTheBossLevelsDrawsItsBossBattleHUD()
+        {
+            var log = new System.IO.StringWriter();
+            var error = Console.Error;
+            Console.SetError(log);
+            try
+            {
+                var host = Game.StartFull(Game.NewDataFolder());
+                Game.Reach(host, 2);
+                Play.StartLevel(host, 2);
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
+
+            var boss = Game.StartFull(Game.NewDataFolder());
+            Game.Reach(boss, 6);
+            Play.StartLevel(boss, 6);
+            var progress = UnityEngine.Object.FindObjectOfType<BossBattleHUDView>().playerProgressView;
+            Assert.False(string.IsNullOrEmpty(progress.characterComponent.characterName.text));
+        }
+
         private static ItemTypeId TypeAt(IBoard board, int x, int y)
         {
             Entity item = board.GetItemAt(LayerId.Items, y * board.width + x);
