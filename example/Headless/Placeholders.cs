@@ -31,9 +31,10 @@ namespace Headless
 
         /// <summary>
         /// The parts a prefab holds besides its view's fields: the game scene, the round's HUD in
-        /// the game screen (and the boss battle HUD, which it shows on a boss level only), the pregame boost row on the start screen, the settings' sign-in
-        /// buttons and the help button's counter, the Facebook login popup's connect button, and a
-        /// meta map world's character.
+        /// the game screen (and the boss battle HUD, which it shows on a boss level only), the
+        /// pregame boost row on the start screen, the settings' sign-in buttons and the help
+        /// button's counter, the Facebook login popup's connect button, and a meta map world's
+        /// character.
         /// </summary>
         private static readonly Dictionary<Type, Type[]> Holds = new Dictionary<Type, Type[]>
         {
