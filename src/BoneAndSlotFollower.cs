@@ -43,6 +43,7 @@ public class BoneAndSlotFollower : MonoBehaviour {
 
     public void Reset () {
         bone = null;
+        slot = null;
         cachedTransform = GetComponent<RectTransform>();
         valid = skeletonRenderer != null && skeletonRenderer.valid;
         if (!valid)
@@ -165,7 +166,7 @@ public class BoneAndSlotFollower : MonoBehaviour {
         {
             // This runs after the scale check, so a slot without an attachment hides the child
             // even at a nonzero scale.
-            targetObject.SetActive(slot.attachment != null);
+            targetObject.SetActive(slot.attachment != null && (!followScaling || (bone.scaleX != 0 && bone.scaleY != 0)));
         }
     }
 }
