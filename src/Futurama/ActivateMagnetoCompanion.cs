@@ -88,7 +88,11 @@ namespace Alsanor.Futurama
                 var overflowNeighbors = GetOverflowNeighbors(maxCount,activatedIndex, usableIndices);
                 while (usableIndices.Count < maxCount && overflowNeighbors.Count>0)
                 {
-                    FindUsableIndices(maxCount, overflowNeighbors.Dequeue(), usableIndices);
+                    int seed = overflowNeighbors.Dequeue();
+                    if (!usableIndices.Contains(seed))
+                    {
+                        FindUsableIndices(maxCount, seed, usableIndices);
+                    }
                 }
             }
                 
