@@ -119,6 +119,7 @@ namespace Alsanor.Futurama
                 // straight to Finished and skips the remaining steps.
                 currentStep.onFinished = s=> { };
                 currentStep.Finish();
+                currentStep.onFinished = OnStepFinished;
                 _state = State.Finished;
             }
         }
@@ -133,6 +134,8 @@ namespace Alsanor.Futurama
             }
             
             _queue.Clear();
+            _currentIndex = 0;
+            _state = State.Idle;
         }
 
         public void Add(IStep newStep)
