@@ -79,6 +79,7 @@ namespace Alsanor.Futurama {
         var newDownload = DequeueFromDownloadQueue () ;
 
         Log.InfoFormat ("CDN : STARTING DOWNLOAD FOR {0}", newDownload.assetKey);
+        var released = false ;
 
         // When onDownloadSuccess throws or returns false, control passes to Rescue, the same as
         // when the transfer fails. A Download with shouldRetry set is requeued instead of
@@ -89,6 +90,7 @@ namespace Alsanor.Futurama {
             
             lock (_downloadQueueLock) {
               amountOfActiveDownloads -= 1 ;
+              released = true ;
             }
             
             // This delegate should verify integrity
@@ -97,6 +99,14 @@ namespace Alsanor.Futurama {
           // This handles verification errors or successful verification and propagates errors
           .Rescue (exception => {
             Log.InfoFormat ("CDN : FAILED TO DOWNLOAD {0} WITH EXCEPTION {1}", newDownload.assetKey, exception);
+            lock (_downloadQueueLock) {
+              if (released && newDownload.shouldRetry) {
+                amountOfActiveDownloads += 1 ;
+              }
+              else if (!released && !newDownload.shouldRetry) {
+                amountOfActiveDownloads -= 1 ;
+              }
+            }
             if (newDownload.shouldRetry) {
               RequeueToDownloadQueue (newDownload);
             }
