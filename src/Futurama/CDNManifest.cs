@@ -33,7 +33,7 @@ namespace Alsanor.Futurama {
       public string md5 {
         get {
           var fileName = Path.GetFileNameWithoutExtension(url);
-          return fileName.Substring(fileName.LastIndexOf("_"));
+          return fileName.Substring(fileName.LastIndexOf("_") + 1);
         }
       }
 
