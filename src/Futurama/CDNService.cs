@@ -259,6 +259,7 @@ public class CDNService : MonoBehaviour {
   private void WriteBytesToFileWithLock(byte[] bytes, string path) {
     _contextLock.With (path, () => {
       try {
+        EnsureLocalDirectory (path);
         AtomicFile.WriteDataAtomic (path, newPath => {
           int offset = 0;
           var firstChars = string.Empty;
@@ -281,6 +282,7 @@ public class CDNService : MonoBehaviour {
       }
       catch (Exception) {
         Log.Warning ("CDN : FAILED TO WRITE DATA " + path);
+        throw;
       }
     });
   }
