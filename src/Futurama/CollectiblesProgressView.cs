@@ -137,8 +137,9 @@ namespace Alsanor.Futurama
         item.doubleCardsEventIcon.SetActive(hasCard && data.doubleCardsEventActive);
         if(hasCard)
         {
-          // A card counts as unlocked only when roundsPlayed is strictly past its unlock round.
-          bool unlocked = (data.roundsPlayed > data.cardsUnlockInfo[cardIndex].numRoundsToUnlockCard);
+          // A card counts as unlocked once roundsPlayed reaches its unlock round. When animating, it
+          // must be strictly past it, since the latest card is unlocked by DoAnimateProgress.
+          bool unlocked = _animate ? (data.roundsPlayed > data.cardsUnlockInfo[cardIndex].numRoundsToUnlockCard) : (data.roundsPlayed >= data.cardsUnlockInfo[cardIndex].numRoundsToUnlockCard);
           item.cardView.Init(data.cardsUnlockInfo[cardIndex].tierUnlockedMinimum, unlocked);
           // _cards holds only the segments that have cards, in order, so _cardRewardIndex indexes
           // this list and not the segments.
