@@ -180,6 +180,10 @@ namespace Alsanor.Futurama
 
         void Flush()
         {
+            foreach (CardSmallView cardView in _cards)
+                cardView.onPressed -= OnCardPressed;
+            _cards.Clear();
+
             for (int i = cardContainer.transform.childCount - 1; i >= 0; --i)
             {
                 cardViewPool.Put(cardContainer.transform.GetChild(i).gameObject);
