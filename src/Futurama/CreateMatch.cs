@@ -93,13 +93,14 @@ namespace Alsanor.Futurama
 
 					var newAssignment = new List<int>(assignment);
 					newAssignment.Add(neighbour);
+					var branchColor = color;
 					if(c.id != ColorId.Random)
 					{
-						color = c.id;
+						branchColor = c.id;
 					}
 
 
-					var result = PickNeighbour(newAssignment, possibleIndices, color, matchLength);
+					var result = PickNeighbour(newAssignment, possibleIndices, branchColor, matchLength);
 
 					if( result.Count > 0 )
 					{
