@@ -108,6 +108,10 @@ namespace Alsanor.Futurama {
 			receivedNotification = true;
 			// Builds the push payload from the Android properties of the notification, which
 			// supply the issue id and app name.
+			if(_support == null) {
+				Log.Error("HELPSHIFT SERVICE : NOT INITIALIZED", string.Empty);
+				return;
+			}
 			_support.handlePushNotification(new Dictionary<string, object>() {
 				{ "origin", "helpshift" },
 				{ "issue_id", notification.AndroidProperties.Tag },
