@@ -114,7 +114,7 @@ namespace Alsanor.Futurama
 		/// </summary>
 		private void OnIdConflictDataAvailable (IdConflictData idConflictData)
 		{
-			if (_identityConflict.ConflictType == ConflictType.OldIdVsNewId) {
+			if (_identityConflict != null && _identityConflict.ConflictType == ConflictType.OldIdVsNewId) {
 				view.chooseNewText = 
 					localizationService.GetText ("ui_identityconflict_switch_to_existing", 
 						_identityConflict.NewPassport.UserName, idConflictData.newIdGlobalLevelIndex);
