@@ -60,7 +60,7 @@ namespace Alsanor.Futurama
             // The same id with identical bytes skips both the atlas and the disk write.
             if (image == null || image.hash != hash)
             {
-                // An existing entry is redrawn in its current rect; a new one gets a fresh slot.
+                // An existing entry of the same size is redrawn in its current rect; otherwise it gets a fresh slot.
                 CopyToAtlas(id, data, image, hash);
                 string path = GetFilename(id);
                 System.IO.File.WriteAllBytes(path, data);
@@ -74,7 +74,7 @@ namespace Alsanor.Futurama
             // The size is a placeholder that LoadImage replaces with the decoded size.
             var texture = new Texture2D(4, 4);
             texture.LoadImage(data);
-            if (image == null)
+            if (image == null || image.sprite.rect.width != texture.width || image.sprite.rect.height != texture.height)
             {
                 // A new row starts above the highest sprite top. Example: sprites at y 0 with
                 // heights 100 and 200 put the new row at y 200.
@@ -83,7 +83,7 @@ namespace Alsanor.Futurama
                     foreach (var img in _images.Values)
                     {
                         var newyoffset = img.sprite.rect.y + img.sprite.rect.height;
-                        if (newyoffset > _yoffset)
+                        if (img.sprite.texture == _texture && newyoffset > _yoffset)
                         {
                             _yoffset = newyoffset;
                         }
@@ -109,8 +109,8 @@ namespace Alsanor.Futurama
             image.hash = hash;
             var pixels = texture.GetPixels();
             var r = image.sprite.rect;
-            _texture.SetPixels((int)r.x, (int)r.y, (int)r.width, (int)r.height, pixels);
-            _texture.Apply();
+            image.sprite.texture.SetPixels((int)r.x, (int)r.y, (int)r.width, (int)r.height, pixels);
+            image.sprite.texture.Apply();
             return image;
         }
 

@@ -289,6 +289,8 @@ namespace UnityEngine
     {
         public Rect rect { get; private set; }
 
+        public Texture2D texture { get; private set; }
+
         // 100 pixels per unit, Unity's default.
         public Bounds bounds
         {
@@ -304,6 +306,7 @@ namespace UnityEngine
         {
             Sprite sprite = new Sprite();
             sprite.rect = rect;
+            sprite.texture = texture;
             return sprite;
         }
     }
