@@ -274,6 +274,7 @@ namespace Alsanor.Futurama
 				} else {
 					trackingService.TrackFacebookRequestsResponse (request.type.ToLower (), request.senderId, request.id);
 					facebook.requestService.DeleteRequest (currentId);
+					idList [i] = request.senderId;
 				}
 			}
     
