@@ -1475,6 +1475,7 @@ namespace Alsanor.Futurama
 		{
 			_item = item;
 			_index = index;
+			Reset();
 			AddItemType(ItemTypeId.IronWall);
 			AddBoardPosition(LayerId.Items);
 			AddScreenPosition();
@@ -1508,6 +1509,7 @@ namespace Alsanor.Futurama
 		{
 			_item = item;
 			_index = index;
+			Reset();
 			AddItemType(ItemTypeId.Layered);
 			AddBoardPosition(LayerId.Items);
 			AddScreenPosition();
@@ -1957,6 +1959,7 @@ namespace Alsanor.Futurama
 		{
 			_item = item;
 			_index = index;
+			Reset();
 			AddItemType(ItemTypeId.Wheel);
 			AddBoardPosition(LayerId.Items);
 			AddScreenPosition();
