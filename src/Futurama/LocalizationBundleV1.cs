@@ -18,7 +18,7 @@ namespace Alsanor.Futurama
 			if (localizationData == null || contextId == null) return;
 
 			GameObject go = GameObject.FindGameObjectWithTag("Services");
-			if (go && transform.childCount > 0)
+			if (go)
 			{
 				_localizationService = go.GetComponent<LocalizationService>();
 				if (_localizationService != null)
