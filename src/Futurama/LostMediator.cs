@@ -84,6 +84,7 @@ namespace Alsanor.Futurama {
         protected override void TearDown() {
             view.onRetry -= Restart;
             view.onQuit -= Quit;
+            view.onCollections -= OnCollections;
 
             updateAppUI.RemoveListener(RefreshView);
         }
