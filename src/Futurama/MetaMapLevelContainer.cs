@@ -122,8 +122,8 @@ namespace Alsanor.Futurama
         }
 
         /// <summary>
-        /// Places indices 0–28 in group02, 29 on the half boss, 30–48 in group01 and levelCount-1
-        /// on the boss. That covers every level only when levelCount is 50.
+        /// Places indices 0–28 in group02, 29 on the half boss, 30 to levelCount-2 in group01 and
+        /// levelCount-1 on the boss.
         /// </summary>
         private void LongLevelCount(MetaMapMediator.WorldInfo worldInfo)
         {
@@ -153,7 +153,7 @@ namespace Alsanor.Futurama
             _levelNodes[levelCount - 1] = bossNodelNode;
             _levelNodes[BIG_WORLD_PART02 - 1] = bossNodeHalf;
 
-            AddLevelNodes(BIG_WORLD_PART01 - 1, 
+            AddLevelNodes(levelCount - BIG_WORLD_PART02 - 1, 
                           worldInfo.firstLevelNumber + BIG_WORLD_PART02, 
                           group01, 
                           worldInfo, 
@@ -199,13 +199,13 @@ namespace Alsanor.Futurama
                 }
 
                 // On a flipped row this is -2, 0 or +2 for columns 0, 1 and 2, so the first and
-                // last columns trade places.
-                int calc = value * ((i % ITEMS_PER_ROW - 1) * 2);
+                // last columns trade places. A partly filled row is mirrored over its own items.
+                int rowItems = Mathf.Min(ITEMS_PER_ROW, levelCount - (i - i % ITEMS_PER_ROW));
+                int calc = value * (2 * (i % ITEMS_PER_ROW) - rowItems + 1);
 
                 levelIndex = levelIndex + calc;
 
-                // A partly filled last row can push the index below zero, for example levelCount 1
-                // gives 0 - 2; it is clamped to the first level.
+                // An index below zero is clamped to the first level.
                 if (levelIndex < 0)
                 {
                     levelIndex = 0;
