@@ -134,6 +134,9 @@ namespace Alsanor.Futurama
 
         public void OnSkip()
         {
+            if (_finished) return;
+            _finished = true;
+            StopAllCoroutines();
             StartCoroutine(FinishAndCleanUp());
         }
 
