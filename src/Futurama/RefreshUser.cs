@@ -49,12 +49,14 @@ namespace Alsanor.Futurama
           user.eTag = userDataService.eTag;
           updatedData.value = true;
         }
+        if (updatedData.value) {
+          // Set back to Idle so the same data isn't applied twice. This happens inside the lock.
+          userDataService.state = ServiceState.Idle;
+        }
       }
 
       if (updatedData.value) {
         userDataService.WriteToDisk (user.ExportLocal ());
-        // Set back to Idle so the same data isn't applied twice. This happens outside the lock.
-        userDataService.state = ServiceState.Idle;
         updateFakeFriendsProgress.Dispatch(true);
         onUserDataUpdatedSignal.Dispatch();
       }
