@@ -39,7 +39,7 @@ namespace Alsanor.Futurama
             {
                 // A negative index is a close request. Zero or more means open, or switch to that
                 // tab.
-                if (tabIndex >= 0)
+                if (tabIndex >= 0 && tabIndex != _previousTab)
                 {
                     if (_previousTab < 0)
                     {
@@ -60,6 +60,7 @@ namespace Alsanor.Futurama
                 // when its tween completes.
                 uiTransitionState.RegisterTransition();
                 view.SwitchTabTo(tabIndex);
+                _previousTab = (tabIndex == _previousTab) ? -1 : tabIndex;
             }
         }
 
