@@ -100,7 +100,7 @@ namespace Alsanor.Futurama
 
         private void RemoveSprites(GameObject spriteContainer)
         {
-            SpriteRenderer[] spriteRenderers = spriteContainer.GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] spriteRenderers = spriteContainer.GetComponentsInChildren<SpriteRenderer>(true);
             foreach (SpriteRenderer spriteRenderer in spriteRenderers)
             {
                 Sprite sprite = spriteRenderer.sprite;
