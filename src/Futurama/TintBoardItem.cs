@@ -24,6 +24,7 @@ namespace Alsanor.Futurama
         private Texture _mainTex;
         private Material _materialToUse;
         private Material defaultMaterial;
+        private readonly Dictionary<Renderer, Material> _defaultMaterials = new Dictionary<Renderer, Material>();
 
         /// <summary>
         /// Alpha 0: the fade starts invisible.
@@ -104,6 +105,7 @@ namespace Alsanor.Futurama
                 for (int i = 0; i < _sprites.Count; i++)
                 {
                     defaultMaterial = _sprites[i].material;
+                    if (!_defaultMaterials.ContainsKey(_sprites[i])) _defaultMaterials[_sprites[i]] = defaultMaterial;
                     _sprites[i].material = _materialToUse;
                     _sprites[i].color = _startColor;
                     _sprites[i].material.SetColor("_TintColor", _startColor);
@@ -112,6 +114,7 @@ namespace Alsanor.Futurama
                 for (int i = 0; i < _meshRenderer.Count; i++)
                 {
                     defaultMaterial = _meshRenderer[i].material;
+                    if (!_defaultMaterials.ContainsKey(_meshRenderer[i])) _defaultMaterials[_meshRenderer[i]] = defaultMaterial;
                     // Carries the mesh's texture over so it keeps its look under the tint
                     // material.
                     _mainTex = defaultMaterial.mainTexture;
@@ -141,11 +144,12 @@ namespace Alsanor.Futurama
             if (_tweenStartTime != 0)
             {
                 _tweenStartTime = 0;
+                Material original;
                 for (int i = 0; i < _sprites.Count; i++)
                 {
-                    if (defaultMaterial != null)
+                    if (_defaultMaterials.TryGetValue(_sprites[i], out original) && original != null)
                     {
-                        _sprites[i].material = defaultMaterial;
+                        _sprites[i].material = original;
                         _sprites[i].material.SetColor("_TintColor", _startColor);
                     }
                     _sprites[i].color = Color.white;
@@ -153,12 +157,13 @@ namespace Alsanor.Futurama
 
                 for (int i = 0; i < _meshRenderer.Count; i++)
                 {
-                    if (defaultMaterial != null)
+                    if (_defaultMaterials.TryGetValue(_meshRenderer[i], out original) && original != null)
                     {
-                        _meshRenderer[i].material = defaultMaterial;
+                        _meshRenderer[i].material = original;
                     }
                     _meshRenderer[i].material.SetColor("_TintColor", Color.white);
                 }
+                _defaultMaterials.Clear();
             }
         }
 
