@@ -55,8 +55,8 @@ namespace Alsanor.Futurama
         // WireableView interface
         public override void Refresh()
         {
-            // An empty or null list does not trigger a reload.
-            if (_itemData != null && _itemData.Count > 0)
+            // A null list does not trigger a reload.
+            if (_itemData != null)
             {
                 tableView.ReloadData();
             }
