@@ -43,6 +43,7 @@ namespace Alsanor.Futurama
                 if (i < _selectorItems.Count)
                 {
                     item = _selectorItems[i];
+                    item.gameObject.SetActive(true);
                 }
                 else
                 {
@@ -59,6 +60,12 @@ namespace Alsanor.Futurama
                 item.selector = this;
                 // Even indices get the dark background: rows 0, 2, 4 are dark and 1, 3 are light.
                 item.Init(i, itemLabelText, i == _selectedItem, (i%2==0));
+            }
+
+            // Rows beyond the current list are hidden so they keep no stale labels or ids.
+            for (int i = _items.Count; i < _selectorItems.Count; i++)
+            {
+                _selectorItems[i].gameObject.SetActive(false);
             }
         }
 
