@@ -15,7 +15,7 @@ namespace Alsanor.Futurama
                 object value = 0;
                 object duration = 0;
                 itemEvent.options.TryGetValue("value", out value);
-                itemEvent.options.TryGetValue("duration", out duration);
+                if (!itemEvent.options.TryGetValue("duration", out duration)) duration = 0f;
                 // A new fade replaces one still running.
                 StopAllCoroutines();
                 // Both options must be boxed floats.
