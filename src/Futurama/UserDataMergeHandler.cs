@@ -60,12 +60,13 @@ namespace Alsanor.Futurama
             // length the server's wins. For example, local 5 entries against server 3 keeps the
             // local 5.
             var collectionWithMoreValues = serverCollection;
-            if (localCollection.Count > serverCollection.Count)
+            if (serverCollection == null || (localCollection != null && localCollection.Count > serverCollection.Count))
             {
                 collectionWithMoreValues = localCollection;
             }
 
             List<int> temp = new List<int>();
+            if (collectionWithMoreValues != null)
             foreach(var value in collectionWithMoreValues)
             {
                 temp.Add(value.AsInt());

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Alsanor.Foundation.Json;
 using Alsanor.Futurama;
 using Alsanor.Services.ConfigService;
@@ -60,6 +61,22 @@ namespace Futurama.Tests
             var second = Game.StartFull(data);
 
             Assert.Equal(currency - 7, second.app.GetInstance<IUser>().currency);
+        }
+
+        [Fact]
+        public void AnOlderSaveWithoutTheLevelAttemptsHistoryLoadsWithItsProgress()
+        {
+            string data = Game.NewDataFolder();
+            var first = Game.StartFull(data);
+            first.app.GetInstance<IUser>().currency = 777;
+            first.app.GetInstance<SaveUserSignal>().Dispatch(true);
+            first.Frames(10);
+            string saved = Path.Combine(data, "userData.json");
+            File.WriteAllText(saved, Regex.Replace(File.ReadAllText(saved), "\"levelAttemptsHistory\":\\[[^\\]]*\\],", ""));
+
+            var second = Game.StartFull(data);
+
+            Assert.Equal(777, second.app.GetInstance<IUser>().currency);
         }
 
         [Fact]
