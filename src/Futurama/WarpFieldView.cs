@@ -81,7 +81,7 @@ namespace Alsanor.Futurama
         {
             yield return new WaitForSeconds(delay);
             _animation.Play(string.Format("warpfield_{0:00}_activated", _color + 1), PlayMode.StopAll);
-            yield return new WaitForSeconds(_animation.clip.length);
+            yield return new WaitForSeconds(_animation[string.Format("warpfield_{0:00}_activated", _color + 1)].length);
             RunIdleAnimation();
         }
 
