@@ -144,9 +144,9 @@ namespace Alsanor.Futurama
                 friends = new Dictionary<string, WorldMapNodeUserPic>();
             }
 
-            // Counting children rather than dictionary entries means pictures passed to Destroy
-            // still count until the end of the frame.
-            if(friendsContainer.transform.childCount >= MAX_FRIENDS_TO_SHOW)
+            // Dictionary entries are counted rather than children, since pictures passed to Destroy
+            // stay children until the end of the frame.
+            if(friends.Count >= MAX_FRIENDS_TO_SHOW)
             {
                 return;
             }
@@ -163,12 +163,12 @@ namespace Alsanor.Futurama
                 friends.Add(friendData.id, userPic);
 				// Each new picture is turned 25° further than the last, so the third is at 50°.
 				// The container then turns -7° per picture; three pictures give -21°.
-				circle.transform.Rotate(Vector3.back, 25 * (friendsContainer.transform.childCount - 1),Space.Self);
+				circle.transform.Rotate(Vector3.back, 25 * (friends.Count - 1),Space.Self);
 
 				circle.transform.DOScale(Vector3.one, 1);
 				
             }
-			friendsContainer.transform.localRotation = Quaternion.AngleAxis(-7*friendsContainer.transform.childCount, Vector3.back);
+			friendsContainer.transform.localRotation = Quaternion.AngleAxis(-7*friends.Count, Vector3.back);
 
 		}
 
