@@ -372,7 +372,7 @@ namespace Alsanor.Futurama
             }
             if (index < positionForLevel.Length)
             {
-                return (positionForLevel[index] / _animationComponent.clip.frameRate) / _animationComponent.clip.length;
+                return positionForLevel[index];
             }
 
             return 1;
@@ -642,7 +642,10 @@ namespace Alsanor.Futurama
                 SetupAnimationComponent();
             }
 
-            _pathAnimation = _animationComponent[string.Format("{0}_path", currentWorld)];
+            if (_animationComponent)
+            {
+                _pathAnimation = _animationComponent[string.Format("{0}_path", currentWorld)];
+            }
         }
 
         private void SetupAnimationComponent()
