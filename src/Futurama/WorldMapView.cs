@@ -547,6 +547,7 @@ namespace Alsanor.Futurama
                 SceneManager.UnloadScene(_worldId);
             }
             _worldMapRoot = null;
+            _loading = false;
         }
 
         void OnLevelClicked(int index)
