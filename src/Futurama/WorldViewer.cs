@@ -362,6 +362,9 @@ namespace Alsanor.Futurama
 			_modalView.gameObject.SetActive(false);
 			
 			_levelBackground.SetActive(true);
+
+			if (hideWorldmap)
+				_worldmapRoot.SetActive(false);
 		}
 	}
 }
