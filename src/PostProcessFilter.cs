@@ -184,14 +184,13 @@ public class PostProcessFilter : PostEffectsBase
 			var rt0 = RenderTexture.GetTemporary(rtW, rtH, 0, source.format);
 			rt0.filterMode = FilterMode.Bilinear;
 			Graphics.Blit(source, rt0, _blurMaterial, 1);
-			RenderTexture.ReleaseTemporary(destination);
-			destination = rt0;
 			
 			var rt1 = RenderTexture.GetTemporary(rtW, rtH, 0, source.format);
 			rt1.filterMode = FilterMode.Bilinear;
-			Graphics.Blit(destination, rt1, _blurMaterial, 2);
-			RenderTexture.ReleaseTemporary(destination);
-			destination = rt1;
+			Graphics.Blit(rt0, rt1, _blurMaterial, 2);
+			RenderTexture.ReleaseTemporary(rt0);
+			Graphics.Blit(rt1, destination);
+			RenderTexture.ReleaseTemporary(rt1);
 		}
 	}
 	

@@ -192,6 +192,10 @@ namespace UnityEngine
 
     public static class Graphics
     {
+        public static void Blit(Texture source, RenderTexture dest)
+        {
+        }
+
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
         {
         }
