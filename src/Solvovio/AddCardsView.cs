@@ -16,6 +16,8 @@ namespace Alsanor.Solvovio
     public GameObject content;
     public TextMeshProUGUI titleLabel;
 
+    private List<GameObject> createdCells = new List<GameObject>();
+
     /// <summary>
     /// Events start as empty delegates, so raising them needs no null check.
     /// </summary>
@@ -34,14 +36,21 @@ namespace Alsanor.Solvovio
     /// own subscription to the forwarding handlers.
     /// </summary>
     public void SetCardData(List<AddCardsMediator.CardPack> cardPacks, List<AddCardsMediator.CardOfferData> cardOfferData){
+      foreach(GameObject cell in createdCells) {
+        if(cell != null) Destroy(cell);
+      }
+      createdCells.Clear();
+
       foreach(AddCardsMediator.CardOfferData offer in cardOfferData) {
         CardOfferView offerView = ViewUtilitites.CreateChildObjectFromPrefab(cardOfferViewPrefab, content).GetComponent<CardOfferView>();
+        createdCells.Add(offerView.gameObject);
         offerView.onBuyCardClicked += OnBuyCardClicked;
         offerView.Init(offer);
       }
 
       foreach(AddCardsMediator.CardPack pack in cardPacks) {
         CardPackView packView = ViewUtilitites.CreateChildObjectFromPrefab(itemViewPrefab, content).GetComponent<CardPackView>();
+        createdCells.Add(packView.gameObject);
         packView.onBuyClicked += OnBuyCardPackClicked;
         packView.Init(pack);
       }
