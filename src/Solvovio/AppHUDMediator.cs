@@ -111,7 +111,7 @@ namespace Alsanor.Solvovio
             // Under an hour it shows mm:ss, so 5 min 7 s becomes "05:07". From an hour up it shows
             // h:mm:ss, so 1 h 2 min 3 s becomes "1:02:03".
             return timeSpan.TotalHours >= 1
-                ? $"{timeSpan.Hours}:{timeSpan.Minutes:00}:{timeSpan.Seconds:00}"
+                ? $"{(int)timeSpan.TotalHours}:{timeSpan.Minutes:00}:{timeSpan.Seconds:00}"
                 : $"{timeSpan.Minutes:00}:{timeSpan.Seconds:00}";
         }
 

@@ -55,6 +55,16 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void UnlimitedLivesOfMoreThanADayShowTheirWholeHoursOnTheHUD()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+
+            host.Run("signal BeginUnlimitedLives 90000");
+
+            Assert.Matches("timeToNextLifeLabel \"(24:59:\\d\\d|25:00:00)\"", host.Describe());
+        }
+
+        [Fact]
         public void AtNoLivesALevelsNodeOpensItsStartScreenWhosePlayOpensTheAddLivesScreenInsteadOfTheRound()
         {
             var host = Game.StartFull(Game.NewDataFolder());
