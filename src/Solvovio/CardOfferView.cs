@@ -28,7 +28,8 @@ namespace Alsanor.Solvovio
           buyButtons[i].priceLabel.text = cardOfferData.prices[i].ToString();
           buyButtons[i].showActive = !cardOfferData.boughtTiers[i];
           // Only unbought offers get a click handler, so a bought button raises nothing here.
-          // Calling Init again adds a second handler.
+          // Calling Init again replaces the handler rather than adding a second one.
+          buyButtons[i].onBuyCardPackClicked -= OnBuyCardClicked;
           if(!cardOfferData.boughtTiers[i]){
             buyButtons[i].onBuyCardPackClicked += OnBuyCardClicked;
           }
