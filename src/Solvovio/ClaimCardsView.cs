@@ -246,7 +246,8 @@ namespace Alsanor.Solvovio
 
 			// Collections are compared by id. On a change the overview slides down, re-inits with
 			// the new data and slides back to 0.
-			bool needToShowdifferentCollection = _collectionOverview.id != collectionData.id;
+			bool needToShowdifferentCollection = _collectionOverview.id != collectionData.id ||
+			                                     !_collectionOverview.gameObject.activeSelf;
 
 			if (needToShowdifferentCollection)
 			{
@@ -301,7 +302,7 @@ namespace Alsanor.Solvovio
 			duplicateStateContainer.SetActive(claimState == ClaimState.Duplicate);
 			claimTitleContainer.SetActive(claimState == ClaimState.Duplicate || claimState == ClaimState.New);
 
-			if (_collectionOverview.id != collectionData.id)
+			if (_collectionOverview.id != collectionData.id || !_collectionOverview.gameObject.activeSelf)
 			{
 				_collectionOverview.gameObject.SetActive(true);
 				_collectionOverview.Init(collectionData, false);
@@ -546,6 +547,7 @@ namespace Alsanor.Solvovio
 			_collectionOverview.gameObject.SetActive(false);
 			StopAllCoroutines();
 			cardBackContainer.transform.RemoveAllChildren();
+			_cardBacks.Clear();
 			openPackParticleSystem.SetActive(false);
 		}
 
