@@ -45,9 +45,9 @@ namespace Alsanor.Solvovio
             _collection = collections.collections.Find(o => o.id == uiState.collections.claimRewardCollectionId);
 
             //Collection View rewards that are not in parent Claim Cards state
-            if(_collection.unique)
+            if(_collection != null && _collection.unique)
                 audioService.Play(AudioId.CollectionsClaimReward);
-            else
+            else if(_collection != null)
                 audioService.Play(AudioId.CollectionsTradeInReward);
 
             base.OnShow();
