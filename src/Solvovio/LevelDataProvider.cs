@@ -314,7 +314,10 @@ namespace Alsanor.Solvovio
             
             currentLevel = GetLevelFromConfig(currentWorldId, currentLevelIndex);
 
-            _currentLevelOldName = currentLevel.name;
+            if (currentLevel != null)
+            {
+                _currentLevelOldName = currentLevel.name;
+            }
 
             var currentWorldlevelPair = currentWorldLevel;
 
