@@ -104,7 +104,7 @@ namespace Alsanor.Solvovio
         {
             // The dialog is marked seen only once and saved right away, since shouldSaveLater is
             // false.
-            if (!user.progressMarkers.IsModalSet(levelDataProvider.currentWorldIndex, uiState.modal.modalData))
+            if (uiState.modal.modalData != null && !user.progressMarkers.IsModalSet(levelDataProvider.currentWorldIndex, uiState.modal.modalData))
             {
                 user.progressMarkers.AddModal(levelDataProvider.currentWorldIndex, uiState.modal.modalData);
                 bool shouldSaveLater = false;
@@ -126,7 +126,7 @@ namespace Alsanor.Solvovio
 
         private void TrackFunnel()
         {
-            if (uiState.modal != null)
+            if (uiState.modal != null && uiState.modal.modalData != null)
             {
                 int globalLevelIndex = levelDataProvider.currentGlobalLevelIndex;
                 // For example, global level 7 gives funnel index 698 and name modal_7_ plus the
