@@ -24,6 +24,7 @@ namespace Alsanor.Futurama
         {
             base.TearDown();
             view.onSwitchTab -= OnSwitchTab;
+            view.onSwitchTabFinished -= OnSwitchTabFinished;
         }
 
         protected override void OnShow()
