@@ -60,16 +60,14 @@ namespace Alsanor.Futurama
 
         public override void RefreshView()
         {
-            view.titleText = localizationService.GetText($"ui_offer_{offers.currentOffer.id}_title");
-
-            // Without an offer only the title is set, and every other field keeps its previous
-            // content.
+            // Without an offer no field is set, and every field keeps its previous content.
             if (!offers.offerAvailable)
             {
                 Log.Error("SHOWING OFFER SCREEN WITHOUT OFFER AVIALABLE! THIS SHOULD NEVER HAPPEN!");
                 return;
             }
             
+            view.titleText = localizationService.GetText($"ui_offer_{offers.currentOffer.id}_title");
             view.captionText = localizationService.GetText($"ui_offer_{offers.currentOffer.id}_description");
             view.buttonText = paymentService.GetPrice(offers.currentPackage.productId);
             view.retryText = localizationService.GetText("button_addcurrency_retry");

@@ -260,6 +260,18 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void TheOfferScreenOpenedWithoutAnOfferStillCloses()
+        {
+            var host = Game.StartFull(Game.NewDataFolder());
+            Assert.False(host.app.GetInstance<IOffers>().offerAvailable);
+
+            host.Run("event !ShowOffer");
+            host.Run("press OnQuit");
+
+            Assert.Equal("WorldMap+AppHUD+BottomAppHUD+Sidebar", Stack(host));
+        }
+
+        [Fact]
         public void TheStarterPackShowsOnTheStartAfterItsUnlockLevelAndGrantsItsContentWhenPaid()
         {
             string data = Game.NewDataFolder();
