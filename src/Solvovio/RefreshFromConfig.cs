@@ -74,7 +74,7 @@ namespace Alsanor.Solvovio
         settings.Update(configService.configs["settings"]);
         settings.view.Update(configService.configs["settings_view"]);
         settings.adaptiveDifficulty.Update(configService.configs["settings_adaptive_difficulty"]);
-        settings.smartRefill.Update(configService.configs["settings_adaptive_difficulty"]);
+        settings.smartRefill.Update(configService.configs["settings_smart_refill"]);
         settings.releaseDates.Update(configService.configs["settings_release_dates"]);
         settings.progressive.Update(configService.configs["settings_progressive"]);
         settings.abTests.Update(configService.configs["settings_ab_tests"]);

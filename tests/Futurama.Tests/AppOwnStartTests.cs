@@ -101,11 +101,13 @@ namespace Futurama.Tests
                 var host = Game.StartFull(Game.NewDataFolder());
                 string settings = Path.Combine(SbsConfigService.serverFolder, "settings.json");
                 File.WriteAllText(settings, File.ReadAllText(settings).Replace("\"maxLives\": 5", "\"maxLives\": 7"));
+                File.WriteAllText(Path.Combine(SbsConfigService.serverFolder, "settings_smart_refill.json"), "{ \"reshuffleEnabled\": false }");
 
                 host.app.GetInstance<AwakeFromBackgroundSignal>().Dispatch();
                 host.Frames(30);
 
                 Assert.Equal(7, host.app.GetInstance<ILives>().maxLives);
+                Assert.False(host.app.GetInstance<ISettings>().smartRefill.reshuffleEnabled);
             });
         }
 

@@ -50,6 +50,7 @@ namespace Alsanor.Futurama.Service.Headless
             LoadConfig("twitcher");
             LoadConfig("cdn");
             LoadConfig("settings_adaptive_difficulty");
+            LoadConfig("settings_smart_refill");
             LoadConfig("settings_release_dates");
             LoadConfig("settings_progressive");
             LoadConfig("settings_ab_tests");
