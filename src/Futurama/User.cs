@@ -374,7 +374,7 @@ namespace Alsanor.Futurama
 
             private string ModalMarker(int worldIndex, Modal modal)
             {
-                return string.Format("mw{0}l{1}", worldIndex, modal.levelIndex, modal.displayTime == Modal.DisplayTime.LevelStart ? "s" : "e");
+                return string.Format("mw{0}l{1}.{2}", worldIndex, modal.levelIndex, modal.displayTime == Modal.DisplayTime.LevelStart ? "s" : "e");
             }
 
             public void Add(int worldIndex, Comic comic)

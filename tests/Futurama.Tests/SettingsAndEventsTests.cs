@@ -176,6 +176,33 @@ namespace Futurama.Tests
         }
 
         [Fact]
+        public void ALevelWithAStartAndAWonModalShowsBoth()
+        {
+            Served(served =>
+            {
+                string worlds = Path.Combine(served, "worlds.json");
+                File.WriteAllText(worlds, File.ReadAllText(worlds).Replace("\"modals\": [\n", "\"modals\": [\n    { \"id\": 1, \"l\": 2, \"t\": \"LevelWon\", \"s\": [ { \"c\": \"fry\", \"e\": \"happy\" } ] },\n"));
+            }, () =>
+            {
+                var host = Game.StartFull(Game.NewDataFolder());
+                var uiFlow = host.app.GetInstance<IUIFlow>();
+                Game.Reach(host, 2);
+                host.Run("start level 2");
+                host.Run("press OnStart");
+                Assert.EndsWith("/Modal", uiFlow.screenStack);
+                host.Run("press OnSkip");
+
+                Play.WinWithOneMove(host);
+                for (int i = 0; i < 100 && !uiFlow.screenStack.EndsWith("/Modal") && uiFlow.screenStack != "Game/Won"; i++)
+                {
+                    host.Run("30");
+                }
+
+                Assert.EndsWith("/Modal", uiFlow.screenStack);
+            });
+        }
+
+        [Fact]
         public void TheStoryViewerListsWorld0sModalShowsItsStepsAndFinishingGoesBackToTheList()
         {
             var host = Game.StartNarrative();
