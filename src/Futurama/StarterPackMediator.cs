@@ -148,8 +148,7 @@ namespace Alsanor.Futurama
         {
             if (statusUpdate == PaymentService.ProductStatusUpdate.NewDataAvailable)
             {
-                view.InitContent(pricing.starterPack.content);
-                view.ShowErrorMessage(false);
+                RefreshView();
             } 
             else if (statusUpdate == PaymentService.ProductStatusUpdate.FailedToRetrieve)
             {
