@@ -10,12 +10,12 @@ namespace Alsanor.Futurama
 
 		/// <summary>
 		/// This runs in Start, after LocalizationBundleV1 adds its contexts in Awake. Text is set
-		/// only when a Services object exists and this object has at least one child.
+		/// only when a Services object exists.
 		/// </summary>
 		private void Start()
 		{
 			GameObject go = GameObject.FindGameObjectWithTag("Services");
-			if (go && transform.childCount > 0)
+			if (go)
 			{
 				ILocalizationService localizationService = go.GetComponent<LocalizationService>();
 				text.text = localizationService.GetText(localizationKey);
